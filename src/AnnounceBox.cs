@@ -1,0 +1,48 @@
+using UnityEngine;
+
+public class AnnounceBox : InfomationBoxBase {
+
+	public GameObject newsInfoPanel;
+	
+	public AnnounceBox(){
+	}
+	
+	protected void Awake()
+	{
+		onAwake();
+	}
+	
+	void Start()
+	{
+		onStart();
+	}
+	
+	/// <summary>
+	/// The news panel opens only when both the session ID and the ID are set; otherwise dialog 46
+	/// is shown.
+	/// </summary>
+	protected override void onButton(){
+        GameCtrl gameCtrl = GameCtrl.Instance;
+        gameCtrl.playSe((int)GameCtrl.SE_SOUND.B_DECISION);		
+        if(!string.IsNullOrEmpty(gameCtrl.m_SessionID) && !string.IsNullOrEmpty(gameCtrl.m_DragonID)) {
+			NGUITools.SetActiveSelf(newsInfoPanel, true);
+		} else {
+            gameCtrl.showDialog(46, GameCtrl.DIALOG_PHASE.NONE);
+		}
+	}
+
+    /// <summary>
+    /// The mark is left as it is when GameCtrl is not yet available.
+    /// </summary>
+    public override void checkNewMessage() 
+    {
+		GameCtrl gameCtrl = GameCtrl.Instance;
+		if(gameCtrl != null){
+			if(gameCtrl.m_isNewInfomation){
+				setNewMessageMark(true);
+			}else{
+				setNewMessageMark(false);
+			}
+		}
+	}
+}

@@ -1,0 +1,203 @@
+using UnityEngine;
+
+/// <summary>
+/// チューンアップ系のヘッダークラスなので
+/// この処理はオーバーライドして、色々な処理を記述する
+/// </summary>
+public class BaseTuneUpManager : MonoBehaviourEx
+{
+	//-----------------------------
+	//	注目公開変数
+	//-----------------------------
+  protected const int EXPENSE_TYPE_MONEY = 0;
+  protected const int EXPENSE_TYPE_CRYSTAL = 1;
+
+  protected const string NOW_TEXT = "Now:";
+  protected const string NEXT_TEXT = "Next:";
+  /// <summary>
+  /// NGUI colour markup. The trailing tag sets the colour for any text that follows.
+  /// </summary>
+  protected const string LEVEL_MAX_TEXT = "[BA0000]Lv:MAX[2D1D00]";
+
+  //-----------------------------
+	//	注目公開メソッド
+	//-----------------------------
+  /// <summary>
+  ///  チューンアップ初期化
+  ///</summary>
+  public BaseTuneUpManager()
+  {
+  }
+  protected virtual void Awake()
+  {
+  }
+
+  /// <summary>
+  /// 初期化
+  /// </summary>
+  public virtual void init()
+  {
+    // Each call creates new table objects and drops the current selection reference without
+    // resetting that button's scale.
+    m_SaveData      = GameCtrl.Instance.m_GameSaveData;
+    m_UnlockManager = new StatusUnlockManager();
+    m_SelectBtnObj  = null;
+    m_DBGrowth = new CDb( "db_growth" );
+    m_DbGrowthRate = new CDb( "db_growth_rate" );
+  }
+
+  //=============================
+	/*!	味方の配置を更新
+	@param	な	し
+	@retval	な	し
+	*/
+	//=============================
+  public virtual void updateLineUp()
+  {
+  }
+
+	//=============================
+	/*!	購入の命令を保存する
+	@param	な	し
+	@retval	な	し
+	*/
+	//=============================
+  public virtual void purchase()
+  {
+  }
+
+	//=============================
+	/*!	装備枠の命令を保存する
+	@param	な	し
+	@retval	な	し
+	*/
+	//=============================
+  public virtual void equip()
+  {
+  }
+
+	//=============================
+	/*!	購入の命令を取得
+	@param	な	し
+	@retres	コマンド
+	*/
+	//=============================
+  public virtual CommandManager.Command GetPurchaseCommand()
+  {
+    // The base returns NONE. Subclasses that issue commands override this.
+    return CommandManager.Command.NONE;
+  }
+
+	//=============================
+	/*!	装備命令を取得
+	@param	な	し
+	@retres	コマンド
+	*/
+	//=============================
+  public virtual CommandManager.Command GetEquipCommand()
+  {
+    return CommandManager.Command.NONE;
+  }
+
+  /// <summary>
+  /// 必要なお金を取得
+  /// </summary>
+  protected int getExpense( int product_id,  int levelPrev, ref int expenseType )
+  {
+    int expense = 0;
+    
+    // 0のとき
+    if( levelPrev <= 0 ){
+      // Level 0 reads type and cost from db_growth columns 0 and 1. Higher levels take the type
+      // from column 2 and the cost from db_growth_rate, with levelPrev as the row and product_id
+      // as the column.
+      expenseType = m_DBGrowth.getInt( product_id, 0 );
+      expense     = m_DBGrowth.getInt( product_id, 1 );
+    }
+    // 1以上、（レベルアップの場合は-1も）
+    else
+    {
+      expenseType = m_DBGrowth.getInt( product_id, 2 );
+      expense     = m_DbGrowthRate.getInt( levelPrev, product_id );
+    }
+
+    return  expense;
+  }
+
+  /// <summary>
+  /// 残りのレベルを設定する処理
+  /// </summary>
+  protected void updateLevelText( GameObject labelObj, int level )
+  {
+    // Levels of 0 or below show an empty label.
+    labelObj.GetComponent<UILabel>().text = ( level > 0 ) ? level.ToString() : string.Empty;
+  }
+
+  /// <summary>
+  /// スクロールパネルを初期化する処理
+  /// </summary>
+  protected void initScrollPanel()
+  {
+    m_ScrollPanel.GetComponent<UIDraggablePanel>().ResetPosition();
+  }
+
+  /// <summary>
+  /// 全てのボタンを通常状態に初期化
+  /// </summary>
+  protected void resetScaleAllButton( GameObject[] buttonObj )
+  {
+    foreach( GameObject obj in buttonObj ){
+      // Every entry must be non-null, or resetScaleButton throws.
+      resetScaleButton( obj );
+    }
+  }
+  
+  /// <summary>
+  /// 通常状態に戻す
+  /// </summary>
+  private void resetScaleButton( GameObject buttonObj )
+  {
+    // Resets z as well, so any other scale set on the button is lost.
+    buttonObj.transform.localScale = new Vector3( 1.0f, 1.0f, 1.0f ); 
+  }
+
+  /// <summary>
+  /// ボタンのサイズを変更
+  /// </summary>
+  protected void setSelectButton( GameObject selectBtn )
+  {
+    // 選択中のボタンがnullではない場合
+    if( m_SelectBtnObj != null ){
+      // 通常サイズに戻す
+      resetScaleButton( m_SelectBtnObj );
+
+      // Choosing the same button again shrinks it and then enlarges it back to 1.2.
+      // m_TuneUpGuiManager must be assigned before this is called.
+      m_SelectBtnObj = null;
+    }
+
+    // 選択ボタンをセットして
+    m_SelectBtnObj = selectBtn;
+
+    // ボタンを大きくする
+    m_SelectBtnObj.transform.localScale = new Vector3( 1.2f, 1.2f, 1.0f );
+    
+    // カーソルのY座標を選択ボタンに付随する
+    m_TuneUpGuiManager.setPosSelectIcon( m_SelectBtnObj );
+  }
+  
+  //-----------------------------
+	//	注目公開変数
+	//-----------------------------
+  public TuneUpGUIManager m_TuneUpGuiManager;
+  public GameObject m_ScrollPanel;
+	//-----------------------------
+	//	注目秘密変数
+	//-----------------------------
+  protected GameObject m_SelectBtnObj;
+  protected GameSaveData m_SaveData;
+  protected StatusUnlockManager m_UnlockManager;
+  
+  protected CDb m_DBGrowth;
+  protected CDb m_DbGrowthRate;
+}
