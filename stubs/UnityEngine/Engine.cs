@@ -363,6 +363,31 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Sends a typed-in message: the text becomes the receiving method's argument type.</summary>
+		public static void SendTyped(GameObject go, string name, string text)
+		{
+			if (text == null) { go.SendMessage(name); return; }
+			foreach (Component c in go.m_Components)
+			{
+				MethodInfo m = Methods(c.GetType(), name).FirstOrDefault(x => x.GetParameters().Length == 1);
+				if (m == null) continue;
+				Type t = m.GetParameters()[0].ParameterType;
+				go.SendMessage(name, t == typeof(object) ? text : Parse(t, text, go));
+				return;
+			}
+			go.SendMessage(name);
+		}
+
+		/// <summary>The app goes to the background (true) or comes back (false), as the phone reports it.</summary>
+		public static void ApplicationPause(bool paused)
+		{
+			Write("", "[Engine] application pause " + paused);
+			foreach (Component c in s_Live.ToArray())
+			{
+				if (c is MonoBehaviour && s_Awoken.Contains(c) && c.m_GameObject.activeInHierarchy && Pick(c.GetType(), "OnApplicationPause", paused, true) != null) Invoke(c, "OnApplicationPause", paused, true);
+			}
+		}
+
 		//------------------------------------------------------------------ coroutines
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
@@ -463,14 +488,20 @@ namespace UnityEngine
 		{
 			Write("", "[Engine] load scene " + name);
 			string root = name + "SceneManager";
-			List<string[]> entries = Table.Where(e => e[0] == "scene" && e[1].StartsWith(name + "/")).ToList();
-			if (!entries.Any(e => e[1] == name + "/" + root)) entries.Add(new[] { "scene", name + "/" + root, root, "" });
+			// A key "Load,Debug/GameCtrl" puts the object in both scenes; "Title/X/Y" is a child of X.
+			Func<string[], string> obj = e =>
+			{
+				int slash = e[1].IndexOf('/');
+				return slash > 0 && e[1].Substring(0, slash).Split(',').Contains(name) && e[1].IndexOf('/', slash + 1) < 0 ? e[1].Substring(slash + 1) : null;
+			};
+			List<string[]> entries = Table.Where(e => e[0] == "scene" && obj(e) != null).ToList();
+			if (!entries.Any(e => obj(e) == root)) entries.Add(new[] { "scene", name + "/" + root, "", "" });
 			Build(() =>
 			{
 				foreach (string[] e in entries)
 				{
-					GameObject go = new GameObject(e[1].Substring(name.Length + 1));
-					Setup(go, e, e[1].EndsWith("/" + root) ? root + " " + e[2] : e[2]);
+					GameObject go = new GameObject(obj(e));
+					Setup(go, e, obj(e) == root ? root + " " + e[2] : e[2]);
 				}
 			});
 		}
@@ -508,7 +539,17 @@ namespace UnityEngine
 				if (t == null) Write("Error: ", "[Engine] no component " + n);
 				else if (!go.m_Components.Any(c => t.IsInstanceOfType(c))) go.AddComponent(t);
 			}
-			if (entry != null) ApplySettings(go, entry[3]);
+			if (entry != null)
+			{
+				ApplySettings(go, entry[3]);
+				foreach (string[] child in Table.Where(x => x[0] == entry[0] && x[1].StartsWith(entry[1] + "/") && x[1].IndexOf('/', entry[1].Length + 1) < 0).ToArray())
+				{
+					GameObject c = new GameObject(child[1].Substring(entry[1].Length + 1));
+					c.m_IsAsset = go.m_IsAsset;
+					c.transform.parent = go.transform;
+					Setup(c, child, child[2]);
+				}
+			}
 			foreach (Component c in go.m_Components.ToArray()) Fill(c);
 		}
 
@@ -629,6 +670,14 @@ namespace UnityEngine
 				GameObject go = new GameObject(name);
 				go.m_IsAsset = owner.m_GameObject.m_IsAsset;
 				go.transform.parent = owner.transform;
+				// "parent=Name": the object sits under a hidden holder of that name, which the code toggles.
+				string holder = e == null ? null : e[3].Split(';').Select(x => x.Trim()).FirstOrDefault(x => x.StartsWith("parent="));
+				if (holder != null)
+				{
+					Transform h = owner.transform.FindChild(holder.Substring(7));
+					h.m_GameObject.m_ActiveSelf = false;
+					go.transform.parent = h;
+				}
 				string list = comps;
 				if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform) && !type.IsAbstract && FindTypeIn(list, type) == null) list = type.Name + " " + list;
 				Setup(go, e, list);
