@@ -2,7 +2,9 @@
 // real CDb, as GameCtrl, GameSaveData and the scenes open it, and read at the rows the code reaches,
 // with the values the code relies on.
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 public class DataTablesTest
@@ -10,6 +12,9 @@ public class DataTablesTest
 	[Fact]
 	public void EveryTableHasTheRowsAndValuesTheCodeReads()
 	{
+		// A new phone: no table saved on it shadows the shipped one.
+		Engine.Reset(Directory.CreateTempSubdirectory().FullName);
+
 		CDb define = new CDb("db_define");
 		Assert.Equal(38, define.count);
 		int playerLevelMax = define.getInt(0, 0);
@@ -77,11 +82,11 @@ public class DataTablesTest
 		CDb prologue = new CDb("db_prologue");
 		Assert.Equal(9999, prologue.getInt(prologue.count - 1, 0));
 
-		// The shipped saves are the first-run defaults (opened from Resources, as the default save is).
-		CDb sysSave = new CDb("db_sys_save", true);
+		// The shipped saves are the first-run defaults.
+		CDb sysSave = new CDb("db_sys_save");
 		Assert.Equal(7, sysSave.count);
 		Assert.Equal(0, sysSave.getInt(3, 0));	// licence not agreed
-		CDb save = new CDb("db_save", true);
+		CDb save = new CDb("db_save");
 		Assert.Equal(69, save.count);
 		Assert.Equal(new int[] { 1, 0, 1, 1 }, new int[] { save.getInt(0, 0), save.getInt(1, 0), save.getInt(12, 0), save.getInt(37, 0) });
 
