@@ -1,6 +1,9 @@
 // Stand-in for the NGUI 2.x UI library (global namespace, as in NGUI 2.x): only the widgets, buttons,
 // panels, tweens and helpers the game's scripts use. Nothing is drawn; widgets keep their state
 // (text, sprite name, colour, ...) so the game and tests can read it, and tweens really run over time.
+// State Unity would save with a prefab is in [SerializeField] fields (the engine's scene table sets
+// them, Instantiate copies them); object fields meaning "own object" when empty are [HideInInspector]
+// so the engine does not fill them with placeholders.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,8 +12,8 @@ public class UIWidget : MonoBehaviour
 {
 	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
 
-	Color mColor = Color.white;
-	Pivot mPivot = Pivot.Center;
+	[SerializeField] Color mColor = Color.white;
+	[SerializeField] Pivot mPivot = Pivot.Center;
 
 	public Color color { get { return mColor; } set { mColor = value; } }
 
@@ -34,18 +37,20 @@ public class UIWidget : MonoBehaviour
 
 public class UILabel : UIWidget
 {
-	string mText = string.Empty;
+	[SerializeField] string mText = string.Empty;
 	public string text { get { return mText; } set { mText = value ?? string.Empty; } }
 }
 
 public class UISprite : UIWidget
 {
-	public string spriteName { get; set; }
+	[SerializeField] string mSpriteName = string.Empty;
+	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
 }
 
 public class UITexture : UIWidget
 {
-	public Texture mainTexture { get; set; }
+	[SerializeField] Texture mTexture;
+	public Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
 
 	/// Scales the widget to the texture's size in pixels, as a pixel-perfect texture is drawn.
 	public override void MakePixelPerfect()
@@ -65,7 +70,7 @@ public class UITexture : UIWidget
 /// Button colouring: OnHover switches the target widget to the hover colour and back.
 public class UIButtonColor : MonoBehaviour
 {
-	public GameObject tweenTarget;
+	[HideInInspector] public GameObject tweenTarget;	// null: its own object
 	public Color hover = Color.white;
 
 	bool mHasDefault;
@@ -82,7 +87,7 @@ public class UIButtonColor : MonoBehaviour
 
 public class UIButton : UIButtonColor
 {
-	bool mEnabled = true;
+	[SerializeField] bool mEnabled = true;
 
 	/// A disabled button takes no touches: its collider is switched off and UIButtonMessage ignores clicks.
 	public bool isEnabled
@@ -94,7 +99,7 @@ public class UIButton : UIButtonColor
 
 public class UIImageButton : MonoBehaviour
 {
-	bool mEnabled = true;
+	[SerializeField] bool mEnabled = true;
 
 	public bool isEnabled
 	{
@@ -106,7 +111,7 @@ public class UIImageButton : MonoBehaviour
 /// Sends functionName to target (or its own object) when the button is clicked.
 public class UIButtonMessage : MonoBehaviour
 {
-	public GameObject target;
+	[HideInInspector] public GameObject target;	// null: its own object
 	public string functionName;
 
 	/// The touch of the button; the start program or a test calls it to press the button.
@@ -124,23 +129,17 @@ public class UIButtonMessage : MonoBehaviour
 
 public class UICheckbox : MonoBehaviour
 {
-	public bool startsChecked = true;
-	bool mChecked;
-	bool mSet;
+	[SerializeField] bool mChecked = true;
 
-	public bool isChecked
-	{
-		get { return mSet ? mChecked : startsChecked; }
-		set { mChecked = value; mSet = true; }
-	}
+	public bool isChecked { get { return mChecked; } set { mChecked = value; } }
 
 	/// A touch toggles the box.
-	public void OnClick() { isChecked = !isChecked; }
+	public void OnClick() { mChecked = !mChecked; }
 }
 
 public class UISlider : MonoBehaviour
 {
-	float mValue = 1f;
+	[SerializeField] float mValue = 1f;
 
 	public float sliderValue
 	{
@@ -155,15 +154,16 @@ public class UIInput : MonoBehaviour
 
 	public KeyboardType type = KeyboardType.Default;
 	public bool isPassword;
-	public bool selected { get; set; }
+	public bool selected;
 
-	string mText = string.Empty;
+	[SerializeField] string mText = string.Empty;
 	public string text { get { return mText; } set { mText = value ?? string.Empty; } }
 }
 
 public class UIPanel : MonoBehaviour
 {
-	public Vector4 clipRange { get; set; }
+	[SerializeField] Vector4 mClipRange;
+	public Vector4 clipRange { get { return mClipRange; } set { mClipRange = value; } }
 }
 
 /// Scroll view: ResetPosition scrolls back to where the panel started.
@@ -206,7 +206,7 @@ public abstract class UITweener : MonoBehaviour
 
 	public Style style = Style.Once;
 	public float duration = 1f;
-	public GameObject eventReceiver;
+	[HideInInspector] public GameObject eventReceiver;
 	public string callWhenFinished;
 
 	float mFactor;

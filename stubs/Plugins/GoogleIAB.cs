@@ -3,7 +3,8 @@
 // supported, the inventory lists the asked products with a price and no purchases, and a purchase
 // fails unless a test has set that product as paid with GoogleIAB.setPaidForTest. A paid purchase
 // stays in the inventory until it is consumed. Like the plug-in, results arrive as events on a later
-// frame (through a hidden GoogleIABManager object).
+// frame (through a hidden GoogleIABManager object). The store's state is in plain statics, so a new
+// engine world (Engine.Reset) starts with nothing paid or owned.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,8 +39,8 @@ public static class GoogleIAB
 	static bool sBound;
 	static bool sLogging;
 	static int sOrders;
-	static readonly List<string> sPaid = new List<string>();
-	static readonly Dictionary<string, GooglePurchase> sOwned = new Dictionary<string, GooglePurchase>();
+	static List<string> sPaid = new List<string>();
+	static Dictionary<string, GooglePurchase> sOwned = new Dictionary<string, GooglePurchase>();
 
 	/// For tests only: the next purchase of sku is paid (once per call).
 	public static void setPaidForTest(string sku)
@@ -151,7 +152,7 @@ public class GoogleIABManager : MonoBehaviour
 	public static Action<string> consumePurchaseFailedEvent;
 
 	static GoogleIABManager sInstance;
-	static readonly Queue<Action> sQueue = new Queue<Action>();
+	static Queue<Action> sQueue = new Queue<Action>();
 
 	internal static void Post(Action a)
 	{

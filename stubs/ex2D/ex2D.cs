@@ -7,11 +7,14 @@ using UnityEngine;
 
 public class exPlane : MonoBehaviour
 {
-	public Vector2 offset { get; set; }
-	public float width { get; set; }
-	public float height { get; set; }
+	[SerializeField] Vector2 mOffset;
+	[SerializeField] float mWidth;
+	[SerializeField] float mHeight;
+	[SerializeField] Color mColor = Color.white;
 
-	Color mColor = Color.white;
+	public Vector2 offset { get { return mOffset; } set { mOffset = value; } }
+	public float width { get { return mWidth; } set { mWidth = value; } }
+	public float height { get { return mHeight; } set { mHeight = value; } }
 	public Color color { get { return mColor; } set { mColor = value; } }
 
 	/// Applies changed settings to the mesh; there is no mesh here, the settings are already in effect.
@@ -54,6 +57,13 @@ public class exSpriteAnimation : MonoBehaviour
 	public List<exSpriteAnimClip> animations = new List<exSpriteAnimClip>();
 	public exSpriteAnimClip defaultAnimation;
 	public bool playAutomatically;
+	/// The clips as one line, for the engine's scene table (which sets only plain fields), added to
+	/// animations on first use: clips separated by ",", each "name frames fps" followed by any of
+	/// "loop", "default" (play the default clip when done), "destroy" (destroy the object when done)
+	/// and events "method@seconds". The first clip is the default one.
+	public string clipTable;
+	string mTableRead;	// the clipTable text already added
+	HashSet<string> mMissing;
 
 	exSpriteAnimClip mCurrent;
 	float mTime;
@@ -69,18 +79,59 @@ public class exSpriteAnimation : MonoBehaviour
 	public bool isPlaying { get { return mPlaying; } }
 	public bool isPaused { get { return mPaused; } }
 
+	void Awake()
+	{
+		ReadTable();
+	}
+
 	void Start()
 	{
 		if (playAutomatically && !mPlaying) PlayDefault();
 	}
 
+	void ReadTable()
+	{
+		if (string.IsNullOrEmpty(clipTable) || clipTable == mTableRead) return;
+		mTableRead = clipTable;
+		// A copy made by Instantiate shares the original's list and may have its clips already.
+		animations = new List<exSpriteAnimClip>(animations);
+		foreach (string spec in clipTable.Split(','))
+		{
+			string[] w = spec.Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length < 3 || animations.Exists(c => c != null && c.name == w[0])) continue;
+			exSpriteAnimClip clip = new exSpriteAnimClip();
+			clip.name = w[0];
+			clip.frameCount = int.Parse(w[1]);
+			clip.frameRate = float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture);
+			for (int i = 3; i < w.Length; i++)
+			{
+				int at = w[i].IndexOf('@');
+				if (w[i] == "loop") clip.wrapMode = exSpriteAnimClip.WrapMode.Loop;
+				else if (w[i] == "default") clip.stopAction = exSpriteAnimClip.StopAction.DefaultAnim;
+				else if (w[i] == "destroy") clip.stopAction = exSpriteAnimClip.StopAction.Destroy;
+				else if (at > 0)
+				{
+					exSpriteAnimClip.EventInfo e = new exSpriteAnimClip.EventInfo();
+					e.methodName = w[i].Substring(0, at);
+					e.time = float.Parse(w[i].Substring(at + 1), System.Globalization.CultureInfo.InvariantCulture);
+					clip.eventInfos.Add(e);
+				}
+			}
+			if (defaultAnimation == null) defaultAnimation = clip;
+			animations.Add(clip);
+		}
+	}
+
 	exSpriteAnimClip Find(string name)
 	{
+		ReadTable();
 		foreach (exSpriteAnimClip c in animations)
 		{
 			if (c != null && c.name == name) return c;
 		}
-		Debug.LogWarning("exSpriteAnimation: no clip " + name + " on " + gameObject.name);
+		// Warned once per name: a placeholder object has no clips and is asked again every frame.
+		if (mMissing == null) mMissing = new HashSet<string>();
+		if (mMissing.Add(name)) Debug.LogWarning("exSpriteAnimation: no clip " + name + " on " + gameObject.name);
 		return null;
 	}
 
@@ -105,6 +156,7 @@ public class exSpriteAnimation : MonoBehaviour
 
 	public void PlayDefault()
 	{
+		ReadTable();
 		exSpriteAnimClip clip = defaultAnimation != null ? defaultAnimation : (animations.Count > 0 ? animations[0] : null);
 		if (clip != null) Play(clip.name);
 	}

@@ -12,7 +12,7 @@ public class iTween : MonoBehaviour
 
 	enum Kind { Value, Scale, Audio }
 
-	static readonly List<iTween> sRunning = new List<iTween>();
+	static List<iTween> sRunning = new List<iTween>();
 
 	Kind mKind;
 	float mTime = 1f;
@@ -20,6 +20,7 @@ public class iTween : MonoBehaviour
 	EaseType mEase = EaseType.linear;
 	bool mIgnoreTimeScale;
 	bool mDone;
+	float mLastReal = -1f;
 	float mFrom, mTo;					// ValueTo
 	Vector3 mFromV, mToV;				// ScaleTo: localScale; AudioTo: x volume, y pitch
 	AudioSource mAudio;
@@ -94,8 +95,7 @@ public class iTween : MonoBehaviour
 	void Update()
 	{
 		if (mDone) return;
-		// There is no time scale in this engine, so ignoretimescale tweens run on the same clock.
-		mElapsed += Time.deltaTime;
+		mElapsed += Delta();
 		float f = mTime > 0f ? mElapsed / mTime : 1f;
 		if (f > 1f) f = 1f;
 		float e = mEase == EaseType.easeOutCubic ? 1f - (1f - f) * (1f - f) * (1f - f) : f;
@@ -110,6 +110,17 @@ public class iTween : MonoBehaviour
 				else to.SendMessage(mOnComplete, SendMessageOptions.DontRequireReceiver);
 			}
 		}
+	}
+
+	// Seconds since the last frame; with ignoretimescale, not slowed or stopped by Time.timeScale.
+	float Delta()
+	{
+		float real = Time.realtimeSinceStartup;
+		float last = mLastReal;
+		mLastReal = real;
+		if (!mIgnoreTimeScale || Time.timeScale == 1f) return Time.deltaTime;
+		if (Time.timeScale > 0f) return Time.deltaTime / Time.timeScale;
+		return last < 0f ? 0f : real - last;
 	}
 
 	void Apply(float e)
