@@ -40,9 +40,9 @@ public class StageStartEffectManager : MonoBehaviourEx
 	//-----------------------------
 
   private EFFECT_STATE    m_EffectState       = EFFECT_STATE.FIINISH;
-  private UIWidgetColor   m_BlackBgColor;
-  private UIWidgetColor   m_StageLabelColor;
-  private UIWidgetColor   m_StageNumLabelColor;
+  private UIWidget   m_BlackBgColor;
+  private UIWidget   m_StageLabelColor;
+  private UIWidget   m_StageNumLabelColor;
   private int             m_StageNumDigits;
   private float           m_StageLabelWaitPosX;
   private int             m_StageNumLabelWaitPosX;
@@ -121,13 +121,13 @@ public class StageStartEffectManager : MonoBehaviourEx
     // エフェクト開始初期化
     if( m_BlackBgColor == null ){
       // Components are looked up on the first start and reused after that.
-      m_BlackBgColor = m_BlackBg.GetComponent<UIWidgetColor>();
+      m_BlackBgColor = m_BlackBg.GetComponent<UIWidget>();
     }
     if( m_StageLabelColor == null ){
-      m_StageLabelColor = m_StageLabel.GetComponent<UIWidgetColor>();
+      m_StageLabelColor = m_StageLabel.GetComponent<UIWidget>();
     }
     if( m_StageNumLabelColor == null ){
-      m_StageNumLabelColor = m_StageNumLabel.GetComponent<UIWidgetColor>();
+      m_StageNumLabelColor = m_StageNumLabel.GetComponent<UIWidget>();
     }
     // The state must be FADE_IN before the tweens start, so that onFadeTweenComplete moves to
     // WAIT.

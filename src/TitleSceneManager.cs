@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using com.dmm.games.kit;
 
 /// <summary>
 /// Title screen; the first visit since launch runs the server, license and login checks, later
