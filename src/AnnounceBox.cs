@@ -23,7 +23,7 @@ public class AnnounceBox : InfomationBoxBase {
 	/// </summary>
 	protected override void onButton(){
         GameCtrl gameCtrl = GameCtrl.Instance;
-        gameCtrl.playSe((int)GameCtrl.SE_SOUND.B_DECISION);		
+        gameCtrl.playSe(SOUND.SE_OK);		
         if(!string.IsNullOrEmpty(gameCtrl.m_SessionID) && !string.IsNullOrEmpty(gameCtrl.m_DragonID)) {
 			NGUITools.SetActiveSelf(newsInfoPanel, true);
 		} else {

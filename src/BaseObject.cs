@@ -19,6 +19,8 @@ public abstract class BaseObject : MonoBehaviourEx {
 		PAUSE,
 		DEAD,
 		DELETE,
+		NON,	// ダメージを受けない（Boss, Dragon）
+		DBG,	// デバッグ
 	};
 	
 

@@ -166,7 +166,7 @@ public class DGOrbit : Boss
 
 		GameObject	obj		= ObjectManager.createGameObject( type );
 		obj.GetComponent<EnemyBullet>().setParam( getShotPos(), m_Data.m_Atk, c_ShotSpeed );
-		GameCtrl.Instance.playSe( GameDefine.SE.BOSS_SHOT );
+		GameCtrl.Instance.playSe( SOUND.SE_ENEMY_ATTACK );
 		return;
 	}
 	//	-----------------------------------------------------------

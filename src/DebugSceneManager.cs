@@ -430,7 +430,7 @@ public class DebugSceneManager : BaseSceneManager
   private void onReturnButton()
   {
     // Play the confirm sound before leaving, so it is started while this scene is still active.
-    GameCtrl.Instance.playSe( (int)GameCtrl.SE_SETTING.SYS_OK );
+    GameCtrl.Instance.playSe( SOUND.SE_OK );
 
     GameCtrl.Instance.changeScene( GameCtrl.SCENE.TITLE );
   }
@@ -512,7 +512,7 @@ public class DebugSceneManager : BaseSceneManager
   private void onExpAdd10Button()
   {
     //現在のレベルにおけるExp最大値を取得する
-    int maxExpVal = GameCtrl.Instance.m_DBData.getInt( m_SaveData.m_PlayerLevel, (int)GameCtrl.COL_ALL_PLAYER.EXP ) - 10;
+    int maxExpVal = GameCtrl.Instance.m_DBData.getInt( m_SaveData.m_PlayerLevel, DATA.NEXT_EXP ) - 10;
     // The cap is the level's table requirement minus 10, and the floor is 0. Example: a
     // requirement of 500 caps experience at 490.
     addStatus( ref m_SaveData.m_Exp, 10, maxExpVal, 0, true );
@@ -521,7 +521,7 @@ public class DebugSceneManager : BaseSceneManager
   private void onExpAdd100Button()
   {
     //現在のレベルにおけるExp最大値を取得する
-    int maxExpVal = GameCtrl.Instance.m_DBData.getInt( m_SaveData.m_PlayerLevel, (int)GameCtrl.COL_ALL_PLAYER.EXP ) - 10;
+    int maxExpVal = GameCtrl.Instance.m_DBData.getInt( m_SaveData.m_PlayerLevel, DATA.NEXT_EXP ) - 10;
     // Same cap as the +10 button: the requirement minus 10.
     addStatus( ref m_SaveData.m_Exp, 100, maxExpVal, 0, true );
   }
@@ -529,7 +529,7 @@ public class DebugSceneManager : BaseSceneManager
   private void onExpAdd1000Button()
   {
     //現在のレベルにおけるExp最大値を取得する
-    int maxExpVal = GameCtrl.Instance.m_DBData.getInt( m_SaveData.m_PlayerLevel, (int)GameCtrl.COL_ALL_PLAYER.EXP ) - 10;
+    int maxExpVal = GameCtrl.Instance.m_DBData.getInt( m_SaveData.m_PlayerLevel, DATA.NEXT_EXP ) - 10;
     // A step of 1000 is clamped the same way, so on low levels it lands straight on the cap.
     addStatus( ref m_SaveData.m_Exp, 1000, maxExpVal, 0, true );
   }
@@ -538,7 +538,7 @@ public class DebugSceneManager : BaseSceneManager
   private void onExpSub10Button()
   {
     //現在のレベルにおけるExp最大値を取得する
-    int maxExpVal = GameCtrl.Instance.m_DBData.getInt( m_SaveData.m_PlayerLevel, (int)GameCtrl.COL_ALL_PLAYER.EXP ) - 10;
+    int maxExpVal = GameCtrl.Instance.m_DBData.getInt( m_SaveData.m_PlayerLevel, DATA.NEXT_EXP ) - 10;
     // Decreases stop at 0.
     addStatus( ref m_SaveData.m_Exp, -10, maxExpVal, 0, true );
   }
@@ -546,7 +546,7 @@ public class DebugSceneManager : BaseSceneManager
   private void onExpSub100Button()
   {
     //現在のレベルにおけるExp最大値を取得する
-    int maxExpVal = GameCtrl.Instance.m_DBData.getInt( m_SaveData.m_PlayerLevel, (int)GameCtrl.COL_ALL_PLAYER.EXP ) - 10;
+    int maxExpVal = GameCtrl.Instance.m_DBData.getInt( m_SaveData.m_PlayerLevel, DATA.NEXT_EXP ) - 10;
     // Decreases stop at 0.
     addStatus( ref m_SaveData.m_Exp, -100, maxExpVal, 0, true );
   }
@@ -554,7 +554,7 @@ public class DebugSceneManager : BaseSceneManager
   private void onExpSub1000Button()
   {
     //現在のレベルにおけるExp最大値を取得する
-    int maxExpVal = GameCtrl.Instance.m_DBData.getInt( m_SaveData.m_PlayerLevel, (int)GameCtrl.COL_ALL_PLAYER.EXP ) - 10;
+    int maxExpVal = GameCtrl.Instance.m_DBData.getInt( m_SaveData.m_PlayerLevel, DATA.NEXT_EXP ) - 10;
     // Decreases stop at 0.
     addStatus( ref m_SaveData.m_Exp, -1000, maxExpVal, 0, true );
   }
@@ -728,215 +728,215 @@ public class DebugSceneManager : BaseSceneManager
   private void onPowerAdd1Button()
   {
     // Power has a floor of 1 and a ceiling at the last valid row of its column in the table.
-    addStatus( ref m_SaveData.m_ShotPowLevel, 1, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.SHOT_POW ), 1, true );
+    addStatus( ref m_SaveData.m_ShotPowLevel, 1, getMaxLevel( DATA.ATK ), 1, true );
   }
   //攻撃力を+5する
   private void onPowerAdd5Button()
   {
-    addStatus( ref m_SaveData.m_ShotPowLevel, 5, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.SHOT_POW ), 1, true );
+    addStatus( ref m_SaveData.m_ShotPowLevel, 5, getMaxLevel( DATA.ATK ), 1, true );
   }
   //攻撃力を+10する
   private void onPowerAdd10Button()
   {
-    addStatus( ref m_SaveData.m_ShotPowLevel, 10, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.SHOT_POW ), 1, true );
+    addStatus( ref m_SaveData.m_ShotPowLevel, 10, getMaxLevel( DATA.ATK ), 1, true );
   }
   //攻撃力を-1する
   private void onPowerSub1Button()
   {
-    addStatus( ref m_SaveData.m_ShotPowLevel, -1, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.SHOT_POW ), 1, true );
+    addStatus( ref m_SaveData.m_ShotPowLevel, -1, getMaxLevel( DATA.ATK ), 1, true );
   }
   //攻撃力を-5する
   private void onPowerSub5Button()
   {
-    addStatus( ref m_SaveData.m_ShotPowLevel, -5, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.SHOT_POW ), 1, true );
+    addStatus( ref m_SaveData.m_ShotPowLevel, -5, getMaxLevel( DATA.ATK ), 1, true );
   }
   //攻撃力を-10する
   private void onPowerSub10Button()
   {
-    addStatus( ref m_SaveData.m_ShotPowLevel, -10, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.SHOT_POW ), 1, true );
+    addStatus( ref m_SaveData.m_ShotPowLevel, -10, getMaxLevel( DATA.ATK ), 1, true );
   }
   //攻撃速度を+1する
   private void onSpeedAdd1Button()
   {
-    addStatus( ref m_SaveData.m_ShotSpeedLevel, 1, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.SHOT_SPEED ), 1, true );
+    addStatus( ref m_SaveData.m_ShotSpeedLevel, 1, getMaxLevel( DATA.DELAY ), 1, true );
   }
   //攻撃速度を+5する
   private void onSpeedAdd5Button()
   {
-    addStatus( ref m_SaveData.m_ShotSpeedLevel, 5, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.SHOT_SPEED ), 1, true );
+    addStatus( ref m_SaveData.m_ShotSpeedLevel, 5, getMaxLevel( DATA.DELAY ), 1, true );
   }
   //攻撃速度を+10する
   private void onSpeedAdd10Button()
   {
-    addStatus( ref m_SaveData.m_ShotSpeedLevel, 10, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.SHOT_SPEED ), 1, true );
+    addStatus( ref m_SaveData.m_ShotSpeedLevel, 10, getMaxLevel( DATA.DELAY ), 1, true );
   }
   //攻撃速度を-1する
   private void onSpeedSub1Button()
   {
-    addStatus( ref m_SaveData.m_ShotSpeedLevel, -1, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.SHOT_SPEED ), 1, true );
+    addStatus( ref m_SaveData.m_ShotSpeedLevel, -1, getMaxLevel( DATA.DELAY ), 1, true );
   }
   //攻撃速度を-5する
   private void onSpeedSub5Button()
   {
-    addStatus( ref m_SaveData.m_ShotSpeedLevel, -5, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.SHOT_SPEED ), 1, true );
+    addStatus( ref m_SaveData.m_ShotSpeedLevel, -5, getMaxLevel( DATA.DELAY ), 1, true );
   }
   //攻撃速度を-10する
   private void onSpeedSub10Button()
   {
-    addStatus( ref m_SaveData.m_ShotSpeedLevel, -10, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.SHOT_SPEED ), 1, true );
+    addStatus( ref m_SaveData.m_ShotSpeedLevel, -10, getMaxLevel( DATA.DELAY ), 1, true );
   }
   //ノックバックを+1する
   private void onKnockBackAdd1Button()
   {
     // Knockback and the stats after it use a floor of 0, unlike power and speed, which use 1.
-    addStatus( ref m_SaveData.m_knockBackLevel, 1, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.KNOCK_BACK ), 0, true );
+    addStatus( ref m_SaveData.m_knockBackLevel, 1, getMaxLevel( DATA.KNOCK_BACK ), 0, true );
   }
   //ノックバックを+5する
   private void onKnockBackAdd5Button()
   {
-    addStatus( ref m_SaveData.m_knockBackLevel, 5, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.KNOCK_BACK ), 0, true );
+    addStatus( ref m_SaveData.m_knockBackLevel, 5, getMaxLevel( DATA.KNOCK_BACK ), 0, true );
   }
   //ノックバックを+10する
   private void onKnockBackAdd10Button()
   {
-    addStatus( ref m_SaveData.m_knockBackLevel, 10, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.KNOCK_BACK ), 0, true );
+    addStatus( ref m_SaveData.m_knockBackLevel, 10, getMaxLevel( DATA.KNOCK_BACK ), 0, true );
   }
   //ノックバックを-1する
   private void onKnockBackSub1Button()
   {
-    addStatus( ref m_SaveData.m_knockBackLevel, -1, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.KNOCK_BACK ), 0, true );
+    addStatus( ref m_SaveData.m_knockBackLevel, -1, getMaxLevel( DATA.KNOCK_BACK ), 0, true );
   }
   //ノックバックを-5する
   private void onKnockBackSub5Button()
   {
-    addStatus( ref m_SaveData.m_knockBackLevel, -5, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.KNOCK_BACK), 0, true );
+    addStatus( ref m_SaveData.m_knockBackLevel, -5, getMaxLevel( DATA.KNOCK_BACK), 0, true );
   }
   //ノックバックを-10する
   private void onKnockBackSub10Button()
   {
-    addStatus( ref m_SaveData.m_knockBackLevel, -10, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.KNOCK_BACK), 0, true );
+    addStatus( ref m_SaveData.m_knockBackLevel, -10, getMaxLevel( DATA.KNOCK_BACK), 0, true );
   }
   //クリティカル率を+1する
   private void onCriticalAdd1Button()
   {
-    addStatus( ref m_SaveData.m_CriticalLevel, 1, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.CRITICAL ), 0, true );
+    addStatus( ref m_SaveData.m_CriticalLevel, 1, getMaxLevel( DATA.CRITICAL ), 0, true );
   }
   //クリティカル率を+5する
   private void onCriticalAdd5Button()
   {
-    addStatus( ref m_SaveData.m_CriticalLevel, 5, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.CRITICAL ), 0, true );
+    addStatus( ref m_SaveData.m_CriticalLevel, 5, getMaxLevel( DATA.CRITICAL ), 0, true );
   }
   //クリティカル率を+10する
   private void onCriticalAdd10Button()
   {
-    addStatus( ref m_SaveData.m_CriticalLevel, 10, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.CRITICAL ), 0, true );
+    addStatus( ref m_SaveData.m_CriticalLevel, 10, getMaxLevel( DATA.CRITICAL ), 0, true );
   }
   //クリティカル率を-1する
   private void onCriticalSub1Button()
   {
-    addStatus( ref m_SaveData.m_CriticalLevel, -1, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.CRITICAL ), 0, true );
+    addStatus( ref m_SaveData.m_CriticalLevel, -1, getMaxLevel( DATA.CRITICAL ), 0, true );
   }
   //クリティカル率を-5する
   private void onCriticalSub5Button()
   {
-    addStatus( ref m_SaveData.m_CriticalLevel, -5, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.CRITICAL ), 0, true );
+    addStatus( ref m_SaveData.m_CriticalLevel, -5, getMaxLevel( DATA.CRITICAL ), 0, true );
   }
   //クリティカル率を-10する
   private void onCriticalSub10Button()
   {
-    addStatus( ref m_SaveData.m_CriticalLevel, -10, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.CRITICAL ), 0, true );
+    addStatus( ref m_SaveData.m_CriticalLevel, -10, getMaxLevel( DATA.CRITICAL ), 0, true );
   }
   //多段攻撃率を+1する
   private void onMultiAttackAdd1Button()
   {
-    addStatus( ref m_SaveData.m_MultiAttackLevel, 1, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.MULTI_ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_MultiAttackLevel, 1, getMaxLevel( DATA.MULTI_NUM ), 0, true );
   }
   //多段攻撃率を+5する
   private void onMultiAttackAdd5Button()
   {
-    addStatus( ref m_SaveData.m_MultiAttackLevel, 5, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.MULTI_ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_MultiAttackLevel, 5, getMaxLevel( DATA.MULTI_NUM ), 0, true );
   }
   //多段攻撃率を+10する
   private void onMultiAttackAdd10Button()
   {
-    addStatus( ref m_SaveData.m_MultiAttackLevel, 10, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.MULTI_ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_MultiAttackLevel, 10, getMaxLevel( DATA.MULTI_NUM ), 0, true );
   }
   //多段攻撃率を-1する
   private void onMultiAttackSub1Button()
   {
-    addStatus( ref m_SaveData.m_MultiAttackLevel, -1, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.MULTI_ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_MultiAttackLevel, -1, getMaxLevel( DATA.MULTI_NUM ), 0, true );
   }
   //多段攻撃率を-5する
   private void onMultiAttackSub5Button()
   {
-    addStatus( ref m_SaveData.m_MultiAttackLevel, -5, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.MULTI_ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_MultiAttackLevel, -5, getMaxLevel( DATA.MULTI_NUM ), 0, true );
   }
   //多段攻撃率を-10する
   private void onMultiAttackSub10Button()
   {
-    addStatus( ref m_SaveData.m_MultiAttackLevel, -10, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.MULTI_ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_MultiAttackLevel, -10, getMaxLevel( DATA.MULTI_NUM ), 0, true );
   }
   //経験値増幅を+1する
   private void onExpBonusAdd1Button()
   {
-    addStatus( ref m_SaveData.m_ExpIncreaseLevel, 1, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.EXP_INCREASE ), 0, true );
+    addStatus( ref m_SaveData.m_ExpIncreaseLevel, 1, getMaxLevel( DATA.EXP_BONUS ), 0, true );
   }
   //経験値増幅を+5する
   private void onExpBonusAdd5Button()
   {
-    addStatus( ref m_SaveData.m_ExpIncreaseLevel, 5, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.EXP_INCREASE ), 0, true );
+    addStatus( ref m_SaveData.m_ExpIncreaseLevel, 5, getMaxLevel( DATA.EXP_BONUS ), 0, true );
   }
   //経験値増幅を+10する
   private void onExpBonusAdd10Button()
   {
-    addStatus( ref m_SaveData.m_ExpIncreaseLevel, 10, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.EXP_INCREASE ), 0, true );
+    addStatus( ref m_SaveData.m_ExpIncreaseLevel, 10, getMaxLevel( DATA.EXP_BONUS ), 0, true );
   }
   //経験値増幅を-1する
   private void onExpBonusSub1Button()
   {
-    addStatus( ref m_SaveData.m_ExpIncreaseLevel, -1, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.EXP_INCREASE ), 0, true );
+    addStatus( ref m_SaveData.m_ExpIncreaseLevel, -1, getMaxLevel( DATA.EXP_BONUS ), 0, true );
   }
   //経験値増幅を-5する
   private void onExpBonusSub5Button()
   {
-    addStatus( ref m_SaveData.m_ExpIncreaseLevel, -5, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.EXP_INCREASE ), 0, true );
+    addStatus( ref m_SaveData.m_ExpIncreaseLevel, -5, getMaxLevel( DATA.EXP_BONUS ), 0, true );
   }
   //経験値増幅を-10する
   private void onExpBonusSub10Button()
   {
-    addStatus( ref m_SaveData.m_ExpIncreaseLevel, -10, getMaxLevel( (int)GameCtrl.COL_ALL_USERSTATUS.EXP_INCREASE ), 0, true );
+    addStatus( ref m_SaveData.m_ExpIncreaseLevel, -10, getMaxLevel( DATA.EXP_BONUS ), 0, true );
   }
 
   //魔法MPを+1する
   private void onMagicPointAdd1Button()
   {
     // Magic points use a floor of 1.
-    addStatus( ref m_SaveData.m_MagicLevel, 1, getMaxLevel( (int)GameCtrl.COL_ALL_MAGIC.MAGIC_POINT ), 1, true );
+    addStatus( ref m_SaveData.m_MagicLevel, 1, getMaxLevel( DATA.MP ), 1, true );
   }
   //魔法MPを+5する
   private void onMagicPointAdd5Button()
   {
-    addStatus( ref m_SaveData.m_MagicLevel, 5, getMaxLevel( (int)GameCtrl.COL_ALL_MAGIC.MAGIC_POINT ), 1, true );
+    addStatus( ref m_SaveData.m_MagicLevel, 5, getMaxLevel( DATA.MP ), 1, true );
   }
   //魔法MPを+10する
   private void onMagicPointAdd10Button()
   {
-    addStatus( ref m_SaveData.m_MagicLevel, 10, getMaxLevel( (int)GameCtrl.COL_ALL_MAGIC.MAGIC_POINT ), 1, true );
+    addStatus( ref m_SaveData.m_MagicLevel, 10, getMaxLevel( DATA.MP ), 1, true );
   }
   //魔法MPを-1する
   private void onMagicPointSub1Button()
   {
-    addStatus( ref m_SaveData.m_MagicLevel, -1, getMaxLevel( (int)GameCtrl.COL_ALL_MAGIC.MAGIC_POINT ), 1, true );
+    addStatus( ref m_SaveData.m_MagicLevel, -1, getMaxLevel( DATA.MP ), 1, true );
   }
   //魔法MPを-5する
   private void onMagicPointSub5Button()
   {
-    addStatus( ref m_SaveData.m_MagicLevel, -5, getMaxLevel( (int)GameCtrl.COL_ALL_MAGIC.MAGIC_POINT ), 1, true );
+    addStatus( ref m_SaveData.m_MagicLevel, -5, getMaxLevel( DATA.MP ), 1, true );
   }
   //魔法MPを-10する
   private void onMagicPointSub10Button()
   {
-    addStatus( ref m_SaveData.m_MagicLevel, -10, getMaxLevel( (int)GameCtrl.COL_ALL_MAGIC.MAGIC_POINT ), 1, true );
+    addStatus( ref m_SaveData.m_MagicLevel, -10, getMaxLevel( DATA.MP ), 1, true );
   }
 
   //炎魔法効果値を+1する
@@ -1227,64 +1227,64 @@ public class DebugSceneManager : BaseSceneManager
   //全体攻撃魔法を+1する
   private void onAllAttackMagicAdd1Button()
   {
-    addStatus( ref m_SaveData.m_AllAttackMagicLevel, 1, getMaxLevel( (int)GameCtrl.COL_ALL_MAGIC.ALL_ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_AllAttackMagicLevel, 1, getMaxLevel( DATA.MAGIC_ALL_ATK ), 0, true );
   }
   //全体攻撃魔法を+5する
   private void onAllAttackMagicAdd5Button()
   {
-    addStatus( ref m_SaveData.m_AllAttackMagicLevel, 5, getMaxLevel( (int)GameCtrl.COL_ALL_MAGIC.ALL_ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_AllAttackMagicLevel, 5, getMaxLevel( DATA.MAGIC_ALL_ATK ), 0, true );
   }
   //全体攻撃魔法を+10する
   private void onAllAttackMagicAdd10Button()
   {
-    addStatus( ref m_SaveData.m_AllAttackMagicLevel, 10, getMaxLevel( (int)GameCtrl.COL_ALL_MAGIC.ALL_ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_AllAttackMagicLevel, 10, getMaxLevel( DATA.MAGIC_ALL_ATK ), 0, true );
   }
   //全体攻撃魔法を-1する
   private void onAllAttackMagicSub1Button()
   {
-    addStatus( ref m_SaveData.m_AllAttackMagicLevel, -1, getMaxLevel( (int)GameCtrl.COL_ALL_MAGIC.ALL_ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_AllAttackMagicLevel, -1, getMaxLevel( DATA.MAGIC_ALL_ATK ), 0, true );
   }
   //全体攻撃魔法を-5する
   private void onAllAttackMagicSub5Button()
   {
-    addStatus( ref m_SaveData.m_AllAttackMagicLevel, -5, getMaxLevel( (int)GameCtrl.COL_ALL_MAGIC.ALL_ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_AllAttackMagicLevel, -5, getMaxLevel( DATA.MAGIC_ALL_ATK ), 0, true );
   }
   //全体攻撃魔法を-10する
   private void onAllAttackMagicSub10Button()
   {
-    addStatus( ref m_SaveData.m_AllAttackMagicLevel, -10, getMaxLevel( (int)GameCtrl.COL_ALL_MAGIC.ALL_ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_AllAttackMagicLevel, -10, getMaxLevel( DATA.MAGIC_ALL_ATK ), 0, true );
   }
 
   //城壁を+1する
   private void onWallAdd1Button()
   {
     // The wall level has a floor of 1.
-    addStatus( ref m_SaveData.m_WallLevel, 1, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_WALL.HP ), 1, true );
+    addStatus( ref m_SaveData.m_WallLevel, 1, getMaxLevel( DATA.HP ), 1, true );
   }
   //城壁を+5する
   private void onWallAdd5Button()
   {
-    addStatus( ref m_SaveData.m_WallLevel, 5, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_WALL.HP ), 1, true );
+    addStatus( ref m_SaveData.m_WallLevel, 5, getMaxLevel( DATA.HP ), 1, true );
   }
   //城壁を+10する
   private void onWallAdd10Button()
   {
-    addStatus( ref m_SaveData.m_WallLevel, 10, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_WALL.HP ), 1, true );
+    addStatus( ref m_SaveData.m_WallLevel, 10, getMaxLevel( DATA.HP ), 1, true );
   }
   //城壁を-1する
   private void onWallSub1Button()
   {
-    addStatus( ref m_SaveData.m_WallLevel, -1, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_WALL.HP ), 1, true );
+    addStatus( ref m_SaveData.m_WallLevel, -1, getMaxLevel( DATA.HP ), 1, true );
   }
   //城壁を-5する
   private void onWallSub5Button()
   {
-    addStatus( ref m_SaveData.m_WallLevel, -5, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_WALL.HP ), 1, true );
+    addStatus( ref m_SaveData.m_WallLevel, -5, getMaxLevel( DATA.HP ), 1, true );
   }
   //城壁を-10する
   private void onWallSub10Button()
   {
-    addStatus( ref m_SaveData.m_WallLevel, -10, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_WALL.HP ), 1, true );
+    addStatus( ref m_SaveData.m_WallLevel, -10, getMaxLevel( DATA.HP ), 1, true );
   }
 
   //移動狙撃タワーをLv0にする
@@ -1316,63 +1316,63 @@ public class DebugSceneManager : BaseSceneManager
   {
     // Entry 0 of the ground trap levels is the trap; entry 1, the swamp, is changed by the slowly
     // buttons.
-    addStatus( ref m_SaveData.m_GroundTrapLevel[0], 1, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_TARAP_SPEED.ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_GroundTrapLevel[0], 1, getMaxLevel( DATA.TRAP_ATK ), 0, true );
   }
   //トラップを+5する
   private void onTrapAdd5Button()
   {
-    addStatus( ref m_SaveData.m_GroundTrapLevel[0], 5, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_TARAP_SPEED.ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_GroundTrapLevel[0], 5, getMaxLevel( DATA.TRAP_ATK ), 0, true );
   }
   //トラップを+10する
   private void onTrapAdd10Button()
   {
-    addStatus( ref m_SaveData.m_GroundTrapLevel[0], 10, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_TARAP_SPEED.ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_GroundTrapLevel[0], 10, getMaxLevel( DATA.TRAP_ATK ), 0, true );
   }
   //トラップを-1する
   private void onTrapSub1Button()
   {
-    addStatus( ref m_SaveData.m_GroundTrapLevel[0], -1, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_TARAP_SPEED.ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_GroundTrapLevel[0], -1, getMaxLevel( DATA.TRAP_ATK ), 0, true );
   }
   //トラップを-5する
   private void onTrapSub5Button()
   {
-    addStatus( ref m_SaveData.m_GroundTrapLevel[0], -5, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_TARAP_SPEED.ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_GroundTrapLevel[0], -5, getMaxLevel( DATA.TRAP_ATK ), 0, true );
   }
   //トラップを-10する
   private void onTrapSub10Button()
   {
-    addStatus( ref m_SaveData.m_GroundTrapLevel[0], -10, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_TARAP_SPEED.ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_GroundTrapLevel[0], -10, getMaxLevel( DATA.TRAP_ATK ), 0, true );
   }
 
   //爆発タワーを+1する
   private void onExplosiveAdd1Button()
   {
-    addStatus( ref m_SaveData.m_TowerAttackLevel[0], 1, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_TOWER_HINT.ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_TowerAttackLevel[0], 1, getMaxLevel( DATA.TOWER_ATK ), 0, true );
   }
   //爆発タワーを+5する
   private void onExplosiveAdd5Button()
   {
-    addStatus( ref m_SaveData.m_TowerAttackLevel[0], 5, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_TOWER_HINT.ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_TowerAttackLevel[0], 5, getMaxLevel( DATA.TOWER_ATK ), 0, true );
   }
   //爆発タワーを+10する
   private void onExplosiveAdd10Button()
   {
-    addStatus( ref m_SaveData.m_TowerAttackLevel[0], 10, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_TOWER_HINT.ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_TowerAttackLevel[0], 10, getMaxLevel( DATA.TOWER_ATK ), 0, true );
   }
   //爆発タワーを-1する
   private void onExplosiveSub1Button()
   {
-    addStatus( ref m_SaveData.m_TowerAttackLevel[0], -1, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_TOWER_HINT.ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_TowerAttackLevel[0], -1, getMaxLevel( DATA.TOWER_ATK ), 0, true );
   }
   //爆発タワーを-5する
   private void onExplosiveSub5Button()
   {
-    addStatus( ref m_SaveData.m_TowerAttackLevel[0], -5, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_TOWER_HINT.ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_TowerAttackLevel[0], -5, getMaxLevel( DATA.TOWER_ATK ), 0, true );
   }
   //爆発タワーを-10する
   private void onExplosiveSub10Button()
   {
-    addStatus( ref m_SaveData.m_TowerAttackLevel[0], -10, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_TOWER_HINT.ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_TowerAttackLevel[0], -10, getMaxLevel( DATA.TOWER_ATK ), 0, true );
   }
 
   //ショットタワーをLv0にする
@@ -1402,32 +1402,32 @@ public class DebugSceneManager : BaseSceneManager
   //スローリーを+1する
   private void onSlowlyAdd1Button()
   {
-    addStatus( ref m_SaveData.m_GroundTrapLevel[1], 1, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_MUDDY_SPEED.ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_GroundTrapLevel[1], 1, getMaxLevel( DATA.TRAP_DECREASE_SPEED ), 0, true );
   }
   //スローリーを+5する
   private void onSlowlyAdd5Button()
   {
-    addStatus( ref m_SaveData.m_GroundTrapLevel[1], 5, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_MUDDY_SPEED.ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_GroundTrapLevel[1], 5, getMaxLevel( DATA.TRAP_DECREASE_SPEED ), 0, true );
   }
   //スローリーを+10する
   private void onSlowlyAdd10Button()
   {
-    addStatus( ref m_SaveData.m_GroundTrapLevel[1], 10, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_MUDDY_SPEED.ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_GroundTrapLevel[1], 10, getMaxLevel( DATA.TRAP_DECREASE_SPEED ), 0, true );
   }
   //スローリーを-1する
   private void onSlowlySub1Button()
   {
-    addStatus( ref m_SaveData.m_GroundTrapLevel[1], -1, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_MUDDY_SPEED.ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_GroundTrapLevel[1], -1, getMaxLevel( DATA.TRAP_DECREASE_SPEED ), 0, true );
   }
   //スローリーを-5する
   private void onSlowlySub5Button()
   {
-    addStatus( ref m_SaveData.m_GroundTrapLevel[1], -5, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_MUDDY_SPEED.ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_GroundTrapLevel[1], -5, getMaxLevel( DATA.TRAP_DECREASE_SPEED ), 0, true );
   }
   //スローリーを-10する
   private void onSlowlySub10Button()
   {
-    addStatus( ref m_SaveData.m_GroundTrapLevel[1], -10, getMaxLevel( (int)GameCtrl.COL_ALL_CASTLE_MUDDY_SPEED.ATTACK ), 0, true );
+    addStatus( ref m_SaveData.m_GroundTrapLevel[1], -10, getMaxLevel( DATA.TRAP_DECREASE_SPEED ), 0, true );
   }
 
   //武器ID１を取得する
@@ -1908,19 +1908,19 @@ public class DebugSceneManager : BaseSceneManager
   {
     // Stop the current BGM first, so only one track is heard.
     onBgmStopButton();
-    GameCtrl.Instance.playBgm( (int)GameCtrl.SOUND_BGM.TITLE, true );
+    GameCtrl.Instance.playBgm( SOUND.BGM_TITLE, true );
   }
   //フィールドのBGMを再生する
   private void onBgmFieldButton()
   {
     onBgmStopButton();
-    GameCtrl.Instance.playBgm( (int)GameCtrl.SOUND_BGM.FIELD, true );
+    GameCtrl.Instance.playBgm( SOUND.BGM_FIELD, true );
   }
   //ボスのBGMを再生する
   private void onBgmBossButton()
   {
     onBgmStopButton();
-    GameCtrl.Instance.playBgm( (int)GameCtrl.SOUND_BGM.BOSS, true );
+    GameCtrl.Instance.playBgm( SOUND.BGM_BOSS, true );
   }
   //BGMを停止する
   private void onBgmStopButton()
@@ -1933,19 +1933,19 @@ public class DebugSceneManager : BaseSceneManager
   {
     // Stop any jingle still playing before starting the next one.
     onJingleStopButton();
-    GameCtrl.Instance.playJg( (int)GameCtrl.SOUND_JG.STAGE_CLEAR );
+    GameCtrl.Instance.playJg( SOUND.JG_CLEAR );
   }
   //ゲームオーバーのジングルを鳴らす
   private void onJingleGameOverButton()
   {
     onJingleStopButton();
-    GameCtrl.Instance.playJg( (int)GameCtrl.SOUND_JG.GAME_OVER );
+    GameCtrl.Instance.playJg( SOUND.JG_GAMEOVER );
   }
   //プレイ開始のジングルを鳴らす
   private void onJingleGameStartButton()
   {
     onJingleStopButton();
-    GameCtrl.Instance.playJg( (int)GameCtrl.SOUND_JG.GAME_START );
+    GameCtrl.Instance.playJg( SOUND.JG_START );
   }
   //ジングルを停止する
   private void onJingleStopButton()
@@ -1956,62 +1956,62 @@ public class DebugSceneManager : BaseSceneManager
   //決定音を再生する
   private void onSeOkButton()
   {
-    GameCtrl.Instance.playSe( (int)GameCtrl.SE_SETTING.SYS_OK );
+    GameCtrl.Instance.playSe( SOUND.SE_OK );
   }
   //キャンセル音を再生する
   private void onSeCancelButton()
   {
-    GameCtrl.Instance.playSe( (int)GameCtrl.SE_SETTING.SYS_CANCEL );
+    GameCtrl.Instance.playSe( SOUND.SE_CANCEL );
   }
   //スキル登録時の音を再生する
   private void onSeSkillMaxButton()
   {
-    GameCtrl.Instance.playSe( (int)GameCtrl.SE_SETTING.SYS_SKILL_MAX );
+    GameCtrl.Instance.playSe( SOUND.SE_SKILL_MAX );
   }
   //炎魔法使用時の音を再生する
   private void onSeFireMagicButton()
   {
-    GameCtrl.Instance.playSe( (int)GameCtrl.SE_SETTING.SYS_FIRE_MAGIC );
+    GameCtrl.Instance.playSe( SOUND.SE_USE_SKILL_A );
   }
   //氷魔法使用時の音を再生する
   private void onSeIceMagicButton()
   {
-    GameCtrl.Instance.playSe( (int)GameCtrl.SE_SETTING.SYS_ICE_MAGIC );
+    GameCtrl.Instance.playSe( SOUND.SE_USE_SKILL_B );
   }
   //風魔法使用時の音を再生する
   private void onSeWindMagicButton()
   {
-    GameCtrl.Instance.playSe( (int)GameCtrl.SE_SETTING.SYS_WIND_MAGIC );
+    GameCtrl.Instance.playSe( SOUND.SE_USE_SKILL_C );
   }
   //全体魔法使用時の音を再生する
   private void onSeAllMagicButton()
   {
-    GameCtrl.Instance.playSe( (int)GameCtrl.SE_SETTING.SYS_ALL_MAGIC );
+    GameCtrl.Instance.playSe( SOUND.SE_USE_SKILL_D );
   }
   //プレイヤー攻撃時の音を再生する
   private void onSePlayerAttackButton()
   {
-    GameCtrl.Instance.playSe( (int)GameCtrl.SE_SETTING.SYS_PLAYER_ATTACK );
+    GameCtrl.Instance.playSe( SOUND.SE_PLAYER_ATTACK );
   }
   //敵攻撃時の音を再生する
   private void onSeEnemyAttackButton()
   {
-    GameCtrl.Instance.playSe( (int)GameCtrl.SE_SETTING.SYS_ENEMY_ATTACK );
+    GameCtrl.Instance.playSe( SOUND.SE_ENEMY_ATTACK );
   }
   //プレイヤーダメージ時の音を再生する
   private void onSePlayerDamageButton()
   {
-    GameCtrl.Instance.playSe( (int)GameCtrl.SE_SETTING.SYS_PLAYER_DAMAGE );
+    GameCtrl.Instance.playSe( SOUND.SE_PLAYER_DAMAGE );
   }
   //敵ダメージ時の音を再生する
   private void onSeEnemyDamageButton()
   {
-    GameCtrl.Instance.playSe( (int)GameCtrl.SE_SETTING.SYS_ENEMY_DAMAGE );
+    GameCtrl.Instance.playSe( SOUND.SE_ENEMY_DAMAGE );
   }
   //装備買う時の音を再生する
   private void onSeEquipBuy()
   {
-    GameCtrl.Instance.playSe( (int)GameCtrl.SE_SETTING.SYS_EQUIP_BUY );
+    GameCtrl.Instance.playSe( SOUND.SE_EQUIPED_BUY );
   }
   //効果音のON・OFF切り替えボタンを押した時のコールバック
   private void onSoundSwitchButton()

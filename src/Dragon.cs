@@ -174,7 +174,7 @@ public class Dragon : Boss
 
 		GameObject	obj		= ObjectManager.createGameObject( type );
 		obj.GetComponent<BulletDragonFire>().setParam( pos, m_Data.m_Atk, c_ShotSpeed );
-		GameCtrl.Instance.playSe( GameDefine.SE.BOSS_SHOT );
+		GameCtrl.Instance.playSe( SOUND.SE_ENEMY_ATTACK );
 		return;
 	}
 	//	-----------------------------------------------------------

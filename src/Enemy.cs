@@ -95,10 +95,10 @@ public abstract class Enemy : BaseObject {
 		m_BoxCollider = GetComponent<BoxCollider>();
 		m_Shadow = transform.FindChild("shadow").gameObject;
 		m_FatalPos = transform.FindChild("FatalPos").gameObject;
-		m_FieldBorderTop = GameCtrl.Instance.getNumDefine((int)GameCtrl.ePARAM.FieldBorderTop);
-		m_FieldBorderBottom = GameCtrl.Instance.getNumDefine((int)GameCtrl.ePARAM.FieldBorderBottom);
-		m_FieldBorderRight = GameCtrl.Instance.getNumDefine((int)GameCtrl.ePARAM.FieldBorderRight);
-		m_FieldBorderLeft = GameCtrl.Instance.getNumDefine((int)GameCtrl.ePARAM.FieldBorderLeft);
+		m_FieldBorderTop = GameCtrl.Instance.getNumDefine(GAME_DEFINE.FIELD_TOP);
+		m_FieldBorderBottom = GameCtrl.Instance.getNumDefine(GAME_DEFINE.FIELD_BOTTOM);
+		m_FieldBorderRight = GameCtrl.Instance.getNumDefine(GAME_DEFINE.FIELD_RIGHT);
+		m_FieldBorderLeft = GameCtrl.Instance.getNumDefine(GAME_DEFINE.FIELD_LEFT);
 	}
 
 	/// <summary>
@@ -227,9 +227,9 @@ public abstract class Enemy : BaseObject {
 			m_Damage += damage;
 			if (damage > 0) {
 				if (is_magic) {
-					GameCtrl.Instance.playSe((int)eSE.MAGIC_ATTACK);
+					GameCtrl.Instance.playSe(SOUND.SE_ENEMY_DAMAGE);
 				} else {
-					GameCtrl.Instance.playSe((int)eSE.NORMAL_ATTACK);
+					GameCtrl.Instance.playSe(SOUND.SE_ENEMY_DAMAGE);
 				}
 			}
 		}
@@ -494,7 +494,7 @@ public abstract class Enemy : BaseObject {
 			m_KnockBack = bullet.m_KnockBackRange - bullet.m_KnockBackRange * m_KnockBackRegistRate / GameCtrl.FIXED_DECIMAL;
 			// A critical hit doubles damage and shows the first hidden message from the shared
 			// pool. If none is free, no message appears.
-			int isCri = Random.Range(0, GameCtrl.Instance.getNumDefine((int)GameCtrl.ePARAM.MaxCriticalRand)) < bullet.m_CriticalRate ? 2 : 1;
+			int isCri = Random.Range(0, GameCtrl.Instance.getNumDefine(GAME_DEFINE.RATE_MAX)) < bullet.m_CriticalRate ? 2 : 1;
 			addDamageFromBullets(bullet.m_Pow * isCri);
 			if (isCri > 1) {
 				foreach (FatalMessage fatal_message in m_FatalObjList) {

@@ -128,8 +128,8 @@ public class FamilyAdManager : MonoBehaviourEx
 		Logger.log("*** RegistFailed: " + 
 					nobj.head.state.ToString());
 
-		if( (nobj.head.err_code == ResultAPI.ErrSessionNotFound) ||
-			(nobj.head.err_code == ResultAPI.ErrSessionExpired) )
+		if( (nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED) ||
+			(nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED) )
 		{	// セッションIDが無効の場合は新しくセッションを発行
 			// _isConnecting is cleared here and on the final retry dialog, but stays true on the
 			// first retry dialog so the caller keeps waiting.
@@ -140,13 +140,13 @@ public class FamilyAdManager : MonoBehaviourEx
 		{
 			if(NetworkCtrl.Instance.m_ConnectFailedCount <= 1)
 			{
-				gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.YESNO, 
+				gameCtrl.showDialog(DIALOG.CONNECT_ERROR, 
 									GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
 			}
 			else
 			{
 				_isConnecting = false;
-				gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.YESNO_SKIP, 
+				gameCtrl.showDialog(DIALOG.CONNECT_ERROR_TITLE_BACK, 
 									GameCtrl.DIALOG_PHASE.CONNECT_ERROR_TITLE);
 			}
 		}

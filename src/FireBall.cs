@@ -18,7 +18,7 @@ public class FireBall : MagicBase {
         // 発射前
         if (m_Delay == 0)
         {
-            GameCtrl.Instance.playSe((int)GameCtrl.SE.FIRE_BALL_CAST);
+            GameCtrl.Instance.playSe(SOUND.SE_USE_SKILL_A);
             setNextState(STATE.PLAY);
         }
         else
@@ -36,7 +36,7 @@ public class FireBall : MagicBase {
         {
             GameObject temp = ObjectManager.createGameObject(FireBall.c_FireBarnPrefabName);
             temp.GetComponent<FireBallBarn>().setParam(pos.x, pos.y, m_Pow, m_BarnTime);
-            GameCtrl.Instance.playSe((int)GameCtrl.SE.FIRE_BALL_BURN);
+            GameCtrl.Instance.playSe(SOUND.SE_USE_SKILL_A2);
             setNextState(STATE.DEAD);
         }
     }

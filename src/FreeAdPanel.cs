@@ -30,7 +30,7 @@ public class FreeAdPanel : MonoBehaviourEx
 	{
 		GameCtrl gameCtrl = GameCtrl.Instance;
 		
-		gameCtrl.playSe((int)GameCtrl.SE.NOTIFICATION);
+		gameCtrl.playSe(SOUND.SE_OK);
 		{
 			// The player's m_DragonID is appended after "&u=" and closed with a slash to form the
 			// reward wall link.
@@ -55,7 +55,7 @@ public class FreeAdPanel : MonoBehaviourEx
 	{
 		GameCtrl gameCtrl = GameCtrl.Instance;
 		
-		gameCtrl.playSe((int)GameCtrl.SE.CANCEL);
+		gameCtrl.playSe(SOUND.SE_CANCEL);
 		
 		GameObject dialog = transform.FindChild("Dialog").gameObject;
 		TweenScale tweenScale = dialog.GetComponent<TweenScale>();

@@ -63,4 +63,5 @@ public class GAME_DEFINE
 	public const int ENEMY_POP_LIMIT = 34;
 	public const int ENEMY_POP_LIMIT_RELIEVE = 35;
 	public const int ARROW_PRE_CREATE_NUM = 36;
+	public const int GAME_TIMELIMIT_SPEED_UP_DIVIDE_SLIDER = 37;
 }

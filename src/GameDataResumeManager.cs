@@ -34,7 +34,7 @@ public class GameDataResumeManager : MonoBehaviourEx
 	private void showResumeFailedDialog()
 	{
 		GameCtrl gameCtrl = GameCtrl.Instance;
-		gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.BUTTON, 
+		gameCtrl.showDialog(DIALOG.CONNECT_ERROR, 
 							GameCtrl.DIALOG_PHASE.CONNECT_ERROR);
 	}
 	
@@ -127,19 +127,19 @@ public class GameDataResumeManager : MonoBehaviourEx
 		// The checks run in this order: session errors trigger a new session, unknown account and
 		// wrong password get their own dialogs, and everything else gets the generic error.
 		// err_code 0 shows nothing.
-		if( (nobj.head.err_code == ResultAPI.ErrSessionNotFound) ||
-			(nobj.head.err_code == ResultAPI.ErrSessionExpired) )
+		if( (nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED) ||
+			(nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED) )
 		{	// セッションIDが無効の場合は新しくセッションを発行
 			gameCtrl.SendMessage("onSessionFailed");
 		}
-		else if(nobj.head.err_code == ResultAPI.ErrDragonIDNotFound)
+		else if(nobj.head.err_code == NetworkCtrl.ERROR_ID_USER_NOTEXIST)
 		{
-			gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.RESUMEDATA_RETURN, 
+			gameCtrl.showDialog(DIALOG.RESUME_DATA_NODATA, 
 								GameCtrl.DIALOG_PHASE.CONNECT_ERROR);
 		}
-		else if(nobj.head.err_code == ResultAPI.ErrPasswordNotMatch)
+		else if(nobj.head.err_code == NetworkCtrl.ERROR_ID_USER_INVALID_PASSWORD)
 		{
-			gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.RESUMEDATA_MISS, 
+			gameCtrl.showDialog(DIALOG.INPUT_INVALID_PASSWORD, 
 								GameCtrl.DIALOG_PHASE.CONNECT_ERROR);
 		}
 		else if(nobj.head.err_code != 0)

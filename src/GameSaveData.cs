@@ -296,15 +296,15 @@ public class GameSaveData
     {
         m_unique_id = DecodeUniqueId(PlayerPrefs.GetString(SAVE_KEY_UNIQUE_ID)); 
         
-        this.m_SoundVolume = (this.m_SysSaveData.getInt((uint)SYS_SAVE_DATA_HEADER.VOLUME_FLAG_SOUND, 0) == 1);
-        this.m_BgmVolume = (this.m_SysSaveData.getInt((uint)SYS_SAVE_DATA_HEADER.VOLUME_FLAG_BGM, 0) == 1);
-        this.m_PushNotification = (this.m_SysSaveData.getInt((uint)SYS_SAVE_DATA_HEADER.PUSH_NOTIFICATION, 0) == 1);
-        this.m_EULAgreement = (this.m_SysSaveData.getInt((uint)SYS_SAVE_DATA_HEADER.EUL_AGREEMENT, 0) == 1);
-        this.m_IsUserRegist = (this.m_SysSaveData.getInt((uint)SYS_SAVE_DATA_HEADER.USER_REGIST, 0) == 1);
+        this.m_SoundVolume = (this.m_SysSaveData.getInt(SYS_SAVE.SOUND, 0) == 1);
+        this.m_BgmVolume = (this.m_SysSaveData.getInt(SYS_SAVE.BGM, 0) == 1);
+        this.m_PushNotification = (this.m_SysSaveData.getInt(SYS_SAVE.NOTIFICATION, 0) == 1);
+        this.m_EULAgreement = (this.m_SysSaveData.getInt(SYS_SAVE.TERMS, 0) == 1);
+        this.m_IsUserRegist = (this.m_SysSaveData.getInt(SYS_SAVE.IS_USER_REGIST, 0) == 1);
         // A missing entry reads as 0, so this flag loads as false even though the field starts at
         // true.
-        this.m_IsRegistCaution = (this.m_SysSaveData.getInt((uint)SYS_SAVE_DATA_HEADER.REGIST_CAUTION, 0) == 1);
-        this.m_IsGuardianAgree = (this.m_SysSaveData.getInt((uint)SYS_SAVE_DATA_HEADER.GUARDIAN_AGREE, 0) == 1);
+        this.m_IsRegistCaution = (this.m_SysSaveData.getInt(SYS_SAVE.SHOW_REGIST_CAUTION, 0) == 1);
+        this.m_IsGuardianAgree = (this.m_SysSaveData.getInt(SYS_SAVE.GUARDIAN_AGREE, 0) == 1);
     }
     
     /// <summary>
@@ -320,61 +320,61 @@ public class GameSaveData
         }
 
 
-        m_StageLevel = db.getInt((uint)SAVE_DATA_HEADER.STAGE_LEVEL, 0);
-        m_IsFinishPrologue = (db.getInt((uint)SAVE_DATA_HEADER.FINISH_PROLOGUE, 0) == 1);
+        m_StageLevel = db.getInt(SAVE.STAGE_LEVEL, 0);
+        m_IsFinishPrologue = (db.getInt(SAVE.PROLOGUE, 0) == 1);
 
-        m_TutorialNo = db.getInt((uint)SAVE_DATA_HEADER.TUTORIAL_NO, 0);
+        m_TutorialNo = db.getInt(SAVE.TUTORIAL_NO, 0);
 
-        m_Gold = db.getInt((uint)SAVE_DATA_HEADER.COIN, 0);
-        m_CrystalFree = db.getInt((uint)SAVE_DATA_HEADER.CRYSTAL_FREE, 0);
-        m_CrystalAndroid = db.getInt((uint)SAVE_DATA_HEADER.CRYSTAL_ANDROID, 0);
-        m_CrystaliOS = db.getInt((uint)SAVE_DATA_HEADER.CRYSTAL_IOS, 0);
-        m_CrystalOther = db.getInt((uint)SAVE_DATA_HEADER.CRYSTAL_OTHER, 0);
+        m_Gold = db.getInt(SAVE.GOLD, 0);
+        m_CrystalFree = db.getInt(SAVE.CRYSTAL_FREE, 0);
+        m_CrystalAndroid = db.getInt(SAVE.CRYSTAL_ANDROID, 0);
+        m_CrystaliOS = db.getInt(SAVE.CRYSTAL_IOS, 0);
+        m_CrystalOther = db.getInt(SAVE.CRYSTAL_OTHER, 0);
 
-        m_WeaponIdx = db.getInt((uint)SAVE_DATA_HEADER.WEAPON_INDEX, 0);
-        m_MagicType_1 = db.getInt((uint)SAVE_DATA_HEADER.MAGIC_TYPE_1, 0);
-        m_MagicType_2 = db.getInt((uint)SAVE_DATA_HEADER.MAGIC_TYPE_2, 0);
-        m_MagicType_3 = db.getInt((uint)SAVE_DATA_HEADER.MAGIC_TYPE_3, 0);
+        m_WeaponIdx = db.getInt(SAVE.EQUIP_WEAPON, 0);
+        m_MagicType_1 = db.getInt(SAVE.EQUIP_MAGIC_1, 0);
+        m_MagicType_2 = db.getInt(SAVE.EQUIP_MAGIC_2, 0);
+        m_MagicType_3 = db.getInt(SAVE.EQUIP_MAGIC_3, 0);
 
-        m_PlayerLevel = db.getInt((uint)SAVE_DATA_HEADER.PLAYER_LEVEL, 0);
-        m_Exp = db.getInt((uint)SAVE_DATA_HEADER.EXP, 0);
-        m_ShotPowLevel = db.getInt((uint)SAVE_DATA_HEADER.SHOT_POWER_LEVEL, 0);
-        m_ShotSpeedLevel = db.getInt((uint)SAVE_DATA_HEADER.SHOT_SPEED_LEVEL, 0);
-        m_knockBackLevel = db.getInt((uint)SAVE_DATA_HEADER.SHOT_KNOCKBACK_LEVEL, 0);
-        m_CriticalLevel = db.getInt((uint)SAVE_DATA_HEADER.SHOT_CRITICAL_LEVEL, 0);
-        m_MultiAttackLevel = db.getInt((uint)SAVE_DATA_HEADER.SHOT_MULTI_LEVEL, 0);
-        m_ExpIncreaseLevel = db.getInt((uint)SAVE_DATA_HEADER.EXP_BONUS_LEVEL, 0);
-        m_MagicLevel = db.getInt((uint)SAVE_DATA_HEADER.MAGIC_LEVEL, 0);
-        m_AllAttackMagicLevel = db.getInt((uint)SAVE_DATA_HEADER.MAGIC_SPECIAL_LEVEL, 0);
-        m_WallLevel = db.getInt((uint)SAVE_DATA_HEADER.WALL_LEVEL, 0);
-        m_TowerLevel = db.getInt((uint)SAVE_DATA_HEADER.TOWER_LEVEL, 0);
+        m_PlayerLevel = db.getInt(SAVE.LEVEL, 0);
+        m_Exp = db.getInt(SAVE.EXP, 0);
+        m_ShotPowLevel = db.getInt(SAVE.SHOT_POW_LEVEL, 0);
+        m_ShotSpeedLevel = db.getInt(SAVE.SHOT_SPEED_LEVEL, 0);
+        m_knockBackLevel = db.getInt(SAVE.SHOT_KNOCKBACK_LEVEL, 0);
+        m_CriticalLevel = db.getInt(SAVE.SHOT_CRITICAL_LEVEL, 0);
+        m_MultiAttackLevel = db.getInt(SAVE.SHOT_MULTI_LEVEL, 0);
+        m_ExpIncreaseLevel = db.getInt(SAVE.EXP_BONUS_LEVEL, 0);
+        m_MagicLevel = db.getInt(SAVE.MAGIC_LEVEL, 0);
+        m_AllAttackMagicLevel = db.getInt(SAVE.ALL_ATTACK_MAGIC_LEVEL, 0);
+        m_WallLevel = db.getInt(SAVE.WALL_LEVEL, 0);
+        m_TowerLevel = db.getInt(SAVE.TOWER_LEVEL, 0);
 
         int temp = 0;
         for (int i = 0; i < (int)MAGIC_TYPE.MAX; ++i)
         {
-            // The nine magic entries follow MAGIC_FIRE_SHORT_LEVEL in type-major order, three per
-            // type. For example, type 1, range 2 is offset 5. The header enum must keep this
+            // The nine magic entries follow SAVE.FIRE_SHORT_LEVEL in type-major order, three per
+            // type. For example, type 1, range 2 is offset 5. SAVE must keep this
             // order.
             temp = i * 3;
             for (int j = 0; j < (int)MAGIC_ATTACK_RANGE.MAX; ++j)
             {
-                m_AttackMagicLevel[i][j] = db.getInt((uint)SAVE_DATA_HEADER.MAGIC_FIRE_SHORT_LEVEL + (uint)(temp + j), 0);
+                m_AttackMagicLevel[i][j] = db.getInt(SAVE.FIRE_SHORT_LEVEL + (temp + j), 0);
             }
         }
         
         for (int i = 0; i < (int)TOWER_ATTACK_TYPE.MAX; ++i)
         {
-            m_TowerAttackLevel[i] = db.getInt((uint)SAVE_DATA_HEADER.TOWER_POWER_LEVEL + (uint)i, 0);
+            m_TowerAttackLevel[i] = db.getInt(SAVE.TOWER_BLAST_LEVEL + i, 0);
         }
         
         for (int i = 0; i < (int)GROUND_TRAP_TYPE.MAX; ++i)
         {
-            m_GroundTrapLevel[i] = db.getInt((uint)SAVE_DATA_HEADER.TRAP_POWER_LEVEL + (uint)i, 0);
+            m_GroundTrapLevel[i] = db.getInt(SAVE.TRAP_POWER_LEVEL + i, 0);
         }
         
         for (int i = 0; i < WEAPON_NUM_MAX; ++i)
         {
-            m_GetWeapon[i] = db.getInt((uint)SAVE_DATA_HEADER.WEAPON_NO_1 + (uint)i, 0);
+            m_GetWeapon[i] = db.getInt(SAVE.WEAPON_1 + i, 0);
         }
         
         initInGameData();
@@ -562,7 +562,7 @@ public class GameSaveData
     {
         // The limit counts free crystals and the current platform's paid crystals, not the other
         // platforms' paid balances.
-        return ((add + this.m_CrystalFree + getMsCrystal()) <= GameCtrl.Instance.getNumDefine((int)GameCtrl.NUM_DEFINE_TYPE.CRYSTAL_MAX));
+        return ((add + this.m_CrystalFree + getMsCrystal()) <= GameCtrl.Instance.getNumDefine(GAME_DEFINE.CRYSTAL_MAX));
     }
 
     public void addCrystal(int crystal)
@@ -622,16 +622,16 @@ public class GameSaveData
         PlayerPrefs.SetString(SAVE_KEY_UNIQUE_ID, CodeUniqueId(m_unique_id));
         PlayerPrefs.Save();
 
-        m_SysSaveData.setInt((uint)SYS_SAVE_DATA_HEADER.VOLUME_FLAG_SOUND, 0, (this.m_SoundVolume == true ? 1 : 0));
-        m_SysSaveData.setInt((uint)SYS_SAVE_DATA_HEADER.VOLUME_FLAG_BGM, 0, (this.m_BgmVolume == true ? 1 : 0));
+        m_SysSaveData.setInt(SYS_SAVE.SOUND, 0, (this.m_SoundVolume == true ? 1 : 0));
+        m_SysSaveData.setInt(SYS_SAVE.BGM, 0, (this.m_BgmVolume == true ? 1 : 0));
         
-        m_SysSaveData.setInt((uint)SYS_SAVE_DATA_HEADER.PUSH_NOTIFICATION, 0, (this.m_PushNotification == true ? 1 : 0));
+        m_SysSaveData.setInt(SYS_SAVE.NOTIFICATION, 0, (this.m_PushNotification == true ? 1 : 0));
 
-        m_SysSaveData.setInt((uint)SYS_SAVE_DATA_HEADER.EUL_AGREEMENT, 0, (this.m_EULAgreement == true ? 1 : 0));
-        m_SysSaveData.setInt((uint)SYS_SAVE_DATA_HEADER.USER_REGIST, 0, (this.m_IsUserRegist == true ? 1 : 0));
+        m_SysSaveData.setInt(SYS_SAVE.TERMS, 0, (this.m_EULAgreement == true ? 1 : 0));
+        m_SysSaveData.setInt(SYS_SAVE.IS_USER_REGIST, 0, (this.m_IsUserRegist == true ? 1 : 0));
 
-        m_SysSaveData.setInt((uint)SYS_SAVE_DATA_HEADER.REGIST_CAUTION, 0, (this.m_IsRegistCaution == true ? 1 : 0));
-        m_SysSaveData.setInt((uint)SYS_SAVE_DATA_HEADER.GUARDIAN_AGREE, 0, (this.m_IsGuardianAgree == true ? 1 : 0));
+        m_SysSaveData.setInt(SYS_SAVE.SHOW_REGIST_CAUTION, 0, (this.m_IsRegistCaution == true ? 1 : 0));
+        m_SysSaveData.setInt(SYS_SAVE.GUARDIAN_AGREE, 0, (this.m_IsGuardianAgree == true ? 1 : 0));
         
         Logger.log("GameSaveData::doSaveSystemData(  )", Logger.TYPE.WARN);
         // Only the system store is written to disk here; doSaveGameData only fills m_SaveData in
@@ -641,35 +641,35 @@ public class GameSaveData
     
     public bool doSaveGameData()
     {
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.STAGE_LEVEL, 0, m_StageLevel);
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.TUTORIAL_NO, 0, m_TutorialNo);
+        m_SaveData.setInt(SAVE.STAGE_LEVEL, 0, m_StageLevel);
+        m_SaveData.setInt(SAVE.TUTORIAL_NO, 0, m_TutorialNo);
 
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.FINISH_PROLOGUE, 0, (this.m_IsFinishPrologue == true ? 1 : 0));
+        m_SaveData.setInt(SAVE.PROLOGUE, 0, (this.m_IsFinishPrologue == true ? 1 : 0));
         
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.COIN, 0, m_Gold);
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.CRYSTAL_FREE, 0, m_CrystalFree);
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.CRYSTAL_ANDROID, 0, m_CrystalAndroid);
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.CRYSTAL_IOS, 0, m_CrystaliOS);
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.CRYSTAL_OTHER, 0, m_CrystalOther);
+        m_SaveData.setInt(SAVE.GOLD, 0, m_Gold);
+        m_SaveData.setInt(SAVE.CRYSTAL_FREE, 0, m_CrystalFree);
+        m_SaveData.setInt(SAVE.CRYSTAL_ANDROID, 0, m_CrystalAndroid);
+        m_SaveData.setInt(SAVE.CRYSTAL_IOS, 0, m_CrystaliOS);
+        m_SaveData.setInt(SAVE.CRYSTAL_OTHER, 0, m_CrystalOther);
         
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.WEAPON_INDEX, 0, m_WeaponIdx);
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.MAGIC_TYPE_1, 0, m_MagicType_1);
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.MAGIC_TYPE_2, 0, m_MagicType_2);
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.MAGIC_TYPE_3, 0, m_MagicType_3);
+        m_SaveData.setInt(SAVE.EQUIP_WEAPON, 0, m_WeaponIdx);
+        m_SaveData.setInt(SAVE.EQUIP_MAGIC_1, 0, m_MagicType_1);
+        m_SaveData.setInt(SAVE.EQUIP_MAGIC_2, 0, m_MagicType_2);
+        m_SaveData.setInt(SAVE.EQUIP_MAGIC_3, 0, m_MagicType_3);
         
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.PLAYER_LEVEL, 0, m_PlayerLevel);
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.EXP, 0, m_Exp);
+        m_SaveData.setInt(SAVE.LEVEL, 0, m_PlayerLevel);
+        m_SaveData.setInt(SAVE.EXP, 0, m_Exp);
         
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.SHOT_POWER_LEVEL, 0, m_ShotPowLevel);
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.SHOT_SPEED_LEVEL, 0, m_ShotSpeedLevel);
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.SHOT_KNOCKBACK_LEVEL, 0, m_knockBackLevel);
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.SHOT_CRITICAL_LEVEL, 0, m_CriticalLevel);
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.SHOT_MULTI_LEVEL, 0, m_MultiAttackLevel);
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.EXP_BONUS_LEVEL, 0, m_ExpIncreaseLevel);
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.MAGIC_LEVEL, 0, m_MagicLevel);
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.MAGIC_SPECIAL_LEVEL, 0, m_AllAttackMagicLevel);
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.WALL_LEVEL, 0, m_WallLevel);
-        m_SaveData.setInt((uint)SAVE_DATA_HEADER.TOWER_LEVEL, 0, m_TowerLevel);
+        m_SaveData.setInt(SAVE.SHOT_POW_LEVEL, 0, m_ShotPowLevel);
+        m_SaveData.setInt(SAVE.SHOT_SPEED_LEVEL, 0, m_ShotSpeedLevel);
+        m_SaveData.setInt(SAVE.SHOT_KNOCKBACK_LEVEL, 0, m_knockBackLevel);
+        m_SaveData.setInt(SAVE.SHOT_CRITICAL_LEVEL, 0, m_CriticalLevel);
+        m_SaveData.setInt(SAVE.SHOT_MULTI_LEVEL, 0, m_MultiAttackLevel);
+        m_SaveData.setInt(SAVE.EXP_BONUS_LEVEL, 0, m_ExpIncreaseLevel);
+        m_SaveData.setInt(SAVE.MAGIC_LEVEL, 0, m_MagicLevel);
+        m_SaveData.setInt(SAVE.ALL_ATTACK_MAGIC_LEVEL, 0, m_AllAttackMagicLevel);
+        m_SaveData.setInt(SAVE.WALL_LEVEL, 0, m_WallLevel);
+        m_SaveData.setInt(SAVE.TOWER_LEVEL, 0, m_TowerLevel);
 
         int temp = 0;
         for (int i = 0; i < (int)MAGIC_TYPE.MAX; ++i)
@@ -677,23 +677,23 @@ public class GameSaveData
             temp = i * 3;
             for (int j = 0; j < (int)MAGIC_ATTACK_RANGE.MAX; ++j)
             {
-                m_SaveData.setInt((uint)SAVE_DATA_HEADER.MAGIC_FIRE_SHORT_LEVEL + (uint)(temp + j), 0, m_AttackMagicLevel[i][j]);
+                m_SaveData.setInt(SAVE.FIRE_SHORT_LEVEL + (temp + j), 0, m_AttackMagicLevel[i][j]);
             }
         }
         
         for (int i = 0; i < (int)TOWER_ATTACK_TYPE.MAX; ++i)
         {
-            m_SaveData.setInt((uint)SAVE_DATA_HEADER.TOWER_POWER_LEVEL + (uint)i, 0, m_TowerAttackLevel[i]);
+            m_SaveData.setInt(SAVE.TOWER_BLAST_LEVEL + i, 0, m_TowerAttackLevel[i]);
         }
         
         for (int i = 0; i < (int)GROUND_TRAP_TYPE.MAX; ++i)
         {
-            m_SaveData.setInt((uint)SAVE_DATA_HEADER.TRAP_POWER_LEVEL + (uint)i, 0, m_GroundTrapLevel[i]);
+            m_SaveData.setInt(SAVE.TRAP_POWER_LEVEL + i, 0, m_GroundTrapLevel[i]);
         }
         
         for (int i = 0; i < WEAPON_NUM_MAX; ++i)
         {
-            m_SaveData.setInt((uint)SAVE_DATA_HEADER.WEAPON_NO_1 + (uint)i, 0, m_GetWeapon[i]);
+            m_SaveData.setInt(SAVE.WEAPON_1 + i, 0, m_GetWeapon[i]);
         }
         
         Logger.log("GameSaveData::doSaveGameData(  )", Logger.TYPE.WARN);

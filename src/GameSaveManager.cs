@@ -67,8 +67,8 @@ public class GameSaveManager : MonoBehaviourEx
 		GameCtrl gameCtrl = GameCtrl.Instance;
 		GameCtrl.Instance.showConnectPanel(false);
 
-		if( (nobj.head.err_code == ResultAPI.ErrSessionNotFound) ||
-			(nobj.head.err_code == ResultAPI.ErrSessionExpired) )
+		if( (nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED) ||
+			(nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED) )
 		{	// セッションIDが無効の場合は新しくセッションを発行
 			GameCtrl.Instance.SendMessage("onSessionFailed");
 		}
@@ -79,12 +79,12 @@ public class GameSaveManager : MonoBehaviourEx
 			gameCtrl.m_FinishSave = false;
 			if(NetworkCtrl.Instance.m_ConnectFailedCount <= 1)
 			{
-				gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.YESNO, 
+				gameCtrl.showDialog(DIALOG.CONNECT_ERROR, 
 									GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
 			}
 			else
 			{
-				gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.YESNO_SKIP, 
+				gameCtrl.showDialog(DIALOG.CONNECT_ERROR_TITLE_BACK, 
 									GameCtrl.DIALOG_PHASE.CONNECT_ERROR_TITLE);
 			}
 		}

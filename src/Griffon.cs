@@ -228,12 +228,12 @@ public class Griffon : Boss
 	{
 		Vector3 pos = getShotPos();
 
-		string name = GameCtrl.Instance.m_DBGameObj.getStr( m_Data.m_BulletIdx, DBDefine.GAME_OBJ_DATA_PREFAB_NAME_FIELD_IDX );
+		string name = GameCtrl.Instance.m_DBGameObj.getStr( m_Data.m_BulletIdx, GAME_OBJ.FNAME );
 		GameObject obj = ObjectManager.createGameObject( name );
 		obj.GetComponent< EnemyBullet >().setParam( pos, m_Data.m_Atk, c_ShotSpeed );
 
 		// SEを鳴らす
-		GameCtrl.Instance.playSe( ( int )SoundCtrl.SE.SE_SHOT );
+		GameCtrl.Instance.playSe( SOUND.SE_ENEMY_ATTACK );
 	}
 
 

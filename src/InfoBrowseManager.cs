@@ -73,8 +73,8 @@ public class InfoBrowseManager : MonoBehaviourEx
 		// Invalid or expired sessions are handed to GameCtrl to open a new session. Other nonzero
 		// codes get a retry dialog, which becomes the skip-capable variant once the fail count
 		// exceeds 1.
-		if( (nobj.head.err_code == ResultAPI.ErrSessionNotFound) ||
-			(nobj.head.err_code == ResultAPI.ErrSessionExpired) )
+		if( (nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED) ||
+			(nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED) )
 		{	// セッションIDが無効の場合は新しくセッションを発行
 			gameCtrl.SendMessage("onSessionFailed");
 		}
@@ -82,12 +82,12 @@ public class InfoBrowseManager : MonoBehaviourEx
 		{
 			if(NetworkCtrl.Instance.m_ConnectFailedCount <= 1)
 			{
-				gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.YESNO, 
+				gameCtrl.showDialog(DIALOG.CONNECT_ERROR, 
 									GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
 			}
 			else
 			{
-				gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.YESNO_SKIP, 
+				gameCtrl.showDialog(DIALOG.CONNECT_ERROR_TITLE_BACK, 
 									GameCtrl.DIALOG_PHASE.CONNECT_ERROR_TITLE);
 			}
 		}

@@ -83,8 +83,8 @@ public class InquiryManager : MonoBehaviourEx
 
 		// The retry dialog switches to the skip variant when m_ConnectFailedCount exceeds 1.
 		// err_code 0 falls through with no dialog.
-		if( (nobj.head.err_code == ResultAPI.ErrSessionNotFound) ||
-			(nobj.head.err_code == ResultAPI.ErrSessionExpired) )
+		if( (nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED) ||
+			(nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED) )
 		{	// セッションIDが無効の場合は新しくセッションを発行
 			gameCtrl.SendMessage("onSessionFailed");
 		}
@@ -92,12 +92,12 @@ public class InquiryManager : MonoBehaviourEx
 		{
 			if(NetworkCtrl.Instance.m_ConnectFailedCount <= 1)
 			{
-				gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.YESNO, 
+				gameCtrl.showDialog(DIALOG.CONNECT_ERROR, 
 									GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
 			}
 			else
 			{
-				gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.YESNO_SKIP, 
+				gameCtrl.showDialog(DIALOG.CONNECT_ERROR_TITLE_BACK, 
 									GameCtrl.DIALOG_PHASE.CONNECT_ERROR_TITLE);
 			}
 		}

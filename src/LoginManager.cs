@@ -108,19 +108,19 @@ public class LoginManager : MonoBehaviourEx
 			// retry dialog escalates to one with an exit choice once the fail count exceeds 1.
 			if(! gameCtrl.m_GameSaveData.m_EULAgreement)
 			{
-				gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.BUTTON, 
+				gameCtrl.showDialog(DIALOG.CONNECT_ERROR, 
 									GameCtrl.DIALOG_PHASE.GETUNIQUEID_RETRY);
 			}
 			else
 			{
 				if(NetworkCtrl.Instance.m_ConnectFailedCount <= 1)
 				{
-					gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.YESNO, 
+					gameCtrl.showDialog(DIALOG.CONNECT_ERROR, 
 										GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
 				}
 				else
 				{
-					gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.YESNO_EXIT, 
+					gameCtrl.showDialog(DIALOG.CONNECT_ERROR_EXIT, 
 										GameCtrl.DIALOG_PHASE.CONNECT_ERROR_EXIT);
 				}
 			}
@@ -201,7 +201,7 @@ public class LoginManager : MonoBehaviourEx
 			// A first-run restore prompt is shown only after a login has succeeded.
 			if(gameCtrl.m_IsFirstGameDateResume)
 			{
-				gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.YESNO_INPUT, GameCtrl.DIALOG_PHASE.RESUMEDATA_INPUT);
+				gameCtrl.showDialog(DIALOG.RESUME_DATA_INPUT, GameCtrl.DIALOG_PHASE.RESUMEDATA_INPUT);
 			}
 		}
 		else if(! gameCtrl.m_GameSaveData.m_EULAgreement)
@@ -212,11 +212,11 @@ public class LoginManager : MonoBehaviourEx
 		{
 			if(NetworkCtrl.Instance.m_ConnectFailedCount <= 1)
 			{
-				gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.YESNO, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
+				gameCtrl.showDialog(DIALOG.CONNECT_ERROR, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
 			}
 			else
 			{
-				gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.YESNO_EXIT, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_EXIT);
+				gameCtrl.showDialog(DIALOG.CONNECT_ERROR_EXIT, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_EXIT);
 			}
 		}
 	}
@@ -240,11 +240,11 @@ public class LoginManager : MonoBehaviourEx
 			{
 				if(NetworkCtrl.Instance.m_ConnectFailedCount <= 1)
 				{
-					gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.YESNO, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
+					gameCtrl.showDialog(DIALOG.CONNECT_ERROR, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
 				}
 				else
 				{
-					gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.YESNO_EXIT, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_EXIT);
+					gameCtrl.showDialog(DIALOG.CONNECT_ERROR_EXIT, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_EXIT);
 				}
 			}
 		}
@@ -253,7 +253,7 @@ public class LoginManager : MonoBehaviourEx
 	private void showLoginFailedDialog()
 	{
 		GameCtrl gameCtrl = GameCtrl.Instance;
-		gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.BUTTON, GameCtrl.DIALOG_PHASE.LOGIN_RETRY);
+		gameCtrl.showDialog(DIALOG.CONNECT_ERROR, GameCtrl.DIALOG_PHASE.LOGIN_RETRY);
 	}
 
 	//! - POSTデータの準備成功時のイベント
@@ -286,8 +286,8 @@ public class LoginManager : MonoBehaviourEx
 		GameCtrl gameCtrl = GameCtrl.Instance;
 		gameCtrl.showConnectPanel(false);
 
-		if( (nobj.head.err_code == ResultAPI.ErrSessionNotFound) ||
-			(nobj.head.err_code == ResultAPI.ErrSessionExpired) )
+		if( (nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED) ||
+			(nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED) )
 		{	// セッションIDが無効の場合は新しくセッションを発行
 			gameCtrl.SendMessage("onSessionFailed");
 		}

@@ -67,8 +67,8 @@ public class MaintenanceCheckManager : MonoBehaviourEx
 		Logger.log("*** RegistFailed: " + 
 					nobj.head.state.ToString());
 
-		if( (nobj.head.err_code == ResultAPI.ErrSessionNotFound) ||
-			(nobj.head.err_code == ResultAPI.ErrSessionExpired) )
+		if( (nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED) ||
+			(nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED) )
 		{	// セッションIDが無効の場合は新しくセッションを発行
 			gameCtrl.SendMessage("onSessionFailed");
 		}
@@ -78,12 +78,12 @@ public class MaintenanceCheckManager : MonoBehaviourEx
 			// login.
 			if(NetworkCtrl.Instance.m_ConnectFailedCount <= 1)
 			{
-				gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.YESNO, 
+				gameCtrl.showDialog(DIALOG.CONNECT_ERROR, 
 									GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
 			}
 			else
 			{
-				gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.YESNO_EXIT, 
+				gameCtrl.showDialog(DIALOG.CONNECT_ERROR_EXIT, 
 									GameCtrl.DIALOG_PHASE.CONNECT_ERROR_EXIT);
 			}
 		}

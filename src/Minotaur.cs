@@ -56,7 +56,7 @@ public class Minotaur : Boss
 			m_SpriteAnimation.Play( c_AttackAnimeName );
 
 			// SEを鳴らす
-			GameCtrl.Instance.playSe( ( int )SoundCtrl.SE.SE_SHOT );
+			GameCtrl.Instance.playSe( SOUND.SE_ENEMY_ATTACK );
 		}
 	}
 

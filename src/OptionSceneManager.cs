@@ -258,7 +258,7 @@ public class OptionSceneManager : BaseSceneManager {
     /// </summary>
     void onBackButton() {
         // 効果音再生
-        GameCtrl.Instance.playSe((int)GameCtrl.SE.CANCEL);
+        GameCtrl.Instance.playSe(SOUND.SE_CANCEL);
 
         procBack();
     }
@@ -316,7 +316,7 @@ public class OptionSceneManager : BaseSceneManager {
         // openFrontWindow to a single panel.
         if ( openFrontWindow != null || isLicenceWebViewOpen == true ) return;
 
-        lGameCtrl.playSe((int)GameCtrl.SE.OK);
+        lGameCtrl.playSe(SOUND.SE_OK);
         lGameCtrl.openUserRegistDialog();
     }
 
@@ -325,7 +325,7 @@ public class OptionSceneManager : BaseSceneManager {
 
         if ( openFrontWindow != null || isLicenceWebViewOpen == true ) return;
 
-        lGameCtrl.playSe((int)GameCtrl.SE.OK);
+        lGameCtrl.playSe(SOUND.SE_OK);
 
         panelAccountSetting.SetActive(true);
         openFrontWindow = panelAccountSetting;
@@ -343,7 +343,7 @@ public class OptionSceneManager : BaseSceneManager {
 
         if ( openFrontWindow != null || isLicenceWebViewOpen == true ) return;
 
-        lGameCtrl.playSe((int)GameCtrl.SE.OK);
+        lGameCtrl.playSe(SOUND.SE_OK);
 
         panelShowCrystal.SetActive(true);
         openFrontWindow = panelShowCrystal;
@@ -359,7 +359,7 @@ public class OptionSceneManager : BaseSceneManager {
 
         if ( openFrontWindow != null || isLicenceWebViewOpen == true ) return;
 
-        lGameCtrl.playSe((int)GameCtrl.SE.OK);
+        lGameCtrl.playSe(SOUND.SE_OK);
 
         lGameCtrl.showDialog(16, GameCtrl.DIALOG_PHASE.RESUMEDATA_CAUTION);
     }
@@ -369,7 +369,7 @@ public class OptionSceneManager : BaseSceneManager {
 
         if ( openFrontWindow != null || isLicenceWebViewOpen == true ) return;
 
-        lGameCtrl.playSe((int)GameCtrl.SE.OK);
+        lGameCtrl.playSe(SOUND.SE_OK);
 
         panelInquiry.SetActive(true);
         openFrontWindow = panelInquiry;
@@ -382,7 +382,7 @@ public class OptionSceneManager : BaseSceneManager {
 
         if ( openFrontWindow != null || isLicenceWebViewOpen == true ) return;
 
-        lGameCtrl.playSe((int)GameCtrl.SE.OK);
+        lGameCtrl.playSe(SOUND.SE_OK);
 
         lGameCtrl.setDialogText(lGameCtrl.m_DragonID);
         lGameCtrl.showDialog(35, GameCtrl.DIALOG_PHASE.NONE);
@@ -393,7 +393,7 @@ public class OptionSceneManager : BaseSceneManager {
 
         if ( openFrontWindow != null || isLicenceWebViewOpen == true ) return;
 
-        lGameCtrl.playSe((int)GameCtrl.SE.OK);
+        lGameCtrl.playSe(SOUND.SE_OK);
 
         openLicenseWebView();
     }
@@ -404,10 +404,10 @@ public class OptionSceneManager : BaseSceneManager {
         if ( openFrontWindow != null || isLicenceWebViewOpen == true ) return;
 
         if ( in_isOn ) {
-            lGameCtrl.playSe((int)GameCtrl.SE.OK);
+            lGameCtrl.playSe(SOUND.SE_OK);
         }
         else {
-            lGameCtrl.playSe((int)GameCtrl.SE.CANCEL);
+            lGameCtrl.playSe(SOUND.SE_CANCEL);
         }
         
         // changeSoundVolume takes (SE, BGM). This handler keeps the current SE setting and changes
@@ -422,10 +422,10 @@ public class OptionSceneManager : BaseSceneManager {
         if ( openFrontWindow != null || isLicenceWebViewOpen == true ) return;
 
         if ( in_isOn ) {
-            lGameCtrl.playSe((int)GameCtrl.SE.OK);
+            lGameCtrl.playSe(SOUND.SE_OK);
         }
         else {
-            lGameCtrl.playSe((int)GameCtrl.SE.CANCEL);
+            lGameCtrl.playSe(SOUND.SE_CANCEL);
         }
         
         // Same parameter order as above: only SE changes and BGM keeps its current setting.
@@ -439,10 +439,10 @@ public class OptionSceneManager : BaseSceneManager {
         if ( openFrontWindow != null || isLicenceWebViewOpen == true ) return;
 
         if ( in_isOn ) {
-            lGameCtrl.playSe((int)GameCtrl.SE.OK);
+            lGameCtrl.playSe(SOUND.SE_OK);
         }
         else {
-            lGameCtrl.playSe((int)GameCtrl.SE.CANCEL);
+            lGameCtrl.playSe(SOUND.SE_CANCEL);
         }
         
         // The radio button is not updated here. onChangeNotification refreshes it from save data
@@ -459,21 +459,21 @@ public class OptionSceneManager : BaseSceneManager {
     void onChangeMailButton() {
         GameCtrl lGameCtrl = GameCtrl.Instance;
 
-        lGameCtrl.playSe((int)GameCtrl.SE.OK);
+        lGameCtrl.playSe(SOUND.SE_OK);
         lGameCtrl.showDialog(40, GameCtrl.DIALOG_PHASE.CHANGE_MAIL);
     }
     
     void onPasswordResetButton() {
         GameCtrl lGameCtrl = GameCtrl.Instance;
 
-        lGameCtrl.playSe((int)GameCtrl.SE.OK);
+        lGameCtrl.playSe(SOUND.SE_OK);
         lGameCtrl.showDialog(38, GameCtrl.DIALOG_PHASE.RESET_PASS);
     }
     
     void onSelectAnnounceButton(RadioButton in_radioButton, bool in_isOn) {
         GameCtrl lGameCtrl = GameCtrl.Instance;
 
-        lGameCtrl.playSe((int)GameCtrl.SE.OK);
+        lGameCtrl.playSe(SOUND.SE_OK);
         lGameCtrl.GetComponent<OptionManager>().setAnnounce(in_isOn);
     }
     
@@ -486,21 +486,21 @@ public class OptionSceneManager : BaseSceneManager {
     void onAccountSettingCloseButton() {
         GameCtrl lGameCtrl = GameCtrl.Instance;
 
-        lGameCtrl.playSe((int)GameCtrl.SE.CANCEL);
+        lGameCtrl.playSe(SOUND.SE_CANCEL);
         procBack();
     }
 
     void onInquiryCloseButton() {
         GameCtrl lGameCtrl = GameCtrl.Instance;
 
-        lGameCtrl.playSe((int)GameCtrl.SE.CANCEL);
+        lGameCtrl.playSe(SOUND.SE_CANCEL);
         procBack();
     }
 
     void onPossessionCrystalCloseButton() {
         GameCtrl lGameCtrl = GameCtrl.Instance;
 
-        lGameCtrl.playSe((int)GameCtrl.SE.CANCEL);
+        lGameCtrl.playSe(SOUND.SE_CANCEL);
         procBack();
     }
 

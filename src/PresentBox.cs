@@ -19,7 +19,7 @@ public class PresentBox : InfomationBoxBase
 	{
 		GameCtrl gameCtrl = GameCtrl.Instance;
 		
-		gameCtrl.playSe((int)GameCtrl.SE.NOTIFICATION);
+		gameCtrl.playSe(SOUND.SE_OK);
 		
 		//プレゼントの取得をしているか
 		if ((false == string.IsNullOrEmpty(gameCtrl.m_SessionID)) && (false == string.IsNullOrEmpty(gameCtrl.m_DragonID)))

@@ -168,11 +168,11 @@ public class PresentManager: MonoBehaviourEx
 
 		if(nobj.head.err_code == 100 || nobj.head.err_code == 102){
 			gameCtrl.SendMessage("onSessionFailed");
-		}else if(nobj.head.err_code != (uint)ResultCode.OK){
+		}else if(nobj.head.err_code != NetworkCtrl.ERROR_ID_NONE){
 			if(NetworkCtrl.Instance.m_ConnectFailedCount <= 1){
-				gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.AGAIN, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
+				gameCtrl.showDialog(DIALOG.CONNECT_ERROR, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
 			}else{
-				gameCtrl.showDialog(GameCtrl.DIALOG_TYPE.NOTICE, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_TITLE);
+				gameCtrl.showDialog(DIALOG.CONNECT_ERROR_TITLE_BACK, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_TITLE);
 			}
 		}
 	}

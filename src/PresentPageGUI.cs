@@ -343,7 +343,7 @@ public class PresentPageGUI : MonoBehaviourEx
 	//「左矢印」ページ切り替えを押下
 	private void onPageSwitchLeftButton()
 	{
-		GameCtrl.Instance.playSe((int)GameCtrl.SE.NOTIFICATION);
+		GameCtrl.Instance.playSe(SOUND.SE_OK);
 		
 		if (_showPageNo > 1)
 		{
@@ -360,7 +360,7 @@ public class PresentPageGUI : MonoBehaviourEx
 	{
 		// The end page is refreshed before the bound check so newly received gifts can be reached.
 		setEndPageNo();
-		GameCtrl.Instance.playSe((int)GameCtrl.SE.NOTIFICATION);
+		GameCtrl.Instance.playSe(SOUND.SE_OK);
 		
 		if (_showPageNo < _endPageNo)
 		{

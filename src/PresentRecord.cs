@@ -283,7 +283,7 @@ public class PresentRecord : MonoBehaviourEx
 	// プレゼントを受け取る
 	private void onGetPresentButton()
 	{
-		GameCtrl.Instance.playSe((int)GameCtrl.SE.NOTIFICATION);
+		GameCtrl.Instance.playSe(SOUND.SE_OK);
 		
 		// Claiming is handed to the manager, which is expected to call receive() when it succeeds.
 		manager.onPresentGetButtonIndex(this);

@@ -105,7 +105,7 @@ public class PresentSceneManager : BaseSceneManager {
 		case PHASE.INIT:
 				{
 					string strJson = Json.Serialize(ctrl.m_GameSaveData.getGameDataDic());
-					this.networkPresentManager.startUpdatePresent(ctrl.m_GameSaveData.getGameData(), strJson);
+					this.networkPresentManager.startUpdatePresent(ctrl.m_GameSaveData.getGameData(), strJson, null);
 					this.changePhase(PHASE.CONNECT);
 				}
 				break;
@@ -305,10 +305,10 @@ public class PresentSceneManager : BaseSceneManager {
 		int val;
 		
 		// 所持ゴールド.
-		int maxGold = ctrl.getNumDefine(GameDefine.NUM_DEFINE.MAX_GOLD);
+		int maxGold = ctrl.getNumDefine(GAME_DEFINE.GOLD_MAX);
 		obj = this.playerState.transform.FindChild("Coin").gameObject;
 		obj = obj.transform.FindChild("Num").gameObject;
-		val = ctrl.m_GameSaveData.getGold(GameSaveData.MONEY_TYPE.ALL);
+		val = ctrl.m_GameSaveData.getGold(GameSaveData.MONEY_TYPE.ALL, false);
 		// Shown value is capped at the game-defined maximum; the saved balance itself is not
 		// changed.
 		if(val > maxGold) {
@@ -317,7 +317,7 @@ public class PresentSceneManager : BaseSceneManager {
 		(obj.GetComponent<UILabel>() as UILabel).text = val.ToString();
 		
 		// 所持クリスタル.
-		int maxCyrstal = ctrl.getNumDefine(GameDefine.NUM_DEFINE.MAX_CRYSTAL);
+		int maxCyrstal = ctrl.getNumDefine(GAME_DEFINE.CRYSTAL_MAX);
 		obj = this.playerState.transform.FindChild("Crystal").gameObject;
 		obj = obj.transform.FindChild("Num").gameObject;
 		val = ctrl.m_GameSaveData.getCrystal(GameSaveData.MONEY_TYPE.ALL);
@@ -479,21 +479,21 @@ public class PresentSceneManager : BaseSceneManager {
 	private void onReceiveDialogOkButton()
 	{
 		GameCtrl ctrl = GameCtrl.Instance;
-		ctrl.playSe(GameSoundDefine.PRESENT_RECEIVE_SE);
+		ctrl.playSe(SOUND.SE_OK);
 		base.StartCoroutine("closeReceiveDialog");
 	}
 	
 	private void onReceiveDialogCloseButton()
 	{
 		GameCtrl ctrl = GameCtrl.Instance;
-		ctrl.playSe(GameSoundDefine.PAGE_TRANS_SE);
+		ctrl.playSe(SOUND.SE_CANCEL);
 		base.StartCoroutine("closeReceiveDialog");
 	}
 	
 	private void  procBack()
 	{
 		GameCtrl ctrl = GameCtrl.Instance;
-		ctrl.playSe(GameSoundDefine.PAGE_TRANS_SE);
+		ctrl.playSe(SOUND.SE_CANCEL);
 
 		// 受け取りダイアログを表示中でなければ.
 		if(!NGUITools.GetActive(this.receiveDialog.transform.parent.gameObject)) {
@@ -511,7 +511,7 @@ public class PresentSceneManager : BaseSceneManager {
 	private void onPresentGetAllButton()
 	{
 		GameCtrl ctrl = GameCtrl.Instance;
-		ctrl.playSe(GameSoundDefine.PRESENT_RECEIVE_SE);
+		ctrl.playSe(SOUND.SE_OK);
 
 		// 待機状態ならば.
 		if(this.m_CurrentPhase == (int)PHASE.MAIN) {

@@ -45,7 +45,7 @@ public class PrologueSceneManager : BaseSceneManager
 				{
 					// NONE is left in the same frame, so setUp and the BGM run once per init.
 					this.m_ScriptSystem.GetComponent<ScriptCtrl>().setUp("db_prologue", this);
-					GameCtrl.Instance.playBgm(GameSoundDefine.PROLOGUE_BGM);
+					GameCtrl.Instance.playBgm(SOUND.BGM_PROLOGUE, true);
 					this.changePhase(PHASE.MAIN);
 				}
                 break;

@@ -216,7 +216,7 @@ public class Rich : Boss
 		if( m_IsSoulsAppeared == true
 		&&	UnityEngine.Random.Range( 0, GameCtrl.m_RateMax ) < c_ChangeWaitRate ){
 			// 名前を取得しろだぜ☆（＾～＾）
-			string	name = GameCtrl.Instance.m_DBGameObj.getStr( 44, DBDefine.GAME_OBJ_DATA_PREFAB_NAME_FIELD_IDX );
+			string	name = GameCtrl.Instance.m_DBGameObj.getStr( 44, GAME_OBJ.FNAME );
 			Vector3	pos = Vector3.zero;
 			// ソウルぜ☆
 			foreach( GameObject soul in m_Souls ){
@@ -233,13 +233,13 @@ public class Rich : Boss
 			// 通常弾を撃つぜ★（＾～＾）☆
 			Vector3 pos = getShotPos();
 
-			string name = GameCtrl.Instance.m_DBGameObj.getStr( m_Data.m_BulletIdx, DBDefine.GAME_OBJ_DATA_PREFAB_NAME_FIELD_IDX );
+			string name = GameCtrl.Instance.m_DBGameObj.getStr( m_Data.m_BulletIdx, GAME_OBJ.FNAME );
 			GameObject	setObject = ObjectManager.createGameObject( name );
 			setObject.GetComponent< BulletBlade >().setParam( pos, m_Data.m_Atk, c_ShotSpeed );
 		}
 
 		// SEを鳴らす
-		GameCtrl.Instance.playSe( ( int )SoundCtrl.SE.SE_SHOT );
+		GameCtrl.Instance.playSe( SOUND.SE_ENEMY_ATTACK );
 	}
 
 	// 明滅開始

@@ -13,6 +13,7 @@ public class SOUND
 	public	const	int	BGM_TITLE		=1 ;
 	public	const	int	BGM_FIELD		=2 ;
 	public	const	int	BGM_BOSS		=3 ;
+	public	const	int	BGM_PROLOGUE		=1 ;		//　プロローグ（タイトルと同じ曲）
 	public	const	int	JG_CLEAR		=4 ;
 	public	const	int	JG_GAMEOVER		=5 ;
 	public	const	int	JG_START		=6 ;

@@ -116,7 +116,7 @@ public class Shiva : Boss
 			}
 
 			// SEを鳴らす
-			GameCtrl.Instance.playSe( ( int )SoundCtrl.SE.SE_SHOT );
+			GameCtrl.Instance.playSe( SOUND.SE_ENEMY_ATTACK );
 		}
 	}
 
@@ -183,7 +183,7 @@ public class Shiva : Boss
 		pos.x = 0.0f;
 		pos.y = 320.0f;
 
-		string name = GameCtrl.Instance.m_DBGameObj.getStr( m_Data.m_BulletIdx, DBDefine.GAME_OBJ_DATA_PREFAB_NAME_FIELD_IDX );
+		string name = GameCtrl.Instance.m_DBGameObj.getStr( m_Data.m_BulletIdx, GAME_OBJ.FNAME );
 		GameObject obj = ObjectManager.createGameObject( name );
 		obj.GetComponent< BulletShivaIce >().setParam( pos, m_Data.m_Atk, c_ShotSpeed );
 	}

@@ -31,7 +31,7 @@ public class SliderUpdater : MonoBehaviourEx
     GameCtrl  gctrl = GameCtrl.Instance;
     // The slider drops by 1/lp each frame, so it empties in lp frames. For example, lp 300 takes
     // about 5 s at 60 fps.
-    int       lp    = gctrl.getNumDefine( GameDefine.Id.GAME_TIMELIMIT_SPEED_UP_DIVIDE_SLIDER );
+    int       lp    = gctrl.getNumDefine( GAME_DEFINE.GAME_TIMELIMIT_SPEED_UP_DIVIDE_SLIDER );
 
     // スライダーの値を減らす値の計算
     m_AddValue      = 1.0f / lp;

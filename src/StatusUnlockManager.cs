@@ -11,6 +11,7 @@ public class StatusUnlockManager
         LOCK = 0,       // ロック（解除不可）
         UNLOCK = 1,     // アンロック（解除可能）
         OPENED = 2,     // 解除済み
+        INVALID = LOCK, // 解放条件を満たしていない（LOCKと同じ）
     }
 
     // 各ステータスのアンチェック
@@ -80,13 +81,13 @@ public class StatusUnlockManager
         case SkillTuneUpManager.PRODUCT_ID.ICE_TYPE_A:
             // Ice and wind type A never return LOCK. They are UNLOCK at level 0 or below and
             // OPENED at level 1 or more, with no prerequisite.
-            if(saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_ID.ICE][0] <= 0) {
+            if(saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_TYPE.TYPE_2][0] <= 0) {
                 return UNLOCK_STATE.UNLOCK;
             } else {
                 return UNLOCK_STATE.OPENED;
             }
         case SkillTuneUpManager.PRODUCT_ID.WIND_TYPE_A:
-            if(saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_ID.WIND][0] <= 0) {
+            if(saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_TYPE.TYPE_3][0] <= 0) {
                 return UNLOCK_STATE.UNLOCK;
             } else {
                 return UNLOCK_STATE.OPENED;
@@ -94,7 +95,7 @@ public class StatusUnlockManager
         case SkillTuneUpManager.PRODUCT_ID.FIRE_TYPE_B:
             // Each magic's level array is indexed by tier: [0] is type A, [1] is type B and [2] is
             // type C. Each tier here needs the previous tier's level plus a minimum mana level.
-            int[] fireArray = saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_ID.FIRE];
+            int[] fireArray = saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_TYPE.TYPE_1];
             if(fireArray[0] < 3 || saveData.m_MagicLevel < 5) {
                 return UNLOCK_STATE.LOCK; // 炎レベル3以上とマナ溜械Xべル5以上
             }
@@ -104,7 +105,7 @@ public class StatusUnlockManager
                 return UNLOCK_STATE.OPENED;
             }
         case SkillTuneUpManager.PRODUCT_ID.ICE_TYPE_B:
-            int[] iceArray = saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_ID.ICE];
+            int[] iceArray = saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_TYPE.TYPE_2];
             if(iceArray[0] < 3 || saveData.m_MagicLevel < 5) {
                 return UNLOCK_STATE.LOCK; // 氷レベル3以上とマナ溜械Xべル5以上
             }
@@ -114,7 +115,7 @@ public class StatusUnlockManager
                 return UNLOCK_STATE.OPENED;
             }
         case SkillTuneUpManager.PRODUCT_ID.WIND_TYPE_B:
-            int[] windArray = saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_ID.WIND];
+            int[] windArray = saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_TYPE.TYPE_3];
             if(windArray[0] < 3 || saveData.m_MagicLevel < 5) {
                 return UNLOCK_STATE.LOCK; // 風レベル3以上とマナ溜械Xべル5以上
             }
@@ -124,7 +125,7 @@ public class StatusUnlockManager
                 return UNLOCK_STATE.OPENED;
             }
         case SkillTuneUpManager.PRODUCT_ID.FIRE_TYPE_C:
-            int[] fireArray2 = saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_ID.FIRE];
+            int[] fireArray2 = saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_TYPE.TYPE_1];
             // Type C checks tier B at 5 or more with mana at 10 or more, not tier A. For example,
             // fire B at level 4 keeps fire C locked whatever fire A is.
             if(fireArray2[1] < 5 || saveData.m_MagicLevel < 10) {
@@ -136,7 +137,7 @@ public class StatusUnlockManager
                 return UNLOCK_STATE.OPENED;
             }
         case SkillTuneUpManager.PRODUCT_ID.ICE_TYPE_C:
-            int[] iceArray2 = saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_ID.ICE];
+            int[] iceArray2 = saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_TYPE.TYPE_2];
             if(iceArray2[1] < 5 || saveData.m_MagicLevel < 10) {
                 return UNLOCK_STATE.LOCK; // 氷レベル5以上とマナ溜械Xべル10以上
             }
@@ -146,7 +147,7 @@ public class StatusUnlockManager
                 return UNLOCK_STATE.OPENED;
             }
         case SkillTuneUpManager.PRODUCT_ID.WIND_TYPE_C:
-            int[] windArray2 = saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_ID.WIND];
+            int[] windArray2 = saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_TYPE.TYPE_3];
             if(windArray2[1] < 5 || saveData.m_MagicLevel < 10) {
                 return UNLOCK_STATE.LOCK; // 風レベル5以上とマナ溜械Xべル10以上
             }

@@ -184,7 +184,7 @@ public class TitleNewsManager : MonoBehaviourEx
         GameCtrl gameCtrl = GameCtrl.Instance;
 
         //音
-        gameCtrl.playSe(GameCtrl.SE_TYPE.SYS_WINDOW_OFF);
+        gameCtrl.playSe(SOUND.SE_CANCEL);
 
         closeNewsInfo();
 

@@ -122,7 +122,7 @@ public class TuneUpGUIManager : MonoBehaviourEx
 	public void updateMoneyText()
 	{
 		GameSaveData saveData = GameCtrl.Instance.m_GameSaveData;
-		int max = GameCtrl.Instance.getNumDefine((int)Define.NUM_LIMIT.MAX_COIN);
+		int max = GameCtrl.Instance.getNumDefine(GAME_DEFINE.GOLD_MAX);
 		int gold = saveData.getGold(GameSaveData.MONEY_TYPE.ALL, false);
 		// The display is clamped to the defined cap, while the saved amount itself is unchanged.
 		if(gold > max) {
@@ -135,7 +135,7 @@ public class TuneUpGUIManager : MonoBehaviourEx
 	public void updateCrystalText()
 	{
 		GameSaveData saveData = GameCtrl.Instance.m_GameSaveData;
-		int max = GameCtrl.Instance.getNumDefine((int)Define.NUM_LIMIT.MAX_CRYSTAL);
+		int max = GameCtrl.Instance.getNumDefine(GAME_DEFINE.CRYSTAL_MAX);
 		int crystal = saveData.getCrystal(GameSaveData.MONEY_TYPE.ALL);
 		if(crystal > max) {
 			crystal = max;
@@ -248,7 +248,7 @@ public class TuneUpGUIManager : MonoBehaviourEx
 		GameSaveData saveData = GameCtrl.Instance.m_GameSaveData;
 		// The icon shows only if the equipped tier's level is 1 or more. Sprite names are 1-based,
 		// so tier 0 → "manna_fire1".
-		if(saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_ID.FIRE][saveData.m_MagicType_1] > 0) {
+		if(saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_TYPE.TYPE_1][saveData.m_MagicType_1] > 0) {
             m_EquipFireMagicIcon.SetActive( true );
             m_EquipFireMagicIcon.GetComponent<UISprite>().spriteName = "manna_fire"+(saveData.m_MagicType_1+1).ToString();
 		} else {
@@ -261,7 +261,7 @@ public class TuneUpGUIManager : MonoBehaviourEx
 	public void changeEquipIceIcon()
 	{
 		GameSaveData saveData = GameCtrl.Instance.m_GameSaveData;
-		if(saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_ID.ICE][saveData.m_MagicType_2] > 0) {
+		if(saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_TYPE.TYPE_2][saveData.m_MagicType_2] > 0) {
             m_EquipIceMagicIcon.SetActive( true );
             m_EquipIceMagicIcon.GetComponent<UISprite>().spriteName = "manna_ice"+(saveData.m_MagicType_2+1).ToString();
 		} else {
@@ -273,7 +273,7 @@ public class TuneUpGUIManager : MonoBehaviourEx
 	public void changeEquipWindIcon()
 	{
 		GameSaveData saveData = GameCtrl.Instance.m_GameSaveData;
-		if(saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_ID.WIND][saveData.m_MagicType_3] > 0) {
+		if(saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_TYPE.TYPE_3][saveData.m_MagicType_3] > 0) {
             m_EquipWindMagicIcon.SetActive( true );
             m_EquipWindMagicIcon.GetComponent<UISprite>().spriteName = "manna_wind"+(saveData.m_MagicType_3+1).ToString();
 		} else {

@@ -84,7 +84,7 @@ public class UserRegistDialog : MonoBehaviourEx
 	{
 		GameCtrl gameCtrl = GameCtrl.Instance;
 		
-		gameCtrl.playSe((int)GameCtrl.SE.NOTIFICATION);
+		gameCtrl.playSe(SOUND.SE_OK);
 		
 		// Only the announce flag is saved; the address search checkbox value is not read here.
 		gameCtrl.m_IsAnnounce = checkboxIsAnnounce.isChecked;
@@ -101,7 +101,7 @@ public class UserRegistDialog : MonoBehaviourEx
 	{
 		GameCtrl gameCtrl = GameCtrl.Instance;
 
-		gameCtrl.playSe((int)GameCtrl.SE.CANCEL);
+		gameCtrl.playSe(SOUND.SE_CANCEL);
         
 		closeUserRegistDialog();
 	}

@@ -11,6 +11,11 @@ public class GameCtrl : MonoBehaviourEx
 {
 	// アプリケーションバージョン
 	public const float APPLICATION_VERSION = 1.08f;
+	public static float m_AppVersion = APPLICATION_VERSION;
+
+	// APIのURL（gate_N.phpを付けて使う）と地域
+	public const string PROTOCOL_URL = NetworkCtrl.HOST_NAME;
+	public const int REGION = 0;
 
 	//画面幅
 	public int SCREEN_WIDTH = 1136;
@@ -1072,6 +1077,12 @@ public class GameCtrl : MonoBehaviourEx
 
 		// PUSH通知の有効化　と　Tokenの発行~受け取り
 		this.SendMessage("onStartRegistToken");
+	}
+
+	// PurchaseManagerからの決済サポートチェック結果（購入時はcheckCanMakePaymentで判定する）
+	private void onFinishPaymentSupportCheck(bool is_supported)
+	{
+		Debug.Log("*** payment supported: " + is_supported + " ***");
 	}
 
 	private IEnumerator waitGetGoodsList()
@@ -2543,6 +2554,7 @@ public class GameCtrl : MonoBehaviourEx
 	public enum SCENE
 	{
 		NONE = 0,
+		NOW = 0,	// 今のシーンのまま（これより大きいIDだけ遷移する）
 		LOAD = 1,
 		TITLE = 2,
 		PROLOGUE = 3,
