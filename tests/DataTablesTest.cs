@@ -75,7 +75,7 @@ public class DataTablesTest
 			Assert.Equal(tutorial.getInt(step, 10) == 1, command.Length > 0);
 			if (command.Length > 0)
 			{
-				Assert.NotNull(typeof(StatusSceneManager).GetMethod(command, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic));
+				Assert.NotNull(typeof(GameCtrl).Assembly.GetType("StatusSceneManager").GetMethod(command, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic));
 			}
 		}
 

@@ -1,0 +1,68 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class StartTest
+{
+	static int Field(object o, string name)
+	{
+		object v = typeof(BaseSceneManager).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+		return v is bool ? ((bool)v ? 1 : 0) : (int)v;
+	}
+
+	[Fact]
+	public void TheLoadSceneStartsTheGameAndReachesTheTitle()
+	{
+		using (TestGame game = new TestGame())
+		{
+			LoadSceneManager load = Engine.Find("LoadSceneManager").GetComponent<LoadSceneManager>();
+			// Each frame's (phase, first frame of the phase): a change is seen on the next frame.
+			int[][] seen = new int[4][];
+			for (int i = 0; i < 4; i++)
+			{
+				game.Frames(1);
+				seen[i] = new int[] { Field(load, "m_CurrentPhase"), Field(load, "m_IsBeginPhase") };
+			}
+			Assert.Equal(new[] { new[] { 0, 1 }, new[] { 1, 1 }, new[] { 3, 1 }, new[] { 3, 0 } }, seen);
+
+			game.Until(() => TestGame.Ctrl.getCurrentSceneID() == GameCtrl.SCENE.TITLE);
+			Assert.NotNull(Engine.Find("TitleSceneManager"));
+			Assert.Null(Engine.Find("LoadSceneManager"));
+		}
+	}
+
+	[Fact]
+	public void TheTitlesExitDialogEndsTheProgram()
+	{
+		string host = Path.Combine(AppContext.BaseDirectory, "Host.dll");
+		string device = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + host + "\"")
+		{
+			RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false
+		};
+		info.Environment["GAME_DEVICE_DIR"] = device;
+		using (Process p = Process.Start(info))
+		{
+			string output = string.Empty;
+			p.OutputDataReceived += (s, e) => { if (e.Data != null) lock (info) output += e.Data + "\n"; };
+			p.BeginOutputReadLine();
+			Func<string, bool> wait = text =>
+			{
+				for (int i = 0; i < 300 && !output.Contains(text); i++) System.Threading.Thread.Sleep(100);
+				return output.Contains(text);
+			};
+			Assert.True(wait("gate_1.php"), output);
+			p.StandardInput.WriteLine("back");
+			System.Threading.Thread.Sleep(500);
+			p.StandardInput.WriteLine("GameCtrl onDialogYes");
+			Assert.True(p.WaitForExit(30000), output);
+			Assert.Equal(0, p.ExitCode);
+			Assert.Contains("load scene End", output);
+			Assert.Contains("[Application] Quit", output);
+		}
+		Directory.Delete(device, true);
+	}
+}
