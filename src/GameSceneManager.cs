@@ -813,8 +813,8 @@ public class GameSceneManager : BaseSceneManager	// 必ず継承しなければ�
 		m_Ctrl.stopSound( GameCtrl.SOUND_TRACK.BGM );
 		m_Ctrl.playJg( is_clear ? SOUND.JG_CLEAR : SOUND.JG_GAMEOVER );
 		NGUITools.SetActive( is_clear ? m_StageClearObj : m_GameOverObj, true );
-		Logger.log( string.Format( "[Game] {0}: wall {1}/{2}, kills {3}, gold {4}", is_clear ? "stage clear" : "game over",
-			m_Wall.m_Hp, m_Wall.m_MaxHp, m_KillCount, m_Gold ) );
+		Logger.log( string.Format( "[Game] {0} at {1}: wall {2}/{3}, kills {4}, gold {5}", is_clear ? "stage clear" : "game over",
+			m_StageData.m_NowStageTime, m_Wall.m_Hp, m_Wall.m_MaxHp, m_KillCount, m_Gold ) );
 		changePhase( (int)PHASE.FINISH );
 	}
 }

@@ -1,0 +1,145 @@
+// The battle (J18): played as the start program plays it, from the title through to Result, and
+// the rules it rests on, through the game's own objects as the battle scene joins them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class BattleTest
+{
+	static GameCtrl Ctrl { get { return TestGame.Ctrl; } }
+	static GameSaveData Save { get { return Ctrl.m_GameSaveData; } }
+
+	static int Phase(string scene)
+	{
+		GameObject go = Engine.Find(scene);
+		return go == null ? -1 : (int)typeof(BaseSceneManager).GetField("m_CurrentPhase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(go.GetComponent<BaseSceneManager>());
+	}
+
+	static bool Dialog(int id) { return Ctrl.m_DialogPanel.activeSelf && Ctrl.m_DialogID == id; }
+
+	/// <summary>
+	/// A new phone, through the title (licence agreed on its panel, login against the server
+	/// stand-in) and the prologue (touched through) to the battle. Status's Play button is where the
+	/// battle starts; Status is not in the build yet (its tune-up managers are another issue), so
+	/// this does what its onPlayButton does once the prologue hands over, with the tutorial where
+	/// Status's part of it leaves it.
+	/// </summary>
+	static TestGame ToBattle()
+	{
+		GC.KeepAlive(TestGame.Server);
+		TestGame game = new TestGame();
+		game.Until(() => Phase("TitleSceneManager") == (int)TitleSceneManager.PHASE.LICENSE);
+		game.Send("TitleSceneManager", "onStartButton");
+		game.Until(() => Ctrl.m_LicensePanel.activeSelf);
+		game.Send("GameCtrl", "onLicenseAgreeButton");
+		game.Until(() =>
+		{
+			if (Dialog(32) || Dialog(33)) game.Send("TitleSceneManager", "onDialogOK");
+			return Phase("TitleSceneManager") == (int)TitleSceneManager.PHASE.MAIN && !Ctrl.m_DialogPanel.activeSelf;
+		});
+		game.Send("TitleSceneManager", "onStartButton");
+		game.Until(() => Engine.Find("PrologueSceneManager") != null);
+		game.Until(() =>
+		{
+			GameObject script = Engine.Find("m_ScriptSystem");
+			if (script != null && Engine.FrameCount % 10 == 0) game.Send("m_ScriptSystem", "onTouch");
+			return Ctrl.getCurrentSceneID() == GameCtrl.SCENE.STATUS || Engine.Find("PrologueSceneManager") == null;
+		}, 20000);
+		game.Until(() => !Ctrl.isSceneChanging());
+		Save.m_TutorialNo = TUTORIAL.STATUS_END + 1;
+		Ctrl.playSe(7);
+		Ctrl.changeScene(GameCtrl.SCENE.GAME);
+		game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.GAME);
+		return game;
+	}
+
+	/// <summary>A new phone that starts on the debug scene (its boss fights start the battle).</summary>
+	static TestGame ToDebug()
+	{
+		TestGame game = new TestGame("Debug");
+		game.Until(() => Engine.Find("DebugSceneManager") != null && Engine.Find("DebugSceneManager").GetComponent<BaseSceneManager>().isInit);
+		return game;
+	}
+
+	static GameSceneManager Battle
+	{
+		get { GameObject go = Engine.Find("GameSceneManager"); return go == null ? null : go.GetComponent<GameSceneManager>(); }
+	}
+
+	static int StageTime { get { return ((StageData)typeof(GameSceneManager).GetField("m_StageData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Battle)).m_NowStageTime; } }
+
+	static List<Enemy> Enemies { get { return Battle.m_EnemyManager.getLiveEnemyList(); } }
+
+	/// <summary>Touches the screen where a world point is (the camera maps pixels from the centre).</summary>
+	static void Touch(Vector3 world, int hold_frames = 0)
+	{
+		Input.Tap(new Vector2(world.x + Screen.width / 2, world.y + Screen.height / 2), hold_frames);
+	}
+
+	static void WaitForMain(TestGame game)
+	{
+		game.Until(() => Battle != null && Phase("GameSceneManager") == (int)GameSceneManager.PHASE.MAIN);
+	}
+
+	[Fact]
+	public void AStageIsClearedWhenTimeRunsOutWithTheWallStanding()
+	{
+		using (TestGame game = ToBattle())
+		{
+			WaitForMain(game);
+			// The battle's tutorial: while a panel shows, the battle stands still.
+			game.Until(() => Ctrl.m_TutorialPanel.activeSelf);
+			int time = StageTime;
+			game.Frames(30);
+			Assert.Equal(time, StageTime);
+
+			Wall wall = Battle.m_ObjectManager.getObjects<Wall>()[0];
+			game.Until(() =>
+			{
+				if (Ctrl.m_TutorialPanel.activeSelf && Engine.FrameCount % 10 == 0) game.Send("m_TutorialPanel", "onTutorialNext");
+				if (!Ctrl.m_TutorialPanel.activeSelf && Engine.FrameCount % 8 == 0 && Enemies.Count > 0)
+				{
+					Touch(Enemies.OrderBy(e => e.transform.localPosition.x).First().transform.localPosition);
+				}
+				return Phase("GameSceneManager") == (int)GameSceneManager.PHASE.FINISH;
+			}, 6000);
+
+			Assert.Equal(TUTORIAL.RESULT_END_WIN, Save.m_TutorialNo);
+			Assert.True(Save.m_FinishHp > 0);
+			Assert.Equal(wall.m_Hp, Save.m_FinishHp);
+			int kills = Save.m_DestroyEnemyIDList[ENEMY.GOBLINE];
+			Assert.True(kills >= 5, "kills " + kills);
+			// Each kill pays its share of gold in the field; Result adds the rest.
+			Assert.Equal(kills * 10 / 2, Save.getGold(GameSaveData.MONEY_TYPE.ALL, true) - Save.getGold(GameSaveData.MONEY_TYPE.ALL, false));
+			Assert.Contains(Engine.Log, l => l.Contains("[Game] stage clear"));
+
+			game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.RESULT);
+			Assert.Equal(0, Engine.ErrorCount - 1);	// the one error: Status is not in the build yet
+		}
+	}
+
+	[Fact]
+	public void TheWallsFallIsAGameOverAfterTheDebugScenesBossFight()
+	{
+		using (TestGame game = ToDebug())
+		{
+			game.Send("DebugSceneManager", "onBossBattle1");
+			WaitForMain(game);
+			Assert.True(Save.m_IsBossStage);
+			Wall wall = Battle.m_ObjectManager.getObjects<Wall>()[0];
+			game.Until(() => Phase("GameSceneManager") == (int)GameSceneManager.PHASE.FINISH, 6000);
+
+			Assert.Equal(0, wall.m_Hp);
+			Assert.Equal(0, Save.m_FinishHp);
+			Assert.True(StageTime < 3600, "the wall fell before the time was up");
+			Assert.Contains(Engine.Log, l => l.Contains("[Game] pop GoblineR"));
+			Assert.Contains(Engine.Log, l => l.Contains("[Game] game over"));
+			Assert.DoesNotContain(Engine.Log, l => l.Contains("[Game] stage clear"));
+			game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.RESULT);
+			Assert.Equal(0, Engine.ErrorCount);
+		}
+	}
+}
