@@ -85,7 +85,7 @@ public class GameSceneManager : BaseSceneManager	// 必ず継承しなければ�
 	private int							m_FormationTimer;
 	private bool						m_IsPopLimit;
 	private bool						m_IsBossAppeared;
-	private float						m_MagicPoint;
+	private int							m_MagicPoint;			// 魔法ゲージ（FIXED_DECIMAL 倍）
 	private int							m_MagicPointMax;
 	private int							m_Gold;
 	private int							m_KillCount;
@@ -206,7 +206,7 @@ public class GameSceneManager : BaseSceneManager	// 必ず継承しなければ�
 		m_GoSignArrow.Stop();
 		m_GoSignShine.Stop();
 		m_HpGauge.sliderValue = 1.0f;
-		m_MagicPointMax = m_Ctrl.m_DBData.getInt( m_Save.m_MagicLevel, DATA.MP );
+		m_MagicPointMax = m_Ctrl.m_DBData.getInt( m_Save.m_MagicLevel, DATA.MP ) * GameCtrl.FIXED_DECIMAL;
 		m_MagicPoint = 0;
 		updateMagicGauge();
 		m_GoldLabel.text = "0";
@@ -321,7 +321,7 @@ public class GameSceneManager : BaseSceneManager	// 必ず継承しなければ�
 		m_GameDirector.checkStrength( now );
 
 		// 魔法ゲージ
-		m_MagicPoint = Mathf.Min( m_MagicPointMax, m_MagicPoint + (float)m_Ctrl.getNumDefine( GAME_DEFINE.MAGIC_GUAGE_INCREASE_RATE ) / GameCtrl.FIXED_DECIMAL );
+		m_MagicPoint = Mathf.Min( m_MagicPointMax, m_MagicPoint + m_Ctrl.getNumDefine( GAME_DEFINE.MAGIC_GUAGE_INCREASE_RATE ) );
 		updateMagicGauge();
 
 		procPop( now );
@@ -506,17 +506,17 @@ public class GameSceneManager : BaseSceneManager	// 必ず継承しなければ�
 
 	private bool canUseMagic( int slot )
 	{
-		return m_Save.checkUseMagic( slot ) && m_MagicPoint >= getMagicCost( slot );
+		return m_Save.checkUseMagic( slot ) && m_MagicPoint >= getMagicCost( slot ) * GameCtrl.FIXED_DECIMAL;
 	}
 
 	private bool canUseAllMagic()
 	{
-		return m_Save.checkUseUltimateMagic() && m_MagicPoint >= m_Ctrl.getNumDefine( GAME_DEFINE.USE_MAGIC_POW_ALL );
+		return m_Save.checkUseUltimateMagic() && m_MagicPoint >= m_Ctrl.getNumDefine( GAME_DEFINE.USE_MAGIC_POW_ALL ) * GameCtrl.FIXED_DECIMAL;
 	}
 
 	private void updateMagicGauge()
 	{
-		m_MagicGauge.sliderValue = ( m_MagicPointMax > 0 ) ? m_MagicPoint / m_MagicPointMax : 0;
+		m_MagicGauge.sliderValue = ( m_MagicPointMax > 0 ) ? (float)m_MagicPoint / m_MagicPointMax : 0;
 
 		// 使える魔法があれば合図を出す
 		bool can_use = canUseAllMagic();
@@ -569,7 +569,7 @@ public class GameSceneManager : BaseSceneManager	// 必ず継承しなければ�
 		{
 			return;
 		}
-		m_MagicPoint -= m_Ctrl.getNumDefine( GAME_DEFINE.USE_MAGIC_POW_ALL );
+		m_MagicPoint -= m_Ctrl.getNumDefine( GAME_DEFINE.USE_MAGIC_POW_ALL ) * GameCtrl.FIXED_DECIMAL;
 		createObject( GAME_OBJ.MAGIC_BOMB ).GetComponent<MagicBomb>().setParam( m_Ctrl.m_DBData.getInt( m_Save.m_AllAttackMagicLevel, DATA.MAGIC_ALL_ATK ) );
 		updateMagicGauge();
 		Logger.log( "[Game] magic all" );
@@ -589,7 +589,7 @@ public class GameSceneManager : BaseSceneManager	// 必ず継承しなければ�
 		Vector3 pos = target.transform.localPosition;
 		int num = Mathf.Max( 1, target.m_magicPow * m_Ctrl.getNumDefine( GAME_DEFINE.FIRE_NUM_RATE + type ) / GameCtrl.m_RateMax );
 
-		m_MagicPoint -= target.m_magicPow;
+		m_MagicPoint -= target.m_magicPow * GameCtrl.FIXED_DECIMAL;
 		for( int i = 0; i < num; i++ )
 		{
 			float x = Mathf.Clamp( pos.x + ( i == 0 ? 0 : Random.Range( -c_MagicSpread, c_MagicSpread ) ), -border_x, border_x );

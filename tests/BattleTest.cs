@@ -142,4 +142,126 @@ public class BattleTest
 			Assert.Equal(0, Engine.ErrorCount);
 		}
 	}
+
+	static Enemy NearestGoblin()
+	{
+		return Enemies.Where(e => e.m_Data.m_Id == ENEMY.GOBLINE && e.m_State == BaseObject.STATE.PLAY).OrderBy(e => e.transform.localPosition.x).FirstOrDefault();
+	}
+
+	[Fact]
+	public void ArrowsHurtTwiceOnACriticalAndKnockEnemiesBack()
+	{
+		using (TestGame game = ToDebug())
+		{
+			game.Send("DebugSceneManager", "onKnockBackAdd5Button");
+			game.Send("DebugSceneManager", "onCriticalAdd10Button");
+			UnityEngine.Random.InitState(5);
+			game.Send("DebugSceneManager", "onBossBattle1");
+			WaitForMain(game);
+			int pow = Ctrl.m_DBArrow.getInt(0, ARROW.ATK) + Ctrl.m_DBData.getInt(Save.m_ShotPowLevel, DATA.ATK);
+			int knock = Ctrl.m_DBArrow.getInt(0, ARROW.KNOCK_BACK) + Ctrl.m_DBData.getInt(Save.m_knockBackLevel, DATA.KNOCK_BACK);
+			List<FatalMessage> fatal = Battle.m_ObjectManager.getObjects<FatalMessage>();
+
+			int normal = 0, critical = 0;
+			Dictionary<Enemy, Vector3> last = new Dictionary<Enemy, Vector3>();	// (x, hp, state)
+			game.Until(() =>
+			{
+				Enemy target = NearestGoblin();
+				if (target != null && Engine.FrameCount % 8 == 0) Touch(target.transform.localPosition);
+				foreach (Enemy e in Enemies.Where(e => e.m_Data.m_Id == ENEMY.GOBLINE))
+				{
+					Vector3 now = new Vector3(e.transform.localPosition.x, e.m_Data.m_Hp, (int)e.m_State);
+					Vector3 before;
+					if (last.TryGetValue(e, out before) && before.y > now.y && before.z == (int)BaseObject.STATE.PLAY && now.z == (int)BaseObject.STATE.PLAY)
+					{
+						int damage = (int)(before.y - now.y);
+						Assert.True(damage == pow || damage == pow * 2, "damage " + damage);
+						if (damage == pow) normal++;
+						else
+						{
+							critical++;
+							Assert.Contains(fatal, f => !f.isHide);
+						}
+						Assert.Equal(knock - e.m_Data.m_Speed, now.x - before.x, 3);
+					}
+					last[e] = now;
+				}
+				return normal >= 3 && critical >= 2;
+			}, 4000);
+		}
+	}
+
+	[Fact]
+	public void SpellsLandOnTheTargetFreezingOrBurningWhatTheyHit()
+	{
+		using (TestGame game = ToDebug())
+		{
+			game.Send("DebugSceneManager", "onIceMagicAAdd1Button");
+			game.Send("DebugSceneManager", "onFireMagicAAdd1Button");
+			game.Send("DebugSceneManager", "onBossBattle1");
+			WaitForMain(game);
+			int max = Ctrl.m_DBData.getInt(Save.m_MagicLevel, DATA.MP);
+			int cost = Ctrl.getNumDefine(GAME_DEFINE.USE_MAGIC_POW_SHORT);
+			int freeze = Ctrl.m_DBData.getInt(1, DATA.FREEZE_TIME);
+
+			// Ice: the goblin it lands on is hurt and stands still.
+			game.Until(() => Battle.m_MagicGauge.sliderValue * max >= cost && NearestGoblin() != null && NearestGoblin().transform.localPosition.x < 300);
+			Enemy goblin = NearestGoblin();
+			int hp = goblin.m_Data.m_Hp;
+			float gauge = Battle.m_MagicGauge.sliderValue;
+			game.Send("GameSceneManager", "onIceMagicButton");
+			game.Frames(3);
+			Touch(goblin.transform.localPosition, 5);
+			game.Until(() => goblin.m_Data.m_Hp < hp, 120);
+			Assert.Equal(0, (hp - goblin.m_Data.m_Hp) % Ctrl.m_DBData.getInt(1, DATA.ICE_ATK));
+			Assert.Equal(gauge - (float)cost / max, Battle.m_MagicGauge.sliderValue, 1);
+			float x = goblin.transform.localPosition.x;
+			game.Frames(freeze / 2);
+			Assert.Equal(x, goblin.transform.localPosition.x);
+
+			// Fire (it takes a while to fall): a goblin hitting the wall burns on after the hit.
+			Func<Enemy> attacking = () => Enemies.FirstOrDefault(e => e.m_Data.m_Id == ENEMY.GOBLINE && e.m_State == BaseObject.STATE.ATTACK);
+			game.Until(() => Battle.m_MagicGauge.sliderValue * max >= cost && attacking() != null);
+			goblin = attacking();
+			hp = goblin.m_Data.m_Hp;
+			game.Send("GameSceneManager", "onFireMagicButton");
+			game.Frames(3);
+			Touch(goblin.transform.localPosition, 5);
+			game.Until(() => goblin.m_Data.m_Hp < hp, 300);
+			int hit = hp - goblin.m_Data.m_Hp;
+			game.Frames(30);
+			Assert.True(goblin.m_Data.m_Hp < hp - hit || goblin.m_Data.m_Hp == 0, "burning");
+			Assert.Contains(Engine.Log, l => l.Contains("[Game] magic TYPE_2"));
+			Assert.Contains(Engine.Log, l => l.Contains("[Game] magic TYPE_1"));
+			Assert.Equal(0, Engine.ErrorCount);
+		}
+	}
+
+	[Fact]
+	public void EnemiesComeAtTheStagesPaceAndTheBossAtItsTime()
+	{
+		using (TestGame game = ToDebug())
+		{
+			game.Send("DebugSceneManager", "onBossBattle1");
+			WaitForMain(game);
+			// db_stage 10001: singles every 150 frames, formations (db_enemy_pop: two goblins) every
+			// 450, the boss at 60.
+			Dictionary<int, List<string>> pops = new Dictionary<int, List<string>>();
+			int seen = Engine.Log.Count;
+			game.Until(() =>
+			{
+				foreach (string line in Engine.Log.Skip(seen).Where(l => l.Contains("[Game] pop ")))
+				{
+					if (!pops.ContainsKey(StageTime)) pops[StageTime] = new List<string>();
+					pops[StageTime].Add(line.Split(' ')[3]);
+				}
+				seen = Engine.Log.Count;
+				return StageTime >= 460;
+			});
+			Assert.Equal(new[] { "GoblineR(Clone)" }, pops[60]);
+			Assert.Equal(new[] { "Gobline(Clone)" }, pops[150]);
+			Assert.Equal(new[] { "Gobline(Clone)" }, pops[300]);
+			Assert.Equal(new[] { "Gobline(Clone)", "Gobline(Clone)", "Gobline(Clone)" }, pops[450]);
+		}
+	}
 }
