@@ -186,6 +186,87 @@ public class BaseTuneUpManager : MonoBehaviourEx
     m_TuneUpGuiManager.setPosSelectIcon( m_SelectBtnObj );
   }
   
+  /// <summary>
+  /// 強化項目（プレイヤー、スキル、城）の情報ウィンドウを設定する処理
+  /// growthId は db_growth の行、dataColumn は db_data の列（能力値と最大レベル）、
+  /// closedId はロック中に表示する解放条件の文字列ID（無ければ -1）
+  /// </summary>
+  protected void setupGrowthInfoWindow( GameObject iconObj, StatusUnlockManager.UNLOCK_STATE unlockState, int level,
+                                        int growthId, int dataColumn, int captionId, int descriptionId, int closedId )
+  {
+    CDb dbData = GameCtrl.Instance.m_DBData;
+
+    m_TuneUpGuiManager.setCaptionText( captionId );
+    m_TuneUpGuiManager.setDescriptionText( descriptionId );
+    m_TuneUpGuiManager.changeSelectAbilityIcon( iconObj, unlockState );
+    m_TuneUpGuiManager.setLevelText( level );
+    m_TuneUpGuiManager.setUnlockDescriptionText( string.Empty );
+    m_TuneUpGuiManager.setNowStatusText( ( level > 0 ) ? NOW_TEXT + dbData.getInt( level, dataColumn ) : string.Empty );
+    m_TuneUpGuiManager.setNextStatusText( string.Empty );
+    m_TuneUpGuiManager.setCostText( -1 );
+    m_TuneUpGuiManager.setActiveCostIcon( false, false );
+    m_TuneUpGuiManager.setActivePurchaseButton( false );
+    m_TuneUpGuiManager.setActivePurchaseDisenableIcon( false );
+    m_TuneUpGuiManager.setActiveReinforceButton( false );
+    m_TuneUpGuiManager.setActiveReinforceDisenableIcon( false );
+
+    // ロック中は解放条件だけを表示する（購入できない）
+    if( unlockState == StatusUnlockManager.UNLOCK_STATE.LOCK )
+    {
+      if( closedId >= 0 )
+      {
+        m_TuneUpGuiManager.setUnlockDescriptionText( closedId );
+      }
+      return;
+    }
+
+    // 最大レベルなら次はない
+    if( level >= getMaxLevel( dataColumn ) )
+    {
+      m_TuneUpGuiManager.setNextStatusText( LEVEL_MAX_TEXT );
+      return;
+    }
+    m_TuneUpGuiManager.setNextStatusText( NEXT_TEXT + dbData.getInt( level + 1, dataColumn ) );
+
+    // 次のレベルの値段と、所持金で足りるか
+    int expenseType = EXPENSE_TYPE_MONEY;
+    int expense = getExpense( growthId, level, ref expenseType );
+    bool isEnable = false;
+    if( expenseType == EXPENSE_TYPE_MONEY )
+    {
+      isEnable = m_SaveData.getGold( GameSaveData.MONEY_TYPE.ALL, false ) >= expense;
+    }
+    else if( expenseType == EXPENSE_TYPE_CRYSTAL )
+    {
+      isEnable = m_SaveData.getCrystal( GameSaveData.MONEY_TYPE.ALL ) >= expense;
+    }
+    m_TuneUpGuiManager.setCostText( expense );
+    m_TuneUpGuiManager.setActiveCostIcon( expenseType == EXPENSE_TYPE_MONEY, expenseType == EXPENSE_TYPE_CRYSTAL );
+
+    // レベル0は購入ボタン、1以上は強化ボタン（どちらも購入の命令を送る）
+    bool isPurchase = ( level <= 0 );
+    m_TuneUpGuiManager.setActivePurchaseButton( isPurchase && isEnable );
+    m_TuneUpGuiManager.setActivePurchaseDisenableIcon( isPurchase && !isEnable );
+    m_TuneUpGuiManager.setActiveReinforceButton( !isPurchase && isEnable );
+    m_TuneUpGuiManager.setActiveReinforceDisenableIcon( !isPurchase && !isEnable );
+  }
+
+  /// <summary>
+  /// 最大レベルを取得：db_data の列で最初に負の値がある行の一つ前（無ければ最終行）
+  /// </summary>
+  protected int getMaxLevel( int dataColumn )
+  {
+    CDb dbData = GameCtrl.Instance.m_DBData;
+    for( int i = 0; i < dbData.count; ++i )
+    {
+      if( dbData.getInt( i, dataColumn ) < 0 )
+      {
+        return i - 1;
+      }
+    }
+    return dbData.count - 1;
+  }
+
   //-----------------------------
 	//	注目公開変数
 	//-----------------------------
