@@ -78,18 +78,177 @@ public class StatusTest
 		game.Until(() => Phase("StatusSceneManager") == (int)StatusSceneManager.PHASE.MAIN && !Ctrl.getCommandManager()._isConnecting);
 	}
 
+	static void Back(TestGame game, GameCtrl.SCENE scene)
+	{
+		game.Until(() => Ctrl.getCurrentSceneID() == scene && !Ctrl.isSceneChanging());
+	}
+
 	[Fact]
-	public void TheHubSwitchesTabsAndGoesBackToTheTitle()
+	public void TheHubSwitchesTabsAndLeadsToTheBattleTheTitleAndThePresents()
 	{
 		using (TestGame game = new TestGame())
 		{
 			ToStatus(game);
-			Assert.True(Active("m_PlayerGUI"));
-			game.Send("StatusSceneManager", "onSkillTagButton");
-			Assert.True(Active("m_SkillGUI"));
-			Assert.False(Active("m_PlayerGUI"));
+			string[] tabs = { "Player", "Skill", "Castle", "Weapon", "Shop" };
+			foreach (string tab in tabs)
+			{
+				game.Send("StatusSceneManager", "on" + tab + "TagButton");
+				foreach (string other in tabs) Assert.Equal(other == tab, Active("m_" + other + "GUI"));
+			}
+
+			// The registration button (on the Shop tab) opens the registration dialog, as on the title.
+			game.Send("m_ShopGUI", "onUserRegistCautionButton");
+			game.Send("m_ShopGUI", "onUserRegistButton");
+			Assert.True(Ctrl.m_UserRegistPanel.transform.parent.gameObject.activeSelf);
+			// A new player's back key is refused until the tutorial's battle is over: the panel
+			// stays open and the scene stays.
+			game.Until(() => !NetworkCtrl.Instance.m_IsConnecting);
+			Input.PressKey(KeyCode.Escape);
+			game.Frames(2);
+			Assert.True(Ctrl.m_UserRegistPanel.transform.parent.gameObject.activeSelf);
+			Assert.Equal(GameCtrl.SCENE.STATUS, Ctrl.getCurrentSceneID());
+			game.Send("m_UserRegistPanel", "onBackButton");
+			Assert.False(Ctrl.m_UserRegistPanel.transform.parent.gameObject.activeSelf);
+
 			game.Send("StatusSceneManager", "onTitleButton");
-			game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.TITLE && !Ctrl.isSceneChanging());
+			Back(game, GameCtrl.SCENE.TITLE);
+			game.Send("TitleSceneManager", "onStartButton");
+			Back(game, GameCtrl.SCENE.STATUS);
+			game.Send("StatusSceneManager", "onPlayButton");
+			Back(game, GameCtrl.SCENE.GAME);
+		}
+	}
+
+	[Fact]
+	public void ThePresentBoxShowsNewPresentsAndOpensThem()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToStatus(game);
+			Assert.True(Active("newMark"));
+			game.Send("m_PresentBox", "onButton");
+			Back(game, GameCtrl.SCENE.PRESENT);
+		}
+	}
+
+	static int ServerParam(string key) { return TestGame.Server.GetAccount(Ctrl.m_DragonID).Param[key]; }
+
+	[Fact]
+	public void PlayerTuneUpBuysLevelsAndOpensKnockBackAtPowerFive()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToStatus(game);
+			// Without gold the power level cannot be raised: the price shows, the button does not.
+			Assert.Equal("50", Label("m_CostText"));
+			Assert.False(Active("m_ReinforceButton"));
+			Assert.True(Active("m_ReinforceDisenableIcon"));
+			// Knock-back is locked until power level 5: its opening rule shows instead of a price.
+			Assert.False(Active("m_ProductIcon2"));
+			game.Send("m_PlayerGUI", "onKnockBackButton");
+			Assert.False(Active("m_PurchaseButton"));
+			Assert.Equal(Ctrl.getString(STRING.SHOT_KNOCKBACK_CLOSED), Label("m_UnlockDescriptionText"));
+
+			Earn(game, 800, 0);
+			game.Send("m_PlayerGUI", "onPowerButton");
+			for (int level = 2; level <= 5; level++)
+			{
+				Press(game, "m_ReinforceButton");
+				Assert.Equal(level, Save.m_ShotPowLevel);
+				Assert.Equal(level.ToString(), Label("m_ProductLevel0"));
+			}
+			Assert.True(Active("m_ProductIcon2"));
+			game.Send("m_PlayerGUI", "onKnockBackButton");
+			Assert.Equal("300", Label("m_CostText"));
+			Press(game, "m_PurchaseButton");
+			Assert.Equal(1, Save.m_knockBackLevel);
+			Assert.Equal(0, Save.getGold(GameSaveData.MONEY_TYPE.ALL, false));
+			Assert.Equal(1, ServerParam("shot_knockback_level"));
+			Assert.Equal(0, ServerParam("gold"));
+		}
+	}
+
+	[Fact]
+	public void SkillTuneUpOpensFireBAndEquipsIt()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToStatus(game);
+			Earn(game, 1640, 0);
+			game.Send("StatusSceneManager", "onSkillTagButton");
+			game.Send("m_SkillGUI", "onFireTypeBButton");
+			Assert.False(Active("m_PurchaseButton"));
+			Assert.Equal(Ctrl.getString(STRING.FIRE_MIDDLE_CLOSED), Label("m_UnlockDescriptionText"));
+
+			// Fire B needs fire A at level 3 and mana at level 5.
+			game.Send("m_SkillGUI", "onFireTypeAButton");
+			Press(game, "m_PurchaseButton");
+			Press(game, "m_ReinforceButton");
+			Press(game, "m_ReinforceButton");
+			// Fire A is the equipped fire magic from the start.
+			Assert.True(Active("m_EquipDisenableIcon"));
+			Assert.False(Active("m_EquipButton"));
+			game.Send("m_SkillGUI", "onMagicPointButton");
+			for (int i = 0; i < 4; i++) Press(game, "m_ReinforceButton");
+			Assert.Equal(5, Save.m_MagicLevel);
+			Assert.Equal(3, Save.m_AttackMagicLevel[0][0]);
+
+			game.Send("m_SkillGUI", "onFireTypeBButton");
+			Press(game, "m_PurchaseButton");
+			Assert.Equal(1, Save.m_AttackMagicLevel[0][1]);
+			Press(game, "m_EquipButton");
+			Assert.Equal(1, Save.m_MagicType_1);
+			Assert.Equal(1, ServerParam("equip_magic_1"));
+			Assert.Equal("manna_fire2", Engine.Find("m_EquipFireMagicIcon").GetComponent<UISprite>().spriteName);
+			Assert.True(Active("m_EquipDisenableIcon"));
+		}
+	}
+
+	[Fact]
+	public void CastleTuneUpRaisesTheWallAndKeepsTheTowerLocked()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToStatus(game);
+			Earn(game, 60, 0);
+			game.Send("StatusSceneManager", "onCastleTagButton");
+			Assert.Equal("60", Label("m_CostText"));
+			Press(game, "m_ReinforceButton");
+			Assert.Equal(2, Save.m_WallLevel);
+			Assert.Equal(2, ServerParam("wall_level"));
+			// The sniping tower opens at wall level 10.
+			game.Send("m_CastleGUI", "onSnipingTowerButton");
+			Assert.False(Active("m_PurchaseButton"));
+			Assert.Equal(Ctrl.getString(STRING.TOWER_CLOSED), Label("m_UnlockDescriptionText"));
+		}
+	}
+
+	[Fact]
+	public void WeaponTuneUpSellsForCrystalsAndEquipsAndKeepsLevelLockedBows()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToStatus(game);
+			game.Send("StatusSceneManager", "onWeaponTagButton");
+			// Bow 4 opens at player level 2.
+			game.Send("m_WeaponGUI", "onSecondWeaponAButton");
+			Assert.False(Active("m_PurchaseButton"));
+			Assert.Equal(Ctrl.getString(99) + "2", Label("m_UnlockDescriptionText"));
+			// Bow 3 costs 6 crystals.
+			game.Send("m_WeaponGUI", "onFirstWeaponCButton");
+			Assert.False(Active("m_PurchaseButton"));
+			Assert.True(Active("m_PurchaseDisenableIcon"));
+			Earn(game, 0, 6);
+			game.Send("m_WeaponGUI", "onFirstWeaponCButton");
+			Assert.True(Active("m_CrystalIcon"));
+			Assert.Equal("6", Label("m_CostText"));
+			Press(game, "m_PurchaseButton");
+			Assert.Equal(1, Save.m_GetWeapon[3]);
+			Assert.Equal(0, Save.getCrystal(GameSaveData.MONEY_TYPE.ALL));
+			Press(game, "m_EquipButton");
+			Assert.Equal(3, Save.m_WeaponIdx);
+			Assert.Equal(3, ServerParam("equip_wepon"));
+			Assert.Equal("iconbow_01_c", Engine.Find("m_EquipWeaponIcon").GetComponent<UISprite>().spriteName);
 		}
 	}
 }
