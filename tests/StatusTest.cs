@@ -251,4 +251,85 @@ public class StatusTest
 			Assert.Equal("iconbow_01_c", Engine.Find("m_EquipWeaponIcon").GetComponent<UISprite>().spriteName);
 		}
 	}
+
+	/// <summary>Buys the selected crystals: the buy button, the purchase caution dialog's Yes, the
+	/// store, then (if paid) the server's check and the store's consume.</summary>
+	static void BuyCrystals(TestGame game)
+	{
+		game.Send("m_PurchaseButton", "OnClick");
+		game.Until(() => Ctrl.m_DialogPanel.activeSelf);
+		Assert.Equal(GameCtrl.DIALOG_PHASE.PURCHASE_CAUTION, Ctrl.m_DialogPhase);
+		Answer(game, "onDialogYes");
+		game.Until(() => Ctrl.m_DialogPanel.activeSelf);
+	}
+
+	[Fact]
+	public void TheShopSellsCrystalsOnlyWhenTheStoreIsPaidAndTheServerAgrees()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToStatus(game);
+			game.Send("StatusSceneManager", "onShopTagButton");
+			// A player who has not registered is told about registration first.
+			Assert.True(Active("m_UserRegistCautionPanel"));
+			game.Send("m_ShopGUI", "onUserRegistCautionButton");
+			game.Until(() => Label("m_DescriptionText").Contains(GoogleIAB.Price));
+			game.Send("m_ShopGUI", "onCrystalMButton");
+			Assert.Equal("crystal_m", Label("m_CaptionText"));
+
+			// Nobody paid: the store refuses, the failure dialog shows, no crystal arrives.
+			BuyCrystals(game);
+			Assert.Equal(GameCtrl.DIALOG_PHASE.CONNECT_ERROR, Ctrl.m_DialogPhase);
+			Answer(game, "onDialogOK");
+			Assert.Equal(0, Save.getCrystal(GameSaveData.MONEY_TYPE.ALL));
+
+			// Paid: the server checks the receipt, the crystals arrive and the purchase is consumed.
+			GoogleIAB.setPaidForTest("crystal_m");
+			TestGame.Server.AddPurchase("crystal_m");
+			BuyCrystals(game);
+			// The completion dialog comes once the store has consumed the purchase.
+			Assert.Equal(GameCtrl.DIALOG_PHASE.PURCHASE_COMPLETE, Ctrl.m_DialogPhase);
+			Assert.Equal(20, Save.getCrystal(GameSaveData.MONEY_TYPE.ALL));
+			Assert.Equal("20", Label("m_CrystalText"));
+			Assert.Equal(20, ServerParam("crystal_android"));
+			Answer(game, "onDialogOK");
+
+			// The commercial-law page opens in the web view; the Title button closes it first.
+			game.Send("m_ShopGUI", "onCommercialLawButton");
+			Assert.Equal(GameCtrl.WEB_VIEW_STATE.SPECIALIZED_COMMERCIAL_CODE, Ctrl.getWebViewState());
+			game.Until(() => !Ctrl.m_IsWebViewLoading);
+			game.Send("StatusSceneManager", "onTitleButton");
+			Assert.False(Ctrl.m_IsWebViewOpen);
+			game.Send("m_ShopGUI", "onSettlementLawButton");
+			Assert.Equal(GameCtrl.WEB_VIEW_STATE.FUND_SETTILMENT_LAW, Ctrl.getWebViewState());
+		}
+	}
+
+	[Fact]
+	public void APurchaseTheServerDidNotConfirmIsRecoveredAtTheNextLogin()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToStatus(game);
+			game.Send("StatusSceneManager", "onShopTagButton");
+			game.Send("m_ShopGUI", "onUserRegistCautionButton");
+			game.Until(() => Label("m_DescriptionText").Contains(GoogleIAB.Price));
+			// The store takes the payment, but the server does not know it yet.
+			GoogleIAB.setPaidForTest("crystal_s");
+			BuyCrystals(game);
+			Assert.Equal(GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN, Ctrl.m_DialogPhase);
+			Answer(game, "onDialogOK");
+			game.Until(() => Ctrl.m_DialogPanel.activeSelf);
+			Assert.Equal(GameCtrl.DIALOG_PHASE.CONNECT_ERROR_TITLE, Ctrl.m_DialogPhase);
+			Answer(game, "onDialogOK");
+			Back(game, GameCtrl.SCENE.TITLE);
+			Assert.Equal(0, Save.getCrystal(GameSaveData.MONEY_TYPE.ALL));
+
+			// Once the server has the payment, the login finds the purchase and books it.
+			TestGame.Server.AddPurchase("crystal_s");
+			game.Until(() => Ctrl.m_DialogPanel.activeSelf && Ctrl.m_DialogPhase == GameCtrl.DIALOG_PHASE.PURCHASE_COMPLETE);
+			Assert.Equal(5, Save.getCrystal(GameSaveData.MONEY_TYPE.ALL));
+			Assert.Equal(5, ServerParam("crystal_android"));
+		}
+	}
 }
