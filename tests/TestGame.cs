@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
@@ -14,14 +15,12 @@ using Xunit;
 /// </summary>
 public sealed class TestGame : IDisposable
 {
-	public static readonly GameServer Server = StartServer();
+	public static readonly GameServer Server = new GameServer();
 	public readonly string Device;
 
-	static GameServer StartServer()
+	static TestGame()
 	{
-		GameServer server = new GameServer();
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Start());
-		return server;
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Start());
 	}
 
 	public TestGame(string first_scene = "Load")
@@ -53,6 +52,38 @@ public sealed class TestGame : IDisposable
 		GameObject go = Engine.Find(obj);
 		Assert.True(go != null, "no active object " + obj);
 		Engine.SendTyped(go, message, arg);
+	}
+
+	/// <summary>A scene manager's current phase, as its Update sees it.</summary>
+	public static int Phase(string scene_manager)
+	{
+		Component c = Engine.Find(scene_manager).GetComponent(scene_manager);
+		return (int)typeof(BaseSceneManager).GetField("m_CurrentPhase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c);
+	}
+
+	/// <summary>From the first start to the title's menu: the licence flow, then the login.</summary>
+	public void LogIn()
+	{
+		Until(() => Engine.Find("TitleSceneManager") != null && Phase("TitleSceneManager") == (int)TitleSceneManager.PHASE.LICENSE);
+		Send("TitleSceneManager", "onStartButton");
+		Until(() => Ctrl.m_LicensePanel.activeSelf);
+		Send("GameCtrl", "onLicenseAgreeButton");
+		Until(() => Phase("TitleSceneManager") == (int)TitleSceneManager.PHASE.MAIN || Ctrl.m_DialogPanel.activeSelf);
+		// A new account's presents are announced first.
+		if (Ctrl.m_DialogPanel.activeSelf) Send("TitleSceneManager", "onDialogOK");
+		Until(() => Phase("TitleSceneManager") == (int)TitleSceneManager.PHASE.MAIN);
+	}
+
+	/// <summary>From the title's menu through the prologue to the Status scene.</summary>
+	public void ToStatus()
+	{
+		if (Engine.Find("TitleSceneManager") != null) Send("TitleSceneManager", "onStartButton");
+		Until(() =>
+		{
+			GameObject script = Engine.Find("ScriptCtrl");
+			if (script != null) Engine.SendTyped(script, "onTouch", null);
+			return Ctrl.getCurrentSceneID() == GameCtrl.SCENE.STATUS && !Ctrl.isSceneChanging();
+		});
 	}
 
 	public void Dispose()

@@ -176,13 +176,19 @@ namespace UnityEngine
 			foreach (Transform t in go.transform.m_Children.ToArray()) Walk(t.m_GameObject, action);
 		}
 
-		/// <summary>The first active object of that name, searching every root depth first.</summary>
+		/// <summary>The first active object of that name, or else carrying a component of that type name.</summary>
 		public static GameObject Find(string name)
 		{
 			GameObject found = null;
-			foreach (GameObject root in s_Roots.ToArray())
+			foreach (bool by_type in new[] { false, true })
 			{
-				Walk(root, go => { if (found == null && go.name == name && go.activeInHierarchy && !go.m_Destroyed) found = go; });
+				foreach (GameObject root in s_Roots.ToArray())
+				{
+					Walk(root, go =>
+					{
+						if (found == null && go.activeInHierarchy && !go.m_Destroyed && (by_type ? go.m_Components.Any(c => c.GetType().Name == name) : go.name == name)) found = go;
+					});
+				}
 			}
 			return found;
 		}
