@@ -12,14 +12,6 @@ public class StatusTest
 	static GameCtrl Ctrl { get { return GameCtrl.Instance; } }
 	static GameSaveData Save { get { return GameCtrl.Instance.m_GameSaveData; } }
 
-	static int Phase(string scene)
-	{
-		GameObject go = Engine.Find(scene);
-		if (go == null) return -1;
-		return (int)typeof(BaseSceneManager).GetField("m_CurrentPhase", BindingFlags.Instance | BindingFlags.NonPublic)
-			.GetValue(go.GetComponent<BaseSceneManager>());
-	}
-
 	static bool Active(string name) { return Engine.Find(name) != null; }
 
 	static string Label(string name) { return Engine.Find(name).GetComponent<UILabel>().text; }
@@ -27,23 +19,11 @@ public class StatusTest
 	/// <summary>A new player: agrees to the licence, logs in, plays the prologue, reaches Status.</summary>
 	static void ToStatus(TestGame game)
 	{
-		Assert.NotNull(TestGame.Server);	// starts the server stand-in (a static field is set on first use)
-		game.Until(() => Phase("TitleSceneManager") == (int)TitleSceneManager.PHASE.LICENSE && !NetworkCtrl.Instance.m_IsConnecting);
+		game.LogIn();
 		game.Send("TitleSceneManager", "onStartButton");
-		game.Until(() => Ctrl.m_LicensePanel.activeSelf);
-		game.Send("GameCtrl", "onLicenseAgreeButton");
-		// The new player's presents are announced in a dialog.
-		game.Until(() => Ctrl.m_DialogPanel.activeSelf);
-		Answer(game, "onDialogOK");
-		game.Until(() => Phase("TitleSceneManager") == (int)TitleSceneManager.PHASE.MAIN);
-		game.Send("TitleSceneManager", "onStartButton");
-		game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.PROLOGUE);
-		game.Until(() =>
-		{
-			if (Active("m_ScriptSystem")) game.Send("m_ScriptSystem", "onTouch");
-			return Ctrl.getCurrentSceneID() == GameCtrl.SCENE.STATUS;
-		}, 20000);
-		game.Until(() => Phase("StatusSceneManager") == (int)StatusSceneManager.PHASE.MAIN && !Ctrl.isSceneChanging());
+		game.Until(() => Engine.Find("ScriptCtrl") != null && !Ctrl.isSceneChanging());
+		game.ToStatus();
+		game.Until(() => TestGame.Phase("StatusSceneManager") == (int)StatusSceneManager.PHASE.MAIN);
 	}
 
 	/// <summary>Presses a button of the open dialog: it sends its message to the target the dialog
@@ -75,7 +55,7 @@ public class StatusTest
 	static void Press(TestGame game, string button)
 	{
 		game.Send(button, "OnClick");
-		game.Until(() => Phase("StatusSceneManager") == (int)StatusSceneManager.PHASE.MAIN && !Ctrl.getCommandManager()._isConnecting);
+		game.Until(() => TestGame.Phase("StatusSceneManager") == (int)StatusSceneManager.PHASE.MAIN && !Ctrl.getCommandManager()._isConnecting);
 	}
 
 	static void Back(TestGame game, GameCtrl.SCENE scene)
@@ -97,8 +77,8 @@ public class StatusTest
 			}
 
 			// The registration button (on the Shop tab) opens the registration dialog, as on the title.
-			game.Send("m_ShopGUI", "onUserRegistCautionButton");
-			game.Send("m_ShopGUI", "onUserRegistButton");
+			game.Send("ShopTuneUpManager", "onUserRegistCautionButton");
+			game.Send("ShopTuneUpManager", "onUserRegistButton");
 			Assert.True(Ctrl.m_UserRegistPanel.transform.parent.gameObject.activeSelf);
 			// A new player's back key is refused until the tutorial's battle is over: the panel
 			// stays open and the scene stays.
@@ -126,7 +106,7 @@ public class StatusTest
 		{
 			ToStatus(game);
 			Assert.True(Active("newMark"));
-			game.Send("m_PresentBox", "onButton");
+			game.Send("PresentBox", "onButton");
 			Back(game, GameCtrl.SCENE.PRESENT);
 		}
 	}
@@ -145,12 +125,12 @@ public class StatusTest
 			Assert.True(Active("m_ReinforceDisenableIcon"));
 			// Knock-back is locked until power level 5: its opening rule shows instead of a price.
 			Assert.False(Active("m_ProductIcon2"));
-			game.Send("m_PlayerGUI", "onKnockBackButton");
+			game.Send("PlayerTuneUpManager", "onKnockBackButton");
 			Assert.False(Active("m_PurchaseButton"));
 			Assert.Equal(Ctrl.getString(STRING.SHOT_KNOCKBACK_CLOSED), Label("m_UnlockDescriptionText"));
 
 			Earn(game, 800, 0);
-			game.Send("m_PlayerGUI", "onPowerButton");
+			game.Send("PlayerTuneUpManager", "onPowerButton");
 			for (int level = 2; level <= 5; level++)
 			{
 				Press(game, "m_ReinforceButton");
@@ -158,7 +138,7 @@ public class StatusTest
 				Assert.Equal(level.ToString(), Label("m_ProductLevel0"));
 			}
 			Assert.True(Active("m_ProductIcon2"));
-			game.Send("m_PlayerGUI", "onKnockBackButton");
+			game.Send("PlayerTuneUpManager", "onKnockBackButton");
 			Assert.Equal("300", Label("m_CostText"));
 			Press(game, "m_PurchaseButton");
 			Assert.Equal(1, Save.m_knockBackLevel);
@@ -176,24 +156,24 @@ public class StatusTest
 			ToStatus(game);
 			Earn(game, 1640, 0);
 			game.Send("StatusSceneManager", "onSkillTagButton");
-			game.Send("m_SkillGUI", "onFireTypeBButton");
+			game.Send("SkillTuneUpManager", "onFireTypeBButton");
 			Assert.False(Active("m_PurchaseButton"));
 			Assert.Equal(Ctrl.getString(STRING.FIRE_MIDDLE_CLOSED), Label("m_UnlockDescriptionText"));
 
 			// Fire B needs fire A at level 3 and mana at level 5.
-			game.Send("m_SkillGUI", "onFireTypeAButton");
+			game.Send("SkillTuneUpManager", "onFireTypeAButton");
 			Press(game, "m_PurchaseButton");
 			Press(game, "m_ReinforceButton");
 			Press(game, "m_ReinforceButton");
 			// Fire A is the equipped fire magic from the start.
 			Assert.True(Active("m_EquipDisenableIcon"));
 			Assert.False(Active("m_EquipButton"));
-			game.Send("m_SkillGUI", "onMagicPointButton");
+			game.Send("SkillTuneUpManager", "onMagicPointButton");
 			for (int i = 0; i < 4; i++) Press(game, "m_ReinforceButton");
 			Assert.Equal(5, Save.m_MagicLevel);
 			Assert.Equal(3, Save.m_AttackMagicLevel[0][0]);
 
-			game.Send("m_SkillGUI", "onFireTypeBButton");
+			game.Send("SkillTuneUpManager", "onFireTypeBButton");
 			Press(game, "m_PurchaseButton");
 			Assert.Equal(1, Save.m_AttackMagicLevel[0][1]);
 			Press(game, "m_EquipButton");
@@ -217,7 +197,7 @@ public class StatusTest
 			Assert.Equal(2, Save.m_WallLevel);
 			Assert.Equal(2, ServerParam("wall_level"));
 			// The sniping tower opens at wall level 10.
-			game.Send("m_CastleGUI", "onSnipingTowerButton");
+			game.Send("CastleTuneUpManager", "onSnipingTowerButton");
 			Assert.False(Active("m_PurchaseButton"));
 			Assert.Equal(Ctrl.getString(STRING.TOWER_CLOSED), Label("m_UnlockDescriptionText"));
 		}
@@ -231,15 +211,15 @@ public class StatusTest
 			ToStatus(game);
 			game.Send("StatusSceneManager", "onWeaponTagButton");
 			// Bow 4 opens at player level 2.
-			game.Send("m_WeaponGUI", "onSecondWeaponAButton");
+			game.Send("WeaponTuneUpManager", "onSecondWeaponAButton");
 			Assert.False(Active("m_PurchaseButton"));
 			Assert.Equal(Ctrl.getString(99) + "2", Label("m_UnlockDescriptionText"));
 			// Bow 3 costs 6 crystals.
-			game.Send("m_WeaponGUI", "onFirstWeaponCButton");
+			game.Send("WeaponTuneUpManager", "onFirstWeaponCButton");
 			Assert.False(Active("m_PurchaseButton"));
 			Assert.True(Active("m_PurchaseDisenableIcon"));
 			Earn(game, 0, 6);
-			game.Send("m_WeaponGUI", "onFirstWeaponCButton");
+			game.Send("WeaponTuneUpManager", "onFirstWeaponCButton");
 			Assert.True(Active("m_CrystalIcon"));
 			Assert.Equal("6", Label("m_CostText"));
 			Press(game, "m_PurchaseButton");
@@ -272,9 +252,9 @@ public class StatusTest
 			game.Send("StatusSceneManager", "onShopTagButton");
 			// A player who has not registered is told about registration first.
 			Assert.True(Active("m_UserRegistCautionPanel"));
-			game.Send("m_ShopGUI", "onUserRegistCautionButton");
+			game.Send("ShopTuneUpManager", "onUserRegistCautionButton");
 			game.Until(() => Label("m_DescriptionText").Contains(GoogleIAB.Price));
-			game.Send("m_ShopGUI", "onCrystalMButton");
+			game.Send("ShopTuneUpManager", "onCrystalMButton");
 			Assert.Equal("crystal_m", Label("m_CaptionText"));
 
 			// Nobody paid: the store refuses, the failure dialog shows, no crystal arrives.
@@ -295,12 +275,12 @@ public class StatusTest
 			Answer(game, "onDialogOK");
 
 			// The commercial-law page opens in the web view; the Title button closes it first.
-			game.Send("m_ShopGUI", "onCommercialLawButton");
+			game.Send("ShopTuneUpManager", "onCommercialLawButton");
 			Assert.Equal(GameCtrl.WEB_VIEW_STATE.SPECIALIZED_COMMERCIAL_CODE, Ctrl.getWebViewState());
 			game.Until(() => !Ctrl.m_IsWebViewLoading);
 			game.Send("StatusSceneManager", "onTitleButton");
 			Assert.False(Ctrl.m_IsWebViewOpen);
-			game.Send("m_ShopGUI", "onSettlementLawButton");
+			game.Send("ShopTuneUpManager", "onSettlementLawButton");
 			Assert.Equal(GameCtrl.WEB_VIEW_STATE.FUND_SETTILMENT_LAW, Ctrl.getWebViewState());
 		}
 	}
@@ -312,7 +292,7 @@ public class StatusTest
 		{
 			ToStatus(game);
 			game.Send("StatusSceneManager", "onShopTagButton");
-			game.Send("m_ShopGUI", "onUserRegistCautionButton");
+			game.Send("ShopTuneUpManager", "onUserRegistCautionButton");
 			game.Until(() => Label("m_DescriptionText").Contains(GoogleIAB.Price));
 			// The store takes the payment, but the server does not know it yet.
 			GoogleIAB.setPaidForTest("crystal_s");
