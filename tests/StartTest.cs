@@ -41,9 +41,11 @@ public class StartTest
 		string device = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + host + "\"")
 		{
-			RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false
+			RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false,
+			WorkingDirectory = AppContext.BaseDirectory
 		};
 		info.Environment["GAME_DEVICE_DIR"] = device;
+		info.Environment["GAME_SERVER_URL"] = string.Empty;
 		using (Process p = Process.Start(info))
 		{
 			string output = string.Empty;

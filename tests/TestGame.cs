@@ -88,6 +88,7 @@ public sealed class TestGame : IDisposable
 
 	public void Dispose()
 	{
+		foreach (string l in Engine.Log) if (l.StartsWith("Error") || l.StartsWith("Exception")) System.Console.WriteLine("LOGGED " + l);
 		try { Directory.Delete(Device, true); } catch (IOException) { }
 	}
 }
