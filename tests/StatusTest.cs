@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -58,13 +57,13 @@ public class StatusTest
 		game.Until(() => TestGame.Phase("StatusSceneManager") == (int)StatusSceneManager.PHASE.MAIN && !Ctrl.getCommandManager()._isConnecting);
 	}
 
-	static void Back(TestGame game, GameCtrl.SCENE scene)
+	static void Reach(TestGame game, GameCtrl.SCENE scene)
 	{
 		game.Until(() => Ctrl.getCurrentSceneID() == scene && !Ctrl.isSceneChanging());
 	}
 
 	[Fact]
-	public void TheHubSwitchesTabsAndLeadsToTheBattleTheTitleAndThePresents()
+	public void TheHubSwitchesTabsOpensRegistrationAndLeadsToTheTitleAndTheBattle()
 	{
 		using (TestGame game = new TestGame())
 		{
@@ -91,11 +90,11 @@ public class StatusTest
 			Assert.False(Ctrl.m_UserRegistPanel.transform.parent.gameObject.activeSelf);
 
 			game.Send("StatusSceneManager", "onTitleButton");
-			Back(game, GameCtrl.SCENE.TITLE);
+			Reach(game, GameCtrl.SCENE.TITLE);
 			game.Send("TitleSceneManager", "onStartButton");
-			Back(game, GameCtrl.SCENE.STATUS);
+			Reach(game, GameCtrl.SCENE.STATUS);
 			game.Send("StatusSceneManager", "onPlayButton");
-			Back(game, GameCtrl.SCENE.GAME);
+			Reach(game, GameCtrl.SCENE.GAME);
 		}
 	}
 
@@ -107,7 +106,7 @@ public class StatusTest
 			ToStatus(game);
 			Assert.True(Active("newMark"));
 			game.Send("PresentBox", "onButton");
-			Back(game, GameCtrl.SCENE.PRESENT);
+			Reach(game, GameCtrl.SCENE.PRESENT);
 		}
 	}
 
@@ -302,7 +301,7 @@ public class StatusTest
 			game.Until(() => Ctrl.m_DialogPanel.activeSelf);
 			Assert.Equal(GameCtrl.DIALOG_PHASE.CONNECT_ERROR_TITLE, Ctrl.m_DialogPhase);
 			Answer(game, "onDialogOK");
-			Back(game, GameCtrl.SCENE.TITLE);
+			Reach(game, GameCtrl.SCENE.TITLE);
 			Assert.Equal(0, Save.getCrystal(GameSaveData.MONEY_TYPE.ALL));
 
 			// Once the server has the payment, the login finds the purchase and books it.
