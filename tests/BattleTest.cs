@@ -12,46 +12,25 @@ public class BattleTest
 	static GameCtrl Ctrl { get { return TestGame.Ctrl; } }
 	static GameSaveData Save { get { return Ctrl.m_GameSaveData; } }
 
-	static int Phase(string scene)
-	{
-		GameObject go = Engine.Find(scene);
-		return go == null ? -1 : (int)typeof(BaseSceneManager).GetField("m_CurrentPhase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(go.GetComponent<BaseSceneManager>());
-	}
-
-	static bool Dialog(int id) { return Ctrl.m_DialogPanel.activeSelf && Ctrl.m_DialogID == id; }
+	static int Phase(string scene) { return Engine.Find(scene) == null ? -1 : TestGame.Phase(scene); }
 
 	/// <summary>
-	/// A new phone, through the title (licence agreed on its panel, login against the server
-	/// stand-in) and the prologue (touched through) to the battle. Status's Play button is where the
-	/// battle starts; Status is not in the build yet (its tune-up managers are another issue), so
-	/// this does what its onPlayButton does once the prologue hands over, with the tutorial where
-	/// Status's part of it leaves it.
+	/// A new player: licence, login, prologue, Status with its part of the tutorial (tapped through),
+	/// then Status's Play button.
 	/// </summary>
 	static TestGame ToBattle()
 	{
-		GC.KeepAlive(TestGame.Server);
 		TestGame game = new TestGame();
-		game.Until(() => Phase("TitleSceneManager") == (int)TitleSceneManager.PHASE.LICENSE);
+		game.LogIn();
 		game.Send("TitleSceneManager", "onStartButton");
-		game.Until(() => Ctrl.m_LicensePanel.activeSelf);
-		game.Send("GameCtrl", "onLicenseAgreeButton");
+		game.Until(() => Engine.Find("ScriptCtrl") != null && !Ctrl.isSceneChanging());
+		game.ToStatus();
 		game.Until(() =>
 		{
-			if (Dialog(32) || Dialog(33)) game.Send("TitleSceneManager", "onDialogOK");
-			return Phase("TitleSceneManager") == (int)TitleSceneManager.PHASE.MAIN && !Ctrl.m_DialogPanel.activeSelf;
+			if (Ctrl.m_TutorialPanel.activeSelf && !NetworkCtrl.Instance.m_IsConnecting) game.Send("m_TutorialPanel", "onTutorialNext");
+			return Save.m_TutorialNo > TUTORIAL.STATUS_END && !Ctrl.m_TutorialPanel.activeSelf && !NetworkCtrl.Instance.m_IsConnecting;
 		});
-		game.Send("TitleSceneManager", "onStartButton");
-		game.Until(() => Engine.Find("PrologueSceneManager") != null);
-		game.Until(() =>
-		{
-			GameObject script = Engine.Find("m_ScriptSystem");
-			if (script != null && Engine.FrameCount % 10 == 0) game.Send("m_ScriptSystem", "onTouch");
-			return Ctrl.getCurrentSceneID() == GameCtrl.SCENE.STATUS || Engine.Find("PrologueSceneManager") == null;
-		}, 20000);
-		game.Until(() => !Ctrl.isSceneChanging());
-		Save.m_TutorialNo = TUTORIAL.STATUS_END + 1;
-		Ctrl.playSe(7);
-		Ctrl.changeScene(GameCtrl.SCENE.GAME);
+		game.Send("StatusSceneManager", "onPlayButton");
 		game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.GAME);
 		return game;
 	}
@@ -99,7 +78,7 @@ public class BattleTest
 			Wall wall = Battle.m_ObjectManager.getObjects<Wall>()[0];
 			game.Until(() =>
 			{
-				if (Ctrl.m_TutorialPanel.activeSelf && Engine.FrameCount % 10 == 0) game.Send("m_TutorialPanel", "onTutorialNext");
+				if (Ctrl.m_TutorialPanel.activeSelf && !NetworkCtrl.Instance.m_IsConnecting) game.Send("m_TutorialPanel", "onTutorialNext");
 				if (!Ctrl.m_TutorialPanel.activeSelf && Engine.FrameCount % 8 == 0 && Enemies.Count > 0)
 				{
 					Touch(Enemies.OrderBy(e => e.transform.localPosition.x).First().transform.localPosition);
@@ -117,7 +96,7 @@ public class BattleTest
 			Assert.Contains(Engine.Log, l => l.Contains("[Game] stage clear"));
 
 			game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.RESULT);
-			Assert.Equal(0, Engine.ErrorCount - 1);	// the one error: Status is not in the build yet
+			Assert.Equal(0, Engine.ErrorCount);
 		}
 	}
 
