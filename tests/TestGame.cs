@@ -80,8 +80,9 @@ public sealed class TestGame : IDisposable
 		if (Engine.Find("TitleSceneManager") != null) Send("TitleSceneManager", "onStartButton");
 		Until(() =>
 		{
+			// The loading panel covers the screen while a scene changes.
 			GameObject script = Engine.Find("ScriptCtrl");
-			if (script != null) Engine.SendTyped(script, "onTouch", null);
+			if (script != null && !Ctrl.isSceneChanging()) Engine.SendTyped(script, "onTouch", null);
 			return Ctrl.getCurrentSceneID() == GameCtrl.SCENE.STATUS && !Ctrl.isSceneChanging();
 		});
 	}

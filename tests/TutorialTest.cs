@@ -1,0 +1,35 @@
+using UnityEngine;
+using Xunit;
+
+public class TutorialTest
+{
+	[Fact]
+	public void StatusShowsTheTutorialStepsUpToTenSendingEachRowsCommandAndTheStepToTheServer()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.ToStatus();
+			TutorialCtrl tutorial = TestGame.Ctrl.m_TutorialPanel.GetComponent<TutorialCtrl>();
+			UILabel text = tutorial.m_MessageLabel.GetComponent<UILabel>();
+			TweenScale play = Engine.Find("PlayButton").GetComponent<TweenScale>();
+			game.Until(() => tutorial.gameObject.activeSelf);
+			Assert.StartsWith("Welcome", text.text);
+
+			for (int step = 1; step <= 11; step++)
+			{
+				game.Send("TutorialCtrl", "onTutorialNext");
+				game.Frames(1);
+				game.Until(() => !NetworkCtrl.Instance.m_IsConnecting);
+				Assert.Equal(step, TestGame.Ctrl.m_GameSaveData.m_TutorialNo);
+				// Step 5's row hides the panel and tells Status to play the start button, which
+				// shows the next step at once.
+				if (step == 6) Assert.True(play.enabled);
+			}
+			// Step 10's row ends the Status part: the panel stays hidden and the start button pulses.
+			Assert.False(tutorial.gameObject.activeSelf);
+			Assert.True(play.enabled);
+			Assert.Equal(11, TestGame.Server.GetAccount(TestGame.Ctrl.m_DragonID).Param["tutorial_no"]);
+		}
+	}
+}
