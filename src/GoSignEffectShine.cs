@@ -35,7 +35,7 @@ public class GoSignEffectShine : GoSignEffectBase
 		alphaPower			= 0;
 		// alphaPower goes up by 1/animationTime each frame. With animationTime 60, one full cycle
 		// of sin (2π) takes about 377 frames.
-		alphaSpeed			= 1 / animationTime;
+		alphaSpeed			= 1.0f / animationTime;
 	}
 
 	/// <summary>
@@ -65,6 +65,6 @@ public class GoSignEffectShine : GoSignEffectBase
 		alphaValue			= 0;
 		alphaPower			= 0;
 		// The same values as Start, so a reused effect begins again from fully transparent.
-		alphaSpeed			= 1 / animationTime;
+		alphaSpeed			= 1.0f / animationTime;
 	}
 }
