@@ -559,13 +559,14 @@ namespace UnityEngine
 			foreach (Component c in go.m_Components.ToArray()) Fill(c);
 		}
 
-		// Settings: "inactive", "plain", "Type.field=value" separated by ";".
+		// Settings: "inactive", "plain", "layer=name", "Type.field=value" (a vector as "x y z"), separated by ";".
 		static void ApplySettings(GameObject go, string settings)
 		{
 			foreach (string s in settings.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
 			{
 				string item = s.Trim();
 				if (item == "inactive") go.m_ActiveSelf = false;
+				if (item.StartsWith("layer=")) go.layer = LayerMask.NameToLayer(item.Substring(6));
 				int eq = item.IndexOf('='), dot = item.IndexOf('.');
 				if (eq < 0 || dot < 0 || dot > eq) continue;
 				Component c = go.GetComponent(item.Substring(0, dot));
@@ -589,6 +590,11 @@ namespace UnityEngine
 			if (t == typeof(string)) return v;
 			if (t.IsEnum) return Enum.Parse(t, v);
 			if (t == typeof(GameObject)) return Find(v);
+			if (t == typeof(Vector3))
+			{
+				float[] p = v.Split(' ').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+				return new Vector3(p[0], p[1], p.Length > 2 ? p[2] : 0);
+			}
 			if (typeof(Component).IsAssignableFrom(t)) { GameObject o = Find(v); return o == null ? null : o.GetComponent(t); }
 			return Convert.ChangeType(v, t, System.Globalization.CultureInfo.InvariantCulture);
 		}

@@ -1,37 +1,31 @@
 // Stand-in for the Unity engine (UnityEngine): colliders and trigger events. Boxes that overlap in
-// the screen plane (x and y) send OnTriggerEnter and, when they part, OnTriggerExit to both objects,
-// unless the scene table lists their layers as a pair that ignores each other ("ignore").
+// the screen plane (x and y) send OnTriggerEnter and, when they part, OnTriggerExit to both objects;
+// the game's handlers tell the layers apart.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Collider : Behaviour
-	{
-		public bool isTrigger = true;
-	}
+	public class Collider : Behaviour { }
 
 	public class BoxCollider : Collider
 	{
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
-		internal bool Overlaps(BoxCollider o)
+		// The box in the screen plane: centre and half size in world units.
+		internal Vector4 Bounds()
 		{
-			Vector3 a = transform.TransformPoint(center), b = o.transform.TransformPoint(o.center);
-			Vector3 sa = Vector3.Scale(size, transform.lossyScale), sb = Vector3.Scale(o.size, o.transform.lossyScale);
-			return Mathf.Abs(a.x - b.x) * 2 <= Mathf.Abs(sa.x) + Mathf.Abs(sb.x) && Mathf.Abs(a.y - b.y) * 2 <= Mathf.Abs(sa.y) + Mathf.Abs(sb.y);
+			Vector3 c = transform.TransformPoint(center), sz = Vector3.Scale(size, transform.lossyScale);
+			return new Vector4(c.x, c.y, Mathf.Abs(sz.x) / 2, Mathf.Abs(sz.y) / 2);
 		}
 	}
 
 	public static class Physics
 	{
 		static readonly HashSet<long> s_Touching = new HashSet<long>();
-		static readonly HashSet<long> s_Ignored = new HashSet<long>();
-
-		public static void IgnoreLayerCollision(int layer1, int layer2) { s_Ignored.Add(Key(layer1, layer2)); s_Ignored.Add(Key(layer2, layer1)); }
 		static long Key(int a, int b) { return ((long)a << 32) | (uint)b; }
 
-		internal static void Reset() { s_Touching.Clear(); s_Ignored.Clear(); }
+		internal static void Reset() { s_Touching.Clear(); }
 
 		internal static void Step()
 		{
@@ -45,12 +39,15 @@ namespace UnityEngine
 				});
 			}
 			HashSet<long> now = new HashSet<long>();
+			Vector4[] bounds = boxes.ConvertAll(b => b.Bounds()).ToArray();
 			for (int i = 0; i < boxes.Count; i++)
 			{
 				for (int j = i + 1; j < boxes.Count; j++)
 				{
 					BoxCollider a = boxes[i], b = boxes[j];
-					if (a.m_GameObject == b.m_GameObject || s_Ignored.Contains(Key(a.gameObject.layer, b.gameObject.layer)) || !a.Overlaps(b)) continue;
+					Vector4 ba = bounds[i], bb = bounds[j];
+					if (a.m_GameObject == b.m_GameObject) continue;
+					if (Mathf.Abs(ba.x - bb.x) > ba.z + bb.z || Mathf.Abs(ba.y - bb.y) > ba.w + bb.w) continue;
 					long k = Key(System.Math.Min(a.m_Id, b.m_Id), System.Math.Max(a.m_Id, b.m_Id));
 					now.Add(k);
 					if (s_Touching.Contains(k)) continue;
