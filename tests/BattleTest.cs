@@ -18,7 +18,7 @@ public class BattleTest
 	/// A new player: licence, login, prologue, Status with its part of the tutorial (tapped through),
 	/// then Status's Play button.
 	/// </summary>
-	static TestGame ToBattle()
+	internal static TestGame ToBattle()
 	{
 		TestGame game = new TestGame();
 		game.LogIn();
@@ -36,7 +36,7 @@ public class BattleTest
 	}
 
 	/// <summary>A new phone that starts on the debug scene (its boss fights start the battle).</summary>
-	static TestGame ToDebug()
+	internal static TestGame ToDebug()
 	{
 		TestGame game = new TestGame("Debug");
 		game.Until(() => Engine.Find("DebugSceneManager") != null && Engine.Find("DebugSceneManager").GetComponent<BaseSceneManager>().isInit);
@@ -58,9 +58,23 @@ public class BattleTest
 		Input.Tap(new Vector2(world.x + Screen.width / 2, world.y + Screen.height / 2), hold_frames);
 	}
 
-	static void WaitForMain(TestGame game)
+	internal static void WaitForMain(TestGame game)
 	{
 		game.Until(() => Battle != null && Phase("GameSceneManager") == (int)GameSceneManager.PHASE.MAIN);
+	}
+
+	/// <summary>Taps through the battle's tutorial and shoots the nearest enemy until the stage ends.</summary>
+	internal static void PlayToClear(TestGame game)
+	{
+		game.Until(() =>
+		{
+			if (Ctrl.m_TutorialPanel.activeSelf && !NetworkCtrl.Instance.m_IsConnecting) game.Send("m_TutorialPanel", "onTutorialNext");
+			if (!Ctrl.m_TutorialPanel.activeSelf && Engine.FrameCount % 8 == 0 && Enemies.Count > 0)
+			{
+				Touch(Enemies.OrderBy(e => e.transform.localPosition.x).First().transform.localPosition);
+			}
+			return Phase("GameSceneManager") == (int)GameSceneManager.PHASE.FINISH;
+		}, 6000);
 	}
 
 	[Fact]
@@ -76,15 +90,7 @@ public class BattleTest
 			Assert.Equal(time, StageTime);
 
 			Wall wall = Battle.m_ObjectManager.getObjects<Wall>()[0];
-			game.Until(() =>
-			{
-				if (Ctrl.m_TutorialPanel.activeSelf && !NetworkCtrl.Instance.m_IsConnecting) game.Send("m_TutorialPanel", "onTutorialNext");
-				if (!Ctrl.m_TutorialPanel.activeSelf && Engine.FrameCount % 8 == 0 && Enemies.Count > 0)
-				{
-					Touch(Enemies.OrderBy(e => e.transform.localPosition.x).First().transform.localPosition);
-				}
-				return Phase("GameSceneManager") == (int)GameSceneManager.PHASE.FINISH;
-			}, 6000);
+			PlayToClear(game);
 
 			Assert.Equal(TUTORIAL.RESULT_END_WIN, Save.m_TutorialNo);
 			Assert.True(Save.m_FinishHp > 0);

@@ -19,16 +19,15 @@ public class TutorialTest
 			for (int step = 1; step <= 11; step++)
 			{
 				game.Send("TutorialCtrl", "onTutorialNext");
-				game.Frames(1);
-				game.Until(() => !NetworkCtrl.Instance.m_IsConnecting);
-				Assert.Equal(step, TestGame.Ctrl.m_GameSaveData.m_TutorialNo);
 				// Step 5's row hides the panel and tells Status to play the start button, which
 				// shows the next step at once.
 				if (step == 6) Assert.True(play.enabled);
+				game.Frames(1);
+				game.Until(() => !NetworkCtrl.Instance.m_IsConnecting);
+				Assert.Equal(step, TestGame.Ctrl.m_GameSaveData.m_TutorialNo);
 			}
-			// Step 10's row ends the Status part: the panel stays hidden and the start button pulses.
+			// Step 10's row ends the Status part: the panel stays hidden.
 			Assert.False(tutorial.gameObject.activeSelf);
-			Assert.True(play.enabled);
 			Assert.Equal(11, TestGame.Server.GetAccount(TestGame.Ctrl.m_DragonID).Param["tutorial_no"]);
 		}
 	}

@@ -1,0 +1,91 @@
+// The Result scene (J19): what a battle hands over becomes experience, levels, gold, crystals and
+// the next stage, in the save and on the server.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ResultTest
+{
+	static GameCtrl Ctrl { get { return TestGame.Ctrl; } }
+	static GameSaveData Save { get { return Ctrl.m_GameSaveData; } }
+
+	static int Phase() { return Engine.Find("ResultSceneManager") == null ? -1 : TestGame.Phase("ResultSceneManager"); }
+
+	static Dictionary<string, int> Server() { return TestGame.Server.GetAccount(Ctrl.m_DragonID).Param; }
+
+	/// <summary>Waits for Result's count-up, having sent its result to the server.</summary>
+	static void WaitForCountUp(TestGame game)
+	{
+		game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.RESULT && Phase() >= (int)ResultSceneManager.PHASE.MAIN);
+	}
+
+	/// <summary>Skips the count-up and presses OK through the dialogs until Status is back.</summary>
+	static void BackToStatus(TestGame game)
+	{
+		game.Until(() =>
+		{
+			if (Ctrl.m_TutorialPanel.activeSelf && !NetworkCtrl.Instance.m_IsConnecting) game.Send("m_TutorialPanel", "onTutorialNext");
+			else if (Engine.Find("m_AtkUpDialogObj") != null) game.Send("ResultSceneManager", "onPushDialog");
+			else if (Engine.Find("ResultSceneManager") != null && Engine.FrameCount % 10 == 0) game.Send("ResultSceneManager", "onOkButton");
+			return Ctrl.getCurrentSceneID() == GameCtrl.SCENE.STATUS && !Ctrl.isSceneChanging();
+		});
+	}
+
+	[Fact]
+	public void AClearedStageBooksItsKillsLevelsUpAndMovesToTheNextStage()
+	{
+		using (TestGame game = BattleTest.ToBattle())
+		{
+			BattleTest.WaitForMain(game);
+			BattleTest.PlayToClear(game);
+			int exp = Save.m_DestroyEnemyIDList.Sum(k => new CDb("db_enemy").getInt(k.Key, ENEMY.EXP) * k.Value);
+			Assert.True(exp >= Ctrl.m_DBData.getInt(1, DATA.NEXT_EXP), "not enough kills for a level up: " + exp);
+			int crystals = Save.getCrystal(GameSaveData.MONEY_TYPE.ALL);
+
+			// Each level takes the table's NEXT_EXP; what is left over stays.
+			int level = 1;
+			for (; exp >= Ctrl.m_DBData.getInt(level, DATA.NEXT_EXP); level++) exp -= Ctrl.m_DBData.getInt(level, DATA.NEXT_EXP);
+
+			WaitForCountUp(game);
+			Assert.Equal(2, Save.m_StageLevel);
+			Assert.Equal(level, Save.m_PlayerLevel);
+			Assert.Equal(exp, Save.m_Exp);
+			// A clear's crystals, one more for half the wall left, one more for the level up.
+			Assert.Equal(crystals + Ctrl.getNumDefine(6) + 2, Save.getCrystal(GameSaveData.MONEY_TYPE.ALL));
+			game.Until(() => !NetworkCtrl.Instance.m_IsConnecting);
+			Dictionary<string, int> server = Server();
+			Assert.Equal(new[] { 2, 2, Save.m_Exp, Save.getGold(GameSaveData.MONEY_TYPE.ALL, false) },
+				new[] { server["stage"], server["level"], server["exp"], server["gold"] });
+
+			BackToStatus(game);
+			Assert.Equal(-1, Save.m_TutorialNo);
+		}
+	}
+
+	[Fact]
+	public void TheWallsFallBooksAGameOverWithoutAStage()
+	{
+		using (TestGame game = BattleTest.ToBattle())
+		{
+			BattleTest.WaitForMain(game);
+			game.Until(() =>
+			{
+				if (Ctrl.m_TutorialPanel.activeSelf && !NetworkCtrl.Instance.m_IsConnecting) game.Send("m_TutorialPanel", "onTutorialNext");
+				return Save.m_TutorialNo > TUTORIAL.GAME_END && !Ctrl.m_TutorialPanel.activeSelf;
+			});
+			// An enemy's blow that takes the whole wall.
+			Wall wall = Engine.Find("GameSceneManager").GetComponent<GameSceneManager>().m_ObjectManager.getObjects<Wall>()[0];
+			wall.SendMessage("onAddDamage", wall.m_Hp);
+			game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.RESULT);
+			WaitForCountUp(game);
+
+			Assert.Equal(0, Save.m_FinishHp);
+			Assert.Equal(1, Save.m_StageLevel);
+			Assert.Equal(19, Save.m_TutorialNo);
+			game.Until(() => !NetworkCtrl.Instance.m_IsConnecting);
+			Assert.Equal(1, Server()["stage"]);
+			BackToStatus(game);
+		}
+	}
+}
