@@ -39,8 +39,9 @@ public class ConnectItemManager : MonoBehaviourEx {
       if( isRunClose == true ){
         isRunClose  = false;
         // Cancels the running close tween so its onFinishHide cannot deactivate the parent after
-        // the panel has started opening.
-        iTween.Stop();
+        // the panel has started opening. Only this panel's tween: a bare Stop() also ended the
+        // loading panel's fade, so a request answered during a scene change hung the change.
+        iTween.Stop( gameObject );
       }
 
       Hashtable   ht = new Hashtable();
@@ -71,7 +72,7 @@ public class ConnectItemManager : MonoBehaviourEx {
       if( isRunOpen == true ){
         isRunOpen   = false;
         // Cancels the open tween so the hide starts straight away from its own start position.
-        iTween.Stop();
+        iTween.Stop( gameObject );
       }
 
       Hashtable   ht = new Hashtable();

@@ -1,0 +1,172 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The title's jobs, driven as the start program drives them: typed button messages.</summary>
+public class TitleTest
+{
+	static GameCtrl Ctrl { get { return TestGame.Ctrl; } }
+
+	/// <summary>A new phone. TestGame.Server starts the server stand-in (and sets GAME_SERVER_URL)
+	/// only when first read, which a new TestGame alone does not do.</summary>
+	internal static TestGame NewGame()
+	{
+		GC.KeepAlive(TestGame.Server);
+		return new TestGame();
+	}
+
+	internal static TitleSceneManager Title
+	{
+		get { GameObject go = Engine.Find("TitleSceneManager"); return go == null ? null : go.GetComponent<TitleSceneManager>(); }
+	}
+
+	internal static bool At(TitleSceneManager.PHASE phase)
+	{
+		TitleSceneManager t = Title;
+		return t != null && (int)typeof(BaseSceneManager).GetField("m_CurrentPhase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(t) == (int)phase;
+	}
+
+	internal static bool Dialog(int id) { return Ctrl.m_DialogPanel.activeSelf && Ctrl.m_DialogID == id; }
+
+	/// <summary>Agrees to the licence through its panel and waits for the title's menu.</summary>
+	internal static void LogIn(TestGame game)
+	{
+		game.Until(() => At(TitleSceneManager.PHASE.LICENSE));
+		game.Send("TitleSceneManager", "onStartButton");
+		game.Until(() => Ctrl.m_LicensePanel.activeSelf);
+		game.Send("GameCtrl", "onLicenseAgreeButton");
+		ToMenu(game);
+	}
+
+	/// <summary>Waits for the title's menu, answering its new-day and new-presents dialogs.</summary>
+	internal static void ToMenu(TestGame game)
+	{
+		game.Until(() =>
+		{
+			if (Dialog(32) || Dialog(33)) game.Send("TitleSceneManager", "onDialogOK");
+			return At(TitleSceneManager.PHASE.MAIN) && !Ctrl.m_DialogPanel.activeSelf;
+		});
+	}
+
+	[Fact]
+	public void TheLicenceMustBeAgreedBeforeLogin()
+	{
+		using (TestGame game = NewGame())
+		{
+			game.Until(() => At(TitleSceneManager.PHASE.LICENSE));
+			game.Send("TitleSceneManager", "onStartButton");
+			game.Until(() => Ctrl.m_LicensePanel.activeSelf);
+			Assert.EndsWith("/web/eula_a.php", Ctrl.GetComponent<WebViewObject>().url);
+			game.Send("GameCtrl", "onLicenseDisagreeButton");
+			game.Frames(120);
+			Assert.False(Ctrl.m_LicensePanel.activeSelf);
+			Assert.Equal(string.Empty, Ctrl.m_SessionID);
+			Assert.True(At(TitleSceneManager.PHASE.LICENSE));
+
+			// Start again; this time the page's own "accept" agrees.
+			game.Send("TitleSceneManager", "onStartButton");
+			game.Until(() => Ctrl.m_LicensePanel.activeSelf);
+			Ctrl.GetComponent<WebViewObject>().PageMessage("accept");
+			ToMenu(game);
+			Assert.NotEqual(string.Empty, Ctrl.m_SessionID);
+
+			game.Start();
+			Assert.True(Ctrl.m_GameSaveData.m_EULAgreement);
+		}
+	}
+
+	[Fact]
+	public void ANewInstallGetsAnIdAndLogsInAndLaterStartsReuseIt()
+	{
+		using (TestGame game = NewGame())
+		{
+			LogIn(game);
+			string unique = Ctrl.m_GameSaveData.m_unique_id;
+			GameServerStandIn.Account account = TestGame.Server.GetAccount(unique);
+			Assert.Equal(account.DragonId, Ctrl.m_DragonID);
+			Assert.Equal(account.Session, Ctrl.m_SessionID);
+			Assert.Equal(account.Param["level"], Ctrl.m_GameSaveData.m_PlayerLevel);
+			foreach (string button in new[] { "StartButton", "OptionButton", "EndButton", "AdButton", "UserRegistButton", "AnnounceBox", "PresentBox" })
+			{
+				Assert.True(Engine.Find(button) != null, button);
+			}
+
+			game.Start();
+			LogIn2(game);
+			Assert.Equal(unique, Ctrl.m_GameSaveData.m_unique_id);
+			Assert.Equal(account.DragonId, Ctrl.m_DragonID);
+		}
+	}
+
+	static void LogIn2(TestGame game) { ToMenu(game); }
+
+	static void ChangeTo(TestGame game, GameCtrl.SCENE scene)
+	{
+		game.Until(() => Ctrl.getCurrentSceneID() == scene && !Ctrl.isSceneChanging());
+	}
+
+	[Fact]
+	public void TheMenuButtonsLeadToTheirPlaces()
+	{
+		using (TestGame game = NewGame())
+		{
+			LogIn(game);
+			game.Send("TitleSceneManager", "onEndButton");
+			Assert.True(Dialog(0) && Ctrl.m_DialogPhase == GameCtrl.DIALOG_PHASE.APP_EXIT);
+			game.Send("GameCtrl", "onDialogNo");
+			Assert.False(Ctrl.m_DialogPanel.activeSelf);
+
+			game.Send("TitleSceneManager", "onAdButton");
+			Assert.True(Ctrl.m_FreeAdPanel.activeInHierarchy);
+			game.Send("m_FreeAdPanel", "onFreeAdCloseButton");
+			Assert.False(Ctrl.m_FreeAdPanel.activeInHierarchy);
+
+			game.Send("TitleSceneManager", "onUserRegistButton");
+			Assert.True(Ctrl.m_UserRegistPanel.activeInHierarchy);
+			Assert.Null(Engine.Find("UserRegistButton"));
+			game.Send("m_UserRegistPanel", "onUserRegistCancelButton");
+			Assert.False(Ctrl.m_UserRegistPanel.activeInHierarchy);
+			Assert.NotNull(Engine.Find("UserRegistButton"));
+
+			game.Send("TitleSceneManager", "onOptionButton");
+			ChangeTo(game, GameCtrl.SCENE.OPTION);
+			Ctrl.changeScene(GameCtrl.SCENE.TITLE);
+			ToMenu(game);
+			game.Send("PresentBox", "onButton");
+			ChangeTo(game, GameCtrl.SCENE.PRESENT);
+			Ctrl.changeScene(GameCtrl.SCENE.TITLE);
+			ToMenu(game);
+			game.Send("TitleSceneManager", "onStartButton");
+			ChangeTo(game, GameCtrl.SCENE.PROLOGUE);
+			Ctrl.changeScene(GameCtrl.SCENE.TITLE);
+			ToMenu(game);
+			Ctrl.m_GameSaveData.m_IsFinishPrologue = true;
+			game.Send("TitleSceneManager", "onStartButton");
+			ChangeTo(game, GameCtrl.SCENE.STATUS);
+		}
+	}
+
+	[Fact]
+	public void TheAnnounceBoxMarksTheNewsReadAndShowsThem()
+	{
+		using (TestGame game = NewGame())
+		{
+			LogIn(game);
+			GameObject mark = Engine.Find("AnnounceBox").transform.FindChild("Button/newMark").gameObject;
+			Assert.True(mark.activeSelf);
+			game.Send("AnnounceBox", "onButton");
+			WebViewObject view = Ctrl.GetComponent<WebViewObject>();
+			game.Until(() => view.isVisible);
+			Assert.EndsWith("/web/news.php", view.url);
+			Assert.Equal(0, TestGame.Server.GetAccount(Ctrl.m_DragonID).InfoCheck);
+			Assert.False(mark.activeSelf);
+
+			game.Send("NewsInfoPanel", "onNewsInfoCloseButton");
+			Assert.False(view.isVisible);
+			Assert.Null(Engine.Find("NewsInfoPanel"));
+			Assert.True(Engine.Find("EndButton").GetComponent<UIButton>().isEnabled);
+		}
+	}
+}
