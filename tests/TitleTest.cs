@@ -46,7 +46,7 @@ public class TitleTest
 		game.Until(() =>
 		{
 			if (Dialog(32) || Dialog(33)) game.Send("TitleSceneManager", "onDialogOK");
-			return At(TitleSceneManager.PHASE.MAIN) && !Ctrl.m_DialogPanel.activeSelf;
+			return !Ctrl.isSceneChanging() && At(TitleSceneManager.PHASE.MAIN) && !Ctrl.m_DialogPanel.activeSelf;
 		});
 	}
 
@@ -167,6 +167,177 @@ public class TitleTest
 			Assert.False(view.isVisible);
 			Assert.Null(Engine.Find("NewsInfoPanel"));
 			Assert.True(Engine.Find("EndButton").GetComponent<UIButton>().isEnabled);
+		}
+	}
+
+	[Fact]
+	public void RegistrationSendsItsMailAndIsConfirmedOnReturnToTheGame()
+	{
+		using (TestGame game = NewGame())
+		{
+			LogIn(game);
+			game.Send("TitleSceneManager", "onUserRegistButton");
+			game.Send("m_UserRegistPanel", "onUserRegistButton");
+			Assert.True(Dialog(12));
+			game.Send("YesButton", "OnClick");
+			game.Until(() => Application.OpenedURLs.Count > 0);
+			string code = TestGame.Server.GetAccount(Ctrl.m_DragonID).Password;
+			Assert.StartsWith("mailto:registration@", Application.OpenedURLs[0]);
+			Assert.EndsWith("&body=" + code, Application.OpenedURLs[0]);
+
+			Engine.ApplicationPause(true);
+			Engine.ApplicationPause(false);
+			game.Until(() => Dialog(13));
+			Assert.True(Ctrl.m_GameSaveData.m_IsUserRegist);
+			game.Send("GameCtrl", "onDialogOK");
+			Assert.Null(Engine.Find("UserRegistButton"));
+		}
+	}
+
+	/// <summary>Options' data transfer: caution (16), then the code (17), as Options opens it.</summary>
+	static void EnterTransferCode(TestGame game, string code)
+	{
+		Ctrl.showDialog(16, GameCtrl.DIALOG_PHASE.RESUMEDATA_CAUTION);
+		game.Send("YesButton", "OnClick");
+		Assert.True(Dialog(17));
+		game.Send("GameCtrl", "onInput1", code);
+		game.Send("YesButton", "OnClick");
+	}
+
+	[Fact]
+	public void ATransferCodeRestoresItsAccountOnAnotherPhone()
+	{
+		string code, dragon;
+		using (TestGame game = NewGame())
+		{
+			LogIn(game);
+			game.Send("TitleSceneManager", "onUserRegistButton");
+			game.Send("m_UserRegistPanel", "onUserRegistButton");
+			game.Send("YesButton", "OnClick");
+			game.Until(() => Application.OpenedURLs.Count > 0);
+			dragon = Ctrl.m_DragonID;
+			code = TestGame.Server.GetAccount(dragon).Password;
+		}
+		using (TestGame game = NewGame())
+		{
+			LogIn(game);
+			Assert.NotEqual(dragon, Ctrl.m_DragonID);
+			EnterTransferCode(game, code.ToLowerInvariant());
+			Assert.True(Dialog(7));
+			game.Send("GameCtrl", "onDialogOK");
+			EnterTransferCode(game, "NOSUCHCODE1");
+			game.Until(() => Dialog(19));
+			game.Send("GameCtrl", "onDialogOK");
+
+			EnterTransferCode(game, code);
+			game.Until(() => Dialog(18));
+			Assert.Equal(dragon, Ctrl.m_DragonID);
+			Assert.Equal(TestGame.Server.GetAccount(dragon).UniqueId, Ctrl.m_GameSaveData.m_unique_id);
+			game.Send("GameCtrl", "onDialogOK");
+			ToMenu(game);
+			game.Start();
+			ToMenu(game);
+			Assert.Equal(dragon, Ctrl.m_DragonID);
+		}
+	}
+
+	[Fact]
+	public void DialogsAreFilledFromTheirTableRowAndAnsweredByTheirTarget()
+	{
+		using (TestGame game = NewGame())
+		{
+			LogIn(game);
+			Transform d = Ctrl.m_DialogPanel.transform.FindChild("Dialog");
+			Func<string, string> text = path => d.FindChild(path).GetComponent<UILabel>().text;
+			Func<string, bool> shown = path => d.FindChild(path).gameObject.activeInHierarchy;
+
+			game.Send("TitleSceneManager", "onEndButton");
+			Assert.Equal(new[] { "Quit", "Quit the game?", "Yes", "No" },
+				new[] { text("TitleLabel"), text("MessageLabel"), text("YESNOButton/YesButton/Label"), text("YESNOButton/NoButton/Label") });
+			Assert.False(shown("OKButton") || shown("InputBox"));
+			game.Send("NoButton", "OnClick");
+			Assert.False(Ctrl.m_DialogPanel.activeSelf);
+
+			// A dialog the title answers itself: its OK goes to the title, not to GameCtrl.
+			Ctrl.showDialog(32, GameCtrl.DIALOG_PHASE.DATE_CHANGED, Title.gameObject);
+			Assert.True(shown("OKButton") && !shown("YESNOButton"));
+			Assert.Equal("A new day", text("TitleLabel"));
+			d.FindChild("OKButton/Button").GetComponent<UIButtonMessage>().OnClick();
+			game.Frames(1);
+			Assert.True(At(TitleSceneManager.PHASE.NEW_PRESENTS));
+
+			Ctrl.showDialog(17, GameCtrl.DIALOG_PHASE.RESUMEDATA_INPUT);
+			Assert.True(shown("InputBox/Input1") && !shown("InputBox/Input2"));
+			Assert.Equal(UIWidget.Pivot.Top, d.FindChild("MessageLabel").GetComponent<UILabel>().pivot);
+		}
+	}
+
+	[Fact]
+	public void TheBackKeyFollowsTheScenesRules()
+	{
+		using (TestGame game = NewGame())
+		{
+			LogIn(game);
+			Action back = () => { Input.PressKey(KeyCode.Escape); game.Frames(2); };
+			back();
+			Assert.True(Dialog(0));
+			// Refused while a dialog is open.
+			Ctrl.showDialog(33, GameCtrl.DIALOG_PHASE.NEW_PRESENTS, Title.gameObject);
+			back();
+			Assert.True(Dialog(33));
+			game.Send("TitleSceneManager", "onDialogOK");
+
+			game.Send("AnnounceBox", "onButton");
+			game.Until(() => Ctrl.GetComponent<WebViewObject>().isVisible);
+			back();
+			Assert.Null(Engine.Find("NewsInfoPanel"));
+			Assert.False(Ctrl.m_IsWebViewOpen);
+
+			game.Send("TitleSceneManager", "onStartButton");
+			ChangeTo(game, GameCtrl.SCENE.PROLOGUE);
+			back();
+			game.Frames(30);
+			Assert.Equal(GameCtrl.SCENE.PROLOGUE, Ctrl.getCurrentSceneID());
+			// Once the tutorial is done (it ends with -1) the prologue goes back to the title.
+			Ctrl.m_GameSaveData.m_TutorialNo = -1;
+			back();
+			ChangeTo(game, GameCtrl.SCENE.TITLE);
+		}
+	}
+
+	[Fact]
+	public void ANewDayTakesTheGameBackToTheTitleAndNewPresentsAreAnnounced()
+	{
+		TestGame.Server.SetClock(new DateTime(2030, 1, 1, 23, 50, 0));
+		try
+		{
+			using (TestGame game = NewGame())
+			{
+				game.Until(() => At(TitleSceneManager.PHASE.LICENSE));
+				game.Send("TitleSceneManager", "onStartButton");
+				game.Until(() => Ctrl.m_LicensePanel.activeSelf);
+				game.Send("GameCtrl", "onLicenseAgreeButton");
+				// A new account has its starting presents: more than none.
+				game.Until(() => Dialog(33));
+				Assert.True(At(TitleSceneManager.PHASE.NEW_PRESENTS));
+				game.Send("TitleSceneManager", "onDialogOK");
+				ToMenu(game);
+
+				TestGame.Server.SetClock(new DateTime(2030, 1, 2, 0, 10, 0));
+				game.Send("AnnounceBox", "onButton");
+				game.Until(() => Ctrl.GetComponent<WebViewObject>().isVisible);
+				game.Send("NewsInfoPanel", "onNewsInfoCloseButton");
+				game.Send("TitleSceneManager", "onStartButton");
+				game.Until(() => Dialog(32));
+				Assert.Equal(GameCtrl.SCENE.TITLE, Ctrl.getCurrentSceneID());
+				Assert.Equal(GameCtrl.SCENE.TITLE, Ctrl.getPrevSceneID());
+				game.Send("TitleSceneManager", "onDialogOK");
+				ToMenu(game);
+			}
+		}
+		finally
+		{
+			TestGame.Server.SetClock(null);
 		}
 	}
 }

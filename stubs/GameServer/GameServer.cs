@@ -290,8 +290,16 @@ namespace GameServerStandIn
 
 		string Now() { return (clock ?? DateTime.Now).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture); }
 
-		Dictionary<string, object> S(Account a)
+		// The client takes the session id from every session API's answer (all but user_regist's),
+		// so each answer issues a new one; the one before stays valid for a request the client
+		// re-sends after losing the answer.
+		Dictionary<string, object> S(Account a, bool rotate = true)
 		{
+			if (rotate)
+			{
+				a.PrevSession = a.Session;
+				a.Session = Guid.NewGuid().ToString("N");
+			}
 			return new Dictionary<string, object> { { "session_id", a.Session }, { "date", Now() } };
 		}
 
@@ -373,7 +381,7 @@ namespace GameServerStandIn
 					a.Mail = mail;
 					a.Password = q.GetValueOrDefault("password", "");
 					a.Registered = 1;
-					return Ok(S(a));
+					return Ok(S(a, false));
 				}
 			case "user_change_password":
 				if (a.Password == null || q.GetValueOrDefault("old_password", "") != a.Password) return Ng(202);
