@@ -154,18 +154,17 @@ public class TitleTest
 		using (TestGame game = NewGame())
 		{
 			LogIn(game);
-			GameObject mark = Engine.Find("AnnounceBox").transform.FindChild("Button/newMark").gameObject;
-			Assert.True(mark.activeSelf);
+			Assert.True(Ctrl.m_isNewInfomation);
 			game.Send("AnnounceBox", "onButton");
 			WebViewObject view = Ctrl.GetComponent<WebViewObject>();
 			game.Until(() => view.isVisible);
 			Assert.EndsWith("/web/news.php", view.url);
 			Assert.Equal(0, TestGame.Server.GetAccount(Ctrl.m_DragonID).InfoCheck);
-			Assert.False(mark.activeSelf);
+			Assert.False(Ctrl.m_isNewInfomation);
 
-			game.Send("NewsInfoPanel", "onNewsInfoCloseButton");
+			game.Send("m_NewsManager", "onNewsInfoCloseButton");
 			Assert.False(view.isVisible);
-			Assert.Null(Engine.Find("NewsInfoPanel"));
+			Assert.Null(Engine.Find("m_NewsManager"));
 			Assert.True(Engine.Find("EndButton").GetComponent<UIButton>().isEnabled);
 		}
 	}
@@ -290,7 +289,7 @@ public class TitleTest
 			game.Send("AnnounceBox", "onButton");
 			game.Until(() => Ctrl.GetComponent<WebViewObject>().isVisible);
 			back();
-			Assert.Null(Engine.Find("NewsInfoPanel"));
+			Assert.Null(Engine.Find("m_NewsManager"));
 			Assert.False(Ctrl.m_IsWebViewOpen);
 
 			game.Send("TitleSceneManager", "onStartButton");
@@ -326,7 +325,7 @@ public class TitleTest
 				TestGame.Server.SetClock(new DateTime(2030, 1, 2, 0, 10, 0));
 				game.Send("AnnounceBox", "onButton");
 				game.Until(() => Ctrl.GetComponent<WebViewObject>().isVisible);
-				game.Send("NewsInfoPanel", "onNewsInfoCloseButton");
+				game.Send("m_NewsManager", "onNewsInfoCloseButton");
 				game.Send("TitleSceneManager", "onStartButton");
 				game.Until(() => Dialog(32));
 				Assert.Equal(GameCtrl.SCENE.TITLE, Ctrl.getCurrentSceneID());
