@@ -22,9 +22,9 @@ public class NetworkTest
 	[Fact]
 	public void ARequestShowsTheConnectPanelAndTakesTheNewSession()
 	{
-		using (TestGame game = TitleTest.NewGame())
+		using (TestGame game = new TestGame())
 		{
-			TitleTest.LogIn(game);
+			game.LogIn();
 			string before = Ctrl.m_SessionID;
 			OpenNews(game);
 			game.Until(() => NetworkCtrl.Instance.m_IsConnecting);
@@ -39,9 +39,9 @@ public class NetworkTest
 	[Fact]
 	public void AFailedRequestIsSentAgainFromItsDialogThenGivesUpToTheTitle()
 	{
-		using (TestGame game = TitleTest.NewGame())
+		using (TestGame game = new TestGame())
 		{
-			TitleTest.LogIn(game);
+			game.LogIn();
 			Server.FailNext("gate_18", 1, 2);
 			OpenNews(game);
 			game.Until(() => TitleTest.Dialog(3));
@@ -60,7 +60,7 @@ public class NetworkTest
 	[Fact]
 	public void APreLoginFailureOffersToQuitOrTryAgain()
 	{
-		using (TestGame game = TitleTest.NewGame())
+		using (TestGame game = new TestGame())
 		{
 			Server.FailNext("gate_6", 1, 2);
 			game.Until(() => TitleTest.Dialog(3));
@@ -75,9 +75,9 @@ public class NetworkTest
 	[Fact]
 	public void ASessionErrorLogsInAgain()
 	{
-		using (TestGame game = TitleTest.NewGame())
+		using (TestGame game = new TestGame())
 		{
-			TitleTest.LogIn(game);
+			game.LogIn();
 			string dragon = Ctrl.m_DragonID;
 			Server.FailNext("gate_18", 102);
 			OpenNews(game);
@@ -93,9 +93,9 @@ public class NetworkTest
 	[Fact]
 	public void MaintenanceBlocksTheGameUntilItsPageSaysItIsOver()
 	{
-		using (TestGame game = TitleTest.NewGame())
+		using (TestGame game = new TestGame())
 		{
-			TitleTest.LogIn(game);
+			game.LogIn();
 			Server.SetMaintenance(true);
 			try
 			{
@@ -121,7 +121,7 @@ public class NetworkTest
 		Server.SetVersion("1.09");
 		try
 		{
-			using (TestGame game = TitleTest.NewGame())
+			using (TestGame game = new TestGame())
 			{
 				Page(game, "check_game_version.php", GameCtrl.WEB_VIEW_STATE.GAME_UPDATE);
 				View.PageMessage("game_update");
@@ -139,9 +139,9 @@ public class NetworkTest
 	[Fact]
 	public void ABannedAccountGetsItsPage()
 	{
-		using (TestGame game = TitleTest.NewGame())
+		using (TestGame game = new TestGame())
 		{
-			TitleTest.LogIn(game);
+			game.LogIn();
 			Server.FailNext("gate_18", 401);
 			OpenNews(game);
 			Page(game, "account_invalid.php", GameCtrl.WEB_VIEW_STATE.ACCOUNT_INVALID);

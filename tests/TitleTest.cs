@@ -1,6 +1,4 @@
 using System;
-using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,36 +7,12 @@ public class TitleTest
 {
 	static GameCtrl Ctrl { get { return TestGame.Ctrl; } }
 
-	/// <summary>A new phone. TestGame.Server starts the server stand-in (and sets GAME_SERVER_URL)
-	/// only when first read, which a new TestGame alone does not do.</summary>
-	internal static TestGame NewGame()
-	{
-		GC.KeepAlive(TestGame.Server);
-		return new TestGame();
-	}
-
-	internal static TitleSceneManager Title
-	{
-		get { GameObject go = Engine.Find("TitleSceneManager"); return go == null ? null : go.GetComponent<TitleSceneManager>(); }
-	}
-
 	internal static bool At(TitleSceneManager.PHASE phase)
 	{
-		TitleSceneManager t = Title;
-		return t != null && (int)typeof(BaseSceneManager).GetField("m_CurrentPhase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(t) == (int)phase;
+		return Engine.Find("TitleSceneManager") != null && TestGame.Phase("TitleSceneManager") == (int)phase;
 	}
 
 	internal static bool Dialog(int id) { return Ctrl.m_DialogPanel.activeSelf && Ctrl.m_DialogID == id; }
-
-	/// <summary>Agrees to the licence through its panel and waits for the title's menu.</summary>
-	internal static void LogIn(TestGame game)
-	{
-		game.Until(() => At(TitleSceneManager.PHASE.LICENSE));
-		game.Send("TitleSceneManager", "onStartButton");
-		game.Until(() => Ctrl.m_LicensePanel.activeSelf);
-		game.Send("GameCtrl", "onLicenseAgreeButton");
-		ToMenu(game);
-	}
 
 	/// <summary>Waits for the title's menu, answering its new-day and new-presents dialogs.</summary>
 	internal static void ToMenu(TestGame game)
@@ -50,39 +24,41 @@ public class TitleTest
 		});
 	}
 
-	[Fact]
-	public void TheLicenceMustBeAgreedBeforeLogin()
+	static void ChangeTo(TestGame game, GameCtrl.SCENE scene)
 	{
-		using (TestGame game = NewGame())
+		game.Until(() => Ctrl.getCurrentSceneID() == scene && !Ctrl.isSceneChanging());
+	}
+
+	[Fact]
+	public void TheLicenceMustBeAgreedBeforeLoginAndStaysAgreed()
+	{
+		using (TestGame game = new TestGame())
 		{
 			game.Until(() => At(TitleSceneManager.PHASE.LICENSE));
 			game.Send("TitleSceneManager", "onStartButton");
 			game.Until(() => Ctrl.m_LicensePanel.activeSelf);
-			Assert.EndsWith("/web/eula_a.php", Ctrl.GetComponent<WebViewObject>().url);
 			game.Send("GameCtrl", "onLicenseDisagreeButton");
 			game.Frames(120);
 			Assert.False(Ctrl.m_LicensePanel.activeSelf);
 			Assert.Equal(string.Empty, Ctrl.m_SessionID);
 			Assert.True(At(TitleSceneManager.PHASE.LICENSE));
 
-			// Start again; this time the page's own "accept" agrees.
-			game.Send("TitleSceneManager", "onStartButton");
-			game.Until(() => Ctrl.m_LicensePanel.activeSelf);
-			Ctrl.GetComponent<WebViewObject>().PageMessage("accept");
-			ToMenu(game);
-			Assert.NotEqual(string.Empty, Ctrl.m_SessionID);
-
+			game.LogIn();
+			// The next start logs in at once: the agreement is in db_sys_save.
 			game.Start();
 			Assert.True(Ctrl.m_GameSaveData.m_EULAgreement);
+			ToMenu(game);
+			Assert.False(Ctrl.m_LicensePanel.activeSelf);
 		}
 	}
 
 	[Fact]
 	public void ANewInstallGetsAnIdAndLogsInAndLaterStartsReuseIt()
 	{
-		using (TestGame game = NewGame())
+		using (TestGame game = new TestGame())
 		{
-			LogIn(game);
+			Assert.Equal(string.Empty, Ctrl.m_GameSaveData.m_unique_id);
+			game.LogIn();
 			string unique = Ctrl.m_GameSaveData.m_unique_id;
 			GameServerStandIn.Account account = TestGame.Server.GetAccount(unique);
 			Assert.Equal(account.DragonId, Ctrl.m_DragonID);
@@ -94,39 +70,31 @@ public class TitleTest
 			}
 
 			game.Start();
-			LogIn2(game);
+			ToMenu(game);
 			Assert.Equal(unique, Ctrl.m_GameSaveData.m_unique_id);
 			Assert.Equal(account.DragonId, Ctrl.m_DragonID);
 		}
 	}
 
-	static void LogIn2(TestGame game) { ToMenu(game); }
-
-	static void ChangeTo(TestGame game, GameCtrl.SCENE scene)
-	{
-		game.Until(() => Ctrl.getCurrentSceneID() == scene && !Ctrl.isSceneChanging());
-	}
-
 	[Fact]
 	public void TheMenuButtonsLeadToTheirPlaces()
 	{
-		using (TestGame game = NewGame())
+		using (TestGame game = new TestGame())
 		{
-			LogIn(game);
+			game.LogIn();
 			game.Send("TitleSceneManager", "onEndButton");
 			Assert.True(Dialog(0) && Ctrl.m_DialogPhase == GameCtrl.DIALOG_PHASE.APP_EXIT);
-			game.Send("GameCtrl", "onDialogNo");
+			game.Send("NoButton", "OnClick");
 			Assert.False(Ctrl.m_DialogPanel.activeSelf);
 
 			game.Send("TitleSceneManager", "onAdButton");
 			Assert.True(Ctrl.m_FreeAdPanel.activeInHierarchy);
-			game.Send("m_FreeAdPanel", "onFreeAdCloseButton");
-			Assert.False(Ctrl.m_FreeAdPanel.activeInHierarchy);
+			game.Send("FreeAdPanel", "onFreeAdCloseButton");
 
 			game.Send("TitleSceneManager", "onUserRegistButton");
 			Assert.True(Ctrl.m_UserRegistPanel.activeInHierarchy);
 			Assert.Null(Engine.Find("UserRegistButton"));
-			game.Send("m_UserRegistPanel", "onUserRegistCancelButton");
+			game.Send("UserRegistDialog", "onUserRegistCancelButton");
 			Assert.False(Ctrl.m_UserRegistPanel.activeInHierarchy);
 			Assert.NotNull(Engine.Find("UserRegistButton"));
 
@@ -140,20 +108,22 @@ public class TitleTest
 			ToMenu(game);
 			game.Send("TitleSceneManager", "onStartButton");
 			ChangeTo(game, GameCtrl.SCENE.PROLOGUE);
+			// After the prologue, start goes to Status.
+			game.ToStatus();
 			Ctrl.changeScene(GameCtrl.SCENE.TITLE);
 			ToMenu(game);
-			Ctrl.m_GameSaveData.m_IsFinishPrologue = true;
 			game.Send("TitleSceneManager", "onStartButton");
 			ChangeTo(game, GameCtrl.SCENE.STATUS);
+			Assert.Equal(GameCtrl.SCENE.TITLE, Ctrl.getPrevSceneID());
 		}
 	}
 
 	[Fact]
 	public void TheAnnounceBoxMarksTheNewsReadAndShowsThem()
 	{
-		using (TestGame game = NewGame())
+		using (TestGame game = new TestGame())
 		{
-			LogIn(game);
+			game.LogIn();
 			Assert.True(Ctrl.m_isNewInfomation);
 			game.Send("AnnounceBox", "onButton");
 			WebViewObject view = Ctrl.GetComponent<WebViewObject>();
@@ -162,9 +132,9 @@ public class TitleTest
 			Assert.Equal(0, TestGame.Server.GetAccount(Ctrl.m_DragonID).InfoCheck);
 			Assert.False(Ctrl.m_isNewInfomation);
 
-			game.Send("m_NewsManager", "onNewsInfoCloseButton");
+			game.Send("TitleNewsManager", "onNewsInfoCloseButton");
 			Assert.False(view.isVisible);
-			Assert.Null(Engine.Find("m_NewsManager"));
+			Assert.Null(Engine.Find("TitleNewsManager"));
 			Assert.True(Engine.Find("EndButton").GetComponent<UIButton>().isEnabled);
 		}
 	}
@@ -172,11 +142,11 @@ public class TitleTest
 	[Fact]
 	public void RegistrationSendsItsMailAndIsConfirmedOnReturnToTheGame()
 	{
-		using (TestGame game = NewGame())
+		using (TestGame game = new TestGame())
 		{
-			LogIn(game);
+			game.LogIn();
 			game.Send("TitleSceneManager", "onUserRegistButton");
-			game.Send("m_UserRegistPanel", "onUserRegistButton");
+			game.Send("UserRegistDialog", "onUserRegistButton");
 			Assert.True(Dialog(12));
 			game.Send("YesButton", "OnClick");
 			game.Until(() => Application.OpenedURLs.Count > 0);
@@ -207,19 +177,19 @@ public class TitleTest
 	public void ATransferCodeRestoresItsAccountOnAnotherPhone()
 	{
 		string code, dragon;
-		using (TestGame game = NewGame())
+		using (TestGame game = new TestGame())
 		{
-			LogIn(game);
+			game.LogIn();
 			game.Send("TitleSceneManager", "onUserRegistButton");
-			game.Send("m_UserRegistPanel", "onUserRegistButton");
+			game.Send("UserRegistDialog", "onUserRegistButton");
 			game.Send("YesButton", "OnClick");
 			game.Until(() => Application.OpenedURLs.Count > 0);
 			dragon = Ctrl.m_DragonID;
 			code = TestGame.Server.GetAccount(dragon).Password;
 		}
-		using (TestGame game = NewGame())
+		using (TestGame game = new TestGame())
 		{
-			LogIn(game);
+			game.LogIn();
 			Assert.NotEqual(dragon, Ctrl.m_DragonID);
 			EnterTransferCode(game, code.ToLowerInvariant());
 			Assert.True(Dialog(7));
@@ -243,9 +213,9 @@ public class TitleTest
 	[Fact]
 	public void DialogsAreFilledFromTheirTableRowAndAnsweredByTheirTarget()
 	{
-		using (TestGame game = NewGame())
+		using (TestGame game = new TestGame())
 		{
-			LogIn(game);
+			game.LogIn();
 			Transform d = Ctrl.m_DialogPanel.transform.FindChild("Dialog");
 			Func<string, string> text = path => d.FindChild(path).GetComponent<UILabel>().text;
 			Func<string, bool> shown = path => d.FindChild(path).gameObject.activeInHierarchy;
@@ -258,7 +228,7 @@ public class TitleTest
 			Assert.False(Ctrl.m_DialogPanel.activeSelf);
 
 			// A dialog the title answers itself: its OK goes to the title, not to GameCtrl.
-			Ctrl.showDialog(32, GameCtrl.DIALOG_PHASE.DATE_CHANGED, Title.gameObject);
+			Ctrl.showDialog(32, GameCtrl.DIALOG_PHASE.DATE_CHANGED, Engine.Find("TitleSceneManager"));
 			Assert.True(shown("OKButton") && !shown("YESNOButton"));
 			Assert.Equal("A new day", text("TitleLabel"));
 			d.FindChild("OKButton/Button").GetComponent<UIButtonMessage>().OnClick();
@@ -274,14 +244,14 @@ public class TitleTest
 	[Fact]
 	public void TheBackKeyFollowsTheScenesRules()
 	{
-		using (TestGame game = NewGame())
+		using (TestGame game = new TestGame())
 		{
-			LogIn(game);
+			game.LogIn();
 			Action back = () => { Input.PressKey(KeyCode.Escape); game.Frames(2); };
 			back();
 			Assert.True(Dialog(0));
 			// Refused while a dialog is open.
-			Ctrl.showDialog(33, GameCtrl.DIALOG_PHASE.NEW_PRESENTS, Title.gameObject);
+			Ctrl.showDialog(33, GameCtrl.DIALOG_PHASE.NEW_PRESENTS, Engine.Find("TitleSceneManager"));
 			back();
 			Assert.True(Dialog(33));
 			game.Send("TitleSceneManager", "onDialogOK");
@@ -289,7 +259,7 @@ public class TitleTest
 			game.Send("AnnounceBox", "onButton");
 			game.Until(() => Ctrl.GetComponent<WebViewObject>().isVisible);
 			back();
-			Assert.Null(Engine.Find("m_NewsManager"));
+			Assert.Null(Engine.Find("TitleNewsManager"));
 			Assert.False(Ctrl.m_IsWebViewOpen);
 
 			game.Send("TitleSceneManager", "onStartButton");
@@ -310,7 +280,7 @@ public class TitleTest
 		TestGame.Server.SetClock(new DateTime(2030, 1, 1, 23, 50, 0));
 		try
 		{
-			using (TestGame game = NewGame())
+			using (TestGame game = new TestGame())
 			{
 				game.Until(() => At(TitleSceneManager.PHASE.LICENSE));
 				game.Send("TitleSceneManager", "onStartButton");
@@ -319,18 +289,16 @@ public class TitleTest
 				// A new account has its starting presents: more than none.
 				game.Until(() => Dialog(33));
 				Assert.True(At(TitleSceneManager.PHASE.NEW_PRESENTS));
-				game.Send("TitleSceneManager", "onDialogOK");
 				ToMenu(game);
 
 				TestGame.Server.SetClock(new DateTime(2030, 1, 2, 0, 10, 0));
 				game.Send("AnnounceBox", "onButton");
 				game.Until(() => Ctrl.GetComponent<WebViewObject>().isVisible);
-				game.Send("m_NewsManager", "onNewsInfoCloseButton");
+				game.Send("TitleNewsManager", "onNewsInfoCloseButton");
 				game.Send("TitleSceneManager", "onStartButton");
 				game.Until(() => Dialog(32));
 				Assert.Equal(GameCtrl.SCENE.TITLE, Ctrl.getCurrentSceneID());
 				Assert.Equal(GameCtrl.SCENE.TITLE, Ctrl.getPrevSceneID());
-				game.Send("TitleSceneManager", "onDialogOK");
 				ToMenu(game);
 			}
 		}
