@@ -2115,6 +2115,12 @@ public class GameCtrl : MonoBehaviourEx
 				this.getGoodsList();
 				break;
 
+			case DIALOG_PHASE.CONNECT_ERROR:
+				// The two-button connect-failed dialog (2, from the registration check) answers
+				// here and in onDialogNo; unanswered, its failed request blocked the queue.
+				NetworkCtrl.Instance.againCurrentRequest(NetworkCtrl.CONNECT_FAILED.RETRY);
+				break;
+
 			case DIALOG_PHASE.CONSUME_FAILED:
 				// 消費失敗はYESを選ばれたら再リクエスト投げてあげる
 				showConnectPanel(true);
@@ -2236,6 +2242,10 @@ public class GameCtrl : MonoBehaviourEx
 			case DIALOG_PHASE.RESUMEDATA_INPUT:
 				// 引き継ぎ入力の中止
 				this.m_IsFirstGameDateResume = false;
+				break;
+
+			case DIALOG_PHASE.CONNECT_ERROR:
+				NetworkCtrl.Instance.againCurrentRequest(NetworkCtrl.CONNECT_FAILED.QUIT);
 				break;
 
 			case DIALOG_PHASE.CONSUME_FAILED:

@@ -153,4 +153,24 @@ public class NetworkTest
 			Assert.Equal(string.Empty, Ctrl.m_SessionID);
 		}
 	}
+
+	[Fact]
+	public void AFailedRegistrationCheckIsAnsweredAndFreesTheQueue()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.Send("TitleSceneManager", "onUserRegistButton");
+			game.Send("UserRegistDialog", "onUserRegistButton");
+			game.Send("YesButton", "OnClick");
+			game.Until(() => Application.OpenedURLs.Count > 0);
+			Server.FailNext("gate_10", 1);
+			Engine.ApplicationPause(true);
+			Engine.ApplicationPause(false);
+			game.Until(() => TitleTest.Dialog(2));
+			game.Send("NoButton", "OnClick");
+			OpenNews(game);
+			Page(game, "news.php", GameCtrl.WEB_VIEW_STATE.NEWS);
+		}
+	}
 }
