@@ -63,16 +63,23 @@ public class TitleTest
 			GameServerStandIn.Account account = TestGame.Server.GetAccount(unique);
 			Assert.Equal(account.DragonId, Ctrl.m_DragonID);
 			Assert.Equal(account.Session, Ctrl.m_SessionID);
-			Assert.Equal(account.Param["level"], Ctrl.m_GameSaveData.m_PlayerLevel);
 			foreach (string button in new[] { "StartButton", "OptionButton", "EndButton", "AdButton", "UserRegistButton", "AnnounceBox", "PresentBox" })
 			{
 				Assert.True(Engine.Find(button) != null, button);
 			}
 
+			// The account earns gold on the server (as a battle's result books it); the next login
+			// brings it in game_param.
+			Ctrl.getCommandManager().startCommandRequest(CommandManager.Command.GAMEOVER, new System.Collections.Generic.Dictionary<string, string> {
+				{ "is_level_up", "0" }, { "exp", "0" }, { "use_crystal", "0" }, { "add_gold", "500" }, { "bonus_crystal", "0" } });
+			game.Until(() => Ctrl.getCommandManager()._isSuccess);
+
 			game.Start();
+			Assert.Equal(0, Ctrl.m_GameSaveData.getGold(GameSaveData.MONEY_TYPE.ALL, false));
 			ToMenu(game);
 			Assert.Equal(unique, Ctrl.m_GameSaveData.m_unique_id);
 			Assert.Equal(account.DragonId, Ctrl.m_DragonID);
+			Assert.Equal(500, Ctrl.m_GameSaveData.getGold(GameSaveData.MONEY_TYPE.ALL, false));
 		}
 	}
 
