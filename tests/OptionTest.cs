@@ -8,15 +8,6 @@ public class OptionTest
 {
 	static GameSaveData Save { get { return TestGame.Ctrl.m_GameSaveData; } }
 
-	/// <summary>Agrees to the licence and logs in; ends on the title after its new-presents dialog.</summary>
-	internal static void LogIn(TestGame game)
-	{
-		game.Until(() => TestGame.Ctrl.getCurrentSceneID() == GameCtrl.SCENE.TITLE && TestGame.Ctrl.m_LicensePanel.activeSelf);
-		game.Send("GameCtrl", "onLicenseAgreeButton");
-		WaitDialog(game, 33);
-		game.Send("TitleSceneManager", "onDialogOK");
-	}
-
 	internal static void WaitDialog(TestGame game, int id)
 	{
 		game.Until(() => TestGame.Ctrl.m_DialogPanel.activeSelf && TestGame.Ctrl.m_DialogID == id);
@@ -28,8 +19,12 @@ public class OptionTest
 		game.Until(() => TestGame.Ctrl.getCurrentSceneID() == GameCtrl.SCENE.OPTION && !TestGame.Ctrl.isSceneChanging());
 	}
 
+	/// <summary>The back key, once the game takes it (no request running, no scene change). A request
+	/// ending during the scene change that back starts would stop the loading panel's fade for good:
+	/// ConnectItemManager's iTween.Stop() stops every tween.</summary>
 	static void Back(TestGame game)
 	{
+		game.Until(() => !NetworkCtrl.Instance.m_IsConnecting && !TestGame.Ctrl.isSceneChanging());
 		Input.PressKey(KeyCode.Escape);
 		game.Frames(2);
 	}
@@ -46,7 +41,7 @@ public class OptionTest
 	{
 		using (TestGame game = new TestGame())
 		{
-			LogIn(game);
+			game.LogIn();
 			OpenOptions(game);
 			game.Send("buttonBgm", "onDisableButton");
 			game.Send("buttonSe", "onDisableButton");
@@ -66,7 +61,7 @@ public class OptionTest
 	{
 		using (TestGame game = new TestGame())
 		{
-			LogIn(game);
+			game.LogIn();
 			string id = TestGame.Ctrl.m_DragonID;
 			game.Until(() => TestGame.Server.GetAccount(id).PushToken != null);
 			OpenOptions(game);
@@ -90,7 +85,7 @@ public class OptionTest
 	{
 		using (TestGame game = new TestGame())
 		{
-			LogIn(game);
+			game.LogIn();
 			string id = TestGame.Ctrl.m_DragonID;
 			OpenOptions(game);
 			game.Send("OptionSceneManager", "onAccountSettingButton");
@@ -121,7 +116,7 @@ public class OptionTest
 	{
 		using (TestGame game = new TestGame())
 		{
-			LogIn(game);
+			game.LogIn();
 			PresentTest.ReceiveAll(game);
 			OpenOptions(game);
 
@@ -143,6 +138,10 @@ public class OptionTest
 			Back(game);
 			game.Until(() => !TestGame.Ctrl.m_IsWebViewOpen && !TestGame.Ctrl.m_LicensePanel.activeSelf);
 			Assert.Equal(GameCtrl.SCENE.OPTION, TestGame.Ctrl.getCurrentSceneID());
+			// Closing the licence shows the banner ad again: its request must end before the back key
+			// starts the scene change (see Back).
+			game.Until(() => TestGame.Phase("OptionSceneManager") == (int)OptionSceneManager.PHASE.MAIN);
+			game.Frames(2);
 
 			Back(game);
 			game.Until(() => TestGame.Ctrl.getCurrentSceneID() == GameCtrl.SCENE.TITLE);
@@ -154,7 +153,7 @@ public class OptionTest
 	{
 		using (TestGame game = new TestGame())
 		{
-			LogIn(game);
+			game.LogIn();
 			OpenOptions(game);
 			game.Send("OptionSceneManager", "onInquiryButton");
 			game.Send("panelInquiry", "onSendButton");
@@ -169,7 +168,7 @@ public class OptionTest
 			TestGame.Server.FailNext("gate_16", 1);
 			game.Send("panelInquiry", "onSendButton");
 			WaitDialog(game, DIALOG.CONNECT_ERROR);
-			game.Send("GameCtrl", "onDialogYes");
+			game.Send("GameCtrl", "onDialogOK");
 			game.Until(() => Application.OpenedURLs.Any(u => u.StartsWith("mailto:")));
 			string mail = Uri.UnescapeDataString(Application.OpenedURLs.Last());
 			Assert.Contains("My data is gone & I need help", mail);

@@ -10,6 +10,8 @@ using Xunit;
 /// <summary>The Present scene from the title's present box, typed as in the start program.</summary>
 public class PresentTest
 {
+	const int MAIN = 5;	// PresentSceneManager.PHASE.MAIN
+
 	static GameSaveData Save { get { return TestGame.Ctrl.m_GameSaveData; } }
 
 	static void OpenPresents(TestGame game)
@@ -25,6 +27,7 @@ public class PresentTest
 
 	static void Receive(TestGame game, string obj, string message)
 	{
+		game.Until(() => TestGame.Phase("PresentSceneManager") == MAIN);
 		game.Send(obj, message);
 		game.Until(() => Engine.Find("receiveDialog") != null);
 	}
@@ -49,7 +52,7 @@ public class PresentTest
 	{
 		using (TestGame game = new TestGame())
 		{
-			OptionTest.LogIn(game);
+			game.LogIn();
 			string id = TestGame.Ctrl.m_DragonID;
 			OpenPresents(game);
 			Assert.Equal(10, Shown().Length);
@@ -58,7 +61,7 @@ public class PresentTest
 			PresentRecord[] page2 = Shown();
 			Assert.Equal(2, page2.Length);
 
-			Receive(game, "presentRecord(Clone)", "onGetPresentButton");
+			Receive(game, "PresentRecord", "onGetPresentButton");
 			Assert.Equal(600, Save.getGold(GameSaveData.MONEY_TYPE.ALL, false));
 			CheckMoney(TestGame.Server.GetAccount(id));
 			Assert.False(page2[0].transform.FindChild("GetButton").GetComponent<UIButton>().isEnabled);
@@ -80,7 +83,7 @@ public class PresentTest
 	{
 		using (TestGame game = new TestGame())
 		{
-			OptionTest.LogIn(game);
+			game.LogIn();
 			OpenPresents(game);
 			PresentRecord first = Shown()[0];
 
@@ -91,7 +94,7 @@ public class PresentTest
 				http.PostAsync(Environment.GetEnvironmentVariable("GAME_SERVER_URL") + "/php/gate_8.php",
 					new FormUrlEncodedContent(new Dictionary<string, string> { { "bin", GameServer.Encode(json) } })).Result.EnsureSuccessStatusCode();
 
-			Receive(game, "presentRecord(Clone)", "onGetPresentButton");
+			Receive(game, "PresentRecord", "onGetPresentButton");
 			Assert.Equal(0, Save.getGold(GameSaveData.MONEY_TYPE.ALL, false));
 			Assert.Equal(100, TestGame.Server.GetAccount(TestGame.Ctrl.m_DragonID).Param["gold"]);
 			Assert.False(first.transform.FindChild("GetButton").GetComponent<UIButton>().isEnabled);
