@@ -22,7 +22,7 @@ public class OptionTest
 	/// <summary>The back key, once the game takes it (no request running, no scene change). A request
 	/// ending during the scene change that back starts would stop the loading panel's fade for good:
 	/// ConnectItemManager's iTween.Stop() stops every tween.</summary>
-	static void Back(TestGame game)
+	internal static void Back(TestGame game)
 	{
 		game.Until(() => !NetworkCtrl.Instance.m_IsConnecting && !TestGame.Ctrl.isSceneChanging());
 		Input.PressKey(KeyCode.Escape);

@@ -98,6 +98,14 @@ public class PresentTest
 			Assert.Equal(0, Save.getGold(GameSaveData.MONEY_TYPE.ALL, false));
 			Assert.Equal(100, TestGame.Server.GetAccount(TestGame.Ctrl.m_DragonID).Param["gold"]);
 			Assert.False(first.transform.FindChild("GetButton").GetComponent<UIButton>().isEnabled);
+
+			// Back is refused while the receive dialog is open, then returns to the title.
+			OptionTest.Back(game);
+			Assert.False(TestGame.Ctrl.isSceneChanging());
+			game.Send("PresentSceneManager", "onReceiveDialogCloseButton");
+			game.Until(() => Engine.Find("receiveDialog") == null);
+			OptionTest.Back(game);
+			game.Until(() => TestGame.Ctrl.getCurrentSceneID() == GameCtrl.SCENE.TITLE);
 		}
 	}
 }
