@@ -48,11 +48,15 @@ public class PresentTest
 	}
 
 	[Fact]
-	public void ListsPagesReceivesOneThenAllAndReturnsToTheTitle()
+	public void ListsPagesReceivesOneThenAllAndReturnsToStatus()
 	{
 		using (TestGame game = new TestGame())
 		{
+			// From the Status scene's present box: a new player's first visit, after the prologue.
 			game.LogIn();
+			game.Send("TitleSceneManager", "onStartButton");
+			game.Until(() => Engine.Find("ScriptCtrl") != null && !TestGame.Ctrl.isSceneChanging());
+			game.ToStatus();
 			string id = TestGame.Ctrl.m_DragonID;
 			OpenPresents(game);
 			Assert.Equal(10, Shown().Length);
@@ -74,7 +78,7 @@ public class PresentTest
 			Assert.Equal(2100, server.Param["gold"]);
 			CheckMoney(server);
 			game.Send("PresentSceneManager", "onReceiveDialogOkButton");
-			game.Until(() => TestGame.Ctrl.getCurrentSceneID() == GameCtrl.SCENE.TITLE);
+			game.Until(() => TestGame.Ctrl.getCurrentSceneID() == GameCtrl.SCENE.STATUS);
 		}
 	}
 
