@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Net.Http;
 using System.Text.Json;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The Present scene from the title's present box, typed as in the start program.</summary>
+/// <summary>The Present scene from the title's and Status's present box, typed as in the start program.</summary>
 public class PresentTest
 {
 	const int MAIN = 5;	// PresentSceneManager.PHASE.MAIN
