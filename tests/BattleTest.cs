@@ -1,0 +1,246 @@
+// The battle (J18): played as the start program plays it, from the title through to Result, and
+// the rules it rests on, through the game's own objects as the battle scene joins them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class BattleTest
+{
+	static GameCtrl Ctrl { get { return TestGame.Ctrl; } }
+	static GameSaveData Save { get { return Ctrl.m_GameSaveData; } }
+
+	static int Phase(string scene) { return Engine.Find(scene) == null ? -1 : TestGame.Phase(scene); }
+
+	/// <summary>
+	/// A new player: licence, login, prologue, Status with its part of the tutorial (tapped through),
+	/// then Status's Play button.
+	/// </summary>
+	static TestGame ToBattle()
+	{
+		TestGame game = new TestGame();
+		game.LogIn();
+		game.Send("TitleSceneManager", "onStartButton");
+		game.Until(() => Engine.Find("ScriptCtrl") != null && !Ctrl.isSceneChanging());
+		game.ToStatus();
+		game.Until(() =>
+		{
+			if (Ctrl.m_TutorialPanel.activeSelf && !NetworkCtrl.Instance.m_IsConnecting) game.Send("m_TutorialPanel", "onTutorialNext");
+			return Save.m_TutorialNo > TUTORIAL.STATUS_END && !Ctrl.m_TutorialPanel.activeSelf && !NetworkCtrl.Instance.m_IsConnecting;
+		});
+		game.Send("StatusSceneManager", "onPlayButton");
+		game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.GAME);
+		return game;
+	}
+
+	/// <summary>A new phone that starts on the debug scene (its boss fights start the battle).</summary>
+	static TestGame ToDebug()
+	{
+		TestGame game = new TestGame("Debug");
+		game.Until(() => Engine.Find("DebugSceneManager") != null && Engine.Find("DebugSceneManager").GetComponent<BaseSceneManager>().isInit);
+		return game;
+	}
+
+	static GameSceneManager Battle
+	{
+		get { GameObject go = Engine.Find("GameSceneManager"); return go == null ? null : go.GetComponent<GameSceneManager>(); }
+	}
+
+	static int StageTime { get { return ((StageData)typeof(GameSceneManager).GetField("m_StageData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Battle)).m_NowStageTime; } }
+
+	static List<Enemy> Enemies { get { return Battle.m_EnemyManager.getLiveEnemyList(); } }
+
+	/// <summary>Touches the screen where a world point is (the camera maps pixels from the centre).</summary>
+	static void Touch(Vector3 world, int hold_frames = 0)
+	{
+		Input.Tap(new Vector2(world.x + Screen.width / 2, world.y + Screen.height / 2), hold_frames);
+	}
+
+	static void WaitForMain(TestGame game)
+	{
+		game.Until(() => Battle != null && Phase("GameSceneManager") == (int)GameSceneManager.PHASE.MAIN);
+	}
+
+	[Fact]
+	public void AStageIsClearedWhenTimeRunsOutWithTheWallStanding()
+	{
+		using (TestGame game = ToBattle())
+		{
+			WaitForMain(game);
+			// The battle's tutorial: while a panel shows, the battle stands still.
+			game.Until(() => Ctrl.m_TutorialPanel.activeSelf);
+			int time = StageTime;
+			game.Frames(30);
+			Assert.Equal(time, StageTime);
+
+			Wall wall = Battle.m_ObjectManager.getObjects<Wall>()[0];
+			game.Until(() =>
+			{
+				if (Ctrl.m_TutorialPanel.activeSelf && !NetworkCtrl.Instance.m_IsConnecting) game.Send("m_TutorialPanel", "onTutorialNext");
+				if (!Ctrl.m_TutorialPanel.activeSelf && Engine.FrameCount % 8 == 0 && Enemies.Count > 0)
+				{
+					Touch(Enemies.OrderBy(e => e.transform.localPosition.x).First().transform.localPosition);
+				}
+				return Phase("GameSceneManager") == (int)GameSceneManager.PHASE.FINISH;
+			}, 6000);
+
+			Assert.Equal(TUTORIAL.RESULT_END_WIN, Save.m_TutorialNo);
+			Assert.True(Save.m_FinishHp > 0);
+			Assert.Equal(wall.m_Hp, Save.m_FinishHp);
+			int kills = Save.m_DestroyEnemyIDList[ENEMY.GOBLINE];
+			Assert.True(kills >= 5, "kills " + kills);
+			// Each kill pays its share of gold in the field; Result adds the rest.
+			Assert.Equal(kills * 10 / 2, Save.getGold(GameSaveData.MONEY_TYPE.ALL, true) - Save.getGold(GameSaveData.MONEY_TYPE.ALL, false));
+			Assert.Contains(Engine.Log, l => l.Contains("[Game] stage clear"));
+
+			game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.RESULT);
+			Assert.Equal(0, Engine.ErrorCount);
+		}
+	}
+
+	[Fact]
+	public void TheWallsFallIsAGameOverAfterTheDebugScenesBossFight()
+	{
+		using (TestGame game = ToDebug())
+		{
+			game.Send("DebugSceneManager", "onBossBattle1");
+			WaitForMain(game);
+			Assert.True(Save.m_IsBossStage);
+			Wall wall = Battle.m_ObjectManager.getObjects<Wall>()[0];
+			game.Until(() => Phase("GameSceneManager") == (int)GameSceneManager.PHASE.FINISH, 6000);
+
+			Assert.Equal(0, wall.m_Hp);
+			Assert.Equal(0, Save.m_FinishHp);
+			Assert.True(StageTime < 3600, "the wall fell before the time was up");
+			Assert.Contains(Engine.Log, l => l.Contains("[Game] pop GoblineR"));
+			Assert.Contains(Engine.Log, l => l.Contains("[Game] game over"));
+			Assert.DoesNotContain(Engine.Log, l => l.Contains("[Game] stage clear"));
+			game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.RESULT);
+			Assert.Equal(0, Engine.ErrorCount);
+		}
+	}
+
+	static Enemy NearestGoblin()
+	{
+		return Enemies.Where(e => e.m_Data.m_Id == ENEMY.GOBLINE && e.m_State == BaseObject.STATE.PLAY).OrderBy(e => e.transform.localPosition.x).FirstOrDefault();
+	}
+
+	[Fact]
+	public void ArrowsHurtTwiceOnACriticalAndKnockEnemiesBack()
+	{
+		using (TestGame game = ToDebug())
+		{
+			game.Send("DebugSceneManager", "onKnockBackAdd5Button");
+			game.Send("DebugSceneManager", "onCriticalAdd10Button");
+			UnityEngine.Random.InitState(5);
+			game.Send("DebugSceneManager", "onBossBattle1");
+			WaitForMain(game);
+			int pow = Ctrl.m_DBArrow.getInt(0, ARROW.ATK) + Ctrl.m_DBData.getInt(Save.m_ShotPowLevel, DATA.ATK);
+			int knock = Ctrl.m_DBArrow.getInt(0, ARROW.KNOCK_BACK) + Ctrl.m_DBData.getInt(Save.m_knockBackLevel, DATA.KNOCK_BACK);
+			List<FatalMessage> fatal = Battle.m_ObjectManager.getObjects<FatalMessage>();
+
+			int normal = 0, critical = 0;
+			Dictionary<Enemy, Vector3> last = new Dictionary<Enemy, Vector3>();	// (x, hp, state)
+			game.Until(() =>
+			{
+				Enemy target = NearestGoblin();
+				if (target != null && Engine.FrameCount % 8 == 0) Touch(target.transform.localPosition);
+				foreach (Enemy e in Enemies.Where(e => e.m_Data.m_Id == ENEMY.GOBLINE))
+				{
+					Vector3 now = new Vector3(e.transform.localPosition.x, e.m_Data.m_Hp, (int)e.m_State);
+					Vector3 before;
+					if (last.TryGetValue(e, out before) && before.y > now.y && before.z == (int)BaseObject.STATE.PLAY && now.z == (int)BaseObject.STATE.PLAY)
+					{
+						int damage = (int)(before.y - now.y);
+						Assert.True(damage == pow || damage == pow * 2, "damage " + damage);
+						if (damage == pow) normal++;
+						else
+						{
+							critical++;
+							Assert.Contains(fatal, f => !f.isHide);
+						}
+						Assert.Equal(knock - e.m_Data.m_Speed, now.x - before.x, 3);
+					}
+					last[e] = now;
+				}
+				return normal >= 3 && critical >= 2;
+			}, 4000);
+		}
+	}
+
+	[Fact]
+	public void SpellsLandOnTheTargetFreezingOrBurningWhatTheyHit()
+	{
+		using (TestGame game = ToDebug())
+		{
+			game.Send("DebugSceneManager", "onIceMagicAAdd1Button");
+			game.Send("DebugSceneManager", "onFireMagicAAdd1Button");
+			game.Send("DebugSceneManager", "onBossBattle1");
+			WaitForMain(game);
+			int max = Ctrl.m_DBData.getInt(Save.m_MagicLevel, DATA.MP);
+			int cost = Ctrl.getNumDefine(GAME_DEFINE.USE_MAGIC_POW_SHORT);
+			int freeze = Ctrl.m_DBData.getInt(1, DATA.FREEZE_TIME);
+
+			// Ice: the goblin it lands on is hurt and stands still.
+			game.Until(() => Battle.m_MagicGauge.sliderValue * max >= cost && NearestGoblin() != null && NearestGoblin().transform.localPosition.x < 300);
+			Enemy goblin = NearestGoblin();
+			int hp = goblin.m_Data.m_Hp;
+			float gauge = Battle.m_MagicGauge.sliderValue;
+			game.Send("GameSceneManager", "onIceMagicButton");
+			game.Frames(3);
+			Touch(goblin.transform.localPosition, 5);
+			game.Until(() => goblin.m_Data.m_Hp < hp, 120);
+			Assert.Equal(0, (hp - goblin.m_Data.m_Hp) % Ctrl.m_DBData.getInt(1, DATA.ICE_ATK));
+			Assert.Equal(gauge - (float)cost / max, Battle.m_MagicGauge.sliderValue, 1);
+			float x = goblin.transform.localPosition.x;
+			game.Frames(freeze / 2);
+			Assert.Equal(x, goblin.transform.localPosition.x);
+
+			// Fire (it takes a while to fall): a goblin hitting the wall burns on after the hit.
+			Func<Enemy> attacking = () => Enemies.FirstOrDefault(e => e.m_Data.m_Id == ENEMY.GOBLINE && e.m_State == BaseObject.STATE.ATTACK);
+			game.Until(() => Battle.m_MagicGauge.sliderValue * max >= cost && attacking() != null);
+			goblin = attacking();
+			hp = goblin.m_Data.m_Hp;
+			game.Send("GameSceneManager", "onFireMagicButton");
+			game.Frames(3);
+			Touch(goblin.transform.localPosition, 5);
+			game.Until(() => goblin.m_Data.m_Hp < hp, 300);
+			int hit = hp - goblin.m_Data.m_Hp;
+			game.Frames(30);
+			Assert.True(goblin.m_Data.m_Hp < hp - hit || goblin.m_Data.m_Hp == 0, "burning");
+			Assert.Contains(Engine.Log, l => l.Contains("[Game] magic TYPE_2"));
+			Assert.Contains(Engine.Log, l => l.Contains("[Game] magic TYPE_1"));
+			Assert.Equal(0, Engine.ErrorCount);
+		}
+	}
+
+	[Fact]
+	public void EnemiesComeAtTheStagesPaceAndTheBossAtItsTime()
+	{
+		using (TestGame game = ToDebug())
+		{
+			game.Send("DebugSceneManager", "onBossBattle1");
+			WaitForMain(game);
+			// db_stage 10001: singles every 150 frames, formations (db_enemy_pop: two goblins) every
+			// 450, the boss at 60.
+			Dictionary<int, List<string>> pops = new Dictionary<int, List<string>>();
+			int seen = Engine.Log.Count;
+			game.Until(() =>
+			{
+				foreach (string line in Engine.Log.Skip(seen).Where(l => l.Contains("[Game] pop ")))
+				{
+					if (!pops.ContainsKey(StageTime)) pops[StageTime] = new List<string>();
+					pops[StageTime].Add(line.Split(' ')[3]);
+				}
+				seen = Engine.Log.Count;
+				return StageTime >= 460;
+			});
+			Assert.Equal(new[] { "GoblineR(Clone)" }, pops[60]);
+			Assert.Equal(new[] { "Gobline(Clone)" }, pops[150]);
+			Assert.Equal(new[] { "Gobline(Clone)" }, pops[300]);
+			Assert.Equal(new[] { "Gobline(Clone)", "Gobline(Clone)", "Gobline(Clone)" }, pops[450]);
+		}
+	}
+}
