@@ -57,9 +57,14 @@ public class StartTest
 				return output.Contains(text);
 			};
 			Assert.True(wait("gate_1.php"), output);
-			p.StandardInput.WriteLine("back");
-			System.Threading.Thread.Sleep(500);
-			p.StandardInput.WriteLine("GameCtrl onDialogYes");
+			// The back key is refused while the title's checks are still answering.
+			for (int i = 0; i < 10 && !p.HasExited; i++)
+			{
+				p.StandardInput.WriteLine("back");
+				System.Threading.Thread.Sleep(300);
+				p.StandardInput.WriteLine("GameCtrl onDialogYes");
+				p.WaitForExit(2000);
+			}
 			Assert.True(p.WaitForExit(30000), output);
 			Assert.Equal(0, p.ExitCode);
 			Assert.Contains("load scene End", output);
