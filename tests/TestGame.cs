@@ -89,7 +89,7 @@ public sealed class TestGame : IDisposable
 
 	public void Dispose()
 	{
-		foreach (string l in Engine.Log) if (l.StartsWith("Error") || l.StartsWith("Exception")) System.Console.WriteLine("LOGGED " + l);
+		foreach (string l in Engine.Log) if (l.StartsWith("Error") || l.StartsWith("Exception")) System.Console.WriteLine("LOGGED " + l.Replace("\n", " | "));
 		try { Directory.Delete(Device, true); } catch (IOException) { }
 	}
 }

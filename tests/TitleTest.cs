@@ -132,12 +132,15 @@ public class TitleTest
 		{
 			game.LogIn();
 			Assert.True(Ctrl.m_isNewInfomation);
+			GameObject mark = Engine.Find("AnnounceBox").transform.FindChild("Button/newMark").gameObject;
+			Assert.True(mark.activeSelf);
 			game.Send("AnnounceBox", "onButton");
 			WebViewObject view = Ctrl.GetComponent<WebViewObject>();
 			game.Until(() => view.isVisible);
 			Assert.EndsWith("/web/news.php", view.url);
 			Assert.Equal(0, TestGame.Server.GetAccount(Ctrl.m_DragonID).InfoCheck);
 			Assert.False(Ctrl.m_isNewInfomation);
+			Assert.False(mark.activeSelf);
 
 			game.Send("TitleNewsManager", "onNewsInfoCloseButton");
 			Assert.False(view.isVisible);

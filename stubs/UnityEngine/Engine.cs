@@ -26,6 +26,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
 		static readonly Dictionary<string, MethodInfo[]> s_Methods = new Dictionary<string, MethodInfo[]>();
 		static List<Component> s_Building;
+		static readonly List<Action> s_Fixups = new List<Action>();
 		static Dictionary<FieldInfo, object> s_Statics;
 		static List<string[]> s_Table;
 
@@ -46,7 +47,7 @@ namespace UnityEngine
 		{
 			RestoreStatics();
 			s_Roots.Clear(); s_Live.Clear(); s_Coroutines.Clear(); s_PendingDestroy.Clear();
-			s_PendingScenes.Clear(); s_Prefabs.Clear(); s_Awoken.Clear(); s_Started.Clear();
+			s_PendingScenes.Clear(); s_Prefabs.Clear(); s_Awoken.Clear(); s_Started.Clear(); s_Fixups.Clear();
 			Log.Clear(); ErrorCount = 0; FrameCount = 0;
 			Time.Reset(); Input.Reset(); Application.Reset(); Physics.Reset();
 			DeviceDir = Path.GetFullPath(device_dir ?? Environment.GetEnvironmentVariable("GAME_DEVICE_DIR") ?? "device");
@@ -512,6 +513,8 @@ namespace UnityEngine
 			});
 		}
 
+		static int Depth(Transform t) { int d = 0; for (; t.m_Parent != null; t = t.m_Parent) d++; return d; }
+
 		static void Build(Action build)
 		{
 			bool outer = s_Building == null;
@@ -526,7 +529,12 @@ namespace UnityEngine
 				{
 					List<Component> built = s_Building;
 					s_Building = null;
-					foreach (Component c in built)
+					Action[] fixups = s_Fixups.ToArray();
+					s_Fixups.Clear();
+					foreach (Action fix in fixups) fix();
+					// An object's children wake before it, so the objects its inspector fields point
+					// at are ready when its own Awake uses them.
+					foreach (Component c in built.OrderByDescending(x => Depth(x.transform)))
 					{
 						if (c.m_GameObject.activeInHierarchy) Wake(c);
 					}
@@ -631,7 +639,8 @@ namespace UnityEngine
 							if (s.Trim().StartsWith("size=")) size = int.Parse(s.Trim().Substring(5));
 						}
 					}
-					if (ft == typeof(string)) f.SetValue(c, string.Empty);
+					if (e != null && e[2].StartsWith("@")) { Component owner = c; FieldInfo field = f; s_Fixups.Add(() => field.SetValue(owner, Named(e[2].Substring(1), field.FieldType))); }
+					else if (ft == typeof(string)) f.SetValue(c, string.Empty);
 					else if (IsObjectType(ft)) f.SetValue(c, Placeholder(c, f.Name, ft, e));
 					else if (ft.IsArray && IsObjectType(ft.GetElementType()))
 					{
@@ -663,18 +672,20 @@ namespace UnityEngine
 
 		static int s_Depth;
 
+		// Where the table says "@Name", the field points at the scene's object of that name, looked
+		// up once the objects being built all exist.
+		static object Named(string name, Type type)
+		{
+			GameObject target = Find(name);
+			if (target == null) foreach (GameObject r in s_Roots) Walk(r, o => { if (o.name == name && target == null) target = o; });
+			return target == null ? null : type == typeof(GameObject) ? (object)target : target.GetComponent(type);
+		}
+
 		// The object an inspector field of the unwritten scene points at: a placeholder child of the
-		// owner named after the field, carrying the components the table gives; or, where the
-		// table says "@Name", the scene's object of that name.
+		// owner named after the field, carrying the components the table gives.
 		static object Placeholder(Component owner, string name, Type type, string[] e)
 		{
 			string comps = e == null ? "" : e[2];
-			if (comps.StartsWith("@"))
-			{
-				GameObject target = Find(comps.Substring(1));
-				if (target == null) foreach (GameObject r in s_Roots) Walk(r, o => { if (o.name == comps.Substring(1) && target == null) target = o; });
-				return target == null ? null : type == typeof(GameObject) ? (object)target : target.GetComponent(type);
-			}
 			if (s_Depth > 8) return null;
 			s_Depth++;
 			try
@@ -744,7 +755,7 @@ namespace UnityEngine
 				go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
 				s_Roots.Remove(go);
 				go.m_IsAsset = true;
-				Setup(go, e, e[2]);
+				Build(() => Setup(go, e, e[2]));
 			}
 			s_Prefabs[path] = go;
 			return go;
