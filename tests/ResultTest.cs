@@ -88,4 +88,54 @@ public class ResultTest
 			BackToStatus(game);
 		}
 	}
+
+	/// <summary>
+	/// What a battle hands over (kills of goblins worth exp, the wall left, a boss stage or not),
+	/// then Result as the battle's end loads it; returns once Result has booked it.
+	/// </summary>
+	static void Book(TestGame game, int exp, int finish_hp, bool boss, int stage)
+	{
+		Save.initInGameData();
+		for (int got = 0; got < exp; got += new CDb("db_enemy").getInt(ENEMY.GOBLINE, ENEMY.EXP)) Save.addDestroyEnemyID(ENEMY.GOBLINE);
+		Save.m_FinishHp = finish_hp;
+		Save.m_IsBossStage = boss;
+		Save.m_StageLevel = stage;
+		Ctrl.changeScene(GameCtrl.SCENE.RESULT);
+		game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.RESULT && Phase() >= (int)ResultSceneManager.PHASE.SAVE);
+	}
+
+	static int Need(int level) { return Ctrl.m_DBData.getInt(level, DATA.NEXT_EXP); }
+
+	[Fact]
+	public void ABossStageClearedAtTheTopStageStaysThereAndPaysEveryBonusOnceForSeveralLevels()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.ToStatus();
+			int crystals = Save.getCrystal(GameSaveData.MONEY_TYPE.ALL);
+			Book(game, Need(1) + Need(2) + Need(3) + 5, Ctrl.m_DBData.getInt(Save.m_WallLevel, DATA.HP), true, Ctrl.STAGE_LEVEL_MAX);
+
+			Assert.Equal(Ctrl.STAGE_LEVEL_MAX, Save.m_StageLevel);
+			Assert.Equal(new[] { 4, 5 }, new[] { Save.m_PlayerLevel, Save.m_Exp });
+			// The clear's crystals, one for the wall at half or more, one for the boss, one for
+			// levelling up however many levels.
+			Assert.Equal(crystals + Ctrl.getNumDefine(6) + 3, Save.getCrystal(GameSaveData.MONEY_TYPE.ALL));
+		}
+	}
+
+	[Fact]
+	public void AGameOverKeepsTheStageButALevelUpStillPaysItsCrystal()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.LogIn();
+			game.ToStatus();
+			int crystals = Save.getCrystal(GameSaveData.MONEY_TYPE.ALL);
+			Book(game, Need(1), 0, true, 3);
+
+			Assert.Equal(new[] { 3, 2, 0 }, new[] { Save.m_StageLevel, Save.m_PlayerLevel, Save.m_Exp });
+			Assert.Equal(crystals + 1, Save.getCrystal(GameSaveData.MONEY_TYPE.ALL));
+		}
+	}
 }
