@@ -6,6 +6,9 @@
 //   back                                   presses the Escape key
 //   tap <x> <y>                            touches the screen at that pixel for one frame
 //   pause | resume                         the app goes to the background and comes back
+//   server maintenance on|off | server version <v> | server fail <api> <code> | server clock <time>|now
+//                                          sets the in-process server stand-in (maintenance, forced
+//                                          update, one error answer, its clock for a day change)
 // It ends when the game quits or the input ends. Without GAME_SERVER_URL it starts the game-server
 // stand-in in-process and points the game at it.
 using System;
@@ -17,9 +20,10 @@ using UnityEngine;
 
 public static class Program
 {
+	static GameServer server;
+
 	public static int Main(string[] args)
 	{
-		GameServer server = null;
 		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
 		{
 			server = new GameServer();
@@ -53,6 +57,15 @@ public static class Program
 		if (w.Length == 0) return;
 		if (w[0] == "back") { Input.PressKey(KeyCode.Escape); return; }
 		if (w[0] == "pause" || w[0] == "resume") { Engine.ApplicationPause(w[0] == "pause"); return; }
+		if (w[0] == "server" && server != null && w.Length == 3)
+		{
+			string[] a = w[2].Split(' ');
+			if (w[1] == "maintenance") server.SetMaintenance(a[0] == "on");
+			else if (w[1] == "version") server.SetVersion(a[0]);
+			else if (w[1] == "fail" && a.Length == 2) server.FailNext(a[0], int.Parse(a[1]));
+			else if (w[1] == "clock") server.SetClock(a[0] == "now" ? (DateTime?)null : DateTime.Parse(w[2]));
+			return;
+		}
 		if (w[0] == "tap" && w.Length == 3)
 		{
 			string[] xy = (w[1] + " " + w[2]).Split(' ');
