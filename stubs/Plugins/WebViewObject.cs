@@ -20,9 +20,7 @@ public class WebViewObject : MonoBehaviour
 
 	/// The address and text of the page last loaded, and whether it is on screen.
 	public string url { get { return mUrl; } }
-	public string pageText { get { return mText; } }
 	public bool isVisible { get { return mVisible; } }
-	public bool isLoaded { get { return mLoaded; } }
 
 	public void Init(Action<string> cb)
 	{

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float timeScale = 1f;
-		public static int frameCount { get { return Engine.FrameCount; } }
 		public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
 		internal static void Reset() { deltaTime = 0; time = 0; timeScale = 1f; }
 		internal static void Advance(float dt) { deltaTime = dt * timeScale; time += deltaTime; }
@@ -188,7 +187,6 @@ namespace UnityEngine
 			if (i < 0) { s_Names.Add(layerName); i = s_Names.Count - 1; }
 			return i;
 		}
-		public static string LayerToName(int layer) { return layer < s_Names.Count ? s_Names[layer] : string.Empty; }
 	}
 
 	public class Material : Object

@@ -77,7 +77,6 @@ public class exSpriteAnimation : MonoBehaviour
 	public exSpriteAnimClip current { get { return mCurrent; } }
 	public int frame { get { return mFrame; } }
 	public bool isPlaying { get { return mPlaying; } }
-	public bool isPaused { get { return mPaused; } }
 
 	void Awake()
 	{
