@@ -13,15 +13,13 @@ public class OptionTest
 		game.Until(() => TestGame.Ctrl.m_DialogPanel.activeSelf && TestGame.Ctrl.m_DialogID == id);
 	}
 
-	static void OpenOptions(TestGame game)
+	internal static void OpenOptions(TestGame game)
 	{
 		game.Send("TitleSceneManager", "onOptionButton");
 		game.Until(() => TestGame.Ctrl.getCurrentSceneID() == GameCtrl.SCENE.OPTION && !TestGame.Ctrl.isSceneChanging());
 	}
 
-	/// <summary>The back key, once the game takes it (no request running, no scene change). A request
-	/// ending during the scene change that back starts would stop the loading panel's fade for good:
-	/// ConnectItemManager's iTween.Stop() stops every tween.</summary>
+	/// <summary>The back key, once the game takes it (no request running, no scene change).</summary>
 	internal static void Back(TestGame game)
 	{
 		game.Until(() => !NetworkCtrl.Instance.m_IsConnecting && !TestGame.Ctrl.isSceneChanging());

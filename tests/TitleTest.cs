@@ -173,10 +173,10 @@ public class TitleTest
 		}
 	}
 
-	/// <summary>Options' data transfer: caution (16), then the code (17), as Options opens it.</summary>
+	/// <summary>Options' data transfer: caution (16), then the code (17).</summary>
 	static void EnterTransferCode(TestGame game, string code)
 	{
-		Ctrl.showDialog(16, GameCtrl.DIALOG_PHASE.RESUMEDATA_CAUTION);
+		game.Send("OptionSceneManager", "onDataResumeButton");
 		game.Send("YesButton", "OnClick");
 		Assert.True(Dialog(17));
 		game.Send("GameCtrl", "onInput1", code);
@@ -201,6 +201,7 @@ public class TitleTest
 		{
 			game.LogIn();
 			Assert.NotEqual(dragon, Ctrl.m_DragonID);
+			OptionTest.OpenOptions(game);
 			EnterTransferCode(game, code.ToLowerInvariant());
 			Assert.True(Dialog(7));
 			game.Send("GameCtrl", "onDialogOK");
@@ -213,6 +214,7 @@ public class TitleTest
 			Assert.Equal(dragon, Ctrl.m_DragonID);
 			Assert.Equal(TestGame.Server.GetAccount(dragon).UniqueId, Ctrl.m_GameSaveData.m_unique_id);
 			game.Send("GameCtrl", "onDialogOK");
+			OptionTest.Back(game);
 			ToMenu(game);
 			game.Start();
 			ToMenu(game);
