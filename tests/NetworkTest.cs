@@ -160,10 +160,7 @@ public class NetworkTest
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Send("TitleSceneManager", "onUserRegistButton");
-			game.Send("UserRegistDialog", "onUserRegistButton");
-			game.Send("YesButton", "OnClick");
-			game.Until(() => Application.OpenedURLs.Count > 0);
+			TitleTest.SendRegistration(game);
 			Server.FailNext("gate_10", 1);
 			Engine.ApplicationPause(true);
 			Engine.ApplicationPause(false);

@@ -24,6 +24,16 @@ public class TitleTest
 		});
 	}
 
+	/// <summary>The title's registration: its dialog, the request (gate_21) and the mail it opens.</summary>
+	internal static void SendRegistration(TestGame game)
+	{
+		game.Send("TitleSceneManager", "onUserRegistButton");
+		game.Send("UserRegistDialog", "onUserRegistButton");
+		Assert.True(Dialog(12));
+		game.Send("YesButton", "OnClick");
+		game.Until(() => Application.OpenedURLs.Count > 0);
+	}
+
 	static void ChangeTo(TestGame game, GameCtrl.SCENE scene)
 	{
 		game.Until(() => Ctrl.getCurrentSceneID() == scene && !Ctrl.isSceneChanging());
@@ -155,11 +165,7 @@ public class TitleTest
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Send("TitleSceneManager", "onUserRegistButton");
-			game.Send("UserRegistDialog", "onUserRegistButton");
-			Assert.True(Dialog(12));
-			game.Send("YesButton", "OnClick");
-			game.Until(() => Application.OpenedURLs.Count > 0);
+			SendRegistration(game);
 			string code = TestGame.Server.GetAccount(Ctrl.m_DragonID).Password;
 			Assert.StartsWith("mailto:registration@", Application.OpenedURLs[0]);
 			Assert.EndsWith("&body=" + code, Application.OpenedURLs[0]);
@@ -190,10 +196,7 @@ public class TitleTest
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			game.Send("TitleSceneManager", "onUserRegistButton");
-			game.Send("UserRegistDialog", "onUserRegistButton");
-			game.Send("YesButton", "OnClick");
-			game.Until(() => Application.OpenedURLs.Count > 0);
+			SendRegistration(game);
 			dragon = Ctrl.m_DragonID;
 			code = TestGame.Server.GetAccount(dragon).Password;
 		}
