@@ -268,14 +268,95 @@ public class BaseTuneUpManager : MonoBehaviourEx
   }
 
   //-----------------------------
+  //  強化項目の一覧（プレイヤー、スキル、城）
+  //-----------------------------
+  /// <summary>
+  /// 一覧の初期化：最初の商品を選ぶ（装備ボタンは各画面で出す）
+  /// </summary>
+  protected void initProducts()
+  {
+    initScrollPanel();
+    resetScaleAllButton( m_ProductButton );
+
+    m_TuneUpGuiManager.setActiveEquipButton( false );
+    m_TuneUpGuiManager.setActiveEquipDisenableIcon( false );
+
+    setupProductInfo( 0 );
+    setSelectButton( m_ProductButton[0] );
+  }
+
+  /// <summary>
+  /// 一覧の更新：ロック中の商品はアイコンを隠し、各ボタンにレベルを出す
+  /// </summary>
+  protected void updateProductLineUp()
+  {
+    for( int i = 0; i < m_ProductButton.Length; i++ )
+    {
+      m_ProductIcon[i].SetActive( getProductUnlock( i ) != StatusUnlockManager.UNLOCK_STATE.LOCK );
+      updateLevelText( m_ProductLevel[i], getProductLevel( i ) );
+    }
+  }
+
+  /// <summary>
+  /// 購入後：所持金と選択中の商品の情報を更新
+  /// </summary>
+  protected void updatePurchasedProduct()
+  {
+    m_TuneUpGuiManager.updateMoneyText();
+    m_TuneUpGuiManager.updateCrystalText();
+
+    setupProductInfo( m_SelectProduct );
+  }
+
+  /// <summary>
+  /// 商品ボタンのタップ
+  /// </summary>
+  protected void selectProduct( int product )
+  {
+    GameCtrl.Instance.playSe( 7 );
+    setSelectButton( m_ProductButton[product] );
+    setupProductInfo( product );
+  }
+
+  /// <summary>
+  /// 商品の情報ウィンドウ（getProductTable の行：db_growth の行, db_data の列, 名前, 説明, 解放条件）
+  /// </summary>
+  protected virtual void setupProductInfo( int product )
+  {
+    int[,] table = getProductTable();
+    m_SelectProduct = product;
+    setupGrowthInfoWindow( m_ProductIcon[product], getProductUnlock( product ), getProductLevel( product ),
+                           table[product, 0], table[product, 1], table[product, 2], table[product, 3], table[product, 4] );
+  }
+
+  protected virtual int[,] getProductTable()
+  {
+    return null;
+  }
+
+  protected virtual int getProductLevel( int product )
+  {
+    return 0;
+  }
+
+  protected virtual StatusUnlockManager.UNLOCK_STATE getProductUnlock( int product )
+  {
+    return StatusUnlockManager.UNLOCK_STATE.UNLOCK;
+  }
+
+  //-----------------------------
 	//	注目公開変数
 	//-----------------------------
   public TuneUpGUIManager m_TuneUpGuiManager;
   public GameObject m_ScrollPanel;
+  [SerializeField] public GameObject[] m_ProductButton;   //  強化項目のボタン
+  [SerializeField] public GameObject[] m_ProductIcon;
+  [SerializeField] public GameObject[] m_ProductLevel;    //  ボタンごとのレベル表示
 	//-----------------------------
 	//	注目秘密変数
 	//-----------------------------
   protected GameObject m_SelectBtnObj;
+  protected int m_SelectProduct;                          //  選択中の強化項目
   protected GameSaveData m_SaveData;
   protected StatusUnlockManager m_UnlockManager;
   

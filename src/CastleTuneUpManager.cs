@@ -26,11 +26,6 @@ using UnityEngine;
 			{ GROWTH.TRAP_DECREASE_SPEED,	DATA.TRAP_DECREASE_SPEED,	STRING.TRAP_SLOWLY_LABEL,	STRING.TRAP_SLOWLY_DESCRIPTION,	STRING.TRAP_SLOWLY_CLOSED },
 		};
 
-		[SerializeField] public GameObject[] m_ProductButton;
-		[SerializeField] public GameObject[] m_ProductIcon;
-		[SerializeField] public GameObject[] m_ProductLevel;						//  ボタンごとのレベル表示
-		private PRODUCT_ID m_SelectProductId;										//  選択商品ID
-
 
 		override protected void Awake()
 		{
@@ -44,27 +39,12 @@ using UnityEngine;
 		{
 			base.init();
 
-			initScrollPanel();
-
-			resetScaleAllButton(m_ProductButton);
-
-			// 装備はない
-			m_TuneUpGuiManager.setActiveEquipButton(false);
-			m_TuneUpGuiManager.setActiveEquipDisenableIcon(false);
-
-			setupInfoWindow(PRODUCT_ID.WALL);
-			setSelectButton(m_ProductButton[(int)PRODUCT_ID.WALL]);
+			initProducts();
 		}
 
-		/// <summary>
-		/// Updates the line up: locked products hide their icon; each button shows its level.
-		/// </summary>
 		override public void updateLineUp()
 		{
-			for (int i = 0; i < m_ProductButton.Length; i++) {
-				m_ProductIcon[i].SetActive(m_UnlockManager.checkUnlockCastle((PRODUCT_ID)i) != StatusUnlockManager.UNLOCK_STATE.LOCK);
-				updateLevelText(m_ProductLevel[i], getLevel((PRODUCT_ID)i));
-			}
+			updateProductLineUp();
 		}
 
 		/// <summary>
@@ -72,23 +52,27 @@ using UnityEngine;
 		/// </summary>
 		override public CommandManager.Command GetPurchaseCommand()
 		{
-			return CommandManager.Command.STATUS_CASTLE_BUY_HP + (int)m_SelectProductId;
+			return CommandManager.Command.STATUS_CASTLE_BUY_HP + m_SelectProduct;
 		}
 
-		/// <summary>
-		/// Purchase this instance.
-		/// </summary>
 		override public void purchase()
 		{
-			m_TuneUpGuiManager.updateMoneyText();
-			m_TuneUpGuiManager.updateCrystalText();
-
-			setupInfoWindow(m_SelectProductId);
+			updatePurchasedProduct();
 		}
 
-		private int getLevel(PRODUCT_ID id)
+		override protected int[,] getProductTable()
 		{
-			switch (id) {
+			return PRODUCT_TABLE;
+		}
+
+		override protected StatusUnlockManager.UNLOCK_STATE getProductUnlock(int product)
+		{
+			return m_UnlockManager.checkUnlockCastle((PRODUCT_ID)product);
+		}
+
+		override protected int getProductLevel(int product)
+		{
+			switch ((PRODUCT_ID)product) {
 				case PRODUCT_ID.WALL:			return m_SaveData.m_WallLevel;
 				case PRODUCT_ID.SNIPING_TOWER:	return m_SaveData.m_TowerLevel;
 				case PRODUCT_ID.EXPLOSIVE:		return m_SaveData.m_TowerAttackLevel[(int)SkillTuneUpManager.WEAPON_CHANGE_ID.EXPLOSION - 1];
@@ -98,26 +82,11 @@ using UnityEngine;
 			}
 		}
 
-		private void setupInfoWindow(PRODUCT_ID id)
-		{
-			m_SelectProductId = id;
-			int i = (int)id;
-			setupGrowthInfoWindow(m_ProductIcon[i], m_UnlockManager.checkUnlockCastle(id), getLevel(id),
-			                      PRODUCT_TABLE[i, 0], PRODUCT_TABLE[i, 1], PRODUCT_TABLE[i, 2], PRODUCT_TABLE[i, 3], PRODUCT_TABLE[i, 4]);
-		}
-
-		private void selectProduct(PRODUCT_ID id)
-		{
-			GameCtrl.Instance.playSe(7);
-			setSelectButton(m_ProductButton[(int)id]);
-			setupInfoWindow(id);
-		}
-
 		/// タップ対応
-		private void onWallButton()			{ selectProduct(PRODUCT_ID.WALL); }
-		private void onSnipingTowerButton()	{ selectProduct(PRODUCT_ID.SNIPING_TOWER); }
-		private void onExplosiveButton()	{ selectProduct(PRODUCT_ID.EXPLOSIVE); }
-		private void onShotButton()			{ selectProduct(PRODUCT_ID.SHOT); }
-		private void onTrapButton()			{ selectProduct(PRODUCT_ID.TRAP); }
-		private void onSlowlyButton()		{ selectProduct(PRODUCT_ID.SLOWLY); }
+		private void onWallButton()			{ selectProduct((int)PRODUCT_ID.WALL); }
+		private void onSnipingTowerButton()	{ selectProduct((int)PRODUCT_ID.SNIPING_TOWER); }
+		private void onExplosiveButton()	{ selectProduct((int)PRODUCT_ID.EXPLOSIVE); }
+		private void onShotButton()			{ selectProduct((int)PRODUCT_ID.SHOT); }
+		private void onTrapButton()			{ selectProduct((int)PRODUCT_ID.TRAP); }
+		private void onSlowlyButton()		{ selectProduct((int)PRODUCT_ID.SLOWLY); }
 	}

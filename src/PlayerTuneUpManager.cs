@@ -26,11 +26,6 @@ using UnityEngine;
 			{ GROWTH.PLAYER_EXP_BONUS,	DATA.EXP_BONUS,		STRING.EXP_UP_LABEL,			STRING.EXP_UP_DESCRIPTION,			STRING.EXP_UP_CLOSED },
 		};
 
-		[SerializeField] public GameObject[] m_ProductButton;
-		[SerializeField] public GameObject[] m_ProductIcon;
-		[SerializeField] public GameObject[] m_ProductLevel;						//  ボタンごとのレベル表示
-		private PRODUCT_ID m_SelectProductId;										//  選択商品ID
-
 
 		override protected void Awake()
 		{
@@ -44,27 +39,12 @@ using UnityEngine;
 		{
 			base.init();
 
-			initScrollPanel();
-
-			resetScaleAllButton(m_ProductButton);
-
-			// 装備はない
-			m_TuneUpGuiManager.setActiveEquipButton(false);
-			m_TuneUpGuiManager.setActiveEquipDisenableIcon(false);
-
-			setupInfoWindow(PRODUCT_ID.POWER);
-			setSelectButton(m_ProductButton[(int)PRODUCT_ID.POWER]);
+			initProducts();
 		}
 
-		/// <summary>
-		/// Updates the line up: locked products hide their icon; each button shows its level.
-		/// </summary>
 		override public void updateLineUp()
 		{
-			for (int i = 0; i < m_ProductButton.Length; i++) {
-				m_ProductIcon[i].SetActive(m_UnlockManager.checkUnlockPlayer((PRODUCT_ID)i) != StatusUnlockManager.UNLOCK_STATE.LOCK);
-				updateLevelText(m_ProductLevel[i], getLevel((PRODUCT_ID)i));
-			}
+			updateProductLineUp();
 		}
 
 		/// <summary>
@@ -72,23 +52,27 @@ using UnityEngine;
 		/// </summary>
 		override public CommandManager.Command GetPurchaseCommand()
 		{
-			return CommandManager.Command.STATUS_PLAYER_BUY_ATTACK + (int)m_SelectProductId;
+			return CommandManager.Command.STATUS_PLAYER_BUY_ATTACK + m_SelectProduct;
 		}
 
-		/// <summary>
-		/// Purchase this instance.
-		/// </summary>
 		override public void purchase()
 		{
-			m_TuneUpGuiManager.updateMoneyText();
-			m_TuneUpGuiManager.updateCrystalText();
-
-			setupInfoWindow(m_SelectProductId);
+			updatePurchasedProduct();
 		}
 
-		private int getLevel(PRODUCT_ID id)
+		override protected int[,] getProductTable()
 		{
-			switch (id) {
+			return PRODUCT_TABLE;
+		}
+
+		override protected StatusUnlockManager.UNLOCK_STATE getProductUnlock(int product)
+		{
+			return m_UnlockManager.checkUnlockPlayer((PRODUCT_ID)product);
+		}
+
+		override protected int getProductLevel(int product)
+		{
+			switch ((PRODUCT_ID)product) {
 				case PRODUCT_ID.POWER:			return m_SaveData.m_ShotPowLevel;
 				case PRODUCT_ID.SPEED:			return m_SaveData.m_ShotSpeedLevel;
 				case PRODUCT_ID.KNOCK_BACK:		return m_SaveData.m_knockBackLevel;
@@ -98,26 +82,11 @@ using UnityEngine;
 			}
 		}
 
-		private void setupInfoWindow(PRODUCT_ID id)
-		{
-			m_SelectProductId = id;
-			int i = (int)id;
-			setupGrowthInfoWindow(m_ProductIcon[i], m_UnlockManager.checkUnlockPlayer(id), getLevel(id),
-			                      PRODUCT_TABLE[i, 0], PRODUCT_TABLE[i, 1], PRODUCT_TABLE[i, 2], PRODUCT_TABLE[i, 3], PRODUCT_TABLE[i, 4]);
-		}
-
-		private void selectProduct(PRODUCT_ID id)
-		{
-			GameCtrl.Instance.playSe(7);
-			setSelectButton(m_ProductButton[(int)id]);
-			setupInfoWindow(id);
-		}
-
 		/// タップ対応
-		private void onPowerButton()		{ selectProduct(PRODUCT_ID.POWER); }
-		private void onSpeedButton()		{ selectProduct(PRODUCT_ID.SPEED); }
-		private void onKnockBackButton()	{ selectProduct(PRODUCT_ID.KNOCK_BACK); }
-		private void onCriticalButton()		{ selectProduct(PRODUCT_ID.CRITICAL); }
-		private void onMultiAttackButton()	{ selectProduct(PRODUCT_ID.MULTI_ATTACK); }
-		private void onExpBonusButton()		{ selectProduct(PRODUCT_ID.EXP_BONUS); }
+		private void onPowerButton()		{ selectProduct((int)PRODUCT_ID.POWER); }
+		private void onSpeedButton()		{ selectProduct((int)PRODUCT_ID.SPEED); }
+		private void onKnockBackButton()	{ selectProduct((int)PRODUCT_ID.KNOCK_BACK); }
+		private void onCriticalButton()		{ selectProduct((int)PRODUCT_ID.CRITICAL); }
+		private void onMultiAttackButton()	{ selectProduct((int)PRODUCT_ID.MULTI_ATTACK); }
+		private void onExpBonusButton()		{ selectProduct((int)PRODUCT_ID.EXP_BONUS); }
 	}

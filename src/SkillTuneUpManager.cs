@@ -54,11 +54,6 @@ using UnityEngine;
 			{ GROWTH.MAGIC_ALL,		DATA.MAGIC_ALL_ATK,	STRING.ALL_LABEL,			STRING.ALL_DESCRIPTION,			STRING.ALL_CLOSED },
 		};
 
-		[SerializeField] public GameObject[] m_ProductButton;
-		[SerializeField] public GameObject[] m_ProductIcon;
-		[SerializeField] public GameObject[] m_ProductLevel;						//  ボタンごとのレベル表示
-		private PRODUCT_ID m_SelectProductId;										//  選択商品ID
-
 
 		override protected void Awake()
 		{
@@ -72,23 +67,12 @@ using UnityEngine;
 		{
 			base.init();
 
-			initScrollPanel();
-
-			resetScaleAllButton(m_ProductButton);
-
-			setupInfoWindow(PRODUCT_ID.MAGIC_POINT);
-			setSelectButton(m_ProductButton[(int)PRODUCT_ID.MAGIC_POINT]);
+			initProducts();
 		}
 
-		/// <summary>
-		/// Updates the line up: locked products hide their icon; each button shows its level.
-		/// </summary>
 		override public void updateLineUp()
 		{
-			for (int i = 0; i < m_ProductButton.Length; i++) {
-				m_ProductIcon[i].SetActive(m_UnlockManager.checkUnlockSkill((PRODUCT_ID)i) != StatusUnlockManager.UNLOCK_STATE.LOCK);
-				updateLevelText(m_ProductLevel[i], getLevel((PRODUCT_ID)i));
-			}
+			updateProductLineUp();
 		}
 
 		/// <summary>
@@ -96,7 +80,7 @@ using UnityEngine;
 		/// </summary>
 		override public CommandManager.Command GetPurchaseCommand()
 		{
-			return CommandManager.Command.STATUS_MAGIC_BUY_POWER + (int)m_SelectProductId;
+			return CommandManager.Command.STATUS_MAGIC_BUY_POWER + m_SelectProduct;
 		}
 
 		/// <summary>
@@ -104,10 +88,10 @@ using UnityEngine;
 		/// </summary>
 		override public CommandManager.Command GetEquipCommand()
 		{
-			if (!isAttackMagic(m_SelectProductId)) {
+			if (!isAttackMagic((PRODUCT_ID)m_SelectProduct)) {
 				return CommandManager.Command.NONE;
 			}
-			return CommandManager.Command.STATUS_MAGIC_EQUIP_FIRE_1 + (m_SelectProductId - PRODUCT_ID.FIRE_TYPE_A);
+			return CommandManager.Command.STATUS_MAGIC_EQUIP_FIRE_1 + (m_SelectProduct - (int)PRODUCT_ID.FIRE_TYPE_A);
 		}
 
 		/// <summary>
@@ -115,13 +99,10 @@ using UnityEngine;
 		/// </summary>
 		override public void purchase()
 		{
-			m_TuneUpGuiManager.updateMoneyText();
-			m_TuneUpGuiManager.updateCrystalText();
-
 			// 初めて買った魔法が装備中なら装備アイコンが出る
 			updateEquipIcon();
 
-			setupInfoWindow(m_SelectProductId);
+			updatePurchasedProduct();
 		}
 
 		/// <summary>
@@ -131,7 +112,7 @@ using UnityEngine;
 		{
 			updateEquipIcon();
 
-			setupInfoWindow(m_SelectProductId);
+			setupProductInfo(m_SelectProduct);
 		}
 
 		private void updateEquipIcon()
@@ -151,8 +132,19 @@ using UnityEngine;
 		private static int getElement(PRODUCT_ID id)	{ return (id - PRODUCT_ID.FIRE_TYPE_A) % 3; }
 		private static int getType(PRODUCT_ID id)		{ return (id - PRODUCT_ID.FIRE_TYPE_A) / 3; }
 
-		private int getLevel(PRODUCT_ID id)
+		override protected int[,] getProductTable()
 		{
+			return PRODUCT_TABLE;
+		}
+
+		override protected StatusUnlockManager.UNLOCK_STATE getProductUnlock(int product)
+		{
+			return m_UnlockManager.checkUnlockSkill((PRODUCT_ID)product);
+		}
+
+		override protected int getProductLevel(int product)
+		{
+			PRODUCT_ID id = (PRODUCT_ID)product;
 			if (id == PRODUCT_ID.MAGIC_POINT) {
 				return m_SaveData.m_MagicLevel;
 			}
@@ -169,38 +161,28 @@ using UnityEngine;
 			return equipType[element];
 		}
 
-		private void setupInfoWindow(PRODUCT_ID id)
+		override protected void setupProductInfo(int product)
 		{
-			m_SelectProductId = id;
-			int i = (int)id;
-			int level = getLevel(id);
-			setupGrowthInfoWindow(m_ProductIcon[i], m_UnlockManager.checkUnlockSkill(id), level,
-			                      PRODUCT_TABLE[i, 0], PRODUCT_TABLE[i, 1], PRODUCT_TABLE[i, 2], PRODUCT_TABLE[i, 3], PRODUCT_TABLE[i, 4]);
+			base.setupProductInfo(product);
 
 			// 持っている攻撃魔法は装備できる、装備中のものは無効アイコン
-			bool isOwned = isAttackMagic(id) && level > 0;
+			PRODUCT_ID id = (PRODUCT_ID)product;
+			bool isOwned = isAttackMagic(id) && getProductLevel(product) > 0;
 			bool isEquipped = isOwned && getEquipType(getElement(id)) == getType(id);
 			m_TuneUpGuiManager.setActiveEquipButton(isOwned && !isEquipped);
 			m_TuneUpGuiManager.setActiveEquipDisenableIcon(isEquipped);
 		}
 
-		private void selectProduct(PRODUCT_ID id)
-		{
-			GameCtrl.Instance.playSe(7);
-			setSelectButton(m_ProductButton[(int)id]);
-			setupInfoWindow(id);
-		}
-
 		/// タップ対応
-		private void onMagicPointButton()	{ selectProduct(PRODUCT_ID.MAGIC_POINT); }
-		private void onFireTypeAButton()	{ selectProduct(PRODUCT_ID.FIRE_TYPE_A); }
-		private void onIceTypeAButton()		{ selectProduct(PRODUCT_ID.ICE_TYPE_A); }
-		private void onWindTypeAButton()	{ selectProduct(PRODUCT_ID.WIND_TYPE_A); }
-		private void onFireTypeBButton()	{ selectProduct(PRODUCT_ID.FIRE_TYPE_B); }
-		private void onIceTypeBButton()		{ selectProduct(PRODUCT_ID.ICE_TYPE_B); }
-		private void onWindTypeBButton()	{ selectProduct(PRODUCT_ID.WIND_TYPE_B); }
-		private void onFireTypeCButton()	{ selectProduct(PRODUCT_ID.FIRE_TYPE_C); }
-		private void onIceTypeCButton()		{ selectProduct(PRODUCT_ID.ICE_TYPE_C); }
-		private void onWindTypeCButton()	{ selectProduct(PRODUCT_ID.WIND_TYPE_C); }
-		private void onAllMagicButton()		{ selectProduct(PRODUCT_ID.ALL_MAGIC); }
+		private void onMagicPointButton()	{ selectProduct((int)PRODUCT_ID.MAGIC_POINT); }
+		private void onFireTypeAButton()	{ selectProduct((int)PRODUCT_ID.FIRE_TYPE_A); }
+		private void onIceTypeAButton()		{ selectProduct((int)PRODUCT_ID.ICE_TYPE_A); }
+		private void onWindTypeAButton()	{ selectProduct((int)PRODUCT_ID.WIND_TYPE_A); }
+		private void onFireTypeBButton()	{ selectProduct((int)PRODUCT_ID.FIRE_TYPE_B); }
+		private void onIceTypeBButton()		{ selectProduct((int)PRODUCT_ID.ICE_TYPE_B); }
+		private void onWindTypeBButton()	{ selectProduct((int)PRODUCT_ID.WIND_TYPE_B); }
+		private void onFireTypeCButton()	{ selectProduct((int)PRODUCT_ID.FIRE_TYPE_C); }
+		private void onIceTypeCButton()		{ selectProduct((int)PRODUCT_ID.ICE_TYPE_C); }
+		private void onWindTypeCButton()	{ selectProduct((int)PRODUCT_ID.WIND_TYPE_C); }
+		private void onAllMagicButton()		{ selectProduct((int)PRODUCT_ID.ALL_MAGIC); }
 	}
