@@ -27,11 +27,6 @@ using UnityEngine;
 		};
 
 
-		override protected void Awake()
-		{
-
-		}
-
 		/// <summary>
 		/// Inits this instance.
 		/// </summary>

@@ -55,11 +55,6 @@ using UnityEngine;
 		};
 
 
-		override protected void Awake()
-		{
-
-		}
-
 		/// <summary>
 		/// Inits this instance.
 		/// </summary>

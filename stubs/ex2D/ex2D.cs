@@ -141,17 +141,7 @@ public class exSpriteAnimation : MonoBehaviour
 
 	public void Play(string name) { Play(name, 0); }
 
-	public void Play(string name, int frame)
-	{
-		exSpriteAnimClip clip = Find(name);
-		if (clip == null) return;
-		mSerial++;
-		mCurrent = clip;
-		mFrame = ClampFrame(clip, frame);
-		mTime = clip.frameRate > 0f ? mFrame / clip.frameRate : 0f;
-		mPlaying = true;
-		mPaused = false;
-	}
+	public void Play(string name, int frame) { Show(name, frame, true); }
 
 	public void PlayDefault()
 	{
@@ -161,7 +151,9 @@ public class exSpriteAnimation : MonoBehaviour
 	}
 
 	/// Shows one frame of a clip, standing still.
-	public void SetFrame(string name, int frame)
+	public void SetFrame(string name, int frame) { Show(name, frame, false); }
+
+	void Show(string name, int frame, bool playing)
 	{
 		exSpriteAnimClip clip = Find(name);
 		if (clip == null) return;
@@ -169,7 +161,7 @@ public class exSpriteAnimation : MonoBehaviour
 		mCurrent = clip;
 		mFrame = ClampFrame(clip, frame);
 		mTime = clip.frameRate > 0f ? mFrame / clip.frameRate : 0f;
-		mPlaying = false;
+		mPlaying = playing;
 		mPaused = false;
 	}
 
