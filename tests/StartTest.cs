@@ -66,6 +66,7 @@ public class StartTest
 				p.WaitForExit(2000);
 			}
 			Assert.True(p.WaitForExit(30000), output);
+			p.WaitForExit(); // the timed wait does not wait for the last output lines
 			Assert.Equal(0, p.ExitCode);
 			Assert.Contains("load scene End", output);
 			Assert.Contains("[Application] Quit", output);
