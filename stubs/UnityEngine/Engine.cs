@@ -153,8 +153,8 @@ namespace UnityEngine
 			{
 				if (cond()) return true;
 				Step();
-				// Let the network answer: a request in flight takes real time.
-				if (WWW.Pending > 0) System.Threading.Thread.Sleep(1);
+				// Let the network answer: a request in flight takes real time, up to 20 ms a frame here.
+				if (WWW.Pending > 0) System.Threading.SpinWait.SpinUntil(() => WWW.Pending == 0, 20);
 			}
 			return cond();
 		}
