@@ -12,8 +12,6 @@ public class BattleTest
 	static GameCtrl Ctrl { get { return TestGame.Ctrl; } }
 	static GameSaveData Save { get { return Ctrl.m_GameSaveData; } }
 
-	static int Phase(string scene) { return Engine.Find(scene) == null ? -1 : TestGame.Phase(scene); }
-
 	/// <summary>
 	/// A new player: licence, login, prologue, Status with its part of the tutorial (tapped through),
 	/// then Status's Play button.
@@ -60,7 +58,7 @@ public class BattleTest
 
 	internal static void WaitForMain(TestGame game)
 	{
-		game.Until(() => Battle != null && Phase("GameSceneManager") == (int)GameSceneManager.PHASE.MAIN);
+		game.Until(() => Battle != null && TestGame.Phase("GameSceneManager") == (int)GameSceneManager.PHASE.MAIN);
 	}
 
 	/// <summary>Taps through the battle's tutorial and shoots the nearest enemy until the stage ends.</summary>
@@ -73,7 +71,7 @@ public class BattleTest
 			{
 				Touch(Enemies.OrderBy(e => e.transform.localPosition.x).First().transform.localPosition);
 			}
-			return Phase("GameSceneManager") == (int)GameSceneManager.PHASE.FINISH;
+			return TestGame.Phase("GameSceneManager") == (int)GameSceneManager.PHASE.FINISH;
 		}, 6000);
 	}
 
@@ -115,7 +113,7 @@ public class BattleTest
 			WaitForMain(game);
 			Assert.True(Save.m_IsBossStage);
 			Wall wall = Battle.m_ObjectManager.getObjects<Wall>()[0];
-			game.Until(() => Phase("GameSceneManager") == (int)GameSceneManager.PHASE.FINISH, 6000);
+			game.Until(() => TestGame.Phase("GameSceneManager") == (int)GameSceneManager.PHASE.FINISH, 6000);
 
 			Assert.Equal(0, wall.m_Hp);
 			Assert.Equal(0, Save.m_FinishHp);

@@ -10,14 +10,12 @@ public class ResultTest
 	static GameCtrl Ctrl { get { return TestGame.Ctrl; } }
 	static GameSaveData Save { get { return Ctrl.m_GameSaveData; } }
 
-	static int Phase() { return Engine.Find("ResultSceneManager") == null ? -1 : TestGame.Phase("ResultSceneManager"); }
-
 	static Dictionary<string, int> Server() { return TestGame.Server.GetAccount(Ctrl.m_DragonID).Param; }
 
 	/// <summary>Waits for Result's count-up, having sent its result to the server.</summary>
 	static void WaitForCountUp(TestGame game)
 	{
-		game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.RESULT && Phase() >= (int)ResultSceneManager.PHASE.MAIN);
+		game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.RESULT && TestGame.Phase("ResultSceneManager") >= (int)ResultSceneManager.PHASE.MAIN);
 	}
 
 	/// <summary>Skips the count-up and presses OK through the dialogs until Status is back.</summary>
@@ -101,7 +99,7 @@ public class ResultTest
 		Save.m_IsBossStage = boss;
 		Save.m_StageLevel = stage;
 		Ctrl.changeScene(GameCtrl.SCENE.RESULT);
-		game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.RESULT && Phase() >= (int)ResultSceneManager.PHASE.SAVE);
+		game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.RESULT && TestGame.Phase("ResultSceneManager") >= (int)ResultSceneManager.PHASE.SAVE);
 	}
 
 	static int Need(int level) { return Ctrl.m_DBData.getInt(level, DATA.NEXT_EXP); }

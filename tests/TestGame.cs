@@ -54,17 +54,19 @@ public sealed class TestGame : IDisposable
 		Engine.SendTyped(go, message, arg);
 	}
 
-	/// <summary>A scene manager's current phase, as its Update sees it.</summary>
+	/// <summary>A scene manager's current phase, as its Update sees it; -1 while its scene is not up.</summary>
 	public static int Phase(string scene_manager)
 	{
-		Component c = Engine.Find(scene_manager).GetComponent(scene_manager);
+		GameObject go = Engine.Find(scene_manager);
+		if (go == null) return -1;
+		Component c = go.GetComponent(scene_manager);
 		return (int)typeof(BaseSceneManager).GetField("m_CurrentPhase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c);
 	}
 
 	/// <summary>From the first start to the title's menu: the licence flow, then the login.</summary>
 	public void LogIn()
 	{
-		Until(() => Engine.Find("TitleSceneManager") != null && Phase("TitleSceneManager") == (int)TitleSceneManager.PHASE.LICENSE);
+		Until(() => Phase("TitleSceneManager") == (int)TitleSceneManager.PHASE.LICENSE);
 		Send("TitleSceneManager", "onStartButton");
 		Until(() => Ctrl.m_LicensePanel.activeSelf);
 		Send("GameCtrl", "onLicenseAgreeButton");

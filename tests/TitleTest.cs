@@ -9,7 +9,7 @@ public class TitleTest
 
 	internal static bool At(TitleSceneManager.PHASE phase)
 	{
-		return Engine.Find("TitleSceneManager") != null && TestGame.Phase("TitleSceneManager") == (int)phase;
+		return TestGame.Phase("TitleSceneManager") == (int)phase;
 	}
 
 	internal static bool Dialog(int id) { return Ctrl.m_DialogPanel.activeSelf && Ctrl.m_DialogID == id; }

@@ -8,7 +8,7 @@ public class WebViewTest
 	{
 		using (TestGame game = new TestGame())
 		{
-			game.Until(() => Engine.Find("TitleSceneManager") != null && TestGame.Phase("TitleSceneManager") == (int)TitleSceneManager.PHASE.LICENSE);
+			game.Until(() => TestGame.Phase("TitleSceneManager") == (int)TitleSceneManager.PHASE.LICENSE);
 			WebViewObject view = TestGame.Ctrl.GetComponent<WebViewObject>();
 			game.Send("TitleSceneManager", "onStartButton");
 			Assert.True(TestGame.Ctrl.m_IsWebViewOpen && !view.isVisible);
