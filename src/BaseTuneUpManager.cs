@@ -221,7 +221,7 @@ public class BaseTuneUpManager : MonoBehaviourEx
     }
 
     // 最大レベルなら次はない
-    if( level >= getMaxLevel( dataColumn ) )
+    if( level >= DebugSceneManager.getMaxLevel( dataColumn ) )
     {
       m_TuneUpGuiManager.setNextStatusText( LEVEL_MAX_TEXT );
       return;
@@ -249,22 +249,6 @@ public class BaseTuneUpManager : MonoBehaviourEx
     m_TuneUpGuiManager.setActivePurchaseDisenableIcon( isPurchase && !isEnable );
     m_TuneUpGuiManager.setActiveReinforceButton( !isPurchase && isEnable );
     m_TuneUpGuiManager.setActiveReinforceDisenableIcon( !isPurchase && !isEnable );
-  }
-
-  /// <summary>
-  /// 最大レベルを取得：db_data の列で最初に負の値がある行の一つ前（無ければ最終行）
-  /// </summary>
-  protected int getMaxLevel( int dataColumn )
-  {
-    CDb dbData = GameCtrl.Instance.m_DBData;
-    for( int i = 0; i < dbData.count; ++i )
-    {
-      if( dbData.getInt( i, dataColumn ) < 0 )
-      {
-        return i - 1;
-      }
-    }
-    return dbData.count - 1;
   }
 
   //-----------------------------

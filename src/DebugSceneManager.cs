@@ -701,7 +701,7 @@ public class DebugSceneManager : BaseSceneManager
   /// count 6, rows 0 to 4 hold values and row 5 holds -1, so the result is 4. If row 0 is already
   /// negative, or the table is empty, the result is -1.
   /// </summary>
-  private int getMaxLevel( int target )
+  public static int getMaxLevel( int target )
   {
     int maxLevel = 0;
     CDb statusDb = GameCtrl.Instance.m_DBData;
