@@ -430,14 +430,7 @@ public class GameSceneManager : BaseSceneManager	// 必ず継承しなければ�
 		Vector3 pop_pos = new Vector3( m_Ctrl.getNumDefine( GAME_DEFINE.FIELD_RIGHT ), Random.Range( bottom, top ), 0 );
 		int copy_num = ( can_copy && Random.Range( 0, GameCtrl.m_RateMax ) < m_CopyRate ) ? m_CopyNum : 1;
 
-		int end = m_DBFormation.count;
-		foreach( int group_top in c_FormationTop )
-		{
-			if( group_top > formation && group_top < end )
-			{
-				end = group_top;
-			}
-		}
+		int end = getGroupEnd( c_FormationTop, formation, m_DBFormation.count );
 		for( int copy = 0; copy < copy_num; copy++ )
 		{
 			for( int row = formation; row < end; row++ )
@@ -448,6 +441,22 @@ public class GameSceneManager : BaseSceneManager	// 必ず継承しなければ�
 				createEnemy( enemy_id, pos, is_boss, is_extra );
 			}
 		}
+	}
+
+	/// <summary>
+	/// The row after the group that starts at start: the next group's top row, or the table's end.
+	/// </summary>
+	private static int getGroupEnd( int[] group_tops, int start, int count )
+	{
+		int end = count;
+		foreach( int group_top in group_tops )
+		{
+			if( group_top > start && group_top < end )
+			{
+				end = group_top;
+			}
+		}
+		return end;
 	}
 
 	/// <summary>
@@ -647,14 +656,7 @@ public class GameSceneManager : BaseSceneManager	// 必ず継承しなければ�
 		{
 			return;
 		}
-		int end = m_DBSummon.count;
-		foreach( int group_top in c_SummonTop )
-		{
-			if( group_top > summon_idx && group_top < end )
-			{
-				end = group_top;
-			}
-		}
+		int end = getGroupEnd( c_SummonTop, summon_idx, m_DBSummon.count );
 		int rand = Random.Range( 0, GameCtrl.m_RateMax );
 		for( int row = summon_idx; row < end; row++ )
 		{
