@@ -28,7 +28,7 @@ public class DebugTest
 			Assert.Equal(!sound, TestGame.Ctrl.m_IsSound);
 
 			game.Send("DebugSceneManager", "onReturnButton");
-			game.Until(() => TestGame.Ctrl.getCurrentSceneID() == GameCtrl.SCENE.TITLE && !TestGame.Ctrl.isSceneChanging());
+			game.Reach(GameCtrl.SCENE.TITLE);
 		}
 	}
 }

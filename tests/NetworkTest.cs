@@ -31,7 +31,7 @@ public class NetworkTest
 			Assert.True(Ctrl.m_ConnectPanel.activeInHierarchy);
 			game.Until(() => View.isVisible);
 			Assert.NotEqual(before, Ctrl.m_SessionID);
-			Assert.Equal(Server.GetAccount(Ctrl.m_DragonID).Session, Ctrl.m_SessionID);
+			Assert.Equal(TestGame.Account.Session, Ctrl.m_SessionID);
 			game.Until(() => !Ctrl.m_ConnectPanel.activeInHierarchy);
 		}
 	}

@@ -10,13 +10,13 @@ public class OptionTest
 
 	internal static void WaitDialog(TestGame game, int id)
 	{
-		game.Until(() => TestGame.Ctrl.m_DialogPanel.activeSelf && TestGame.Ctrl.m_DialogID == id);
+		game.Until(() => TitleTest.Dialog(id));
 	}
 
 	internal static void OpenOptions(TestGame game)
 	{
 		game.Send("TitleSceneManager", "onOptionButton");
-		game.Until(() => TestGame.Ctrl.getCurrentSceneID() == GameCtrl.SCENE.OPTION && !TestGame.Ctrl.isSceneChanging());
+		game.Reach(GameCtrl.SCENE.OPTION);
 	}
 
 	/// <summary>The back key, once the game takes it (no request running, no scene change).</summary>

@@ -43,7 +43,7 @@ public class PresentTest
 		OpenPresents(game);
 		Receive(game, "PresentSceneManager", "onPresentGetAllButton");
 		game.Send("PresentSceneManager", "onReceiveDialogOkButton");
-		game.Until(() => TestGame.Ctrl.getCurrentSceneID() == GameCtrl.SCENE.TITLE && !TestGame.Ctrl.isSceneChanging());
+		game.Reach(GameCtrl.SCENE.TITLE);
 	}
 
 	[Fact]
@@ -99,7 +99,7 @@ public class PresentTest
 
 			Receive(game, "PresentRecord", "onGetPresentButton");
 			Assert.Equal(0, Save.getGold(GameSaveData.MONEY_TYPE.ALL, false));
-			Assert.Equal(100, TestGame.Server.GetAccount(TestGame.Ctrl.m_DragonID).Param["gold"]);
+			Assert.Equal(100, TestGame.Account.Param["gold"]);
 			Assert.False(first.transform.FindChild("GetButton").GetComponent<UIButton>().isEnabled);
 
 			// Back is refused while the receive dialog is open, then returns to the title.

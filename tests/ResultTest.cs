@@ -10,8 +10,6 @@ public class ResultTest
 	static GameCtrl Ctrl { get { return TestGame.Ctrl; } }
 	static GameSaveData Save { get { return Ctrl.m_GameSaveData; } }
 
-	static Dictionary<string, int> Server() { return TestGame.Server.GetAccount(Ctrl.m_DragonID).Param; }
-
 	/// <summary>Waits for Result's count-up, having sent its result to the server.</summary>
 	static void WaitForCountUp(TestGame game)
 	{
@@ -52,7 +50,7 @@ public class ResultTest
 			// A clear's crystals, one more for half the wall left, one more for the level up.
 			Assert.Equal(crystals + Ctrl.getNumDefine(6) + 2, Save.getCrystal(GameSaveData.MONEY_TYPE.ALL));
 			game.Until(() => !NetworkCtrl.Instance.m_IsConnecting);
-			Dictionary<string, int> server = Server();
+			Dictionary<string, int> server = TestGame.Account.Param;
 			Assert.Equal(new[] { 2, 2, Save.m_Exp, Save.getGold(GameSaveData.MONEY_TYPE.ALL, false) },
 				new[] { server["stage"], server["level"], server["exp"], server["gold"] });
 
@@ -82,7 +80,7 @@ public class ResultTest
 			Assert.Equal(1, Save.m_StageLevel);
 			Assert.Equal(19, Save.m_TutorialNo);
 			game.Until(() => !NetworkCtrl.Instance.m_IsConnecting);
-			Assert.Equal(1, Server()["stage"]);
+			Assert.Equal(1, TestGame.Account.Param["stage"]);
 			BackToStatus(game);
 		}
 	}

@@ -57,11 +57,6 @@ public class StatusTest
 		game.Until(() => TestGame.Phase("StatusSceneManager") == (int)StatusSceneManager.PHASE.MAIN && !Ctrl.getCommandManager()._isConnecting);
 	}
 
-	static void Reach(TestGame game, GameCtrl.SCENE scene)
-	{
-		game.Until(() => Ctrl.getCurrentSceneID() == scene && !Ctrl.isSceneChanging());
-	}
-
 	[Fact]
 	public void TheHubSwitchesTabsOpensRegistrationAndLeadsToTheTitleAndTheBattle()
 	{
@@ -90,11 +85,11 @@ public class StatusTest
 			Assert.False(Ctrl.m_UserRegistPanel.transform.parent.gameObject.activeSelf);
 
 			game.Send("StatusSceneManager", "onTitleButton");
-			Reach(game, GameCtrl.SCENE.TITLE);
+			game.Reach(GameCtrl.SCENE.TITLE);
 			game.Send("TitleSceneManager", "onStartButton");
-			Reach(game, GameCtrl.SCENE.STATUS);
+			game.Reach(GameCtrl.SCENE.STATUS);
 			game.Send("StatusSceneManager", "onPlayButton");
-			Reach(game, GameCtrl.SCENE.GAME);
+			game.Reach(GameCtrl.SCENE.GAME);
 		}
 	}
 
@@ -106,11 +101,11 @@ public class StatusTest
 			ToStatus(game);
 			Assert.True(Active("newMark"));
 			game.Send("PresentBox", "onButton");
-			Reach(game, GameCtrl.SCENE.PRESENT);
+			game.Reach(GameCtrl.SCENE.PRESENT);
 		}
 	}
 
-	static int ServerParam(string key) { return TestGame.Server.GetAccount(Ctrl.m_DragonID).Param[key]; }
+	static int ServerParam(string key) { return TestGame.Account.Param[key]; }
 
 	[Fact]
 	public void PlayerTuneUpBuysLevelsAndOpensKnockBackAtPowerFive()
@@ -301,7 +296,7 @@ public class StatusTest
 			game.Until(() => Ctrl.m_DialogPanel.activeSelf);
 			Assert.Equal(GameCtrl.DIALOG_PHASE.CONNECT_ERROR_TITLE, Ctrl.m_DialogPhase);
 			Answer(game, "onDialogOK");
-			Reach(game, GameCtrl.SCENE.TITLE);
+			game.Reach(GameCtrl.SCENE.TITLE);
 			Assert.Equal(0, Save.getCrystal(GameSaveData.MONEY_TYPE.ALL));
 
 			// Once the server has the payment, the login finds the purchase and books it.

@@ -44,6 +44,15 @@ public sealed class TestGame : IDisposable
 		Assert.True(Engine.RunUntil(cond, frames), "timed out; log:\n" + string.Join("\n", Engine.Log.Skip(Math.Max(0, Engine.Log.Count - 40))));
 	}
 
+	/// <summary>Waits until the scene is up and the loading panel gone.</summary>
+	public void Reach(GameCtrl.SCENE scene)
+	{
+		Until(() => Ctrl.getCurrentSceneID() == scene && !Ctrl.isSceneChanging());
+	}
+
+	/// <summary>The logged-in player's account on the server stand-in.</summary>
+	public static Account Account { get { return Server.GetAccount(Ctrl.m_DragonID); } }
+
 	public void Frames(int n) { for (int i = 0; i < n; i++) Engine.Step(); }
 
 	/// <summary>Sends a button's message to the active object of that name, as the start program does.</summary>

@@ -34,11 +34,6 @@ public class TitleTest
 		game.Until(() => Application.OpenedURLs.Count > 0);
 	}
 
-	static void ChangeTo(TestGame game, GameCtrl.SCENE scene)
-	{
-		game.Until(() => Ctrl.getCurrentSceneID() == scene && !Ctrl.isSceneChanging());
-	}
-
 	[Fact]
 	public void TheLicenceMustBeAgreedBeforeLoginAndStaysAgreed()
 	{
@@ -116,21 +111,21 @@ public class TitleTest
 			Assert.NotNull(Engine.Find("UserRegistButton"));
 
 			game.Send("TitleSceneManager", "onOptionButton");
-			ChangeTo(game, GameCtrl.SCENE.OPTION);
+			game.Reach(GameCtrl.SCENE.OPTION);
 			Ctrl.changeScene(GameCtrl.SCENE.TITLE);
 			ToMenu(game);
 			game.Send("PresentBox", "onButton");
-			ChangeTo(game, GameCtrl.SCENE.PRESENT);
+			game.Reach(GameCtrl.SCENE.PRESENT);
 			Ctrl.changeScene(GameCtrl.SCENE.TITLE);
 			ToMenu(game);
 			game.Send("TitleSceneManager", "onStartButton");
-			ChangeTo(game, GameCtrl.SCENE.PROLOGUE);
+			game.Reach(GameCtrl.SCENE.PROLOGUE);
 			// After the prologue, start goes to Status.
 			game.ToStatus();
 			Ctrl.changeScene(GameCtrl.SCENE.TITLE);
 			ToMenu(game);
 			game.Send("TitleSceneManager", "onStartButton");
-			ChangeTo(game, GameCtrl.SCENE.STATUS);
+			game.Reach(GameCtrl.SCENE.STATUS);
 			Assert.Equal(GameCtrl.SCENE.TITLE, Ctrl.getPrevSceneID());
 		}
 	}
@@ -148,7 +143,7 @@ public class TitleTest
 			WebViewObject view = Ctrl.GetComponent<WebViewObject>();
 			game.Until(() => view.isVisible);
 			Assert.EndsWith("/web/news.php", view.url);
-			Assert.Equal(0, TestGame.Server.GetAccount(Ctrl.m_DragonID).InfoCheck);
+			Assert.Equal(0, TestGame.Account.InfoCheck);
 			Assert.False(Ctrl.m_isNewInfomation);
 			Assert.False(mark.activeSelf);
 
@@ -166,7 +161,7 @@ public class TitleTest
 		{
 			game.LogIn();
 			SendRegistration(game);
-			string code = TestGame.Server.GetAccount(Ctrl.m_DragonID).Password;
+			string code = TestGame.Account.Password;
 			Assert.StartsWith("mailto:registration@", Application.OpenedURLs[0]);
 			Assert.EndsWith("&body=" + code, Application.OpenedURLs[0]);
 
@@ -278,14 +273,14 @@ public class TitleTest
 			Assert.False(Ctrl.m_IsWebViewOpen);
 
 			game.Send("TitleSceneManager", "onStartButton");
-			ChangeTo(game, GameCtrl.SCENE.PROLOGUE);
+			game.Reach(GameCtrl.SCENE.PROLOGUE);
 			back();
 			game.Frames(30);
 			Assert.Equal(GameCtrl.SCENE.PROLOGUE, Ctrl.getCurrentSceneID());
 			// Once the tutorial is done (it ends with -1) the prologue goes back to the title.
 			Ctrl.m_GameSaveData.m_TutorialNo = -1;
 			back();
-			ChangeTo(game, GameCtrl.SCENE.TITLE);
+			game.Reach(GameCtrl.SCENE.TITLE);
 		}
 	}
 

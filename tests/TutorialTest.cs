@@ -28,7 +28,7 @@ public class TutorialTest
 			}
 			// Step 10's row ends the Status part: the panel stays hidden.
 			Assert.False(tutorial.gameObject.activeSelf);
-			Assert.Equal(11, TestGame.Server.GetAccount(TestGame.Ctrl.m_DragonID).Param["tutorial_no"]);
+			Assert.Equal(11, TestGame.Account.Param["tutorial_no"]);
 		}
 	}
 }
