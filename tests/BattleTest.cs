@@ -33,11 +33,12 @@ public class BattleTest
 		return game;
 	}
 
-	/// <summary>A new phone that starts on the debug scene (its boss fights start the battle).</summary>
+	/// <summary>A new player on the debug scene, behind the licence and the login (its boss fights start the battle).</summary>
 	internal static TestGame ToDebug()
 	{
-		TestGame game = new TestGame("Debug");
-		game.Until(() => Engine.Find("DebugSceneManager") != null && Engine.Find("DebugSceneManager").GetComponent<BaseSceneManager>().isInit);
+		TestGame game = new TestGame();
+		game.ToDebug();
+		game.Until(() => Engine.Find("DebugSceneManager").GetComponent<BaseSceneManager>().isInit);
 		return game;
 	}
 
@@ -121,7 +122,10 @@ public class BattleTest
 			Assert.Contains(Engine.Log, l => l.Contains("[Game] pop GoblineR"));
 			Assert.Contains(Engine.Log, l => l.Contains("[Game] game over"));
 			Assert.DoesNotContain(Engine.Log, l => l.Contains("[Game] stage clear"));
-			game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.RESULT);
+			// Behind the login, the result is accepted: the server's new session is the game's.
+			game.Until(() => TestGame.Phase("ResultSceneManager") >= (int)ResultSceneManager.PHASE.MAIN && !NetworkCtrl.Instance.m_IsConnecting);
+			Assert.False(Ctrl.m_DialogPanel.activeSelf);
+			Assert.Equal(TestGame.Account.Session, Ctrl.m_SessionID);
 			Assert.Equal(0, Engine.ErrorCount);
 		}
 	}

@@ -6,9 +6,9 @@ public class DebugTest
 	[Fact]
 	public void TheDebugSceneEditsTheSaveWithinItsLimitsAndReturnsToTheTitle()
 	{
-		using (TestGame game = new TestGame("Debug"))
+		using (TestGame game = BattleTest.ToDebug())
 		{
-			game.Frames(2);
+			Assert.Single(Engine.Roots, r => r.name == "GameCtrl");
 			GameSaveData save = TestGame.Ctrl.m_GameSaveData;
 			int gold = save.getGold(GameSaveData.MONEY_TYPE.ALL, false);
 

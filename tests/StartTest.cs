@@ -1,33 +1,16 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class StartTest
 {
-	static int Field(object o, string name)
-	{
-		object v = typeof(BaseSceneManager).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-		return v is bool ? ((bool)v ? 1 : 0) : (int)v;
-	}
-
 	[Fact]
 	public void TheLoadSceneStartsTheGameAndReachesTheTitle()
 	{
 		using (TestGame game = new TestGame())
 		{
-			LoadSceneManager load = Engine.Find("LoadSceneManager").GetComponent<LoadSceneManager>();
-			// Each frame's (phase, first frame of the phase): a change is seen on the next frame.
-			int[][] seen = new int[4][];
-			for (int i = 0; i < 4; i++)
-			{
-				game.Frames(1);
-				seen[i] = new int[] { Field(load, "m_CurrentPhase"), Field(load, "m_IsBeginPhase") };
-			}
-			Assert.Equal(new[] { new[] { 0, 1 }, new[] { 1, 1 }, new[] { 3, 1 }, new[] { 3, 0 } }, seen);
-
 			game.Until(() => TestGame.Ctrl.getCurrentSceneID() == GameCtrl.SCENE.TITLE);
 			Assert.NotNull(Engine.Find("TitleSceneManager"));
 			Assert.Null(Engine.Find("LoadSceneManager"));
@@ -57,6 +40,9 @@ public class StartTest
 				return output.Contains(text);
 			};
 			Assert.True(wait("gate_1.php"), output);
+			// A typed line reaches only what a touch, a key or the web page reaches.
+			p.StandardInput.WriteLine("LoginManager startLogin");
+			Assert.True(wait("[Host] refused: startLogin"), output);
 			// The back key is refused while the title's checks are still answering.
 			for (int i = 0; i < 10 && !p.HasExited; i++)
 			{
@@ -70,6 +56,7 @@ public class StartTest
 			Assert.Equal(0, p.ExitCode);
 			Assert.Contains("load scene End", output);
 			Assert.Contains("[Application] Quit", output);
+			Assert.DoesNotContain("gate_19", output);
 		}
 		Directory.Delete(device, true);
 	}

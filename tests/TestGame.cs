@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
@@ -23,18 +22,18 @@ public sealed class TestGame : IDisposable
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Start());
 	}
 
-	public TestGame(string first_scene = "Load")
+	public TestGame()
 	{
 		Device = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		Start(first_scene);
+		Start();
 	}
 
 	/// <summary>Starts the game again on the same phone, as after the app was closed.</summary>
-	public void Start(string first_scene = "Load")
+	public void Start()
 	{
 		Engine.Quiet = true;
 		Engine.Reset(Device);
-		Engine.LoadFirstScene(first_scene);
+		Engine.LoadFirstScene("Load");
 	}
 
 	public static GameCtrl Ctrl { get { return GameCtrl.Instance; } }
@@ -58,19 +57,11 @@ public sealed class TestGame : IDisposable
 	/// <summary>Sends a button's message to the active object of that name, as the start program does.</summary>
 	public void Send(string obj, string message, string arg = null)
 	{
-		GameObject go = Engine.Find(obj);
-		Assert.True(go != null, "no active object " + obj);
-		Engine.SendTyped(go, message, arg);
+		Assert.Null(Program.Send(obj, message, arg));
 	}
 
 	/// <summary>A scene manager's current phase, as its Update sees it; -1 while its scene is not up.</summary>
-	public static int Phase(string scene_manager)
-	{
-		GameObject go = Engine.Find(scene_manager);
-		if (go == null) return -1;
-		Component c = go.GetComponent(scene_manager);
-		return (int)typeof(BaseSceneManager).GetField("m_CurrentPhase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c);
-	}
+	public static int Phase(string scene_manager) { return Program.Phase(scene_manager); }
 
 	/// <summary>From the first start to the title's menu: the licence flow, then the login.</summary>
 	public void LogIn()
@@ -83,6 +74,15 @@ public sealed class TestGame : IDisposable
 		// A new account's presents are announced first.
 		if (Ctrl.m_DialogPanel.activeSelf) Send("TitleSceneManager", "onDialogOK");
 		Until(() => Phase("TitleSceneManager") == (int)TitleSceneManager.PHASE.MAIN);
+	}
+
+	/// <summary>Behind the licence and the login, on to the debug scene as the start program goes there.</summary>
+	public void ToDebug()
+	{
+		LogIn();
+		Until(Program.LoggedIn);
+		Program.ToDebug();
+		Reach(GameCtrl.SCENE.DEBUG);
 	}
 
 	/// <summary>From the title's menu through the prologue to the Status scene.</summary>
