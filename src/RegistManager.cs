@@ -83,6 +83,7 @@ public class RegistManager : MonoBehaviourEx {
 			
 			// 追加分
 			game_instance.showDialog(29, GameCtrl.DIALOG_PHASE.NONE);			
+			NetworkCtrl.Instance.againCurrentRequest(NetworkCtrl.CONNECT_FAILED.QUIT);
 		} else if (nobj.head.err_code != 0) {
 
 			if (NetworkCtrl.Instance.m_ConnectFailedCount <= 1) {
@@ -184,6 +185,7 @@ public class RegistManager : MonoBehaviourEx {
 			
 			// 追加分
 			game_instance.showDialog (29, GameCtrl.DIALOG_PHASE.NONE);
+			NetworkCtrl.Instance.againCurrentRequest(NetworkCtrl.CONNECT_FAILED.QUIT);
 		} else if (nobj.head.err_code != 0) {
 
 			if (NetworkCtrl.Instance.m_ConnectFailedCount <= 1) {

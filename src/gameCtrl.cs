@@ -1156,6 +1156,7 @@ public class GameCtrl : MonoBehaviourEx
 		// passes for roughly a quarter of calls, and rate 0 never passes.
 		if (rate > (int)(UnityEngine.Random.Range(0f, 1.0f) * 10000f))
 		{
+			this.showAd();
 		}
 	}
 
@@ -1621,8 +1622,7 @@ public class GameCtrl : MonoBehaviourEx
 				if (msg.Contains("maintenance_update") == true)
 				{
 					// メンテナンスが解除された、タイトル画面に戻す
-					this.closeWebView();
-					this.m_CurrentScene.SendMessage("setActiveTitleButton", true);
+					this.endMaintenance();
 
 					// タイトルシーンにいる時にメンテ開始した場合は 一瞬にして応答が返って来ているので「開始」ボタンが無効化されたままになるため
 					// 又、利用規約の表示状態にしておく必要もある（していない場合は誤って利用規約後のセーブデータが上書きされてしまう可能性有り
@@ -1652,11 +1652,16 @@ public class GameCtrl : MonoBehaviourEx
 					// closes.
 					this.m_GameSaveData.m_EULAgreement = true;
 					this.m_GameSaveData.doSaveSystemData();
-					this.closeWebView();
 				}
-				else if (msg.Contains("cancel") == true)
+				// Either answer closes the page and its panel, as the panel's Disagree button does.
+				if (msg.Contains("accept") == true || msg.Contains("cancel") == true)
 				{
 					this.closeWebView();
+					NGUITools.SetActiveSelf(m_LicensePanel,false);
+					if (m_CurrentSceneID == SCENE.TITLE)
+					{
+						this.m_CurrentScene.SendMessage("setActiveTitleButton", true);
+					}
 				}
 				break;
 
@@ -2117,8 +2122,11 @@ public class GameCtrl : MonoBehaviourEx
 
 			case DIALOG_PHASE.CONNECT_ERROR:
 				// The two-button connect-failed dialog (2, from the registration check) answers
-				// here and in onDialogNo; unanswered, its failed request blocked the queue.
-				NetworkCtrl.Instance.againCurrentRequest(NetworkCtrl.CONNECT_FAILED.RETRY);
+				// here and in onDialogNo; unanswered, its failed request blocked the queue. The
+				// check has already let go of that request, so Yes starts the check again.
+				NetworkCtrl.Instance.againCurrentRequest(NetworkCtrl.CONNECT_FAILED.QUIT);
+				this.m_IsUserRegistRequest = true;
+				this.startCheckUserRegist();
 				break;
 
 			case DIALOG_PHASE.CONSUME_FAILED:

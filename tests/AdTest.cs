@@ -29,6 +29,22 @@ public class AdTest
 	}
 
 	[Fact]
+	public void LeavingStatusForTheTitleShowsAnInterstitialAtItsRate()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StatusTest.ToStatus(game);
+			// Past the tutorial, the back key leaves Status; seed 1's first draw (0.2486) is within
+			// the rate of 2500 in 10000.
+			TestGame.Ctrl.m_GameSaveData.m_TutorialNo = -1;
+			UnityEngine.Random.InitState(1);
+			Input.PressKey(KeyCode.Escape);
+			game.Reach(GameCtrl.SCENE.TITLE);
+			Assert.Contains(Engine.Log, l => l.Contains("Binder.showSmaadView"));
+		}
+	}
+
+	[Fact]
 	public void TheFreeAdPanelOpensTheRewardWallForThisPlayer()
 	{
 		using (TestGame game = new TestGame())

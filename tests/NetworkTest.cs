@@ -112,6 +112,7 @@ public class NetworkTest
 			Assert.False(View.isVisible);
 			game.Until(() => Ctrl.m_SessionID != string.Empty);
 			Assert.True(Engine.Find("EndButton").GetComponent<UIButton>().isEnabled);
+			Assert.False(Ctrl._isMaintenance);
 		}
 	}
 
@@ -168,6 +169,16 @@ public class NetworkTest
 			game.Send("NoButton", "OnClick");
 			OpenNews(game);
 			Page(game, "news.php", GameCtrl.WEB_VIEW_STATE.NEWS);
+			game.Send("TitleNewsManager", "onNewsInfoCloseButton");
+
+			// Yes starts the check again, and its answer is handled as on the first try.
+			TitleTest.SendRegistration(game);
+			Server.FailNext("gate_10", 1);
+			Engine.ApplicationPause(true);
+			Engine.ApplicationPause(false);
+			game.Until(() => TitleTest.Dialog(2));
+			game.Send("YesButton", "OnClick");
+			game.Until(() => TitleTest.Dialog(13));
 		}
 	}
 }

@@ -16,7 +16,7 @@ public class StatusTest
 	static string Label(string name) { return Engine.Find(name).GetComponent<UILabel>().text; }
 
 	/// <summary>A new player: agrees to the licence, logs in, plays the prologue, reaches Status.</summary>
-	static void ToStatus(TestGame game)
+	internal static void ToStatus(TestGame game)
 	{
 		game.LogIn();
 		game.Send("TitleSceneManager", "onStartButton");

@@ -171,6 +171,17 @@ public class TitleTest
 			Assert.True(Ctrl.m_GameSaveData.m_IsUserRegist);
 			game.Send("GameCtrl", "onDialogOK");
 			Assert.Null(Engine.Find("UserRegistButton"));
+
+			// Registering again is refused (29), and the refused request frees the queue.
+			game.Start();
+			ToMenu(game);
+			game.Send("TitleSceneManager", "onUserRegistButton");
+			game.Send("UserRegistDialog", "onUserRegistButton");
+			game.Send("YesButton", "OnClick");
+			game.Until(() => Dialog(29));
+			game.Send("GameCtrl", "onDialogOK");
+			game.Send("AnnounceBox", "onButton");
+			game.Until(() => Ctrl.getWebViewState() == GameCtrl.WEB_VIEW_STATE.NEWS);
 		}
 	}
 

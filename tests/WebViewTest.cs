@@ -15,9 +15,11 @@ public class WebViewTest
 			game.Until(() => view.isVisible);
 			Assert.Contains("/web/eula_a.php", view.url);
 
-			// The page's "cancel" closes it without agreeing.
+			// The page's "cancel" closes it and its panel without agreeing.
+			game.Until(() => TestGame.Ctrl.m_LicensePanel.activeSelf);
 			view.PageMessage("cancel");
-			Assert.False(TestGame.Ctrl.m_IsWebViewOpen);
+			Assert.False(TestGame.Ctrl.m_IsWebViewOpen || TestGame.Ctrl.m_LicensePanel.activeSelf);
+			Assert.True(Engine.Find("EndButton").GetComponent<UIButton>().isEnabled);
 			game.Frames(5);
 			Assert.False(TestGame.Ctrl.m_GameSaveData.m_EULAgreement);
 			Assert.True(string.IsNullOrEmpty(TestGame.Ctrl.m_SessionID));
@@ -27,6 +29,7 @@ public class WebViewTest
 			game.Until(() => view.isVisible);
 			view.PageMessage("accept");
 			Assert.True(TestGame.Ctrl.m_GameSaveData.m_EULAgreement);
+			Assert.False(TestGame.Ctrl.m_LicensePanel.activeSelf);
 			game.Until(() => !string.IsNullOrEmpty(TestGame.Ctrl.m_SessionID));
 		}
 	}
