@@ -16,6 +16,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.IO;
 using System.Reflection;
 using System.Threading;
 using GameServerStandIn;
@@ -29,7 +30,8 @@ public static class Program
 	{
 		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
 		{
-			server = new GameServer();
+			// The accounts are kept beside the phone storage, e.g. ./device.server.json.
+			server = new GameServer(null, Path.GetFullPath(Environment.GetEnvironmentVariable("GAME_DEVICE_DIR") ?? "device").TrimEnd('/', '\\') + ".server.json");
 			server.Log = line => Console.WriteLine("[Server] " + line);
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Start());
 		}

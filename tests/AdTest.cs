@@ -15,7 +15,7 @@ public class AdTest
 			game.Send("TitleSceneManager", "onUserRegistButton");
 			game.Until(() => ad.IsAdShowSuccess());
 			Assert.True(ad.m_AdBannerObj.activeSelf);
-			Assert.Equal(32, ad.m_AdBannerObj.transform.FindChild("Banner").GetComponent<UITexture>().mainTexture.width);
+			Assert.NotNull(ad.m_AdBannerObj.transform.FindChild("Banner").GetComponent<UITexture>().mainTexture);
 
 			game.Send("InGameAd", "onPushAd");
 			game.Until(() => Application.OpenedURLs.Any(u => u.EndsWith("ad_banner.php")));

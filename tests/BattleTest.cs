@@ -42,12 +42,12 @@ public class BattleTest
 		return game;
 	}
 
-	static GameSceneManager Battle
+	internal static GameSceneManager Battle
 	{
 		get { GameObject go = Engine.Find("GameSceneManager"); return go == null ? null : go.GetComponent<GameSceneManager>(); }
 	}
 
-	static int StageTime { get { return ((StageData)typeof(GameSceneManager).GetField("m_StageData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Battle)).m_NowStageTime; } }
+	internal static int StageTime { get { return ((StageData)typeof(GameSceneManager).GetField("m_StageData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Battle)).m_NowStageTime; } }
 
 	static List<Enemy> Enemies { get { return Battle.m_EnemyManager.getLiveEnemyList(); } }
 
@@ -74,35 +74,6 @@ public class BattleTest
 			}
 			return TestGame.Phase("GameSceneManager") == (int)GameSceneManager.PHASE.FINISH;
 		}, 6000);
-	}
-
-	[Fact]
-	public void AStageIsClearedWhenTimeRunsOutWithTheWallStanding()
-	{
-		using (TestGame game = ToBattle())
-		{
-			WaitForMain(game);
-			// The battle's tutorial: while a panel shows, the battle stands still.
-			game.Until(() => Ctrl.m_TutorialPanel.activeSelf);
-			int time = StageTime;
-			game.Frames(30);
-			Assert.Equal(time, StageTime);
-
-			Wall wall = Battle.m_ObjectManager.getObjects<Wall>()[0];
-			PlayToClear(game);
-
-			Assert.Equal(TUTORIAL.RESULT_END_WIN, Save.m_TutorialNo);
-			Assert.True(Save.m_FinishHp > 0);
-			Assert.Equal(wall.m_Hp, Save.m_FinishHp);
-			int kills = Save.m_DestroyEnemyIDList[ENEMY.GOBLINE];
-			Assert.True(kills >= 5, "kills " + kills);
-			// Each kill pays its share of gold in the field; Result adds the rest.
-			Assert.Equal(kills * 10 / 2, Save.getGold(GameSaveData.MONEY_TYPE.ALL, true) - Save.getGold(GameSaveData.MONEY_TYPE.ALL, false));
-			Assert.Contains(Engine.Log, l => l.Contains("[Game] stage clear"));
-
-			game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.RESULT);
-			Assert.Equal(0, Engine.ErrorCount);
-		}
 	}
 
 	[Fact]

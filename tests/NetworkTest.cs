@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>NetworkCtrl's queue as the game uses it: a good request and each error answer, ending in
-/// its dialog or page.</summary>
+/// <summary>NetworkCtrl's queue as the game uses it: each error answer, ending in its dialog or page
+/// (a good request: TitleTest's news).</summary>
 public class NetworkTest
 {
 	static GameCtrl Ctrl { get { return TestGame.Ctrl; } }
@@ -17,23 +17,6 @@ public class NetworkTest
 		game.Until(() => View.isVisible);
 		Assert.EndsWith("/web/" + page, View.url);
 		Assert.Equal(state, Ctrl.getWebViewState());
-	}
-
-	[Fact]
-	public void ARequestShowsTheConnectPanelAndTakesTheNewSession()
-	{
-		using (TestGame game = new TestGame())
-		{
-			game.LogIn();
-			string before = Ctrl.m_SessionID;
-			OpenNews(game);
-			game.Until(() => NetworkCtrl.Instance.m_IsConnecting);
-			Assert.True(Ctrl.m_ConnectPanel.activeInHierarchy);
-			game.Until(() => View.isVisible);
-			Assert.NotEqual(before, Ctrl.m_SessionID);
-			Assert.Equal(TestGame.Account.Session, Ctrl.m_SessionID);
-			game.Until(() => !Ctrl.m_ConnectPanel.activeInHierarchy);
-		}
 	}
 
 	[Fact]
@@ -161,23 +144,17 @@ public class NetworkTest
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			TitleTest.SendRegistration(game);
-			Server.FailNext("gate_10", 1);
-			Engine.ApplicationPause(true);
-			Engine.ApplicationPause(false);
-			game.Until(() => TitleTest.Dialog(2));
-			game.Send("NoButton", "OnClick");
-			OpenNews(game);
-			Page(game, "news.php", GameCtrl.WEB_VIEW_STATE.NEWS);
-			game.Send("TitleNewsManager", "onNewsInfoCloseButton");
-
-			// Yes starts the check again, and its answer is handled as on the first try.
-			TitleTest.SendRegistration(game);
-			Server.FailNext("gate_10", 1);
-			Engine.ApplicationPause(true);
-			Engine.ApplicationPause(false);
-			game.Until(() => TitleTest.Dialog(2));
-			game.Send("YesButton", "OnClick");
+			// No gives the check up and frees the queue for the next registration; Yes starts the
+			// check again, and its answer is handled as on the first try.
+			foreach (string button in new[] { "NoButton", "YesButton" })
+			{
+				TitleTest.SendRegistration(game);
+				Server.FailNext("gate_10", 1);
+				Engine.ApplicationPause(true);
+				Engine.ApplicationPause(false);
+				game.Until(() => TitleTest.Dialog(2));
+				game.Send(button, "OnClick");
+			}
 			game.Until(() => TitleTest.Dialog(13));
 		}
 	}

@@ -28,13 +28,30 @@ public class ResultTest
 		});
 	}
 
+	/// <summary>The battle's clear (J18) and what Result books of it, in one play.</summary>
 	[Fact]
-	public void AClearedStageBooksItsKillsLevelsUpAndMovesToTheNextStage()
+	public void AStageClearedWithTheWallStandingBooksItsKillsLevelsUpAndMovesToTheNextStage()
 	{
 		using (TestGame game = BattleTest.ToBattle())
 		{
 			BattleTest.WaitForMain(game);
+			// The battle's tutorial: while a panel shows, the battle stands still.
+			game.Until(() => Ctrl.m_TutorialPanel.activeSelf);
+			int time = BattleTest.StageTime;
+			game.Frames(30);
+			Assert.Equal(time, BattleTest.StageTime);
+
+			Wall wall = BattleTest.Battle.m_ObjectManager.getObjects<Wall>()[0];
 			BattleTest.PlayToClear(game);
+			Assert.Equal(TUTORIAL.RESULT_END_WIN, Save.m_TutorialNo);
+			Assert.True(Save.m_FinishHp > 0);
+			Assert.Equal(wall.m_Hp, Save.m_FinishHp);
+			int kills = Save.m_DestroyEnemyIDList[ENEMY.GOBLINE];
+			Assert.True(kills >= 5, "kills " + kills);
+			// Each kill pays its share of gold in the field; Result adds the rest.
+			Assert.Equal(kills * 10 / 2, Save.getGold(GameSaveData.MONEY_TYPE.ALL, true) - Save.getGold(GameSaveData.MONEY_TYPE.ALL, false));
+			Assert.Contains(Engine.Log, l => l.Contains("[Game] stage clear"));
+
 			int exp = Save.m_DestroyEnemyIDList.Sum(k => new CDb("db_enemy").getInt(k.Key, ENEMY.EXP) * k.Value);
 			Assert.True(exp >= Ctrl.m_DBData.getInt(1, DATA.NEXT_EXP), "not enough kills for a level up: " + exp);
 			int crystals = Save.getCrystal(GameSaveData.MONEY_TYPE.ALL);
@@ -56,6 +73,7 @@ public class ResultTest
 
 			BackToStatus(game);
 			Assert.Equal(-1, Save.m_TutorialNo);
+			Assert.Equal(0, Engine.ErrorCount);
 		}
 	}
 

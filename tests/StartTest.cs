@@ -59,5 +59,6 @@ public class StartTest
 			Assert.DoesNotContain("gate_19", output);
 		}
 		Directory.Delete(device, true);
+		File.Delete(device + ".server.json");
 	}
 }

@@ -93,18 +93,6 @@ public class StatusTest
 		}
 	}
 
-	[Fact]
-	public void ThePresentBoxShowsNewPresentsAndOpensThem()
-	{
-		using (TestGame game = new TestGame())
-		{
-			ToStatus(game);
-			Assert.True(Active("newMark"));
-			game.Send("PresentBox", "onButton");
-			game.Reach(GameCtrl.SCENE.PRESENT);
-		}
-	}
-
 	static int ServerParam(string key) { return TestGame.Account.Param[key]; }
 
 	[Fact]

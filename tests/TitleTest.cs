@@ -139,10 +139,17 @@ public class TitleTest
 			Assert.True(Ctrl.m_isNewInfomation);
 			GameObject mark = Engine.Find("AnnounceBox").transform.FindChild("Button/newMark").gameObject;
 			Assert.True(mark.activeSelf);
+			string before = Ctrl.m_SessionID;
 			game.Send("AnnounceBox", "onButton");
+			// The request shows the connect panel and takes the server's new session.
+			game.Until(() => NetworkCtrl.Instance.m_IsConnecting);
+			Assert.True(Ctrl.m_ConnectPanel.activeInHierarchy);
 			WebViewObject view = Ctrl.GetComponent<WebViewObject>();
 			game.Until(() => view.isVisible);
 			Assert.EndsWith("/web/news.php", view.url);
+			Assert.NotEqual(before, Ctrl.m_SessionID);
+			Assert.Equal(TestGame.Account.Session, Ctrl.m_SessionID);
+			game.Until(() => !Ctrl.m_ConnectPanel.activeInHierarchy);
 			Assert.Equal(0, TestGame.Account.InfoCheck);
 			Assert.False(Ctrl.m_isNewInfomation);
 			Assert.False(mark.activeSelf);

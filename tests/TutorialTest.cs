@@ -29,6 +29,13 @@ public class TutorialTest
 			// Step 10's row ends the Status part: the panel stays hidden.
 			Assert.False(tutorial.gameObject.activeSelf);
 			Assert.Equal(11, TestGame.Account.Param["tutorial_no"]);
+
+			// After a restart the login's game_param still has the prologue read: Start goes to Status.
+			game.Start();
+			TitleTest.ToMenu(game);
+			game.Send("TitleSceneManager", "onStartButton");
+			game.Reach(GameCtrl.SCENE.STATUS);
+			Assert.Equal(GameCtrl.SCENE.TITLE, TestGame.Ctrl.getPrevSceneID());
 		}
 	}
 }

@@ -1,6 +1,7 @@
 // Stands in for the game's server. Answers the client's API calls (POST <any>/gate_N.php,
-// user_regist.php, user_change_password.php, form field `bin`) from accounts kept in memory, serves
-// plain pages for /web/*.php and one small PNG for any image path.
+// user_regist.php, user_change_password.php, form field `bin`) from accounts kept in memory, and in
+// a file when one is given (read at start, written after each call), serves plain pages for
+// /web/*.php and one small PNG for any image path.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -43,6 +44,13 @@ namespace GameServerStandIn
 		}
 	}
 
+	/// <summary>What the accounts file holds.</summary>
+	public class Stored
+	{
+		public int Counter;
+		public List<Account> Accounts;
+	}
+
 	public class GameServer : IDisposable
 	{
 		public static readonly (string Id, int Num)[] PaymentItems =
@@ -52,11 +60,12 @@ namespace GameServerStandIn
 		static readonly string[] Ranges = { "short", "middle", "large" };
 		// Base64's '+' and any non-ASCII text are written as they are, not as \u escapes.
 		static readonly JsonSerializerOptions Plain = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+		static readonly JsonSerializerOptions Fields = new JsonSerializerOptions { IncludeFields = true };
 		static readonly byte[] Png = Convert.FromBase64String(
 			"iVBORw0KGgoAAAANSUhEUgAAACAAAAAICAIAAAAX52r4AAAAFklEQVR42mM4sUCDpohh1IJRCwa/BQAGmZAQWoyoXQAAAABJRU5ErkJggg==");
 
 		readonly object sync = new object();
-		readonly string dataDir;
+		readonly string dataDir, accountsFile;
 		readonly List<Account> accounts = new List<Account>();
 		readonly Dictionary<int, string> messages = new Dictionary<int, string> { { 0, "Welcome gift" }, { 1, "Daily bonus" } };
 		readonly Dictionary<string, Queue<int>> failures = new Dictionary<string, Queue<int>>();
@@ -70,13 +79,19 @@ namespace GameServerStandIn
 		DateTime? clock;
 
 		public Action<string> Log;
-		public string Address { get; private set; }
 
 		/// <param name="dataDir">Folder holding Databases/*.bytes (the game's price tables); default
 		/// &lt;app dir&gt;/Resources.</param>
-		public GameServer(string dataDir = null)
+		/// <param name="accountsFile">File keeping the accounts across restarts; null keeps them in
+		/// memory only.</param>
+		public GameServer(string dataDir = null, string accountsFile = null)
 		{
 			this.dataDir = dataDir ?? Path.Combine(AppContext.BaseDirectory, "Resources");
+			this.accountsFile = accountsFile;
+			if (accountsFile == null || !File.Exists(accountsFile)) return;
+			Stored stored = JsonSerializer.Deserialize<Stored>(File.ReadAllText(accountsFile), Fields);
+			accounts.AddRange(stored.Accounts);
+			counter = stored.Counter;
 		}
 
 		//------------------------------------------------ start / stop
@@ -100,9 +115,8 @@ namespace GameServerStandIn
 				listener.Prefixes.Add(p);
 				try { listener.Start(); }
 				catch (HttpListenerException) when (prefix == null && attempt < 5) { continue; }
-				Address = p.TrimEnd('/');
 				loop = Task.Run(Loop);
-				return Address;
+				return p.TrimEnd('/');
 			}
 		}
 
@@ -135,18 +149,6 @@ namespace GameServerStandIn
 		public void AddPurchase(string productId, string orderId = null)
 		{
 			lock (sync) purchases.Add((productId, orderId));
-		}
-
-		/// <summary>Adds a present (type 0 gold, 1 crystal) to the account; returns its id.</summary>
-		public string AddPresent(string dragonId, int type, int value, string message = "Present", int life = -1)
-		{
-			lock (sync)
-			{
-				Account a = accounts.First(x => x.DragonId == dragonId);
-				int idx = messages.FirstOrDefault(m => m.Value == message, new KeyValuePair<int, string>(messages.Count, message)).Key;
-				messages[idx] = message;
-				return Give(a, type, value, idx, life);
-			}
 		}
 
 		/// <summary>Version sent by gate_27 and gate_19; above 1.08 forces the client's update.</summary>
@@ -209,7 +211,15 @@ namespace GameServerStandIn
 				string text;
 				try { q = Decode(Form(body).GetValueOrDefault("bin", "")); } catch (Exception) { }
 				if (q == null) text = Ng(1);
-				else lock (sync) text = Api(Path.GetFileNameWithoutExtension(file), q, baseUrl);
+				else lock (sync)
+				{
+					text = Api(Path.GetFileNameWithoutExtension(file), q, baseUrl);
+					if (accountsFile != null)
+					{
+						File.WriteAllText(accountsFile + ".new", JsonSerializer.Serialize(new Stored { Counter = counter, Accounts = accounts }, Fields));
+						File.Move(accountsFile + ".new", accountsFile, true);
+					}
+				}
 				answer = Encoding.UTF8.GetBytes(text);
 				line = (q == null ? "undecodable bin" : string.Join(" ", q.Select(kv => kv.Key + "=" + kv.Value)))
 					+ " -> " + (text.Contains("\"NG\"") ? text : "OK");
@@ -535,7 +545,9 @@ namespace GameServerStandIn
 			}
 			else if (cmd == 99)
 			{
+				// The client reports no prologue; its tutorial starts only after the prologue's end.
 				p["tutorial_no"] = Int(q, "tutorial_no");
+				p["prologue"] = 1;
 			}
 			else return Ng(1);
 			return Ok(With(S(a), "game_param", changed));

@@ -15,8 +15,6 @@ public class WebViewObject : MonoBehaviour
 	bool mBlank;	// about:blank loads without a request
 	string mUrl = string.Empty;
 	string mText = string.Empty;
-	Color mBackground;
-	int mLeft, mTop, mRight, mBottom;
 
 	/// The address and text of the page last loaded, and whether it is on screen.
 	public string url { get { return mUrl; } }
@@ -44,15 +42,10 @@ public class WebViewObject : MonoBehaviour
 		if (show && mLoaded) Show();
 	}
 
-	public void SetMargins(int left, int top, int right, int bottom)
-	{
-		mLeft = left; mTop = top; mRight = right; mBottom = bottom;
-	}
+	// Nothing is drawn: the page's margins and background colour have no effect.
+	public void SetMargins(int left, int top, int right, int bottom) { }
 
-	public void setBackgroundColor(int r, int g, int b, int a)
-	{
-		mBackground = new Color(r / 255f, g / 255f, b / 255f, a / 255f);
-	}
+	public void setBackgroundColor(int r, int g, int b, int a) { }
 
 	/// A message from the shown page's script, passed to the callback given to Init.
 	public void PageMessage(string msg)
