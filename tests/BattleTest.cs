@@ -29,7 +29,7 @@ public class BattleTest
 			return Save.m_TutorialNo > TUTORIAL.STATUS_END && !Ctrl.m_TutorialPanel.activeSelf && !NetworkCtrl.Instance.m_IsConnecting;
 		});
 		game.Send("StatusSceneManager", "onPlayButton");
-		game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.GAME);
+		game.Reach(GameCtrl.SCENE.GAME);
 		return game;
 	}
 

@@ -48,7 +48,7 @@ public class OptionTest
 			Assert.True(TestGame.Ctrl.m_IsSound);
 
 			game.Start();
-			game.Until(() => TestGame.Ctrl.getCurrentSceneID() == GameCtrl.SCENE.TITLE);
+			game.Reach(GameCtrl.SCENE.TITLE);
 			Assert.False(TestGame.Ctrl.m_IsBgm);
 			Assert.True(TestGame.Ctrl.m_IsSound);
 		}
@@ -142,7 +142,7 @@ public class OptionTest
 			game.Frames(2);
 
 			Back(game);
-			game.Until(() => TestGame.Ctrl.getCurrentSceneID() == GameCtrl.SCENE.TITLE);
+			game.Reach(GameCtrl.SCENE.TITLE);
 		}
 	}
 
@@ -175,7 +175,7 @@ public class OptionTest
 
 			Engine.ApplicationPause(true);
 			Engine.ApplicationPause(false);
-			game.Until(() => TestGame.Ctrl.getCurrentSceneID() == GameCtrl.SCENE.TITLE);
+			game.Reach(GameCtrl.SCENE.TITLE);
 		}
 	}
 }

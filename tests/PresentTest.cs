@@ -77,7 +77,7 @@ public class PresentTest
 			Assert.Equal(2100, server.Param["gold"]);
 			CheckMoney(server);
 			game.Send("PresentSceneManager", "onReceiveDialogOkButton");
-			game.Until(() => TestGame.Ctrl.getCurrentSceneID() == GameCtrl.SCENE.STATUS);
+			game.Reach(GameCtrl.SCENE.STATUS);
 		}
 	}
 
@@ -108,7 +108,7 @@ public class PresentTest
 			game.Send("PresentSceneManager", "onReceiveDialogCloseButton");
 			game.Until(() => Engine.Find("receiveDialog") == null);
 			OptionTest.Back(game);
-			game.Until(() => TestGame.Ctrl.getCurrentSceneID() == GameCtrl.SCENE.TITLE);
+			game.Reach(GameCtrl.SCENE.TITLE);
 		}
 	}
 }

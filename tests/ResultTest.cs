@@ -91,7 +91,7 @@ public class ResultTest
 			// An enemy's blow that takes the whole wall.
 			Wall wall = Engine.Find("GameSceneManager").GetComponent<GameSceneManager>().m_ObjectManager.getObjects<Wall>()[0];
 			wall.SendMessage("onAddDamage", wall.m_Hp);
-			game.Until(() => Ctrl.getCurrentSceneID() == GameCtrl.SCENE.RESULT);
+			game.Reach(GameCtrl.SCENE.RESULT);
 			WaitForCountUp(game);
 
 			Assert.Equal(0, Save.m_FinishHp);

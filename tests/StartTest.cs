@@ -11,7 +11,7 @@ public class StartTest
 	{
 		using (TestGame game = new TestGame())
 		{
-			game.Until(() => TestGame.Ctrl.getCurrentSceneID() == GameCtrl.SCENE.TITLE);
+			game.Reach(GameCtrl.SCENE.TITLE);
 			Assert.NotNull(Engine.Find("TitleSceneManager"));
 			Assert.Null(Engine.Find("LoadSceneManager"));
 		}

@@ -119,14 +119,8 @@ public class TitleTest
 			Ctrl.changeScene(GameCtrl.SCENE.TITLE);
 			ToMenu(game);
 			game.Send("TitleSceneManager", "onStartButton");
+			// The first start plays the prologue (after it, TutorialTest's restart goes to Status).
 			game.Reach(GameCtrl.SCENE.PROLOGUE);
-			// After the prologue, start goes to Status.
-			game.ToStatus();
-			Ctrl.changeScene(GameCtrl.SCENE.TITLE);
-			ToMenu(game);
-			game.Send("TitleSceneManager", "onStartButton");
-			game.Reach(GameCtrl.SCENE.STATUS);
-			Assert.Equal(GameCtrl.SCENE.TITLE, Ctrl.getPrevSceneID());
 		}
 	}
 
