@@ -1,4 +1,4 @@
-// The start program: does the host's part. It loads the first scene (default "Load") on the engine
+// The start program: does the host's part. It loads the first scene ("Load") on the engine
 // stand-in and runs the frame loop in real time, with the log on the console. Typed lines stand in
 // for touches and keys:
 //   <object name> <message> [<argument>]   sends the message to the active object of that name
@@ -41,7 +41,7 @@ public static class Program
 
 		Engine.Reset();
 		bool debug = args.Length > 0 && args[0] == "Debug";
-		Engine.LoadFirstScene(args.Length > 0 && !debug ? args[0] : "Load");
+		Engine.LoadFirstScene("Load");
 		Stopwatch clock = Stopwatch.StartNew();
 		double last = 0;
 		while (!(ended && lines.IsEmpty))
