@@ -19,10 +19,7 @@ public class BattleTest
 	internal static TestGame ToBattle()
 	{
 		TestGame game = new TestGame();
-		game.LogIn();
-		game.Send("TitleSceneManager", "onStartButton");
-		game.Until(() => Engine.Find("ScriptCtrl") != null && !Ctrl.isSceneChanging());
-		game.ToStatus();
+		StatusTest.ToStatus(game);
 		game.Until(() =>
 		{
 			if (Ctrl.m_TutorialPanel.activeSelf && !NetworkCtrl.Instance.m_IsConnecting) game.Send("m_TutorialPanel", "onTutorialNext");
@@ -38,7 +35,6 @@ public class BattleTest
 	{
 		TestGame game = new TestGame();
 		game.ToDebug();
-		game.Until(() => Engine.Find("DebugSceneManager").GetComponent<BaseSceneManager>().isInit);
 		return game;
 	}
 

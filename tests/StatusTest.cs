@@ -19,8 +19,6 @@ public class StatusTest
 	internal static void ToStatus(TestGame game)
 	{
 		game.LogIn();
-		game.Send("TitleSceneManager", "onStartButton");
-		game.Until(() => Engine.Find("ScriptCtrl") != null && !Ctrl.isSceneChanging());
 		game.ToStatus();
 		game.Until(() => TestGame.Phase("StatusSceneManager") == (int)StatusSceneManager.PHASE.MAIN);
 	}

@@ -83,6 +83,7 @@ public sealed class TestGame : IDisposable
 		Until(Program.LoggedIn);
 		Program.ToDebug();
 		Reach(GameCtrl.SCENE.DEBUG);
+		Until(() => Engine.Find("DebugSceneManager").GetComponent<BaseSceneManager>().isInit);
 	}
 
 	/// <summary>From the title's menu through the prologue to the Status scene.</summary>
