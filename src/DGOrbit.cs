@@ -108,8 +108,9 @@ public class DGOrbit : Boss
 	//	-----------------------------------------------------------
 	void			moveFollowToParent		( )
 	{
-		// Parent killed: drop it and switch to free movement; the move resumes next frame.
-		if ( m_IsFollowMode && m_ParentObj.isKilled ) {
+		// Parent killed (or already dropped, when the attack clip's onStartFollowMode comes after):
+		// drop it and switch to free movement; the move resumes next frame.
+		if ( m_IsFollowMode && ( m_ParentObj == null || m_ParentObj.isKilled ) ) {
 			m_ParentObj		= null;
 			m_IsFollowMode	= false;
 		} else {

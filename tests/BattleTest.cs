@@ -218,4 +218,56 @@ public class BattleTest
 			Assert.Equal(new[] { "Gobline(Clone)", "Gobline(Clone)", "Gobline(Clone)" }, pops[450]);
 		}
 	}
+
+	/// <summary>
+	/// A boss stage from the debug scene, the wall raised so that it stands longer, until `done`:
+	/// each frame notes the enemy shots that have gone (type, first and last place, frames seen).
+	/// </summary>
+	static void BossShots(int boss, int seed, Func<List<Tuple<string, Vector3, Vector3, int>>, bool> done)
+	{
+		using (TestGame game = ToDebug())
+		{
+			for (int i = 0; i < 10; i++) game.Send("DebugSceneManager", "onWallAdd10Button");
+			UnityEngine.Random.InitState(seed);
+			game.Send("DebugSceneManager", "onBossBattle" + boss);
+			WaitForMain(game);
+			Dictionary<EnemyBullet, Tuple<string, Vector3, Vector3, int>> live = new Dictionary<EnemyBullet, Tuple<string, Vector3, Vector3, int>>();
+			List<Tuple<string, Vector3, Vector3, int>> gone = new List<Tuple<string, Vector3, Vector3, int>>();
+			game.Until(() =>
+			{
+				List<EnemyBullet> now = Battle.m_ObjectManager.getObjects<EnemyBullet>();
+				foreach (EnemyBullet b in live.Keys.Where(b => !now.Contains(b)).ToList()) { gone.Add(live[b]); live.Remove(b); }
+				foreach (EnemyBullet b in now)
+				{
+					Tuple<string, Vector3, Vector3, int> seen;
+					Vector3 from = live.TryGetValue(b, out seen) ? seen.Item2 : b.transform.localPosition;
+					live[b] = Tuple.Create(b.GetType().Name, from, b.transform.localPosition, seen == null ? 1 : seen.Item4 + 1);
+				}
+				return done(gone);
+			}, 4000);
+			Assert.Equal(0, Engine.ErrorCount);
+		}
+	}
+
+	[Fact]
+	public void TheLastBossesOrbitsAndFireReachTheWallAndShivasIceFliesAndEnds()
+	{
+		// Boss 10: DragonGirl's two orbits appear and are sent out; DragonPerson's breath and fire
+		// columns fly on to the wall (its bullet side is at x -400).
+		bool sent_out = false;
+		BossShots(10, 1, gone =>
+		{
+			List<DGOrbit> orbits = Battle.m_ObjectManager.getObjects<DGOrbit>();
+			sent_out |= orbits.Count == 2 && orbits.Any(o => !o.getNowFollowMode());
+			return sent_out && gone.Any(s => s.Item1 == "BulletDragonFire" && s.Item3.x < -380) && gone.Any(s => s.Item1 == "BulletFlameBall" && s.Item3.x < -380);
+		});
+
+		// Boss 5: Shiva's ice shots start to move, fly on and end, on the wall or short of it.
+		BossShots(5, 1, gone =>
+		{
+			List<Tuple<string, Vector3, Vector3, int>> ice = gone.Where(s => s.Item1 == "BulletShivaIce").ToList();
+			Assert.All(ice, s => Assert.True(s.Item2.x - s.Item3.x > 200 && s.Item4 < 120, s.ToString()));
+			return ice.Count >= 3;
+		});
+	}
 }

@@ -561,13 +561,15 @@ namespace UnityEngine
 					GameObject c = new GameObject(child[1].Substring(entry[1].Length + 1));
 					c.m_IsAsset = go.m_IsAsset;
 					c.transform.parent = go.transform;
+					c.transform.localPosition = Vector3.zero;
 					Setup(c, child, child[2]);
 				}
 			}
 			foreach (Component c in go.m_Components.ToArray()) Fill(c);
 		}
 
-		// Settings: "inactive", "plain", "layer=name", "Type.field=value" (a vector as "x y z"), separated by ";".
+		// Settings: "inactive", "plain", "layer=name", "Type.field=value" (a vector as "x y z", a rotation
+		// as its angles, an object as its name or ".." for the parent), separated by ";".
 		static void ApplySettings(GameObject go, string settings)
 		{
 			foreach (string s in settings.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
@@ -597,12 +599,13 @@ namespace UnityEngine
 		{
 			if (t == typeof(string)) return v;
 			if (t.IsEnum) return Enum.Parse(t, v);
-			if (t == typeof(GameObject)) return Find(v);
+			if (t == typeof(GameObject)) return v == ".." ? go.transform.parent.m_GameObject : Find(v);
 			if (t == typeof(Vector3))
 			{
 				float[] p = v.Split(' ').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
 				return new Vector3(p[0], p[1], p.Length > 2 ? p[2] : 0);
 			}
+			if (t == typeof(Quaternion)) return Quaternion.Euler((Vector3)Parse(typeof(Vector3), v, go));
 			if (typeof(Component).IsAssignableFrom(t)) { GameObject o = Find(v); return o == null ? null : o.GetComponent(t); }
 			return Convert.ChangeType(v, t, System.Globalization.CultureInfo.InvariantCulture);
 		}
@@ -645,7 +648,12 @@ namespace UnityEngine
 					else if (ft.IsArray && IsObjectType(ft.GetElementType()))
 					{
 						Array a = Array.CreateInstance(ft.GetElementType(), size);
-						for (int i = 0; i < size; i++) a.SetValue(Placeholder(c, f.Name + i, ft.GetElementType(), e), i);
+						for (int i = 0; i < size; i++)
+						{
+							// "<Type>.<field>N" adds its settings to element N.
+							string[] ei = FieldEntry(c.GetType(), f.Name + i);
+							a.SetValue(Placeholder(c, f.Name + i, ft.GetElementType(), ei == null ? e : new[] { e[0], e[1], e[2], e[3] + ";" + ei[3] }), i);
+						}
 						f.SetValue(c, a);
 					}
 					else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), size));
@@ -701,6 +709,7 @@ namespace UnityEngine
 					h.m_GameObject.m_ActiveSelf = false;
 					go.transform.parent = h;
 				}
+				go.transform.localPosition = Vector3.zero;
 				string list = comps;
 				if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform) && !type.IsAbstract && FindTypeIn(list, type) == null) list = type.Name + " " + list;
 				Setup(go, e, list);
@@ -808,7 +817,7 @@ namespace UnityEngine
 		}
 
 		// Copies what Unity serializes: public and [SerializeField] fields; references into the
-		// original's hierarchy point into the copy.
+		// original's hierarchy point into the copy, in arrays too.
 		static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
 		{
 			if (from is Behaviour) ((Behaviour)to).m_Enabled = ((Behaviour)from).m_Enabled;
@@ -821,6 +830,12 @@ namespace UnityEngine
 					Object o = v as Object;
 					Object mapped;
 					if (o != null && map.TryGetValue(o, out mapped)) v = mapped;
+					if (v is Array)
+					{
+						Array a = (Array)((Array)v).Clone();
+						for (int i = 0; i < a.Length; i++) if (a.GetValue(i) is Object && map.TryGetValue((Object)a.GetValue(i), out mapped)) a.SetValue(mapped, i);
+						v = a;
+					}
 					f.SetValue(to, v);
 				}
 			}
