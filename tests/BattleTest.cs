@@ -219,11 +219,20 @@ public class BattleTest
 		}
 	}
 
+	/// <summary>An enemy shot that has gone: its type, where it was first and last seen, and for how many frames.</summary>
+	class Shot
+	{
+		public string Type;
+		public Vector3 From, To;
+		public int Frames;
+		public override string ToString() { return Type + " " + From + " -> " + To + " in " + Frames; }
+	}
+
 	/// <summary>
-	/// A boss stage from the debug scene, the wall raised so that it stands longer, until `done`:
-	/// each frame notes the enemy shots that have gone (type, first and last place, frames seen).
+	/// A boss stage from the debug scene, the wall raised so that it stands longer, until `done`
+	/// with the enemy shots that have gone.
 	/// </summary>
-	static void BossShots(int boss, int seed, Func<List<Tuple<string, Vector3, Vector3, int>>, bool> done)
+	static void BossShots(int boss, int seed, Func<List<Shot>, bool> done)
 	{
 		using (TestGame game = ToDebug())
 		{
@@ -231,17 +240,18 @@ public class BattleTest
 			UnityEngine.Random.InitState(seed);
 			game.Send("DebugSceneManager", "onBossBattle" + boss);
 			WaitForMain(game);
-			Dictionary<EnemyBullet, Tuple<string, Vector3, Vector3, int>> live = new Dictionary<EnemyBullet, Tuple<string, Vector3, Vector3, int>>();
-			List<Tuple<string, Vector3, Vector3, int>> gone = new List<Tuple<string, Vector3, Vector3, int>>();
+			Dictionary<EnemyBullet, Shot> live = new Dictionary<EnemyBullet, Shot>();
+			List<Shot> gone = new List<Shot>();
 			game.Until(() =>
 			{
 				List<EnemyBullet> now = Battle.m_ObjectManager.getObjects<EnemyBullet>();
 				foreach (EnemyBullet b in live.Keys.Where(b => !now.Contains(b)).ToList()) { gone.Add(live[b]); live.Remove(b); }
 				foreach (EnemyBullet b in now)
 				{
-					Tuple<string, Vector3, Vector3, int> seen;
-					Vector3 from = live.TryGetValue(b, out seen) ? seen.Item2 : b.transform.localPosition;
-					live[b] = Tuple.Create(b.GetType().Name, from, b.transform.localPosition, seen == null ? 1 : seen.Item4 + 1);
+					Shot shot;
+					if (!live.TryGetValue(b, out shot)) live[b] = shot = new Shot { Type = b.GetType().Name, From = b.transform.localPosition };
+					shot.To = b.transform.localPosition;
+					shot.Frames++;
 				}
 				return done(gone);
 			}, 4000);
@@ -259,14 +269,14 @@ public class BattleTest
 		{
 			List<DGOrbit> orbits = Battle.m_ObjectManager.getObjects<DGOrbit>();
 			sent_out |= orbits.Count == 2 && orbits.Any(o => !o.getNowFollowMode());
-			return sent_out && gone.Any(s => s.Item1 == "BulletDragonFire" && s.Item3.x < -380) && gone.Any(s => s.Item1 == "BulletFlameBall" && s.Item3.x < -380);
+			return sent_out && gone.Any(s => s.Type == "BulletDragonFire" && s.To.x < -380) && gone.Any(s => s.Type == "BulletFlameBall" && s.To.x < -380);
 		});
 
 		// Boss 5: Shiva's ice shots start to move, fly on and end, on the wall or short of it.
 		BossShots(5, 1, gone =>
 		{
-			List<Tuple<string, Vector3, Vector3, int>> ice = gone.Where(s => s.Item1 == "BulletShivaIce").ToList();
-			Assert.All(ice, s => Assert.True(s.Item2.x - s.Item3.x > 200 && s.Item4 < 120, s.ToString()));
+			List<Shot> ice = gone.Where(s => s.Type == "BulletShivaIce").ToList();
+			Assert.All(ice, s => Assert.True(s.From.x - s.To.x > 200 && s.Frames < 120, s.ToString()));
 			return ice.Count >= 3;
 		});
 	}

@@ -558,11 +558,7 @@ namespace UnityEngine
 				ApplySettings(go, entry[3]);
 				foreach (string[] child in Table.Where(x => x[0] == entry[0] && x[1].StartsWith(entry[1] + "/") && x[1].IndexOf('/', entry[1].Length + 1) < 0).ToArray())
 				{
-					GameObject c = new GameObject(child[1].Substring(entry[1].Length + 1));
-					c.m_IsAsset = go.m_IsAsset;
-					c.transform.parent = go.transform;
-					c.transform.localPosition = Vector3.zero;
-					Setup(c, child, child[2]);
+					Setup(NewChild(child[1].Substring(entry[1].Length + 1), go.transform), child, child[2]);
 				}
 			}
 			foreach (Component c in go.m_Components.ToArray()) Fill(c);
@@ -698,18 +694,15 @@ namespace UnityEngine
 			s_Depth++;
 			try
 			{
-				GameObject go = new GameObject(name);
-				go.m_IsAsset = owner.m_GameObject.m_IsAsset;
-				go.transform.parent = owner.transform;
 				// "parent=Name": the object sits under a hidden holder of that name, which the code toggles.
 				string holder = e == null ? null : e[3].Split(';').Select(x => x.Trim()).FirstOrDefault(x => x.StartsWith("parent="));
+				Transform parent = owner.transform;
 				if (holder != null)
 				{
-					Transform h = owner.transform.FindChild(holder.Substring(7));
-					h.m_GameObject.m_ActiveSelf = false;
-					go.transform.parent = h;
+					parent = owner.transform.FindChild(holder.Substring(7));
+					parent.m_GameObject.m_ActiveSelf = false;
 				}
-				go.transform.localPosition = Vector3.zero;
+				GameObject go = NewChild(name, parent);
 				string list = comps;
 				if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform) && !type.IsAbstract && FindTypeIn(list, type) == null) list = type.Name + " " + list;
 				Setup(go, e, list);
@@ -737,12 +730,20 @@ namespace UnityEngine
 			GameObject go = null;
 			Build(() =>
 			{
-				go = new GameObject(name);
-				go.m_IsAsset = parent.m_IsAsset;
+				go = NewChild(name, parent.transform);
 				go.m_IsPlaceholder = true;
-				go.transform.parent = parent.transform;
-				go.transform.localPosition = Vector3.zero;
 			});
+			return go;
+		}
+
+		// A new object of the scene or prefab being built, at its parent's origin (as a prefab's
+		// child with no position of its own).
+		static GameObject NewChild(string name, Transform parent)
+		{
+			GameObject go = new GameObject(name);
+			go.m_IsAsset = parent.m_GameObject.m_IsAsset;
+			go.transform.parent = parent;
+			go.transform.localPosition = Vector3.zero;
 			return go;
 		}
 
