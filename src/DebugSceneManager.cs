@@ -686,14 +686,54 @@ public class DebugSceneManager : BaseSceneManager
   //全パラメータをMAX値にする
   private void onStatusMaxButton()
   {
+    setAllStatus( 1, 1 );
   }
   //全パラメータをリセットする
   private void onStatusResetButton()
   {
+    // A target of 0 is clamped up to each level's floor.
+    setAllStatus( 0, 1 );
   }
   //全パラメータをMIDDLE値にする
   private void onStatusMiddleButton()
   {
+    setAllStatus( 1, 2 );
+  }
+  //全パラメータを上限値の mul / div にする
+  private void setAllStatus( int mul, int div )
+  {
+    // Each level goes through addStatus with the ceiling and floor that its ± buttons pass, so a
+    // target below the floor becomes the floor. The tower levels that are set directly use 2 as
+    // their ceiling and 0 as their floor.
+    void set( ref int target, int max, int min, bool is_save = false )
+    {
+      addStatus( ref target, max * mul / div - target, max, min, is_save );
+    }
+
+    set( ref m_SaveData.m_ShotPowLevel, getMaxLevel( DATA.ATK ), 1 );
+    set( ref m_SaveData.m_ShotSpeedLevel, getMaxLevel( DATA.DELAY ), 1 );
+    set( ref m_SaveData.m_knockBackLevel, getMaxLevel( DATA.KNOCK_BACK ), 0 );
+    set( ref m_SaveData.m_CriticalLevel, getMaxLevel( DATA.CRITICAL ), 0 );
+    set( ref m_SaveData.m_MultiAttackLevel, getMaxLevel( DATA.MULTI_NUM ), 0 );
+    set( ref m_SaveData.m_ExpIncreaseLevel, getMaxLevel( DATA.EXP_BONUS ), 0 );
+    set( ref m_SaveData.m_MagicLevel, getMaxLevel( DATA.MP ), 1 );
+    set( ref m_SaveData.m_AttackMagicLevel[0][0], getMaxLevel( 11 ), 1 );
+    set( ref m_SaveData.m_AttackMagicLevel[1][0], getMaxLevel( 13 ), 0 );
+    set( ref m_SaveData.m_AttackMagicLevel[2][0], getMaxLevel( 15 ), 0 );
+    set( ref m_SaveData.m_AttackMagicLevel[0][1], getMaxLevel( 11 ), 0 );
+    set( ref m_SaveData.m_AttackMagicLevel[1][1], getMaxLevel( 13 ), 0 );
+    set( ref m_SaveData.m_AttackMagicLevel[2][1], getMaxLevel( 15 ), 0 );
+    set( ref m_SaveData.m_AttackMagicLevel[0][2], getMaxLevel( 11 ), 0 );
+    set( ref m_SaveData.m_AttackMagicLevel[1][2], getMaxLevel( 13 ), 0 );
+    set( ref m_SaveData.m_AttackMagicLevel[2][2], getMaxLevel( 15 ), 0 );
+    set( ref m_SaveData.m_AllAttackMagicLevel, getMaxLevel( DATA.MAGIC_ALL_ATK ), 0 );
+    set( ref m_SaveData.m_WallLevel, getMaxLevel( DATA.HP ), 1 );
+    set( ref m_SaveData.m_GroundTrapLevel[0], getMaxLevel( DATA.TRAP_ATK ), 0 );
+    set( ref m_SaveData.m_TowerAttackLevel[0], getMaxLevel( DATA.TOWER_ATK ), 0 );
+    set( ref m_SaveData.m_GroundTrapLevel[1], getMaxLevel( DATA.TRAP_DECREASE_SPEED ), 0 );
+    set( ref m_SaveData.m_TowerLevel, 2, 0 );
+    // Only the last level saves, once every level is set; addStatus then refreshes the panel.
+    set( ref m_SaveData.m_TowerAttackLevel[1], 2, 0, true );
   }
   /// <summary>
   /// Returns the last usable row for a column of the shared table: the row just before the first

@@ -22,6 +22,23 @@ public class DebugTest
 			game.Send("DebugSceneManager", "onCoinAdd1000Button");
 			Assert.Equal(gold + 1000, save.getGold(GameSaveData.MONEY_TYPE.ALL, false));
 
+			// Max, Middle and Reset set one level of each status tab to its ceiling, half of it and
+			// its floor, save them and show them on the tab on screen.
+			DebugSceneManager debug = Engine.Find("DebugSceneManager").GetComponent<DebugSceneManager>();
+			int power = DebugSceneManager.getMaxLevel(DATA.ATK), ice = DebugSceneManager.getMaxLevel(13), trap = DebugSceneManager.getMaxLevel(DATA.TRAP_ATK);
+			game.Send("DebugSceneManager", "onCastleTagButton");
+			foreach (var (button, div) in new[] { ("onStatusMaxButton", 1), ("onStatusMiddleButton", 2), ("onStatusResetButton", 0) })
+			{
+				byte[] stored = save.getGameData();
+				game.Send("DebugSceneManager", button);
+				Assert.NotEqual(stored, save.getGameData());
+				int Level(int max, int min) { return div == 0 ? min : System.Math.Max(max / div, min); }
+				Assert.Equal(Level(power, 1), save.m_ShotPowLevel);
+				Assert.Equal(Level(ice, 0), save.m_AttackMagicLevel[1][0]);
+				Assert.Equal(Level(trap, 0), save.m_GroundTrapLevel[0]);
+				Assert.Equal(Level(trap, 0).ToString(), debug.m_TrapText.GetComponent<UILabel>().text);
+			}
+
 			bool sound = TestGame.Ctrl.m_IsSound;
 			game.Send("DebugSceneManager", "onSaveTagButton");
 			game.Send("DebugSceneManager", "onSoundSwitchButton");
