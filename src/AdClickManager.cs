@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 //  スポンサー広告をクリックした際にログ収集する
 public class AdClickManager : MonoBehaviourEx
@@ -23,7 +24,7 @@ public class AdClickManager : MonoBehaviourEx
 
 		RequestJson request = new RequestJson();
 		request.AddField("mstype", GameCtrl.GetMsType());
-		request.AddField("app_ver", 1.08f.ToString());
+		request.AddField("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
 		request.AddField("link_url", in_clickUrl);
 
 		RequestCommon registRequest = RequestCommon.create(url, request);

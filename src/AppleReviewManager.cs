@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 //  審査中かどうかのフラグを取得する
 public class AppleReviewManager : MonoBehaviourEx
@@ -19,7 +20,7 @@ public class AppleReviewManager : MonoBehaviourEx
 		
 		RequestJson request = new RequestJson();
 		request.AddField("mstype", GameCtrl.GetMsType());
-		request.AddField("app_ver", 1.08f.ToString());
+		request.AddField("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
 		
 		// Unlike the other gates, this request is created with the third argument set to false.
 		RequestCommon registRequest = RequestCommon.create(url, request, false);

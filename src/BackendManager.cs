@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 
 //  アプリ起動時にセッションIDを収集する
@@ -15,7 +16,7 @@ public class BackendManager : MonoBehaviourEx
 		
 		RequestJson request = new RequestJson();
 		request.AddField("mstype", GameCtrl.GetMsType());
-		request.AddField("app_ver", 1.08f.ToString());
+		request.AddField("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
 		
 		RequestCommon registRequest = RequestCommon.create(url, request);
 		registRequest.callbackSuccess += BackendSuccess;

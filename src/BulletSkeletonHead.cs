@@ -20,9 +20,9 @@ public class BulletSkeletonHead : EnemyBullet
 		m_Pow			= pow;
 		m_Force.x		= -m_Speed;
 		m_Radius		= 0;
-		// Step so the arc spans the distance to the wall at x = -370; e.g. start x 630, speed 10
-		// gives 1000 / 10 / 20 degrees, 5 degrees per frame.
-		m_AddRadius		= ( start_pos.x - -370 ) / m_Speed / c_DividionOfParabola * Mathf.Deg2Rad;
+		// Step so that one arc of 180 degrees spans the flight to the wall at x = -370; e.g. start
+		// x 630, speed 10 gives 100 frames, 1.8 degrees per frame.
+		m_AddRadius		= 180.0f / ( ( start_pos.x - -370 ) / m_Speed ) * Mathf.Deg2Rad;
 		m_IsProcParabola	= true;
 		return;
 	}

@@ -436,11 +436,9 @@ public abstract class Enemy : BaseObject {
 		}
 		// backume
 		if (m_InBacume) {
-			// Wind suction drifts one unit per frame toward the wind's x and stops there.
-			pos.x++;
-			if (pos.x > m_BacumePos) {
-				pos.x = m_BacumePos;
-			}
+			// Wind suction drifts one unit per frame toward the wind's x, from either side, and
+			// stops there.
+			pos.x = Mathf.MoveTowards(pos.x, m_BacumePos, 1);
 		}
 		// knock back
 		if (m_KnockBack > 0 || m_WindKnockBackRange > 0) {
@@ -453,8 +451,9 @@ public abstract class Enemy : BaseObject {
 			if (m_KnockBack < 0) {
 				m_KnockBack = 0;
 			}
-			if (m_WindKnockBackRange < 0) {
+			if (m_WindKnockBackRange <= 0) {
 				m_WindKnockBackRange = 0;
+				m_WindKnockBackDiv = 0;
 			}
 		}
 		// distance

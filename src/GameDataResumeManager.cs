@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 /// <summary>
@@ -21,7 +22,7 @@ public class GameDataResumeManager : MonoBehaviourEx
 		jsonClass.AddField("mail_address", mail_address);
 		jsonClass.AddField("password", password);
 		jsonClass.AddField("mstype", GameCtrl.GetMsType());
-		jsonClass.AddField("app_ver", GameCtrl.m_AppVersion.ToString());
+		jsonClass.AddField("app_ver", GameCtrl.m_AppVersion.ToString(CultureInfo.InvariantCulture));
 
 		RequestCommon		requestCommon = RequestCommon.create(url, jsonClass);
 		

@@ -37,7 +37,8 @@ public class GamePad : MonoBehaviourEx {
 				case TouchPhase.Began:		m_TouchState = TOUCH_STATE.PUSH;		break;
 				case TouchPhase.Moved:						// no break
 				case TouchPhase.Stationary:	m_TouchState = TOUCH_STATE.STATIONARY;	break;
-				case TouchPhase.Ended:		m_TouchState = TOUCH_STATE.RELEASE;		break;
+				case TouchPhase.Ended:						// no break
+				case TouchPhase.Canceled:	m_TouchState = TOUCH_STATE.RELEASE;		break;
 			}
         }
         else {

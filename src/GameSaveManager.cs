@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 /// <summary>
@@ -19,13 +20,15 @@ public class GameSaveManager : MonoBehaviourEx
 		GameCtrl gameCtrl = GameCtrl.Instance;
 		gameCtrl.showConnectPanel(true);
 
-		// sendInfo is computed but never added to jsonClass, so only mstype and app_ver are
-		// posted. The update_json_data argument is not used either. A null save_data throws here.
+		// The save goes Base64-encoded, with the update data beside it. A null save_data throws
+		// here.
 		string sendInfo = Convert.ToBase64String(save_data);
 		
 		RequestJson jsonClass = new RequestJson();
 		jsonClass.AddField("mstype", GameCtrl.GetMsType());
-		jsonClass.AddField("app_ver", GameCtrl.m_AppVersion.ToString());
+		jsonClass.AddField("app_ver", GameCtrl.m_AppVersion.ToString(CultureInfo.InvariantCulture));
+		jsonClass.AddField("save_data", sendInfo);
+		jsonClass.AddField("update_data", update_json_data);
 
 		RequestCommon		requestCommon = RequestCommon.create(url, jsonClass);
 		

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Tells the server the news has been read. Callers poll isInfoBrowseUpdateSuccess after starting
@@ -28,7 +29,7 @@ public class InfoBrowseManager : MonoBehaviourEx
 		string url = GameCtrl.PROTOCOL_URL + c_APIName + ".php";
 		RequestJson jsonClass = new RequestJson();
 		jsonClass.AddField("mstype", GameCtrl.GetMsType());
-		jsonClass.AddField("app_ver", GameCtrl.m_AppVersion.ToString());
+		jsonClass.AddField("app_ver", GameCtrl.m_AppVersion.ToString(CultureInfo.InvariantCulture));
 		
 		RequestCommon		requestCommon = RequestCommon.create(url, jsonClass);
 		

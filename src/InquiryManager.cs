@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Opens a support inquiry and keeps the server-issued inquiry id for the caller to poll.
@@ -35,7 +36,7 @@ public class InquiryManager : MonoBehaviourEx
 
 		RequestJson jsonClass = new RequestJson();
 		jsonClass.AddField("mstype", GameCtrl.GetMsType());
-		jsonClass.AddField("app_ver", GameCtrl.m_AppVersion.ToString());
+		jsonClass.AddField("app_ver", GameCtrl.m_AppVersion.ToString(CultureInfo.InvariantCulture));
 		
 		RequestCommon		requestCommon = RequestCommon.create(url, jsonClass);
 		

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 /// <summary>
@@ -20,7 +21,7 @@ public class LoginManager : MonoBehaviourEx
 		string url = GameCtrl.PROTOCOL_URL + c_RequestUniqueIdAPIName + ".php";
 		RequestJson jsonClass = new RequestJson();
 		jsonClass.AddField("mstype", GameCtrl.GetMsType());
-		jsonClass.AddField("app_ver", GameCtrl.m_AppVersion.ToString());
+		jsonClass.AddField("app_ver", GameCtrl.m_AppVersion.ToString(CultureInfo.InvariantCulture));
 		jsonClass.AddField("region", GameCtrl.REGION);
 		
 		// The third argument false is passed only to the unique-id, login and maintenance
@@ -43,7 +44,7 @@ public class LoginManager : MonoBehaviourEx
 		RequestJson jsonClass = new RequestJson();
 		jsonClass.AddField("unique_id", gameCtrl.m_GameSaveData.m_unique_id);
 		jsonClass.AddField("mstype", GameCtrl.GetMsType());
-		jsonClass.AddField("app_ver", GameCtrl.m_AppVersion.ToString());
+		jsonClass.AddField("app_ver", GameCtrl.m_AppVersion.ToString(CultureInfo.InvariantCulture));
 		jsonClass.AddField("user_agent", GameCtrl.Instance.m_UserAgent);
 
 		RequestCommon		requestCommon = RequestCommon.create(url, jsonClass, false);
@@ -63,7 +64,7 @@ public class LoginManager : MonoBehaviourEx
 		string url = GameCtrl.PROTOCOL_URL + c_RegistDeviceTokenAPIName + ".php";
 		RequestJson jsonClass = new RequestJson();
 		jsonClass.AddField("mstype", GameCtrl.GetMsType());
-		jsonClass.AddField("app_ver", GameCtrl.m_AppVersion.ToString());
+		jsonClass.AddField("app_ver", GameCtrl.m_AppVersion.ToString(CultureInfo.InvariantCulture));
 		jsonClass.AddField("token", token);
 		
 		RequestCommon		requestCommon = RequestCommon.create(url, jsonClass);
@@ -139,10 +140,9 @@ public class LoginManager : MonoBehaviourEx
 		// A successful login implies the server is out of maintenance.
 		gameCtrl.endMaintenance();
 		
-		// float.Parse uses the current culture, so a device whose locale uses a decimal comma may
-		// fail to parse a value such as "1.5". An update is triggered only when the server version
-		// is strictly greater than the app version.
-		gameCtrl._serverVersion = float.Parse(json["version"].ToString());
+		// The version is read with a dot whatever the device's locale. An update is triggered only
+		// when the server version is strictly greater than the app version.
+		gameCtrl._serverVersion = float.Parse(json["version"].ToString(), CultureInfo.InvariantCulture);
 		if(GameCtrl.m_AppVersion < gameCtrl._serverVersion)
 		{
 			gameCtrl.procGameUpdateVersion();

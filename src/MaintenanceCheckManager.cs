@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Checks whether the server is reachable and out of maintenance. _isSuccess is set only after a
@@ -28,7 +29,7 @@ public class MaintenanceCheckManager : MonoBehaviourEx
 		string url = GameCtrl.PROTOCOL_URL + c_APIName + ".php";
 		RequestJson jsonClass = new RequestJson();
 		jsonClass.AddField("mstype", GameCtrl.GetMsType());
-		jsonClass.AddField("app_ver", GameCtrl.m_AppVersion.ToString());
+		jsonClass.AddField("app_ver", GameCtrl.m_AppVersion.ToString(CultureInfo.InvariantCulture));
 		
 		// No session is needed, because this check can run before login.
 		RequestCommon		requestCommon = RequestCommon.create(url, jsonClass, false);

@@ -124,9 +124,8 @@ public class OptionSceneManager : BaseSceneManager {
             gameCtrl.startCheckUserRegist();
         }
 
-        // inquiryManager is set only in start(). If this callback ran before that, it would be
-        // null here.
-        if ( inquiryManager._isSendMail ) {
+        // inquiryManager is set only in start(); before that no mail can have been sent.
+        if ( inquiryManager != null && inquiryManager._isSendMail ) {
             GameCtrl.Instance.changeScene(GameCtrl.SCENE.TITLE);
         }
     }
@@ -141,7 +140,7 @@ public class OptionSceneManager : BaseSceneManager {
     }
 
     /// <summary>
-    /// On resume, start() runs again and adds the button handlers a second time.
+    /// On resume, start() runs again, and adds each button handler once more after removing it.
     /// </summary>
     void init(bool is_resume) {
         // ステートの初期化
@@ -233,10 +232,13 @@ public class OptionSceneManager : BaseSceneManager {
         buttonBgm.setEnable(lGameCtrl.m_IsBgm);
         // The announce handler is not added here. It is attached when the account settings panel
         // opens.
+        buttonBgm._onSelect -= onSelectBgmButton;
         buttonBgm._onSelect += onSelectBgmButton;
         buttonSe.setEnable(lGameCtrl.m_IsSound);
+        buttonSe._onSelect -= onSelectSeButton;
         buttonSe._onSelect += onSelectSeButton;
         buttonNotification.setEnable(lGameCtrl.m_GameSaveData.m_PushNotification);
+        buttonNotification._onSelect -= onSelectNotificationButton;
         buttonNotification._onSelect += onSelectNotificationButton;
 
         inquiryManager = panelInquiry.GetComponent<OptionInquiryManager>();
@@ -276,6 +278,8 @@ public class OptionSceneManager : BaseSceneManager {
             
             lGameCtrl.closeWebView();
             NGUITools.SetActiveSelf(lGameCtrl.m_LicensePanel, false);
+            // Also while the page is still loading, the screen goes back to showing the banner.
+            changePhase((int)PHASE.SHOW_AD);
         }
         else if ( openFrontWindow == null ) {
             GameCtrl.Instance.changeScene(GameCtrl.SCENE.TITLE);

@@ -182,9 +182,8 @@ public class PresentSceneManager : BaseSceneManager {
 						
 						// リストの中の該当するプレゼントを、受け取り済みに更新.
 						foreach(PresentData data in this.presentList) {
-							// Contains is a substring test on the record's id, and the first list
-							// entry that matches is marked.
-							if(this.currentPresentRecord._id.Contains(data.Id)) {
+							// The list entry with the record's id is marked.
+							if(this.currentPresentRecord._id == data.Id) {
 								data.IsReceive = true;
 								break;
 							}
@@ -228,6 +227,9 @@ public class PresentSceneManager : BaseSceneManager {
 	public override void onSuspend()
 	{
 		base.onSuspend();
+
+		// onResume makes the records again, so this visit's ones go now.
+		this.OnDestroy();
 	}
 	
 	public override void onResume()
@@ -543,11 +545,11 @@ public class PresentSceneManager : BaseSceneManager {
 	{
 		GameCtrl ctrl = GameCtrl.Instance;
 		
-		// ボタンを押したレコードを取得しておく.
-		this.currentPresentRecord = record;
-
 		// 待機状態ならば.
 		if(this.m_CurrentPhase == (int)PHASE.MAIN) {
+			// ボタンを押したレコードを取得しておく.
+			this.currentPresentRecord = record;
+
 			// 1件分.
 			List<string> receiveIdList = new List<string>();
 			receiveIdList.Add(record._id);

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Drives the store purchase flow: fetch products, buy, verify the receipt on the server, then
@@ -324,7 +325,7 @@ public class PurchaseManager : MonoBehaviourEx {
 		// API リクエスト用のJSON
 		RequestJson request = new RequestJson ();
 		request.AddField ("mstype", GameCtrl.GetMsType());
-		request.AddField ("app_ver", 1.08f.ToString());
+		request.AddField ("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
 		// The server verifies the receipt; consumption only starts from VerifySuccess.
 		request.AddField ("verify_data", verify_data);
 

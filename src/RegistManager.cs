@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Handles e-mail registration and the first-run registration request that sends a mail carrying
@@ -37,7 +38,7 @@ public class RegistManager : MonoBehaviourEx {
 		request.AddField ("mail_address", mail_address);
 		request.AddField ("password", password);
 		request.AddField ("mstype", GameCtrl.GetMsType());
-		request.AddField ("app_ver", 1.08f.ToString());
+		request.AddField ("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
 
 		// RequestCommon生成
 		RequestCommon nobj = RequestCommon.create (url, request);
@@ -110,7 +111,7 @@ public class RegistManager : MonoBehaviourEx {
 		request.AddField ("is_announce", (GameCtrl.Instance.m_IsAnnounce) ? 1 : 0);
 		request.AddField ("is_search", (GameCtrl.Instance.m_IsEnableAddressSearch) ? 1 : 0);
 		request.AddField ("mstype", GameCtrl.GetMsType());
-		request.AddField ("app_ver", 1.08f.ToString());
+		request.AddField ("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
 
 		// RequestCommon生成
 		RequestCommon nobj = RequestCommon.create (url, request);

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Runs the first connection request and exposes its progress as polled flags, so callers wait on
@@ -64,7 +65,7 @@ public class RegistrationCheckManager : MonoBehaviourEx {
 		RequestJson request = new RequestJson ();
 
 		request.AddField ("mstype", GameCtrl.GetMsType());
-		request.AddField ("app_ver", 1.08f.ToString());
+		request.AddField ("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
 
 		// Requestパラメータを set
 		RequestCommon nobj = RequestCommon.create (url, request);

@@ -81,7 +81,7 @@ public class RequestAd : RequestBase
 				try
 				{
 					// A reply that does not parse, or a head missing a field or holding a
-					// non-number err_code, is treated as json = null and does not throw.
+					// non-number err_code, is treated as json = null and fails below.
 					json = (Dictionary<string, object>)MiniJSON.Json.Deserialize(www.text);
 					if ((json != null) && json.ContainsKey("head"))
 					{
@@ -96,10 +96,15 @@ public class RequestAd : RequestBase
 				{
 					json = null;
 				}
+				if (json == null)
+				{
+					head.state = "NG";
+					head.err_code = -2;
+				}
 				if (www.isDone == true && www.error == null)
 				{
-					// Only an explicit "NG" state fails; a reply without a head keeps an empty
-					// state and counts as success.
+					// An "NG" state fails; a reply without a head keeps an empty state and counts
+					// as success.
 					if (head.state.Equals("NG") == false)
 					{
 						m_callbackSuccess(this, www, json);

@@ -168,6 +168,9 @@ public class RequestCommon : RequestBase
 				{
 					json = null;
 				}
+				// A body that does not parse, or a head without its fields, fails as a broken
+				// connection does.
+				if( json == null ){ head.state = "NG"; head.err_code = -2; }
 				
 				if( www.isDone && www.error == null )
 				{

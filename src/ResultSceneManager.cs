@@ -253,9 +253,8 @@ public class ResultSceneManager : BaseSceneManager
 			m_GetExp += ( dbEnemy.getInt( key, 16 ) * num );
 			m_GetMoney += ( dbEnemy.getInt( key, 15 ) * num );
 			int dropGold	= (dbEnemy.getInt( key, 15 ) / GameCtrl.Instance.getNumDefine( 33 ) ) * num;
-			m_GetMoney		-= dropGold;
-			// The removed share is also subtracted from the save gold, so the later addGold of
-			// m_GetMoney plus the bonus does not count it twice.
+			// The share paid in the field is taken back out of the save gold, so the later addGold
+			// of m_GetMoney (all the battle's coins) plus the bonus does not count it twice.
 			ctrl.m_GameSaveData.addGold( -dropGold, false );
 			m_DestroyEnemyNum += num;
 		}

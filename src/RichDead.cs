@@ -15,9 +15,8 @@ public class RichDead : MonoBehaviourEx
 	{
 		if( m_UnityAnimation != null ){
 			foreach( AnimationState state in m_UnityAnimation ){
-				// Pausing rewinds every clip to time 0 and resuming jumps it to time 1; the
-				// playback position is not kept.
-				state.time = is_pase ? 0 : 1;
+				// Pausing stops every clip where it is, and resuming plays it on from there.
+				state.speed = is_pase ? 0 : 1;
 			}
 		}
 	}

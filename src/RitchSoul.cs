@@ -27,8 +27,8 @@ public class RitchSoul : MonoBehaviourEx {
 		}
 		if (m_UnityAnimation != null) {
 			foreach (AnimationState state in m_UnityAnimation) {
-				// Pausing sets every clip's time to 0, and resuming sets it to 1.
-				state.time = is_pause ? 0 : 1;
+				// Pausing stops every clip where it is, and resuming plays it on from there.
+				state.speed = is_pause ? 0 : 1;
 			}
 		}
 	}

@@ -233,7 +233,7 @@ public class ScriptCtrl : MonoBehaviourEx {
 					Logger.log("[ " + script_code + " ]: 無し");
 				}
 				// テキスト表示
-				if (script_code == 100) {
+				else if (script_code == 100) {
 					// ウィンドウが表示されていない場合は表示させるのを優先する
 					if(!m_ScIsWindowVisible) {
 						m_ScRet = SCRIPT_STATE.SHOW_WINDOW;

@@ -115,6 +115,7 @@ public class SoundCtrl : MonoBehaviourEx
 		// 現在と同じかつ強制上書きでない場合、処理を抜ける
 		if (null != m_audioSource.clip && old_sound_id == _sound_id && false == _is_force) {
 			if (!m_audioSource.isPlaying) {
+				m_audioSource.volume = m_volume;
 				m_audioSource.Play();
 			}
 			else {

@@ -330,10 +330,10 @@ public class TuneUpGUIManager : MonoBehaviourEx
 		Transform selectIcon = m_SelectIcon.transform;
 		m_SelectIcon.SetActive( true );
 
-		// Reparents the marker under the selected object and then scales it to 1 relative to the
-		// new parent. The world position is assigned as the local position.
+		// Reparents the marker under the selected object, puts it on the object and then scales it
+		// to 1 relative to the new parent.
 		selectIcon.parent = obj.transform;
-		selectIcon.localPosition = obj.transform.position;
+		selectIcon.position = obj.transform.position;
 		selectIcon.localScale = new Vector3( 1.0f, 1.0f, 1.0f );
 	}
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Compares the server version with the client version and polls completion through _isSuccess.
@@ -43,7 +44,7 @@ public class VersionCheckManager : MonoBehaviourEx {
 		RequestJson request = new RequestJson ();
 
 		request.AddField ("mstype", GameCtrl.GetMsType());
-		request.AddField ("app_ver", 1.08f.ToString());
+		request.AddField ("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
 
 		// Requestパラメータを set
 		RequestCommon nobj = RequestCommon.create (url, request,false);
@@ -68,7 +69,7 @@ public class VersionCheckManager : MonoBehaviourEx {
 		ctrl._appDownloadPageURL = json["download_page"].ToString ();
 
 		// Server Version 取得
-		ctrl._serverVersion = float.Parse (json["version"].ToString());
+		ctrl._serverVersion = float.Parse (json["version"].ToString(), CultureInfo.InvariantCulture);
 
 		// Version change
 		if (1.08f < ctrl._serverVersion) {

@@ -2452,7 +2452,6 @@ public class GameCtrl : MonoBehaviourEx
 
 	private void onLicenseCloseButton()
 	{
-		closeWebView();
 		playSe(8);
 
 		// Clicks arriving while the license page is still loading do not close the license panel.

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -25,7 +27,9 @@ public class NetworkTest
 		using (TestGame game = new TestGame())
 		{
 			game.LogIn();
-			Server.FailNext("gate_18", 1, 2);
+			// First a body that is not JSON, then an NG.
+			Server.FailNext("gate_18", 0);
+			Server.FailNext("gate_18", 1);
 			OpenNews(game);
 			game.Until(() => TitleTest.Dialog(3));
 			Assert.Equal(GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN, Ctrl.m_DialogPhase);
@@ -117,6 +121,33 @@ public class NetworkTest
 		finally
 		{
 			Server.SetVersion("1.08");
+		}
+	}
+
+	[Fact]
+	public void ADeviceWithADecimalCommaReadsAndSendsTheVersionWithADot()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		List<string> sent = new List<string>();
+		Server.Log = line => { lock (sent) sent.Add(line); };
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			using (TestGame game = new TestGame())
+			{
+				game.LogIn();
+				Assert.NotEqual(GameCtrl.WEB_VIEW_STATE.GAME_UPDATE, Ctrl.getWebViewState());
+				lock (sent)
+				{
+					Assert.Contains(sent, l => l.Contains("app_ver=1.08"));
+					Assert.DoesNotContain(sent, l => l.Contains("app_ver=1,08"));
+				}
+			}
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+			Server.Log = null;
 		}
 	}
 

@@ -42,6 +42,7 @@ public class ResultTest
 			Assert.Equal(time, BattleTest.StageTime);
 
 			Wall wall = BattleTest.Battle.m_ObjectManager.getObjects<Wall>()[0];
+			int gold = Save.getGold(GameSaveData.MONEY_TYPE.ALL, false);
 			BattleTest.PlayToClear(game);
 			Assert.Equal(TUTORIAL.RESULT_END_WIN, Save.m_TutorialNo);
 			Assert.True(Save.m_FinishHp > 0);
@@ -53,6 +54,7 @@ public class ResultTest
 			Assert.Contains(Engine.Log, l => l.Contains("[Game] stage clear"));
 
 			int exp = Save.m_DestroyEnemyIDList.Sum(k => new CDb("db_enemy").getInt(k.Key, ENEMY.EXP) * k.Value);
+			int coins = Save.m_DestroyEnemyIDList.Sum(k => new CDb("db_enemy").getInt(k.Key, ENEMY.GOLD) * k.Value);
 			Assert.True(exp >= Ctrl.m_DBData.getInt(1, DATA.NEXT_EXP), "not enough kills for a level up: " + exp);
 			int crystals = Save.getCrystal(GameSaveData.MONEY_TYPE.ALL);
 
@@ -61,6 +63,8 @@ public class ResultTest
 			for (; exp >= Ctrl.m_DBData.getInt(level, DATA.NEXT_EXP); level++) exp -= Ctrl.m_DBData.getInt(level, DATA.NEXT_EXP);
 
 			WaitForCountUp(game);
+			// All the battle's coins once, the field's share among them, and a third of them as the clear's bonus.
+			Assert.Equal(gold + coins + coins / 3, Save.getGold(GameSaveData.MONEY_TYPE.ALL, false));
 			Assert.Equal(2, Save.m_StageLevel);
 			Assert.Equal(level, Save.m_PlayerLevel);
 			Assert.Equal(exp, Save.m_Exp);

@@ -133,7 +133,8 @@ namespace GameServerStandIn
 
 		//------------------------------------------------ test hooks
 
-		/// <summary>The next `times` calls of api (e.g. "gate_19") answer NG with code.</summary>
+		/// <summary>The next `times` calls of api (e.g. "gate_19") answer NG with code (0: a body that
+		/// is not JSON).</summary>
 		public void FailNext(string api, int code, int times = 1)
 		{
 			lock (sync)
@@ -324,7 +325,11 @@ namespace GameServerStandIn
 		string Api(string api, Dictionary<string, string> q, string baseUrl)
 		{
 			Queue<int> fail;
-			if (failures.TryGetValue(api, out fail) && fail.Count > 0) return Ng(fail.Dequeue());
+			if (failures.TryGetValue(api, out fail) && fail.Count > 0)
+			{
+				int code = fail.Dequeue();
+				return code == 0 ? "<html>error</html>" : Ng(code);
+			}
 			if (maintenance) return Ng(3);
 			Account a = null;
 			if (!NoSession.Contains(api))
