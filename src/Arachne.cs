@@ -77,7 +77,7 @@ public class Arachne : Enemy
         // The bullet is given the monster's attack power and a fixed speed of 10.
         bullet.setParam(shot_pos, m_Data.m_Atk, c_ShotSpeed);
 
-        GameCtrl.Instance.playSe(18);
+        GameCtrl.Instance.playSe(SOUND.SE_ENEMY_ATTACK);
     }
 
 }

@@ -246,7 +246,7 @@ public class DragonGirl :Boss {
 		string bullet_path 			= GameCtrl.Instance.m_DBGameObj.getStr(m_Data.m_BulletIdx, 0);
 		GameObject bullet			= ObjectManager.createGameObject(bullet_path);
 		bullet.GetComponent<EnemyBullet>().setParam(getShotPos(), m_Data.m_Atk, c_ShotSpeed);
-		GameCtrl.Instance.playSe(18);
+		GameCtrl.Instance.playSe(SOUND.SE_ENEMY_ATTACK);
 	}
 	
 	/// <summary>orbit Attack </summary>

@@ -175,7 +175,7 @@ public class DragonPerson :Boss {
 		string bullet_path 			= GameCtrl.Instance.m_DBGameObj.getStr(m_Data.m_BulletIdx, 0);
 		GameObject bullet			= ObjectManager.createGameObject(bullet_path);
 		bullet.GetComponent<EnemyBullet>().setParam(target_position, m_Data.m_Atk, c_ShotSpeed);
-		GameCtrl.Instance.playSe(18);
+		GameCtrl.Instance.playSe(SOUND.SE_ENEMY_ATTACK);
 	}
 
 	/// <summary>

@@ -65,7 +65,7 @@ public class Echidna :Boss {
 	protected override void doAttack(bool now_attack) {
 		if(now_attack == true) {
 			m_SpriteAnimation.Play(m_AttackAnimationName);
-			GameCtrl.Instance.playSe(18);
+			GameCtrl.Instance.playSe(SOUND.SE_ENEMY_ATTACK);
 		}
 	}
 	
