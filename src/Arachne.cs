@@ -71,7 +71,7 @@ public class Arachne : Enemy
     {
         Vector3 shot_pos = getShotPos();
 
-        string prefab_name = GameCtrl.Instance.m_DBGameObj.getStr(m_Data.m_BulletIdx, 0);
+        string prefab_name = GameCtrl.Instance.m_DBGameObj.getStr(m_Data.m_BulletIdx, GAME_OBJ.FNAME);
         GameObject obj = this.ObjectManager.createGameObject(prefab_name);
         BulletSpiderLine bullet = obj.GetComponent<BulletSpiderLine>();
         // The bullet is given the monster's attack power and a fixed speed of 10.

@@ -163,7 +163,7 @@ public class DGOrbit : Boss
 	//	-----------------------------------------------------------
 	void			onShotBullet			( )
 	{
-		string		type	= GameCtrl.Instance.m_DBGameObj.getStr( m_Data.m_BulletIdx, 0 );
+		string		type	= GameCtrl.Instance.m_DBGameObj.getStr( m_Data.m_BulletIdx, GAME_OBJ.FNAME );
 
 		GameObject	obj		= ObjectManager.createGameObject( type );
 		obj.GetComponent<EnemyBullet>().setParam( getShotPos(), m_Data.m_Atk, c_ShotSpeed );

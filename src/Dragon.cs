@@ -170,7 +170,7 @@ public class Dragon : Boss
 	void			onShotBullet			( )
 	{
 		Vector3		pos		= getShotPos();
-		string		type	= GameCtrl.Instance.m_DBGameObj.getStr( m_Data.m_BulletIdx, 0 );
+		string		type	= GameCtrl.Instance.m_DBGameObj.getStr( m_Data.m_BulletIdx, GAME_OBJ.FNAME );
 
 		GameObject	obj		= ObjectManager.createGameObject( type );
 		obj.GetComponent<BulletDragonFire>().setParam( pos, m_Data.m_Atk, c_ShotSpeed );

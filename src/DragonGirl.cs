@@ -243,7 +243,7 @@ public class DragonGirl :Boss {
 	
 	/// <summary>弾を撃つ</summary>
 	private void onShotBullet() {
-		string bullet_path 			= GameCtrl.Instance.m_DBGameObj.getStr(m_Data.m_BulletIdx, 0);
+		string bullet_path 			= GameCtrl.Instance.m_DBGameObj.getStr(m_Data.m_BulletIdx, GAME_OBJ.FNAME);
 		GameObject bullet			= ObjectManager.createGameObject(bullet_path);
 		bullet.GetComponent<EnemyBullet>().setParam(getShotPos(), m_Data.m_Atk, c_ShotSpeed);
 		GameCtrl.Instance.playSe(SOUND.SE_ENEMY_ATTACK);
@@ -267,15 +267,15 @@ public class DragonGirl :Boss {
 
 	/// <summary>orbit prefabs create</summary>
 	private void onCreateOrbit() {
-		string bullet_path 				 = GameCtrl.Instance.m_DBGameObj.getStr(33, 0);
+		string bullet_path 				 = GameCtrl.Instance.m_DBGameObj.getStr(GAME_OBJ.DGORBIT, GAME_OBJ.FNAME);
 		// Any orbit already in a slot is overwritten without being removed first.
 		for(int i = 0, index = m_OrbitList.Length; i < index; i++) {
 			GameObject	orbit					= ObjectManager.createGameObject(bullet_path);
 			DGOrbit		orbit_ctrl				= orbit.GetComponent<DGOrbit>();
 			// Each orbit gets half the boss HP and attack and two thirds of its speed, in
 			// fixed-point units; speed 3 gives 3*FIXED_DECIMAL*2/3 = 2*FIXED_DECIMAL.
-			orbit_ctrl.setData(13, 0, m_Data.m_MaxHp/2, (int)((float)m_Data.m_Speed*GameCtrl.FIXED_DECIMAL*2.0f/3.0f)
-									, m_Data.m_Atk/2, m_Data.m_AtkSpeed, 50, 0, true, 0, false, false, i, this);
+			orbit_ctrl.setData(ENEMY.DGORBIT, 0, m_Data.m_MaxHp/2, (int)((float)m_Data.m_Speed*GameCtrl.FIXED_DECIMAL*2.0f/3.0f)
+									, m_Data.m_Atk/2, m_Data.m_AtkSpeed, GAME_OBJ.DG_LASER, 0, true, 0, false, false, i, this);
 			orbit_ctrl.setFatalObjList(m_FatalObjList);
 
 			Vector3 orbit_follow_pos = transform.localPosition + m_OrbitPosList[i].transform.localPosition;

@@ -172,7 +172,7 @@ public class DragonPerson :Boss {
 	/// <summary>弾を撃つ</summary>
 	private void onFireBreath() {
 		Vector3 target_position = getShotPos();
-		string bullet_path 			= GameCtrl.Instance.m_DBGameObj.getStr(m_Data.m_BulletIdx, 0);
+		string bullet_path 			= GameCtrl.Instance.m_DBGameObj.getStr(m_Data.m_BulletIdx, GAME_OBJ.FNAME);
 		GameObject bullet			= ObjectManager.createGameObject(bullet_path);
 		bullet.GetComponent<EnemyBullet>().setParam(target_position, m_Data.m_Atk, c_ShotSpeed);
 		GameCtrl.Instance.playSe(SOUND.SE_ENEMY_ATTACK);
@@ -185,7 +185,7 @@ public class DragonPerson :Boss {
 		// Each fire column is placed at boss position plus its marker offset; an empty
 		// m_FirePosList spawns none.
 		Vector3 fire_pos = Vector2.zero;
-		string bullet_path 	= GameCtrl.Instance.m_DBGameObj.getStr(49, 0);
+		string bullet_path 	= GameCtrl.Instance.m_DBGameObj.getStr(GAME_OBJ.FLAMEBALL, GAME_OBJ.FNAME);
 		foreach(GameObject pos in m_FirePosList) {
 			fire_pos = transform.localPosition + pos.transform.localPosition;
 			GameObject fire			= ObjectManager.createGameObject(bullet_path);
