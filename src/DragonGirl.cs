@@ -267,10 +267,10 @@ public class DragonGirl :Boss {
 
 	/// <summary>orbit prefabs create</summary>
 	private void onCreateOrbit() {
-		string bullet_path 				 = GameCtrl.Instance.m_DBGameObj.getStr(GAME_OBJ.DGORBIT, GAME_OBJ.FNAME);
+		string orbit_path 				 = GameCtrl.Instance.m_DBGameObj.getStr(GAME_OBJ.DGORBIT, GAME_OBJ.FNAME);
 		// Any orbit already in a slot is overwritten without being removed first.
 		for(int i = 0, index = m_OrbitList.Length; i < index; i++) {
-			GameObject	orbit					= ObjectManager.createGameObject(bullet_path);
+			GameObject	orbit					= ObjectManager.createGameObject(orbit_path);
 			DGOrbit		orbit_ctrl				= orbit.GetComponent<DGOrbit>();
 			// Each orbit gets half the boss HP and attack and two thirds of its speed, in
 			// fixed-point units; speed 3 gives 3*FIXED_DECIMAL*2/3 = 2*FIXED_DECIMAL.
@@ -303,9 +303,9 @@ public class DragonGirl :Boss {
 	private void onShowDragonPuppy() {
 		GameObject obj = ObjectManager.createGameObject(c_DragonGirlPuppyPrefab);
 		DragonGirlPuppy puppy = obj.GetComponent<DragonGirlPuppy>();
-		// Height is in fixed-point units, while the spawn offset below is 50 plain units.
-		int height = 50 *GameCtrl.FIXED_DECIMAL;
-		puppy.setData(height);
+		// Speed is in fixed-point units, while the spawn offset below is 50 plain units.
+		int speed = 50 *GameCtrl.FIXED_DECIMAL;
+		puppy.setData(speed);
 		Vector3 pos = transform.localPosition;
 		pos.y += 50;
 		obj.transform.localPosition = pos;
