@@ -274,7 +274,7 @@ public class DragonGirl :Boss {
 			DGOrbit		orbit_ctrl				= orbit.GetComponent<DGOrbit>();
 			// Each orbit gets half the boss HP and attack and two thirds of its speed, in
 			// fixed-point units; speed 3 gives 3*FIXED_DECIMAL*2/3 = 2*FIXED_DECIMAL.
-			orbit_ctrl.setData(ENEMY.DGORBIT, 0, m_Data.m_MaxHp/2, (int)((float)m_Data.m_Speed*GameCtrl.FIXED_DECIMAL*2.0f/3.0f)
+			orbit_ctrl.setData(ENEMY.DGORBIT, 0, m_Data.m_MaxHp/2, (int)(m_Data.m_Speed*GameCtrl.FIXED_DECIMAL*2.0f/3.0f)
 									, m_Data.m_Atk/2, m_Data.m_AtkSpeed, GAME_OBJ.DG_LASER, 0, true, 0, false, false, i, this);
 			orbit_ctrl.setFatalObjList(m_FatalObjList);
 

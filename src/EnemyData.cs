@@ -23,7 +23,7 @@ public class EnemyData
 		// Max hit points start equal to the initial hit points so later damage can be measured
 		// against the full value.
 		m_MaxHp = m_Hp;
-		m_Speed = (float)speed / (float)GameCtrl.FIXED_DECIMAL;
+		m_Speed = (float)speed / GameCtrl.FIXED_DECIMAL;
 		m_Atk = atk;
 		m_AtkSpeed = atk_speed;
 		m_BulletIdx = bullet_idx;

@@ -42,8 +42,6 @@ public class FireBall : MagicBase {
     }
     public void setParam(float x, float y, int speed, int pow, int barn_time, int delay)
     {
-        Transform transform = gameObject.transform;
-
         // スクリーンY座標とゲーム上のY座標は逆なので、変換しておく必要がある。
         Vector3 pos = transform.localPosition;
         // This pos.y value is overwritten below before it is used.
@@ -57,7 +55,7 @@ public class FireBall : MagicBase {
         setLocalPos(pos.x, pos.y, pos.z);
 
         Vector3 dir = Vector3.Normalize(m_TargetPos - pos);
-        m_Force = new Vector3(dir.x * (float)speed, dir.y * (float)speed, 0.0f);
+        m_Force = new Vector3(dir.x * speed, dir.y * speed, 0.0f);
         m_Pow = pow;
         m_BarnTime = barn_time;
         m_Delay = delay;

@@ -11,7 +11,6 @@ public class FireBallBarn : MagicBase {
     //==================================================
     public void setParam(float x, float y, int pow, int barn_time)
     {
-        Transform transform = gameObject.transform;
         setLocalPos(x, y, transform.localPosition.z);
         m_Pow = pow;
         m_BarnTime = barn_time;

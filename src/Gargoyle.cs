@@ -103,7 +103,7 @@ public class Gargoyle : Enemy
     void onDown()
     {
         // Y方向にオフセットをかける.
-        exPlane plane = (exPlane)m_Sprite;
+        exPlane plane = m_Sprite;
         Vector2 offset = plane.offset;
         offset.y = c_DownOffsetY;
         plane.offset = offset;
