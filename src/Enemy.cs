@@ -493,9 +493,9 @@ public abstract class Enemy : BaseObject {
 			m_KnockBack = bullet.m_KnockBackRange - bullet.m_KnockBackRange * m_KnockBackRegistRate / GameCtrl.FIXED_DECIMAL;
 			// A critical hit doubles damage and shows the first hidden message from the shared
 			// pool. If none is free, no message appears.
-			int isCri = Random.Range(0, GameCtrl.Instance.getNumDefine(GAME_DEFINE.RATE_MAX)) < bullet.m_CriticalRate ? 2 : 1;
-			addDamageFromBullets(bullet.m_Pow * isCri);
-			if (isCri > 1) {
+			int critical_scale = Random.Range(0, GameCtrl.Instance.getNumDefine(GAME_DEFINE.RATE_MAX)) < bullet.m_CriticalRate ? 2 : 1;
+			addDamageFromBullets(bullet.m_Pow * critical_scale);
+			if (critical_scale > 1) {
 				foreach (FatalMessage fatal_message in m_FatalObjList) {
 					if (fatal_message.isHide) {
 						fatal_message.setParam(transform.localPosition + m_FatalPos.transform.localPosition);
@@ -545,9 +545,9 @@ public abstract class Enemy : BaseObject {
 	/// Returns a unit vector; 0 degrees points along +x and 90 degrees along +y.
 	/// </summary>
 	protected Vector2 getVectorFromAngle(float degree) {
-		float rads = Mathf.Sin(degree * Mathf.Deg2Rad);
+		float sin = Mathf.Sin(degree * Mathf.Deg2Rad);
 		float cos = Mathf.Cos (degree * Mathf.Deg2Rad);
-		return new Vector2(cos, rads);
+		return new Vector2(cos, sin);
 	}
 
 	virtual protected void doWait() {
