@@ -62,36 +62,36 @@ public class GameDirector : MonoBehaviourEx
 		m_DecreaseSinglePopTime 	= (m_BaseSinglePopTime - m_BorderSinglePopTime) / c_CheckWaitDefault;
 		m_DecreaseFormationPopTime	= (m_BaseFormationPopTime - m_BorderFormationPopTime) / c_CheckWaitDefault;
 		// 一体あたりの編隊数おおざっぱな算定（敵数決定するときに死ぬ）
-		int s = 0;
+		int formation_size = 0;
 		
 		max_copy_num = max_copy_num == 1 ? max_copy_num : Mathf.FloorToInt(max_copy_num / 2);
 		
 		foreach (var data in stage_detail) {
 			if (data.m_EnemyIdx != 0) {
-				s = data.m_FormationIdx;
+				formation_size = data.m_FormationIdx;
 			}
 		}
 		
-		if ( s <= 0 ) {
-			s = 0;
+		if ( formation_size <= 0 ) {
+			formation_size = 0;
 		}
-		else if ( s > 0 && s <= 1 ) {
-			s = 1;
+		else if ( formation_size > 0 && formation_size <= 1 ) {
+			formation_size = 1;
 		}
-		else if ( s >= 1 && s < 7 ) {
-			s = 2;
+		else if ( formation_size >= 1 && formation_size < 7 ) {
+			formation_size = 2;
 		}
-		else if ( s >= 7 && s < 16 ) {
-			s = 3;
+		else if ( formation_size >= 7 && formation_size < 16 ) {
+			formation_size = 3;
 		}
-		else if ( s >= 16 ) {
-			s = 5;
+		else if ( formation_size >= 16 ) {
+			formation_size = 5;
 		}
 		
 		// チェックインターバル
 		m_WaitCheckTime = Mathf.FloorToInt(m_StageTime / c_CheckWaitDefault);
 		// 最大敵数の想定値
-		m_EnemyMaxOfExpected = Mathf.FloorToInt(stage_time / single_pop_time) + Mathf.FloorToInt(stage_time / formation_pop_time) * s * max_copy_num;
+		m_EnemyMaxOfExpected = Mathf.FloorToInt(stage_time / single_pop_time) + Mathf.FloorToInt(stage_time / formation_pop_time) * formation_size * max_copy_num;
 		
 		if ( m_EnemyMaxOfExpected < 1 ) { m_EnemyMaxOfExpected = 1; }
 	}
@@ -100,14 +100,14 @@ public class GameDirector : MonoBehaviourEx
 	public void checkStrength(int now_stage_time)
 	{
 		System.Collections.Generic.Dictionary<int, int> destroy_enemy_list = GameCtrl.Instance.m_GameSaveData.m_DestroyEnemyIDList;
-		int e = 0;
+		int destroy_count = 0;
 		
-		foreach(int i in destroy_enemy_list.Keys) { e += destroy_enemy_list[i]; }
+		foreach(int i in destroy_enemy_list.Keys) { destroy_count += destroy_enemy_list[i]; }
 		
 		// ステージ時間率
 		m_StageTimeRate	= Mathf.FloorToInt(now_stage_time * 100 / m_StageTime);
 		// 破壊率
-		m_DestroyRate	= Mathf.FloorToInt(e * 100 / m_EnemyMaxOfExpected);
+		m_DestroyRate	= Mathf.FloorToInt(destroy_count * 100 / m_EnemyMaxOfExpected);
 		// HP残量
 		m_HpRate		= Mathf.FloorToInt(m_Hp * 100 / m_MaxHp);
 		
