@@ -49,9 +49,9 @@ public class DGOrbit : Boss
 
 		GameObject		obj		= ObjectManager.createGameObject( c_BombEffectPrefab );
 		Vector3			pos		= transform.localPosition;
-		SkeltonTankBomb	se		= obj.GetComponent<SkeltonTankBomb>();
+		SkeltonTankBomb	bomb	= obj.GetComponent<SkeltonTankBomb>();
 		// Explosion placed at the drawn sprite height and one unit in front in z.
-		se.setParam( pos.x, pos.y + m_Sprite.offset.y, pos.z - 1.0f, 0 );
+		bomb.setParam( pos.x, pos.y + m_Sprite.offset.y, pos.z - 1.0f, 0 );
 	}
 	//	-----------------------------------------------------------
 	protected override void doPlay	( )
@@ -163,9 +163,9 @@ public class DGOrbit : Boss
 	//	-----------------------------------------------------------
 	void			onShotBullet			( )
 	{
-		string		type	= GameCtrl.Instance.m_DBGameObj.getStr( m_Data.m_BulletIdx, GAME_OBJ.FNAME );
+		string		prefab_name	= GameCtrl.Instance.m_DBGameObj.getStr( m_Data.m_BulletIdx, GAME_OBJ.FNAME );
 
-		GameObject	obj		= ObjectManager.createGameObject( type );
+		GameObject	obj		= ObjectManager.createGameObject( prefab_name );
 		obj.GetComponent<EnemyBullet>().setParam( getShotPos(), m_Data.m_Atk, c_ShotSpeed );
 		GameCtrl.Instance.playSe( SOUND.SE_ENEMY_ATTACK );
 		return;

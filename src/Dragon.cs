@@ -170,9 +170,9 @@ public class Dragon : Boss
 	void			onShotBullet			( )
 	{
 		Vector3		pos		= getShotPos();
-		string		type	= GameCtrl.Instance.m_DBGameObj.getStr( m_Data.m_BulletIdx, GAME_OBJ.FNAME );
+		string		prefab_name	= GameCtrl.Instance.m_DBGameObj.getStr( m_Data.m_BulletIdx, GAME_OBJ.FNAME );
 
-		GameObject	obj		= ObjectManager.createGameObject( type );
+		GameObject	obj		= ObjectManager.createGameObject( prefab_name );
 		obj.GetComponent<BulletDragonFire>().setParam( pos, m_Data.m_Atk, c_ShotSpeed );
 		GameCtrl.Instance.playSe( SOUND.SE_ENEMY_ATTACK );
 		return;

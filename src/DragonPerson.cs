@@ -150,13 +150,13 @@ public class DragonPerson :Boss {
 	public void onFinishAvoid() {
 		m_BoxCollider.enabled = true;
 		m_NowAvoiding = false;
-		int randam = UnityEngine.Random.Range(0, GameCtrl.m_RateMax);
+		int rand = UnityEngine.Random.Range(0, GameCtrl.m_RateMax);
 		DIRECTION dir = DIRECTION.LEFT;
 		// Below 3000 goes left-up, below 6000 left-down, otherwise straight left.
-		if(randam < 3000) {
+		if(rand < 3000) {
 			dir = DIRECTION.LEFT_UP;
 		} 
-		else if(randam < 6000) {
+		else if(rand < 6000) {
 			dir = DIRECTION.LEFT_DOWN;
 		}
 		changeDirection(dir);
