@@ -8,8 +8,8 @@ public class BulletSkeletonHead : EnemyBullet
 	const	int		c_TopOfParabola		= 100;
 	const	int		c_DividionOfParabola= 20;
 //	===========================================================
-	float	m_Radius;
-	float	m_AddRadius;
+	float	m_Radian;
+	float	m_AddRadian;
 	bool	m_IsProcParabola;
 //	===========================================================
 	public void	setParam			(	Vector3 start_pos, int pow, int speed	)
@@ -19,10 +19,10 @@ public class BulletSkeletonHead : EnemyBullet
 		m_Speed			= speed;
 		m_Pow			= pow;
 		m_Force.x		= -m_Speed;
-		m_Radius		= 0;
+		m_Radian		= 0;
 		// Step so that one arc of 180 degrees spans the flight to the wall at x = -370; e.g. start
 		// x 630, speed 10 gives 100 frames, 1.8 degrees per frame.
-		m_AddRadius		= 180.0f / ( ( start_pos.x - -370 ) / m_Speed ) * Mathf.Deg2Rad;
+		m_AddRadian		= 180.0f / ( ( start_pos.x - -370 ) / m_Speed ) * Mathf.Deg2Rad;
 		m_IsProcParabola	= true;
 		return;
 	}
@@ -33,8 +33,8 @@ public class BulletSkeletonHead : EnemyBullet
 			Vector2	ofs		= m_Sprite.offset;
 			// Only the sprite offset rises, up to 100 units; the collider stays on the straight
 			// path.
-			ofs.y			= Mathf.Sin( m_Radius ) * c_TopOfParabola;
-			m_Radius		+= m_AddRadius;
+			ofs.y			= Mathf.Sin( m_Radian ) * c_TopOfParabola;
+			m_Radian		+= m_AddRadian;
 			m_Sprite.offset	= ofs;
 		}
 		return;
