@@ -22,7 +22,7 @@ public class BulletSkeletonHead : EnemyBullet
 		m_Radian		= 0;
 		// Step so that one arc of 180 degrees spans the flight to the wall at x = -370; e.g. start
 		// x 630, speed 10 gives 100 frames, 1.8 degrees per frame.
-		m_AddRadian		= 180.0f / ( ( start_pos.x - -370 ) / m_Speed ) * Mathf.Deg2Rad;
+		m_AddRadian		= 180.0f / ( ( start_pos.x - c_WallHitPosX ) / m_Speed ) * Mathf.Deg2Rad;
 		m_IsProcParabola	= true;
 		return;
 	}

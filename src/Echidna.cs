@@ -120,7 +120,7 @@ public class Echidna :Boss {
 	protected override void onAttackEnd() {
 		// Once accumulated damage passes the threshold, the boss drops its target and is knocked
 		// back instead of summoning again.
-		if(m_AccumulationDamage >= m_Data.m_MaxHp*100/GameCtrl.FIXED_DECIMAL) {
+		if(m_AccumulationDamage >= m_Data.m_MaxHp*c_AccumulationDamageRate/GameCtrl.FIXED_DECIMAL) {
 			m_AttackTarget			 = null;
 			m_AccumulationDamage	 = 0;
 			doWeakMagicKnockBack();

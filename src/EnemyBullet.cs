@@ -3,7 +3,7 @@ using UnityEngine;
 public class EnemyBullet : BulletBase
 {
 	/// <summary>
-	/// Wall line also hard-coded as -370 in BulletSkeletonHead.
+	/// Wall line; BulletSkeletonHead times its arc to end there.
 	/// </summary>
 	protected const int					c_WallHitPosX	= -370;
 //	===========================================================
