@@ -34,8 +34,8 @@ public class FireBall : MagicBase {
         // must travel rightward and down.
         if (pos.x >= m_TargetPos.x && pos.y <= m_TargetPos.y)
         {
-            GameObject temp = ObjectManager.createGameObject(FireBall.c_FireBarnPrefabName);
-            temp.GetComponent<FireBallBarn>().setParam(pos.x, pos.y, m_Pow, m_BarnTime);
+            GameObject barn = ObjectManager.createGameObject(FireBall.c_FireBarnPrefabName);
+            barn.GetComponent<FireBallBarn>().setParam(pos.x, pos.y, m_Pow, m_BarnTime);
             GameCtrl.Instance.playSe(SOUND.SE_USE_SKILL_A2);
             setNextState(STATE.DEAD);
         }
