@@ -269,7 +269,7 @@ public class DragonGirl :Boss {
 	private void onCreateOrbit() {
 		string orbit_path 				 = GameCtrl.Instance.m_DBGameObj.getStr(GAME_OBJ.DGORBIT, GAME_OBJ.FNAME);
 		// Any orbit already in a slot is overwritten without being removed first.
-		for(int i = 0, index = m_OrbitList.Length; i < index; i++) {
+		for(int i = 0, count = m_OrbitList.Length; i < count; i++) {
 			GameObject	orbit					= ObjectManager.createGameObject(orbit_path);
 			DGOrbit		orbit_ctrl				= orbit.GetComponent<DGOrbit>();
 			// Each orbit gets half the boss HP and attack and two thirds of its speed, in

@@ -123,13 +123,13 @@ public class EnemyGrowth
 	public EnemyGrowth(int enemy_id, int[] data)
 	{
 		m_EnemyId = enemy_id;
-		Keyframe[] Key = new Keyframe[data.Length];
-		for (int i = 0, l = Key.Length; i < l; i++)
+		Keyframe[] keys = new Keyframe[data.Length];
+		for (int i = 0, l = keys.Length; i < l; i++)
 		{
-			Key[i] = new Keyframe(i * c_KeyFrameSize, data[i]);
+			keys[i] = new Keyframe(i * c_KeyFrameSize, data[i]);
 		}
-		m_GrowCurve = new AnimationCurve(Key);
-		Key = null;
+		m_GrowCurve = new AnimationCurve(keys);
+		keys = null;
 	}
 
 	/// <summary>

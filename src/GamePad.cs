@@ -51,10 +51,10 @@ public class GamePad : MonoBehaviourEx {
 	public static Vector3 getWorldPosition() {
 		
 		Camera camera = Camera.main;
-		Vector3 Wpos = camera.ScreenToWorldPoint(m_TouchPosition);
-        Wpos = camera.transform.InverseTransformPoint(Wpos);
+		Vector3 world_pos = camera.ScreenToWorldPoint(m_TouchPosition);
+        world_pos = camera.transform.InverseTransformPoint(world_pos);
 		
-		return Wpos;
+		return world_pos;
 	}
 	#endregion
 }
