@@ -63,7 +63,7 @@ public class GoblineR :Boss {
 	protected override void doAttack(bool now_attack) {
 		if(now_attack == true) {
 			m_SpriteAnimation.Play(c_AttackAnimeName);
-			GameCtrl.Instance.playSe(18);
+			GameCtrl.Instance.playSe(SOUND.SE_ENEMY_ATTACK);
 		}
 	}
 	

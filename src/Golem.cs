@@ -91,7 +91,7 @@ public class Golem :Boss {
 		if(now_attack == true) {
 			m_SpriteAnimation.Play(c_AttackAnimeName);
 			m_UnityAnimation.Play(c_AttackChestAnimeName);
-			GameCtrl.Instance.playSe(18);
+			GameCtrl.Instance.playSe(SOUND.SE_ENEMY_ATTACK);
 		}
 	}
 	

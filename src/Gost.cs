@@ -78,7 +78,7 @@ public class Gost : Enemy
         EnemyBullet bullet = obj.GetComponent<EnemyBullet>();
         bullet.setParam(shot_pos, m_Data.m_Atk, c_ShotSpeed);
 
-        GameCtrl.Instance.playSe(18);
+        GameCtrl.Instance.playSe(SOUND.SE_ENEMY_ATTACK);
     }
 
     // アニメーション用コールバック.

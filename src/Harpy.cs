@@ -96,7 +96,7 @@ public class Harpy : Enemy
         BulletFeather bullet = obj.GetComponent<BulletFeather>();
         bullet.setParam(shot_pos, m_Data.m_Atk, c_ShotSpeed);
 
-        GameCtrl.Instance.playSe(18);
+        GameCtrl.Instance.playSe(SOUND.SE_ENEMY_ATTACK);
     }
 
     // アニメーション用コールバック.

@@ -16,7 +16,7 @@ public class Ice : MagicBase
 		if(m_Delay <= 0){
 			setLocalPos(m_TargetPos.x, m_TargetPos.y, m_TargetPos.z);
 			m_SpriteAnimation.PlayDefault();
-			GameCtrl.Instance.playSe(12);
+			GameCtrl.Instance.playSe(SOUND.SE_USE_SKILL_B);
 			setNextState(STATE.PLAY);
 		}else{
 			// The delay is counted in calls to proc, not in seconds.
@@ -55,7 +55,7 @@ public class Ice : MagicBase
 
 	private void onHitTriggerOff()
 	{
-		GameCtrl.Instance.playSe(13);
+		GameCtrl.Instance.playSe(SOUND.SE_USE_SKILL_B2);
 		gameObject.GetComponent<BoxCollider>().enabled = false;
 	}
 

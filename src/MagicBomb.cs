@@ -18,7 +18,7 @@ public class MagicBomb : MagicBase
 		// The index is reset so a reused bomb shows its particles from the first one again.
 		m_ShowParticleIdx = 0;
 		m_Pow = pow;
-		GameCtrl.Instance.playSe(16);
+		GameCtrl.Instance.playSe(SOUND.SE_USE_SKILL_D);
 		m_SpriteAnimation.PlayDefault();
 
 		setNextState(STATE.PLAY);

@@ -32,7 +32,7 @@ public class Ogre : Enemy
         {
             m_SpriteAnimation.Play(c_AttackAnimeName);
             // The sound plays when the attack animation starts, not on impact.
-            GameCtrl.Instance.playSe(18);
+            GameCtrl.Instance.playSe(SOUND.SE_ENEMY_ATTACK);
         }
     }
 

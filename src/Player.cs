@@ -96,7 +96,7 @@ public class Player : BaseObject
 
 		//弾の発射数が最大数になってるかどうか
 		if(m_ShotList.Count > m_Data.m_ShotNum){
-			GameCtrl.Instance.playSe(17);
+			GameCtrl.Instance.playSe(SOUND.SE_PLAYER_ATTACK);
 			for(int i=0; i<m_Data.m_ShotNum; i++){
 				foreach(Bullet bullet in m_ShotList){
 					if(bullet.isHide){

@@ -98,7 +98,7 @@ public class Skeleton : Enemy
         if (now_attack)
         {
             m_SpriteAnimation.Play(c_AttackAnimeName);
-            GameCtrl.Instance.playSe(18);
+            GameCtrl.Instance.playSe(SOUND.SE_ENEMY_ATTACK);
         }
     }
 

@@ -260,7 +260,7 @@ public class SkeletonTank : Enemy
         BulletSkeletonHead bullet = obj.GetComponent<BulletSkeletonHead>();
         bullet.setParam(shot_pos, m_Data.m_Atk, c_ShotSpeed);
 
-        GameCtrl.Instance.playSe(18);
+        GameCtrl.Instance.playSe(SOUND.SE_ENEMY_ATTACK);
     }
 
     // アニメーション用コールバック.

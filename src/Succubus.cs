@@ -98,7 +98,7 @@ public class Succubus : Enemy
         BulletHeart bullet = obj.GetComponent<BulletHeart>();
         bullet.setParam(shot_pos, m_Data.m_Atk, c_ShotSpeed);
 
-        GameCtrl.Instance.playSe(18);
+        GameCtrl.Instance.playSe(SOUND.SE_ENEMY_ATTACK);
     }
 
     // アニメーション用コールバック.

@@ -113,7 +113,7 @@ public class Wall : BaseObject
 	private void onAddDamage(int damage)
 	{
 		m_Damage += damage;
-		GameCtrl.Instance.playSe(19);
+		GameCtrl.Instance.playSe(SOUND.SE_PLAYER_DAMAGE);
 		// The shake and onStartShake only start if no shake is playing, so hits that arrive during
 		// a shake just add damage.
 		if(!m_WallShakeAnimation.isPlaying){

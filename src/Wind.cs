@@ -26,7 +26,7 @@ public class Wind : MagicBase
 		if(m_Delay <= 0){
 			setLocalPos(m_TargetPos.x, m_TargetPos.y, m_TargetPos.z);
 			m_SpriteAnimation.PlayDefault();
-			GameCtrl.Instance.playSe(14);
+			GameCtrl.Instance.playSe(SOUND.SE_USE_SKILL_C);
 			setNextState(STATE.PLAY);
 		}else{
 			m_Delay--;
@@ -57,7 +57,7 @@ public class Wind : MagicBase
 			// Distance 0 or more means the enemy is level with or to the right of the wind. It is
 			// released at once instead of being tracked.
 			if(distance >= 0){
-				GameCtrl.Instance.playSe(15);
+				GameCtrl.Instance.playSe(SOUND.SE_USE_SKILL_C2);
 				col_obj.SendMessage("onFinishAffectWindMagic", this);
 			}else{
 				for(int i=0; i<m_BacumeTargetList.Length; i++){
@@ -75,7 +75,7 @@ public class Wind : MagicBase
 
 	private void onAnimationFinish()
 	{
-		GameCtrl.Instance.playSe(15);
+		GameCtrl.Instance.playSe(SOUND.SE_USE_SKILL_C2);
 		// Every recorded enemy is released when the animation ends. DontRequireReceiver means an
 		// enemy that has lost its handler does not raise an error.
 		for(int i=0; i<m_BacumeTargetList.Length; i++){
