@@ -91,7 +91,7 @@ public class Harpy : Enemy
     {
         Vector3 shot_pos = getShotPos();
 
-        string prefab_name = GameCtrl.Instance.m_DBGameObj.getStr(m_Data.m_BulletIdx, 0);
+        string prefab_name = GameCtrl.Instance.m_DBGameObj.getStr(m_Data.m_BulletIdx, GAME_OBJ.FNAME);
         GameObject obj = this.ObjectManager.createGameObject(prefab_name);
         BulletFeather bullet = obj.GetComponent<BulletFeather>();
         bullet.setParam(shot_pos, m_Data.m_Atk, c_ShotSpeed);

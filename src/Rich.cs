@@ -216,7 +216,7 @@ public class Rich : Boss
 		if( m_IsSoulsAppeared == true
 		&&	UnityEngine.Random.Range( 0, GameCtrl.m_RateMax ) < c_ChangeWaitRate ){
 			// 名前を取得しろだぜ☆（＾～＾）
-			string	name = GameCtrl.Instance.m_DBGameObj.getStr( 44, GAME_OBJ.FNAME );
+			string	name = GameCtrl.Instance.m_DBGameObj.getStr( GAME_OBJ.SOUL, GAME_OBJ.FNAME );
 			Vector3	pos = Vector3.zero;
 			// ソウルぜ☆
 			foreach( GameObject soul in m_Souls ){

@@ -93,7 +93,7 @@ public class Succubus : Enemy
     {
         Vector3 shot_pos = getShotPos();
 
-        string prefab_name = GameCtrl.Instance.m_DBGameObj.getStr(m_Data.m_BulletIdx, 0);
+        string prefab_name = GameCtrl.Instance.m_DBGameObj.getStr(m_Data.m_BulletIdx, GAME_OBJ.FNAME);
         GameObject obj = this.ObjectManager.createGameObject(prefab_name);
         BulletHeart bullet = obj.GetComponent<BulletHeart>();
         bullet.setParam(shot_pos, m_Data.m_Atk, c_ShotSpeed);
