@@ -118,9 +118,9 @@ public class Griffon : Boss
 		if( m_IsDeadMotion == true ){
 			// Each frame lowers the sprite by 3 units, so after 60 frames it has sunk 180 units.
 			// There is no lower limit; it stops only when m_IsDeadMotion is cleared.
-			Vector2	offset = ((exPlane)m_Sprite).offset;
+			Vector2	offset = m_Sprite.offset;
 			offset.y -= 3.0f;
-			((exPlane)m_Sprite).offset = offset;
+			m_Sprite.offset = offset;
 			m_Sprite.Commit();
 		}
 	}
@@ -141,13 +141,13 @@ public class Griffon : Boss
 	private void doGround( bool is_on )
 	{
 		// 地面オフセットを変更してみせる
-		Vector2 offset = ((exPlane)m_Sprite).offset;
+		Vector2 offset = m_Sprite.offset;
 		if( is_on == true ){
 			offset.y = -55.0f;
 		} else {
 			offset.y = 0.0f;
 		}
-		((exPlane)m_Sprite).offset = offset;
+		m_Sprite.offset = offset;
 		m_Sprite.Commit();
 	}
 

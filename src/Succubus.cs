@@ -34,10 +34,9 @@ public class Succubus : Enemy
         m_SpriteAnimation.Play(c_DeadAnimeName);
 
         // 座標修正(死亡時のみ Y軸オフセット 40にしておく.
-        exPlane plane = (exPlane)m_Sprite;
-        Vector2 offset = plane.offset;
+        Vector2 offset = m_Sprite.offset;
         offset.y = 40f;
-        plane.offset = offset;
+        m_Sprite.offset = offset;
         // Commit is needed for the offset change to show.
         m_Sprite.Commit();
     }
