@@ -92,7 +92,7 @@ public class SkeletonDragon : Boss
 	{
 		if( now_attack == true ){
 			// アニメーション再生
-			m_SpriteAnimation.Play( ( int )m_AttackType == 0 ? c_AttackAnimeName : c_TackleAnimeName );
+			m_SpriteAnimation.Play( m_AttackType == ATTACK_TYPE.FIRE_BALL ? c_AttackAnimeName : c_TackleAnimeName );
 		}else{
 			// 体当たり中は力を加えて移動する
 			if(m_NowTackle == true){
