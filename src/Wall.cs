@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class Wall : BaseObject
 {
-	private const string m_WallAnimeName = "CastleDamage";
+	private const string c_WallAnimeName = "CastleDamage";
 
 	public  int			m_WallIdx;						//壁のインデックス
 	public  int			m_Hp;							//体力
@@ -57,8 +57,8 @@ public class Wall : BaseObject
 		m_WallDamageIdx			= 0;
 		m_DBWall				= db_wall;
 		m_WallDamageSpriteAnimation	= m_WallDamageObj.GetComponent<exSpriteAnimation>();
-		m_WallDamageSpriteAnimation.SetFrame(m_WallAnimeName, m_WallIdx);
-		m_SpriteAnimation.SetFrame(m_WallAnimeName, m_WallIdx);
+		m_WallDamageSpriteAnimation.SetFrame(c_WallAnimeName, m_WallIdx);
+		m_SpriteAnimation.SetFrame(c_WallAnimeName, m_WallIdx);
 
 		m_WallShakeAnimation	= GetComponent<Animation>();
 	}
@@ -86,7 +86,7 @@ public class Wall : BaseObject
 		// columns 0 and 1 of row damage_wall_idx in the DB, so the DB needs a row for each frame.
 		if(before_wall_damage_idx != m_WallDamageIdx){
 			int damage_wall_idx = m_WallIdx + m_WallDamageIdx;
-			m_WallDamageSpriteAnimation.SetFrame(m_WallAnimeName, damage_wall_idx);
+			m_WallDamageSpriteAnimation.SetFrame(c_WallAnimeName, damage_wall_idx);
 
 			float x = m_DBWall.getInt(damage_wall_idx, 0);
 			float y = m_DBWall.getInt(damage_wall_idx, 1);
