@@ -11,12 +11,12 @@ public class RichDead : MonoBehaviourEx
 	}
 
 	// ポーズ
-	private void onPause( bool is_pase )
+	private void onPause( bool is_pause )
 	{
 		if( m_UnityAnimation != null ){
 			foreach( AnimationState state in m_UnityAnimation ){
 				// Pausing stops every clip where it is, and resuming plays it on from there.
-				state.speed = is_pase ? 0 : 1;
+				state.speed = is_pause ? 0 : 1;
 			}
 		}
 	}

@@ -32,7 +32,7 @@ public class StageData{
     int stage_level, 
     int stage_time, 
     int copy_type_idx, 
-    List<StageDataDetail> stage_daga_detail
+    List<StageDataDetail> stage_data_detail
     )
   {
     // Elapsed time restarts at zero whenever new parameters are set.
@@ -42,7 +42,7 @@ public class StageData{
     m_CopyTypeIdx   = copy_type_idx;
     // The caller's list is stored by reference, not copied, so later edits to that list show up in
     // m_Data.
-    m_Data          = stage_daga_detail;
+    m_Data          = stage_data_detail;
   }
 
   // 経過時間を増やす
