@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class TowerBullet : BulletBase
 {
-	const	string	c_FireBarnPrefabName= "Prefabs/Bullet/BulletTowerExplode";
+	const	string	c_ExplodePrefabName= "Prefabs/Bullet/BulletTowerExplode";
 	const	string	c_BulletLaunch2AnimeName		= "TowerBulletLaunch";
 	const	string	c_BulletMoveAnimeName			= "TowerBulletMove";
 
@@ -53,7 +53,7 @@ public class TowerBullet : BulletBase
 		Vector3				pos		= transform.localPosition;
 		// Explosion prefab name is the base path with the color suffix appended, e.g. a color
 		// "Red" gives ".../BulletTowerExplodeRed".
-		GameObject			obj		= ObjectManager.createGameObject( c_FireBarnPrefabName + m_BulletColor );
+		GameObject			obj		= ObjectManager.createGameObject( c_ExplodePrefabName + m_BulletColor );
 		BulletTowerExplode	exp		= obj.GetComponent<BulletTowerExplode>();
 		// Explosion deals half the shot's power over a box scaled by the explode range on both
 		// axes.
