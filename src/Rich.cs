@@ -223,8 +223,8 @@ public class Rich : Boss
 				soul.SendMessage( "onStartSoulAppear" );
 				// 自分とソウルを足したのが弾の位置だぜ☆（＾～＾）
 				pos = transform.localPosition + soul.transform.localPosition;
-				GameObject	setObject = ObjectManager.createGameObject( name );
-				setObject.GetComponent< BulletSoul >().setParam( pos, m_Data.m_Atk, c_ShotSpeed );
+				GameObject	bullet = ObjectManager.createGameObject( name );
+				bullet.GetComponent< BulletSoul >().setParam( pos, m_Data.m_Atk, c_ShotSpeed );
 			}
 			// ソウルが未出現にするぜ☆
 			m_IsSoulsAppeared = false;
@@ -234,8 +234,8 @@ public class Rich : Boss
 			Vector3 pos = getShotPos();
 
 			string name = GameCtrl.Instance.m_DBGameObj.getStr( m_Data.m_BulletIdx, GAME_OBJ.FNAME );
-			GameObject	setObject = ObjectManager.createGameObject( name );
-			setObject.GetComponent< BulletBlade >().setParam( pos, m_Data.m_Atk, c_ShotSpeed );
+			GameObject	bullet = ObjectManager.createGameObject( name );
+			bullet.GetComponent< BulletBlade >().setParam( pos, m_Data.m_Atk, c_ShotSpeed );
 		}
 
 		// SEを鳴らす
