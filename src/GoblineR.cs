@@ -73,9 +73,8 @@ public class GoblineR :Boss {
 		// right.
 		if(	m_IsDeadMotion == false)																{ return; }
 		
-		float val = 1.5f;
 		Vector3 pos = transform.localPosition;
-		pos.x += val;
+		pos.x += 1.5f;
 		transform.localPosition = pos;
 	}
 	

@@ -16,9 +16,8 @@ public class MagicTarget : MagicBase
 	{
 		// Only the x and y of the touch are used, so the marker keeps its own depth.
 		if(GamePad.m_IsTouch){
-			Transform tfrm = transform;
 			Vector3 pos = GamePad.getWorldPosition();
-			pos.z = tfrm.localPosition.z;
+			pos.z = transform.localPosition.z;
 			transform.localPosition = pos;
 			m_isSelecting = true;
 		}else if(m_isSelecting){
