@@ -88,8 +88,8 @@ public class Wall : BaseObject
 			int damage_wall_idx = m_WallIdx + m_WallDamageIdx;
 			m_WallDamageSpriteAnimation.SetFrame(c_WallAnimeName, damage_wall_idx);
 
-			float x = m_DBWall.getInt(damage_wall_idx, 0);
-			float y = m_DBWall.getInt(damage_wall_idx, 1);
+			float x = m_DBWall.getInt(damage_wall_idx, CASTLE.POS_X);
+			float y = m_DBWall.getInt(damage_wall_idx, CASTLE.POS_Y);
 			Vector3 damage_wall_pos = new Vector3(x, y, m_WallDamageObj.transform.localPosition.z);
 			m_WallDamageObj.transform.localPosition = damage_wall_pos;
 		}
