@@ -69,8 +69,8 @@ public class AdClickManager : MonoBehaviourEx
 		game.showConnectPanel(false);
 
 		Logger.log("*** RegistFailed: " + nobj.head.state.ToString());
-		if ( (nobj.head.err_code == 100)  // network.php を叩いてないか、sessionID取得で失敗している
-		    || (nobj.head.err_code == 102) ) // セッション更新に失敗
+		if ( (nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED)  // network.php を叩いてないか、sessionID取得で失敗している
+		    || (nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED) ) // セッション更新に失敗
 		{
 			_isConnecting = false;
 			_isSuccess = false;

@@ -202,8 +202,8 @@ public class CommandManager : MonoBehaviourEx
 		GameCtrl game = GameCtrl.Instance;
 		game.showConnectPanel(false);
 		
-		if ( (nobj.head.err_code == 100)  // network.php を叩いてないか、sessionID取得で失敗している
-		     || (nobj.head.err_code == 102) ) // セッション更新に失敗
+		if ( (nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED)  // network.php を叩いてないか、sessionID取得で失敗している
+		     || (nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED) ) // セッション更新に失敗
 		{
 			// A session failure clears _isConnecting but leaves _isSuccess false, and recovery is
 			// handed to onSessionFailed.

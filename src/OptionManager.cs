@@ -138,7 +138,7 @@ public class OptionManager : MonoBehaviourEx {
 		GameCtrl gameCtrl = GameCtrl.Instance;
 		gameCtrl.showConnectPanel(false);
 
-		if(nobj.head.err_code == 100 || nobj.head.err_code == 102){
+		if(nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED || nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED){
 			gameCtrl.SendMessage("onSessionFailed");
 		}else if(NetworkCtrl.Instance.m_ConnectFailedCount <= 1){
 			gameCtrl.showDialog(DIALOG.CONNECT_ERROR, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
@@ -167,7 +167,7 @@ public class OptionManager : MonoBehaviourEx {
 		GameCtrl gameCtrl = GameCtrl.Instance;
 		gameCtrl.showConnectPanel(false);
 		
-		if(nobj.head.err_code == 100 || nobj.head.err_code == 102){
+		if(nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED || nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED){
 			gameCtrl.SendMessage("onSessionFailed");
 		}else if(nobj.head.err_code != NetworkCtrl.ERROR_ID_NONE){
 			if(NetworkCtrl.Instance.m_ConnectFailedCount <= 1){
@@ -204,7 +204,7 @@ public class OptionManager : MonoBehaviourEx {
 		GameCtrl gameCtrl = GameCtrl.Instance;
 		gameCtrl.showConnectPanel(false);
 		
-		if(nobj.head.err_code == 100 || nobj.head.err_code == 102){
+		if(nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED || nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED){
 			gameCtrl.SendMessage("onSessionFailed");
 		}else if(nobj.head.err_code != NetworkCtrl.ERROR_ID_NONE){
 			if(NetworkCtrl.Instance.m_ConnectFailedCount <= 1){
@@ -238,7 +238,7 @@ public class OptionManager : MonoBehaviourEx {
 		GameCtrl gameCtrl = GameCtrl.Instance;
 		gameCtrl.showConnectPanel(false);
 
-		if(nobj.head.err_code == 100 || nobj.head.err_code == 102){
+		if(nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED || nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED){
 			gameCtrl.SendMessage("onSessionFailed");
 		}else if(nobj.head.err_code == NetworkCtrl.ERROR_ID_USER_INVALID_PASSWORD){
 			gameCtrl.showDialog(DIALOG.INPUT_ERROR, GameCtrl.DIALOG_PHASE.CONNECT_ERROR);
@@ -273,7 +273,7 @@ public class OptionManager : MonoBehaviourEx {
 		GameCtrl gameCtrl = GameCtrl.Instance;
 		gameCtrl.showConnectPanel(false);
 		
-		if(nobj.head.err_code == 100 || nobj.head.err_code == 102){
+		if(nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED || nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED){
 			gameCtrl.SendMessage("onSessionFailed");
 		}else if(nobj.head.err_code != NetworkCtrl.ERROR_ID_NONE){
 			if(NetworkCtrl.Instance.m_ConnectFailedCount <= 1){
@@ -305,7 +305,7 @@ public class OptionManager : MonoBehaviourEx {
 		GameCtrl gameCtrl = GameCtrl.Instance;
 		gameCtrl.showConnectPanel(false);
 		
-		if(nobj.head.err_code == 100 || nobj.head.err_code == 102){
+		if(nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED || nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED){
 			gameCtrl.SendMessage("onSessionFailed");
 		}else if(nobj.head.err_code != NetworkCtrl.ERROR_ID_NONE){
 			if(NetworkCtrl.Instance.m_ConnectFailedCount <= 1){
@@ -337,7 +337,7 @@ public class OptionManager : MonoBehaviourEx {
 		GameCtrl gameCtrl = GameCtrl.Instance;
 		gameCtrl.showConnectPanel(false);
 		
-		if(nobj.head.err_code == 100 || nobj.head.err_code == 102){
+		if(nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED || nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED){
 			gameCtrl.SendMessage("onSessionFailed");
 		}else if(nobj.head.err_code != NetworkCtrl.ERROR_ID_NONE){
 			if(NetworkCtrl.Instance.m_ConnectFailedCount <= 1){

@@ -167,7 +167,7 @@ public class PresentManager: MonoBehaviourEx
 		gameCtrl.showConnectPanel(false);
 		Logger.log("*** RegistFailed: " + nobj.head.state.ToString());
 
-		if(nobj.head.err_code == 100 || nobj.head.err_code == 102){
+		if(nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED || nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED){
 			gameCtrl.SendMessage("onSessionFailed");
 		}else if(nobj.head.err_code != NetworkCtrl.ERROR_ID_NONE){
 			if(NetworkCtrl.Instance.m_ConnectFailedCount <= 1){

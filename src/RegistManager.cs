@@ -78,9 +78,9 @@ public class RegistManager : MonoBehaviourEx {
 
 		// Code 200 gets its own dialog; 100 and 102 are session errors; other nonzero codes follow
 		// the retry-then-title pattern.
-		if (nobj.head.err_code == 100 || nobj.head.err_code == 102) {
+		if (nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED || nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED) {
 			game_instance.SendMessage("onSessionFailed");
-		} else if (nobj.head.err_code == 200) {
+		} else if (nobj.head.err_code == NetworkCtrl.ERROR_ID_USER_EXIST) {
 			
 			// 追加分
 			game_instance.showDialog(29, GameCtrl.DIALOG_PHASE.NONE);			
@@ -179,10 +179,10 @@ public class RegistManager : MonoBehaviourEx {
 
 		Logger.log("*** RegistFailed: " + nobj.head.state.ToString());
 
-		if (nobj.head.err_code == 100 || nobj.head.err_code == 102) {
+		if (nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED || nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED) {
 
 			game_instance.SendMessage("onSessionFailed");
-		} else if (nobj.head.err_code == 200) {
+		} else if (nobj.head.err_code == NetworkCtrl.ERROR_ID_USER_EXIST) {
 			
 			// 追加分
 			game_instance.showDialog (29, GameCtrl.DIALOG_PHASE.NONE);

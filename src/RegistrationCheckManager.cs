@@ -130,7 +130,7 @@ public class RegistrationCheckManager : MonoBehaviourEx {
 		//--------
 		// エラー表示
 		//--------
-		if (nobj.head.err_code == 100 || nobj.head.err_code == 102) {
+		if (nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED || nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED) {
 			game_instance.SendMessage("onSessionFailed");
 		} else if (nobj.head.err_code != 0) {
 			game_instance.showDialog(2, GameCtrl.DIALOG_PHASE.CONNECT_ERROR);

@@ -100,7 +100,7 @@ public class VersionCheckManager : MonoBehaviourEx {
 		
 		Logger.log("*** RegistFailed: " + nobj.head.state.ToString());
 		
-		if (nobj.head.err_code == 100 || nobj.head.err_code == 102) {
+		if (nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED || nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED) {
 			game_instance.SendMessage("onSessionFailed");
 		} else if (nobj.head.err_code != 0) {
 			
