@@ -80,14 +80,14 @@ public class AdClickManager : MonoBehaviourEx
 			// back to the title screen.
 			if(NetworkCtrl.Instance.m_ConnectFailedCount <= 1)
 			{
-				game.showDialog(3, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
+				game.showDialog(DIALOG.CONNECT_ERROR, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
 			}
 			else
 			{
 				_isConnecting = false;
 				_isSuccess = false;
 				//エラーで復帰できない旨伝えてタイトルへ
-				game.showDialog(5, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_TITLE);
+				game.showDialog(DIALOG.CONNECT_ERROR_TITLE_BACK, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_TITLE);
 			}
 		}
 	}

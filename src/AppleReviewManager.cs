@@ -66,12 +66,12 @@ public class AppleReviewManager : MonoBehaviourEx
 		} else if (nobj.head.err_code != 0){
 	        if(NetworkCtrl.Instance.m_ConnectFailedCount <= 1)
 			{
-				game.showDialog(3, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
+				game.showDialog(DIALOG.CONNECT_ERROR, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
 			}
 			else
 			{
 				//エラーで復帰できない旨伝えてタイトルへ
-				game.showDialog(6, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_EXIT);
+				game.showDialog(DIALOG.CONNECT_ERROR_EXIT, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_EXIT);
 			}
 		}
 	}

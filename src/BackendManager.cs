@@ -77,9 +77,9 @@ public class BackendManager : MonoBehaviourEx
 		} else if (nobj.head.err_code != 0){
 			if(NetworkCtrl.Instance.m_ConnectFailedCount <= 1)
 			{
-				game.showDialog(3, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
+				game.showDialog(DIALOG.CONNECT_ERROR, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
 			}else{
-				game.showDialog(5, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_TITLE);
+				game.showDialog(DIALOG.CONNECT_ERROR_TITLE_BACK, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_TITLE);
 			}
 		}
 		

@@ -83,14 +83,14 @@ public class RegistManager : MonoBehaviourEx {
 		} else if (nobj.head.err_code == NetworkCtrl.ERROR_ID_USER_EXIST) {
 			
 			// 追加分
-			game_instance.showDialog(29, GameCtrl.DIALOG_PHASE.NONE);			
+			game_instance.showDialog(DIALOG.NOW_REGISTED, GameCtrl.DIALOG_PHASE.NONE);			
 			NetworkCtrl.Instance.againCurrentRequest(NetworkCtrl.CONNECT_FAILED.QUIT);
 		} else if (nobj.head.err_code != 0) {
 
 			if (NetworkCtrl.Instance.m_ConnectFailedCount <= 1) {
-				game_instance.showDialog(3, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
+				game_instance.showDialog(DIALOG.CONNECT_ERROR, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
 			} else {
-				game_instance.showDialog(5, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_TITLE);
+				game_instance.showDialog(DIALOG.CONNECT_ERROR_TITLE_BACK, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_TITLE);
 			}
 		}
 	}
@@ -185,14 +185,14 @@ public class RegistManager : MonoBehaviourEx {
 		} else if (nobj.head.err_code == NetworkCtrl.ERROR_ID_USER_EXIST) {
 			
 			// 追加分
-			game_instance.showDialog (29, GameCtrl.DIALOG_PHASE.NONE);
+			game_instance.showDialog(DIALOG.NOW_REGISTED, GameCtrl.DIALOG_PHASE.NONE);
 			NetworkCtrl.Instance.againCurrentRequest(NetworkCtrl.CONNECT_FAILED.QUIT);
 		} else if (nobj.head.err_code != 0) {
 
 			if (NetworkCtrl.Instance.m_ConnectFailedCount <= 1) {
-				game_instance.showDialog(3, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
+				game_instance.showDialog(DIALOG.CONNECT_ERROR, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
 			} else {
-				game_instance.showDialog(5, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_TITLE);
+				game_instance.showDialog(DIALOG.CONNECT_ERROR_TITLE_BACK, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_TITLE);
 			}
 		}
 	}	

@@ -133,7 +133,7 @@ public class RegistrationCheckManager : MonoBehaviourEx {
 		if (nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_UNAUTHORIZED || nobj.head.err_code == NetworkCtrl.ERROR_ID_SESSION_EXPIRED) {
 			game_instance.SendMessage("onSessionFailed");
 		} else if (nobj.head.err_code != 0) {
-			game_instance.showDialog(2, GameCtrl.DIALOG_PHASE.CONNECT_ERROR);
+			game_instance.showDialog(DIALOG.CONNECT_FAILED, GameCtrl.DIALOG_PHASE.CONNECT_ERROR);
 
 		}
 

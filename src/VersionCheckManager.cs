@@ -105,10 +105,10 @@ public class VersionCheckManager : MonoBehaviourEx {
 		} else if (nobj.head.err_code != 0) {
 			
 			if (NetworkCtrl.Instance.m_ConnectFailedCount <= 1) {
-				game_instance.showDialog(3, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
+				game_instance.showDialog(DIALOG.CONNECT_ERROR, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_AGAIN);
 			} else {
 				// Repeated failures here end with an exit dialog instead of a return to title.
-				game_instance.showDialog(6, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_EXIT);
+				game_instance.showDialog(DIALOG.CONNECT_ERROR_EXIT, GameCtrl.DIALOG_PHASE.CONNECT_ERROR_EXIT);
 			}
 		}
 	}
