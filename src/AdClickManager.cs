@@ -24,7 +24,7 @@ public class AdClickManager : MonoBehaviourEx
 
 		RequestJson request = new RequestJson();
 		request.AddField("mstype", GameCtrl.GetMsType());
-		request.AddField("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
+		request.AddField("app_ver", GameCtrl.APPLICATION_VERSION.ToString(CultureInfo.InvariantCulture));
 		request.AddField("link_url", in_clickUrl);
 
 		RequestCommon registRequest = RequestCommon.create(url, request);

@@ -20,7 +20,7 @@ public class AppleReviewManager : MonoBehaviourEx
 		
 		RequestJson request = new RequestJson();
 		request.AddField("mstype", GameCtrl.GetMsType());
-		request.AddField("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
+		request.AddField("app_ver", GameCtrl.APPLICATION_VERSION.ToString(CultureInfo.InvariantCulture));
 		
 		// Unlike the other gates, this request is created with the third argument set to false.
 		RequestCommon registRequest = RequestCommon.create(url, request, false);

@@ -16,7 +16,7 @@ public class BackendManager : MonoBehaviourEx
 		
 		RequestJson request = new RequestJson();
 		request.AddField("mstype", GameCtrl.GetMsType());
-		request.AddField("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
+		request.AddField("app_ver", GameCtrl.APPLICATION_VERSION.ToString(CultureInfo.InvariantCulture));
 		
 		RequestCommon registRequest = RequestCommon.create(url, request);
 		registRequest.callbackSuccess += BackendSuccess;

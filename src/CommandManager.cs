@@ -137,7 +137,7 @@ public class CommandManager : MonoBehaviourEx
 		
 		RequestJson request = new RequestJson();
 		request.AddField("mstype", GameCtrl.GetMsType());
-		request.AddField("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
+		request.AddField("app_ver", GameCtrl.APPLICATION_VERSION.ToString(CultureInfo.InvariantCulture));
 		// The command travels as its integer value, e.g. STATUS_WEAPON_BUY_TYPE_01 is 24.
 		request.AddField("command", (int)in_command);
 

@@ -25,7 +25,7 @@ public class OptionManager : MonoBehaviourEx {
 		RequestJson send_json = new RequestJson();
 		send_json.AddField("is_on", is_on? 1 : 0);
 		send_json.AddField("mstype", GameCtrl.GetMsType());
-		send_json.AddField("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
+		send_json.AddField("app_ver", GameCtrl.APPLICATION_VERSION.ToString(CultureInfo.InvariantCulture));
 		RequestCommon request = RequestCommon.create(url, send_json);
 		request.callbackSuccess += SetAnnounceSuccess;
 		request.callbackFailed += SetAnnounceFailed;
@@ -41,7 +41,7 @@ public class OptionManager : MonoBehaviourEx {
 		RequestJson send_json = new RequestJson();
 		send_json.AddField("is_on", is_on? 1 : 0);
 		send_json.AddField("mstype", GameCtrl.GetMsType());
-		send_json.AddField("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
+		send_json.AddField("app_ver", GameCtrl.APPLICATION_VERSION.ToString(CultureInfo.InvariantCulture));
 		RequestCommon request = RequestCommon.create(url, send_json);
 		request.callbackSuccess += SetSearchSuccess;
 		request.callbackFailed += SetSearchFailed;
@@ -56,7 +56,7 @@ public class OptionManager : MonoBehaviourEx {
 		string url = string.Format("{0}{1}.php", "http://dragondefense.example/php/", c_ChangeMailRequestAPIName);
 		RequestJson send_json = new RequestJson();
 		send_json.AddField("mstype", GameCtrl.GetMsType());
-		send_json.AddField("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
+		send_json.AddField("app_ver", GameCtrl.APPLICATION_VERSION.ToString(CultureInfo.InvariantCulture));
 		RequestCommon request = RequestCommon.create(url, send_json);
 		request.callbackSuccess += ChangeMailAddressRequestSuccess;
 		request.callbackFailed += ChangeMailAddressRequestFailed;
@@ -73,7 +73,7 @@ public class OptionManager : MonoBehaviourEx {
 		send_json.AddField("old_password", old_password);
 		send_json.AddField("new_password", new_password);
 		send_json.AddField("mstype", GameCtrl.GetMsType());
-		send_json.AddField("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
+		send_json.AddField("app_ver", GameCtrl.APPLICATION_VERSION.ToString(CultureInfo.InvariantCulture));
 		RequestCommon request = RequestCommon.create(url, send_json);
 		request.callbackSuccess += ChangePasswordSuccess;
 		request.callbackFailed += ChangePasswordFailed;
@@ -88,7 +88,7 @@ public class OptionManager : MonoBehaviourEx {
 		string url = string.Format("{0}{1}.php", "http://dragondefense.example/php/", c_ResetPasswordAPIName);
 		RequestJson send_json = new RequestJson();
 		send_json.AddField("mstype", GameCtrl.GetMsType());
-		send_json.AddField("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
+		send_json.AddField("app_ver", GameCtrl.APPLICATION_VERSION.ToString(CultureInfo.InvariantCulture));
 		RequestCommon request = RequestCommon.create(url, send_json);
 		request.callbackSuccess += ResetPasswordSuccess;
 		request.callbackFailed += ResetPasswordFailed;
@@ -104,7 +104,7 @@ public class OptionManager : MonoBehaviourEx {
 		string url = string.Format("{0}{1}.php", "http://dragondefense.example/php/", is_on? c_EnablePushNotiticationAPIName : c_UnRegistPushNotificationAPIName);
 		RequestJson send_json = new RequestJson();
 		send_json.AddField("mstype", GameCtrl.GetMsType());
-		send_json.AddField("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
+		send_json.AddField("app_ver", GameCtrl.APPLICATION_VERSION.ToString(CultureInfo.InvariantCulture));
 		RequestCommon request = RequestCommon.create(url, send_json);
 		request.callbackSuccess += SetPushNotificationSuccess;
 		request.callbackFailed += SetPushNotificationFailed;

@@ -94,7 +94,7 @@ public class PresentManager: MonoBehaviourEx
 		string url = string.Format("{0}{1}.php", "http://dragondefense.example/php/", c_UpdatePresent);
 		RequestJson send_json = new RequestJson();	
 		send_json.AddField("mstype", GameCtrl.GetMsType());
-		send_json.AddField("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
+		send_json.AddField("app_ver", GameCtrl.APPLICATION_VERSION.ToString(CultureInfo.InvariantCulture));
 		if ( removeStr != null )
 			send_json.AddField("remove_present", removeStr);
 		send_json.AddField("language", "0");

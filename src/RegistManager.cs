@@ -38,7 +38,7 @@ public class RegistManager : MonoBehaviourEx {
 		request.AddField ("mail_address", mail_address);
 		request.AddField ("password", password);
 		request.AddField ("mstype", GameCtrl.GetMsType());
-		request.AddField ("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
+		request.AddField ("app_ver", GameCtrl.APPLICATION_VERSION.ToString(CultureInfo.InvariantCulture));
 
 		// RequestCommon生成
 		RequestCommon nobj = RequestCommon.create (url, request);
@@ -111,7 +111,7 @@ public class RegistManager : MonoBehaviourEx {
 		request.AddField ("is_announce", (GameCtrl.Instance.m_IsAnnounce) ? 1 : 0);
 		request.AddField ("is_search", (GameCtrl.Instance.m_IsEnableAddressSearch) ? 1 : 0);
 		request.AddField ("mstype", GameCtrl.GetMsType());
-		request.AddField ("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
+		request.AddField ("app_ver", GameCtrl.APPLICATION_VERSION.ToString(CultureInfo.InvariantCulture));
 
 		// RequestCommon生成
 		RequestCommon nobj = RequestCommon.create (url, request);

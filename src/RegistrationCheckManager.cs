@@ -65,7 +65,7 @@ public class RegistrationCheckManager : MonoBehaviourEx {
 		RequestJson request = new RequestJson ();
 
 		request.AddField ("mstype", GameCtrl.GetMsType());
-		request.AddField ("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
+		request.AddField ("app_ver", GameCtrl.APPLICATION_VERSION.ToString(CultureInfo.InvariantCulture));
 
 		// Requestパラメータを set
 		RequestCommon nobj = RequestCommon.create (url, request);

@@ -44,7 +44,7 @@ public class VersionCheckManager : MonoBehaviourEx {
 		RequestJson request = new RequestJson ();
 
 		request.AddField ("mstype", GameCtrl.GetMsType());
-		request.AddField ("app_ver", 1.08f.ToString(CultureInfo.InvariantCulture));
+		request.AddField ("app_ver", GameCtrl.APPLICATION_VERSION.ToString(CultureInfo.InvariantCulture));
 
 		// Requestパラメータを set
 		RequestCommon nobj = RequestCommon.create (url, request,false);
@@ -72,7 +72,7 @@ public class VersionCheckManager : MonoBehaviourEx {
 		ctrl._serverVersion = float.Parse (json["version"].ToString(), CultureInfo.InvariantCulture);
 
 		// Version change
-		if (1.08f < ctrl._serverVersion) {
+		if (GameCtrl.APPLICATION_VERSION < ctrl._serverVersion) {
 			
 			// Update 
 			ctrl.procGameUpdateVersion();
