@@ -63,9 +63,9 @@ public class RequestAd : RequestBase
 			{
 				// Ends on a disconnect flag or after 15 seconds; is_timeout tells the two apart
 				// for the error code.
-				if ((m_Disconnect == true) || (Time.realtimeSinceStartup >= (stime + 15)))
+				if ((m_Disconnect == true) || (Time.realtimeSinceStartup >= (stime + NetworkCtrl.NETWORK_TIMEOUT)))
 				{
-					is_timeout = (Time.realtimeSinceStartup >= (stime + 15));
+					is_timeout = (Time.realtimeSinceStartup >= (stime + NetworkCtrl.NETWORK_TIMEOUT));
 					is_success = false;
 					break;
 				}
@@ -99,7 +99,7 @@ public class RequestAd : RequestBase
 				if (json == null)
 				{
 					head.state = "NG";
-					head.err_code = -2;
+					head.err_code = NetworkCtrl.ERROR_ID_KILLED;
 				}
 				if (www.isDone == true && www.error == null)
 				{
@@ -125,7 +125,7 @@ public class RequestAd : RequestBase
 				{
 					head.state = "NG";
 					head.err_msg = "タイムアウトしました";
-					head.err_code = -1;
+					head.err_code = NetworkCtrl.ERROR_ID_TIMEOUT;
 					// Timeout (-1) and forced disconnect (-2) pass null for both www and json, so
 					// handlers must allow that.
 					m_callbackFailed(this, null, null);
@@ -134,7 +134,7 @@ public class RequestAd : RequestBase
 				{
 					head.state = "NG";
 					head.err_msg = "強制切断";
-					head.err_code = -2;
+					head.err_code = NetworkCtrl.ERROR_ID_KILLED;
 					m_callbackFailed(this, null, null);
 				}
 			}

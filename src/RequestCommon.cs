@@ -129,10 +129,10 @@ public class RequestCommon : RequestBase
 			bool	is_success = true;			// サーバ通信の成功判定(WWWのisDoneは通信エラー等でもtrueになるので注意)
 			while (!www.isDone && www.error == null)
 			{
-				if( m_Disconnect || Time.realtimeSinceStartup >= stime + 15.0f )
+				if( m_Disconnect || Time.realtimeSinceStartup >= stime + NetworkCtrl.NETWORK_TIMEOUT )
 				{
 					// タイムアウトかもしくはDisconnectが呼ばれている
-					is_timeout	= (Time.realtimeSinceStartup >= stime + 15.0f);
+					is_timeout	= (Time.realtimeSinceStartup >= stime + NetworkCtrl.NETWORK_TIMEOUT);
 					is_success = false;
 					break;
 				}
@@ -170,7 +170,7 @@ public class RequestCommon : RequestBase
 				}
 				// A body that does not parse, or a head without its fields, fails as a broken
 				// connection does.
-				if( json == null ){ head.state = "NG"; head.err_code = -2; }
+				if( json == null ){ head.state = "NG"; head.err_code = NetworkCtrl.ERROR_ID_KILLED; }
 				
 				if( www.isDone && www.error == null )
 				{
@@ -194,15 +194,15 @@ public class RequestCommon : RequestBase
 			else if( is_timeout )
 			{
 				head.state		= "NG";											// ステータス
-				head.err_msg	= GameCtrl.Instance.getString( 150 );			// エラーメッセージ
-				head.err_code	= -1;											// エラーコード
+				head.err_msg	= GameCtrl.Instance.getString( STRING.REQUEST_TIMEOUT );			// エラーメッセージ
+				head.err_code	= NetworkCtrl.ERROR_ID_TIMEOUT;											// エラーコード
 				procRequestFailed( this, null, null );
 			}
 			else
 			{
 				head.state		= "NG";											// ステータス
-				head.err_msg	= GameCtrl.Instance.getString( 151 );			// エラーメッセージ
-				head.err_code	= -2;											// エラーコード
+				head.err_msg	= GameCtrl.Instance.getString( STRING.REQUEST_KILLED );			// エラーメッセージ
+				head.err_code	= NetworkCtrl.ERROR_ID_KILLED;											// エラーコード
 				procRequestFailed( this, null, null );
 			}
 		}
@@ -247,7 +247,7 @@ public class RequestCommon : RequestBase
 		GameCtrl	gctrl = GameCtrl.Instance;
 		
 		// 再起動が必要な通信エラーが発生した場合
-		if( nobj.head.err_code == 3 )
+		if( nobj.head.err_code == NetworkCtrl.ERROR_ID_MAINTENANCE )
 		{
 			// エラーによる接続の停止は、メンテナンス中断に置き換える。
 			NetworkCtrl.Instance.againCurrentRequest( NetworkCtrl.CONNECT_FAILED.QUIT );
@@ -255,17 +255,17 @@ public class RequestCommon : RequestBase
 			nobj.head.err_code = 0;
 		}
 		// アカウントBan処理
-		else if( nobj.head.err_code == 400 )
+		else if( nobj.head.err_code == NetworkCtrl.ERROR_ID_ACCOUNT_STOP )
 		{
 			NetworkCtrl.Instance.againCurrentRequest( NetworkCtrl.CONNECT_FAILED.QUIT );
-			gctrl.procAccountBan( 400 );
+			gctrl.procAccountBan( NetworkCtrl.ERROR_ID_ACCOUNT_STOP );
 			nobj.head.err_code = 0;
 		}
 		// アカウントBanIP処理
-		else if( nobj.head.err_code == 401 )
+		else if( nobj.head.err_code == NetworkCtrl.ERROR_ID_ACCOUNT_INVALID )
 		{
 			NetworkCtrl.Instance.againCurrentRequest( NetworkCtrl.CONNECT_FAILED.QUIT );
-			gctrl.procAccountBan( 401 );
+			gctrl.procAccountBan( NetworkCtrl.ERROR_ID_ACCOUNT_INVALID );
 			nobj.head.err_code = 0;
 		}
 		else
@@ -289,7 +289,7 @@ public class RequestCommon : RequestBase
 		{
 			is_finish = true;
 			head.state		= "NG";		// ステータス
-			head.err_code	= 102;		// エラーコード
+			head.err_code	= NetworkCtrl.ERROR_ID_SESSION_EXPIRED;		// エラーコード
 			procRequestFailed( this, null, null );
 		}
 		else
