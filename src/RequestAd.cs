@@ -25,9 +25,6 @@ public class RequestAd : RequestBase
 		remove { m_callbackFailed -= value; }
 	}
 
-	static private requestSuccess bd;
-	static private requestFailed   be;
-	
 	// コールバック用のデリゲート保持子を定義
 	private requestSuccess m_callbackSuccess = (RequestAd nobj, WWW www, Dictionary<string, object> json) =>
 		{

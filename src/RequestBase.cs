@@ -23,7 +23,7 @@ public class RequestBase
 	/// <summary>
 	/// 送信データのフィールドを追加.文字列
 	/// </summary>
-	public void addFromField(string key, string value)
+	public void addFormField(string key, string value)
 	{
 		if(form == null){
 			form = new WWWForm();
