@@ -43,7 +43,7 @@ public class RegistManager : MonoBehaviourEx {
 		// RequestCommon生成
 		RequestCommon nobj = RequestCommon.create (url, request);
 		
-		nobj.callbackSuccess += UserResistSuccess;
+		nobj.callbackSuccess += UserRegistSuccess;
 		nobj.callbackFailed += UserRegistFailed;
 		
 		// リクエスト開始
@@ -51,10 +51,10 @@ public class RegistManager : MonoBehaviourEx {
 		
 	}
 	
-	public void UserResistSuccess(RequestCommon nobj, WWW www, Dictionary<string, object> json) {
+	public void UserRegistSuccess(RequestCommon nobj, WWW www, Dictionary<string, object> json) {
 		
 		// イベント削除
-		nobj.callbackSuccess -= UserResistSuccess;
+		nobj.callbackSuccess -= UserRegistSuccess;
 		nobj.callbackFailed -= UserRegistFailed;
 		
 		// 仮登録成功
@@ -64,7 +64,7 @@ public class RegistManager : MonoBehaviourEx {
 	public void UserRegistFailed(RequestCommon nobj, WWW www, Dictionary<string, object> json) {
 
 		// イベント削除
-		nobj.callbackSuccess -= UserResistSuccess;
+		nobj.callbackSuccess -= UserRegistSuccess;
 		nobj.callbackFailed -= UserRegistFailed;
 		
 		GameCtrl game_instance = GameCtrl.Instance;
@@ -116,7 +116,7 @@ public class RegistManager : MonoBehaviourEx {
 		// RequestCommon生成
 		RequestCommon nobj = RequestCommon.create (url, request);
 		
-		nobj.callbackSuccess += UserResistRequestSuccess;
+		nobj.callbackSuccess += UserRegistRequestSuccess;
 		nobj.callbackFailed += UserRegistRequestFailed;
 		
 		// リクエスト開始
@@ -127,10 +127,10 @@ public class RegistManager : MonoBehaviourEx {
 		GameCtrl.Instance.m_IsUserRegistRequest = true;
 	}
 
-	public void UserResistRequestSuccess(RequestCommon nobj, WWW www, Dictionary<string, object> json) {
+	public void UserRegistRequestSuccess(RequestCommon nobj, WWW www, Dictionary<string, object> json) {
 		
 		// イベント削除
-		nobj.callbackSuccess -= UserResistRequestSuccess;
+		nobj.callbackSuccess -= UserRegistRequestSuccess;
 		nobj.callbackFailed -= UserRegistRequestFailed;
 
 		GameCtrl ctrl = GameCtrl.Instance;
@@ -164,7 +164,7 @@ public class RegistManager : MonoBehaviourEx {
 	public void UserRegistRequestFailed(RequestCommon nobj, WWW www, Dictionary<string, object> json) {
 		
 		// イベント削除
-		nobj.callbackSuccess -= UserResistRequestSuccess;
+		nobj.callbackSuccess -= UserRegistRequestSuccess;
 		nobj.callbackFailed -= UserRegistRequestFailed;
 		
 		GameCtrl game_instance = GameCtrl.Instance;
