@@ -192,9 +192,9 @@ public class OptionManager : MonoBehaviourEx {
 		string now_date = json["date"].ToString();
 		gameCtrl.checkDateChanged(now_date);
 		
-		string mes = json["mail_id"].ToString();
-		string title = gameCtrl.getString(130);
-		Mailer.sendMail(c_AddressChangeMailAddress, title, mes);
+		string mailId = json["mail_id"].ToString();
+		string subject = gameCtrl.getString(STRING.ADDRESS_CHANGE_MAIL_SSBJECT);
+		Mailer.sendMail(c_AddressChangeMailAddress, subject, mailId);
 		gameCtrl.SendMessage("onChangeMailAddressSuccess");
 	}
 	public void ChangeMailAddressRequestFailed(RequestCommon nobj, WWW www, Dictionary<string, object> json)

@@ -151,10 +151,10 @@ public class RegistManager : MonoBehaviourEx {
 		ctrl.checkDateChanged (date);
 
 		// メール送信
-		string sender_name = ctrl.getString (129);
+		string subject = ctrl.getString (STRING.USER_REGIST_MAIL_SUBJECT);
 		// The mail goes to the registration address with the server mail id as its content, so the
 		// server can match the mail to this user.
-		Mailer.sendMail (c_UserRegistMailAddress, sender_name, ctrl.m_UserRegistMailID);
+		Mailer.sendMail (c_UserRegistMailAddress, subject, ctrl.m_UserRegistMailID);
 
 		// 仮登録成功
 		GameCtrl.Instance.SendMessage("onUserRegistSuccess");
