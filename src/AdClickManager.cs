@@ -10,7 +10,7 @@ public class AdClickManager : MonoBehaviourEx
 	public bool _isConnecting {get; private set;}
 	public bool _isSuccess {get; private set;}
 
-	public void startInfoBrowseUpdateRequest(string in_clickUrl)
+	public void startAdClickRequest(string in_clickUrl)
 	{
 		_isConnecting = true;
 		// _isSuccess starts true and only the session or give-up failure paths clear it; a retry

@@ -577,7 +577,7 @@ public class InGameAd : MonoBehaviourEx
 	//クリックを通知してから外部サイトに
 	IEnumerator procAdPush()
 	{
-		m_AdClickManager.startInfoBrowseUpdateRequest(m_OpenAdURL);
+		m_AdClickManager.startAdClickRequest(m_OpenAdURL);
 		while (m_AdClickManager._isConnecting)
 		{
 			yield return null;
