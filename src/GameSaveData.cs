@@ -282,9 +282,9 @@ public class GameSaveData
         
         // m_SaveData and m_DefSaveData share the "db_save" name; the second is opened with the
         // extra flag and gives the values that initData(true) loads for a new game.
-        this.m_SysSaveData = new CDb("db_sys_save");
-        this.m_SaveData = new CDb("db_save");
-        this.m_DefSaveData = new CDb("db_save", true);
+        this.m_SysSaveData = new CDb(DataBaseNames._db_SysSaveData);
+        this.m_SaveData = new CDb(DataBaseNames._db_SaveData);
+        this.m_DefSaveData = new CDb(DataBaseNames._db_SaveData, true);
 
         // The system settings and the game data are loaded in the constructor, so the object is
         // ready to use as soon as it is built.
@@ -636,7 +636,7 @@ public class GameSaveData
         Logger.log("GameSaveData::doSaveSystemData(  )", Logger.TYPE.WARN);
         // Only the system store is written to disk here; doSaveGameData only fills m_SaveData in
         // memory and always returns true.
-        return m_SysSaveData.save("db_sys_save");
+        return m_SysSaveData.save(DataBaseNames._db_SysSaveData);
     }
     
     public bool doSaveGameData()
