@@ -176,11 +176,11 @@ public class GameSaveData
         // Each entry is appended as its own decimal text, so the string is WEAPON_NUM_MAX
         // characters long only while every entry is 0 to 9; LoadGameParam reads it back one
         // character per weapon.
-        string wepon = string.Empty;
+        string boughtWeapons = string.Empty;
         foreach(int val in m_GetWeapon){
-            wepon += val.ToString();
+            boughtWeapons += val.ToString();
         }
-        data.Add("buy_wepon",wepon);
+        data.Add("buy_wepon",boughtWeapons);
         return data;
     }
 
@@ -349,16 +349,16 @@ public class GameSaveData
         m_WallLevel = db.getInt(SAVE.WALL_LEVEL, 0);
         m_TowerLevel = db.getInt(SAVE.TOWER_LEVEL, 0);
 
-        int temp = 0;
+        int typeOffset = 0;
         for (int i = 0; i < (int)MAGIC_TYPE.MAX; ++i)
         {
             // The nine magic entries follow SAVE.FIRE_SHORT_LEVEL in type-major order, three per
             // type. For example, type 1, range 2 is offset 5. SAVE must keep this
             // order.
-            temp = i * 3;
+            typeOffset = i * (int)MAGIC_ATTACK_RANGE.MAX;
             for (int j = 0; j < (int)MAGIC_ATTACK_RANGE.MAX; ++j)
             {
-                m_AttackMagicLevel[i][j] = db.getInt(SAVE.FIRE_SHORT_LEVEL + (temp + j), 0);
+                m_AttackMagicLevel[i][j] = db.getInt(SAVE.FIRE_SHORT_LEVEL + (typeOffset + j), 0);
             }
         }
         
@@ -671,13 +671,13 @@ public class GameSaveData
         m_SaveData.setInt(SAVE.WALL_LEVEL, 0, m_WallLevel);
         m_SaveData.setInt(SAVE.TOWER_LEVEL, 0, m_TowerLevel);
 
-        int temp = 0;
+        int typeOffset = 0;
         for (int i = 0; i < (int)MAGIC_TYPE.MAX; ++i)
         {
-            temp = i * 3;
+            typeOffset = i * (int)MAGIC_ATTACK_RANGE.MAX;
             for (int j = 0; j < (int)MAGIC_ATTACK_RANGE.MAX; ++j)
             {
-                m_SaveData.setInt(SAVE.FIRE_SHORT_LEVEL + (temp + j), 0, m_AttackMagicLevel[i][j]);
+                m_SaveData.setInt(SAVE.FIRE_SHORT_LEVEL + (typeOffset + j), 0, m_AttackMagicLevel[i][j]);
             }
         }
         
@@ -901,14 +901,14 @@ public class GameSaveData
         
         if(game_param.ContainsKey("buy_wepon"))
         {
-            string str = game_param["buy_wepon"].ToString();
+            string boughtWeapons = game_param["buy_wepon"].ToString();
             // One digit per weapon: the string must hold at least WEAPON_NUM_MAX decimal digits or
             // Substring throws.
             for(int i = 0;i < WEAPON_NUM_MAX;++i)
             {
-                m_GetWeapon[i] = int.Parse(str.Substring(i,1));
+                m_GetWeapon[i] = int.Parse(boughtWeapons.Substring(i,1));
             }
-            Logger.log("*** save data buy_wepon = "+str);
+            Logger.log("*** save data buy_wepon = "+boughtWeapons);
         }
     }
     
