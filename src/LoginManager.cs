@@ -179,10 +179,10 @@ public class LoginManager : MonoBehaviourEx
 		
 		List<System.Object> productIds = (List<System.Object>)json["payment_item_list"];
 		gameCtrl.m_PaymentItemList.Clear();
-		foreach(System.Object obj in productIds)
+		foreach(System.Object item in productIds)
 		{
-			Dictionary<string, System.Object> obj2 = obj as Dictionary<string, System.Object>;
-			gameCtrl.m_PaymentItemList.Add(obj2);
+			Dictionary<string, System.Object> paymentItem = item as Dictionary<string, System.Object>;
+			gameCtrl.m_PaymentItemList.Add(paymentItem);
 			Logger.log("** product_id: " + 
 					gameCtrl.m_PaymentItemList[gameCtrl.m_PaymentItemList.Count-1]["product_id"] +
 					" / " +
