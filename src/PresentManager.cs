@@ -118,18 +118,18 @@ public class PresentManager: MonoBehaviourEx
 		gameCtrl.checkDateChanged(now_date);
 
 		string present_strings = null;
-		object obj;
-		if ( json.TryGetValue("present", out obj) )
+		object presentValue;
+		if ( json.TryGetValue("present", out presentValue) )
 		{
-			present_strings = obj.ToString();
+			present_strings = presentValue.ToString();
 		}
 		
 		// ここでリストを作る
 		Logger.log("** present: " + present_strings);
 		presentList = ParsePresentData(present_strings);
-		int num = presentList.Count;
-		Logger.log("** num_presents: " + num);
-		gameCtrl.checkNewPresents(num);
+		int numPresents = presentList.Count;
+		Logger.log("** num_presents: " + numPresents);
+		gameCtrl.checkNewPresents(numPresents);
 
 		//プレゼントのメッセージを設定
 		messageList = new List<PresentMessage>();
@@ -180,18 +180,18 @@ public class PresentManager: MonoBehaviourEx
 	
 	protected List<PresentData> ParsePresentData (string presentString)
 	{
-		List<PresentData> temp = new List<PresentData>();
-		if(null == presentString) return temp;
-		if(presentString.Length == 0) return temp;
+		List<PresentData> result = new List<PresentData>();
+		if(null == presentString) return result;
+		if(presentString.Length == 0) return result;
 
-		string[] UnParsed1 = presentString.Split(',');
-		if (UnParsed1.Length == 0) return temp;
+		string[] fields = presentString.Split(',');
+		if (fields.Length == 0) return result;
 		
-		for (int i = 0; i < UnParsed1.Length; i += 6)
+		for (int i = 0; i < fields.Length; i += 6)
 		{
-			temp.Add (new PresentData(UnParsed1[i], UnParsed1[i + 1], UnParsed1[i + 2], UnParsed1[i + 3], UnParsed1[i + 4], UnParsed1[i + 5]));
+			result.Add (new PresentData(fields[i], fields[i + 1], fields[i + 2], fields[i + 3], fields[i + 4], fields[i + 5]));
 		}
 		
-		return temp;
+		return result;
 	}
 }
