@@ -61,7 +61,7 @@ public class CDb
         public  static int byteToShort( byte[] data ,int idx ){
             int n = ( data[idx++]&0xFF ) <<16;
             n |= ( data[idx++]&0xFF ) <<24;	
-            return (int)n >> 16;
+            return n >> 16;
         }
 		
         //byteからUnsigned shortへ２バイトの変換
@@ -399,15 +399,15 @@ public class CDb
 	public void sortSub( int fIdx, int lIdx, int sCol ,int rVal){
 		lIdx--;
 		if(fIdx != lIdx){
-			DbVal[] norm = mData[(fIdx+lIdx)/2];
+			DbVal[] pivot = mData[(fIdx+lIdx)/2];
 			DbVal[] temp;
 			int nowFIdx = fIdx;
 			int nowLIdx = lIdx;
 			while(true){
-				while((mData[nowFIdx][sCol].mInt-norm[sCol].mInt)*rVal<0){
+				while((mData[nowFIdx][sCol].mInt-pivot[sCol].mInt)*rVal<0){
 					nowFIdx++;
 				}
-				while((mData[nowLIdx][sCol].mInt-norm[sCol].mInt)*rVal>0){
+				while((mData[nowLIdx][sCol].mInt-pivot[sCol].mInt)*rVal>0){
 					nowLIdx--;
 				}
 				if(nowFIdx >= nowLIdx){
