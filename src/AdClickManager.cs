@@ -51,8 +51,8 @@ public class AdClickManager : MonoBehaviourEx
 		Logger.log("** new session_id received", Logger.TYPE.WARN);
 		
 		//  日時更新
-		string dataStr = json["date"].ToString();
-		game.checkDateChanged(dataStr);
+		string dateStr = json["date"].ToString();
+		game.checkDateChanged(dateStr);
 
 		_isConnecting = false;
 	}

@@ -50,8 +50,8 @@ public class BackendManager : MonoBehaviourEx
 		}
 		
 		//  日時更新
-		string dataStr = json["date"].ToString();
-		game.checkDateChanged(dataStr);
+		string dateStr = json["date"].ToString();
+		game.checkDateChanged(dateStr);
 
 		//  お知らせ更新
 		game.m_isNewInfomation = (1 == int.Parse(json["info_check"].ToString()));

@@ -181,8 +181,8 @@ public class CommandManager : MonoBehaviourEx
 		}
 		
 		//  日時更新
-		string dataStr = json["date"].ToString();
-		game.checkDateChanged(dataStr);
+		string dateStr = json["date"].ToString();
+		game.checkDateChanged(dateStr);
 		
 		_isConnecting = false;
 		_isSuccess = true;
