@@ -147,22 +147,22 @@ using UnityEngine;
 			m_TuneUpGuiManager.setCaptionText(62 + weaponId);
 			m_TuneUpGuiManager.setUnlockDescriptionText(string.Empty);
 
-			string weaponUnlockCost = string.Empty;
+			string statusText = string.Empty;
 			
 			string typeText = GameCtrl.Instance.getString(94);
 			int power = GameCtrl.Instance.m_DBArrow.getInt(weaponId, 4);
-			weaponUnlockCost = typeText + power.ToString() + " ";
+			statusText = typeText + power.ToString() + " ";
 			
-			// Knockback is read as an int but held as a float, so it prints without a decimal
+			// Speed is read as an int but held as a float, so it prints without a decimal
 			// point; the text is only added when the value is above zero.
-			float knockback = GameCtrl.Instance.m_DBArrow.getInt(weaponId, 5);
-			if(knockback > 0F)
+			float speed = GameCtrl.Instance.m_DBArrow.getInt(weaponId, 5);
+			if(speed > 0F)
 			{
-				weaponUnlockCost = weaponUnlockCost + GameCtrl.Instance.getString(95) + knockback.ToString() + " ";
+				statusText = statusText + GameCtrl.Instance.getString(95) + speed.ToString() + " ";
 			}
 
-			int speed = GameCtrl.Instance.m_DBArrow.getInt(weaponId, 8);
-			weaponUnlockCost = weaponUnlockCost + GameCtrl.Instance.getString(98) + speed.ToString() +
+			int multiNum = GameCtrl.Instance.m_DBArrow.getInt(weaponId, 8);
+			statusText = statusText + GameCtrl.Instance.getString(98) + multiNum.ToString() +
 				" \n";
 
 			// The table stores critical chance in units of 1/10000, so a stored 500 shows as 500 /
@@ -170,10 +170,10 @@ using UnityEngine;
 			float critical = GameCtrl.Instance.m_DBArrow.getInt(weaponId, 6) / 10000.0F * 100.0F;
 			if(critical > 0F)
 			{
-				weaponUnlockCost = weaponUnlockCost + GameCtrl.Instance.getString(96) + critical.ToString() + "% ";
+				statusText = statusText + GameCtrl.Instance.getString(96) + critical.ToString() + "% ";
 			}
 
-			m_TuneUpGuiManager.setDescriptionText(weaponUnlockCost);
+			m_TuneUpGuiManager.setDescriptionText(statusText);
 
 			m_TuneUpGuiManager.changeSelectAbilityIcon(m_WeaponIcon[weaponId], m_UnlockManager.checkUnlockWeapon(weaponId));
 
