@@ -144,33 +144,33 @@ using UnityEngine;
 			m_SelectWeaponId = weaponId;
 			
 			// Caption string ids run from 62 onward, one per weapon, so weapon 3 shows string 65.
-			m_TuneUpGuiManager.setCaptionText(62 + weaponId);
+			m_TuneUpGuiManager.setCaptionText(STRING.BOW_LV1_LABEL + weaponId);
 			m_TuneUpGuiManager.setUnlockDescriptionText(string.Empty);
 
 			string statusText = string.Empty;
 			
-			string typeText = GameCtrl.Instance.getString(94);
-			int power = GameCtrl.Instance.m_DBArrow.getInt(weaponId, 4);
+			string typeText = GameCtrl.Instance.getString(STRING.BOW_ATK_DESCRIPTION);
+			int power = GameCtrl.Instance.m_DBArrow.getInt(weaponId, ARROW.ATK);
 			statusText = typeText + power.ToString() + " ";
 			
 			// Speed is read as an int but held as a float, so it prints without a decimal
 			// point; the text is only added when the value is above zero.
-			float speed = GameCtrl.Instance.m_DBArrow.getInt(weaponId, 5);
+			float speed = GameCtrl.Instance.m_DBArrow.getInt(weaponId, ARROW.SPEED);
 			if(speed > 0F)
 			{
-				statusText = statusText + GameCtrl.Instance.getString(95) + speed.ToString() + " ";
+				statusText = statusText + GameCtrl.Instance.getString(STRING.BOW_SPEED_DESCRIPTION) + speed.ToString() + " ";
 			}
 
-			int multiNum = GameCtrl.Instance.m_DBArrow.getInt(weaponId, 8);
-			statusText = statusText + GameCtrl.Instance.getString(98) + multiNum.ToString() +
+			int multiNum = GameCtrl.Instance.m_DBArrow.getInt(weaponId, ARROW.MULTI_NUM);
+			statusText = statusText + GameCtrl.Instance.getString(STRING.BOW_MULTI_DESCRIPTION) + multiNum.ToString() +
 				" \n";
 
 			// The table stores critical chance in units of 1/10000, so a stored 500 shows as 500 /
 			// 10000 * 100 = 5%.
-			float critical = GameCtrl.Instance.m_DBArrow.getInt(weaponId, 6) / 10000.0F * 100.0F;
+			float critical = GameCtrl.Instance.m_DBArrow.getInt(weaponId, ARROW.CRITICAL) / 10000.0F * 100.0F;
 			if(critical > 0F)
 			{
-				statusText = statusText + GameCtrl.Instance.getString(96) + critical.ToString() + "% ";
+				statusText = statusText + GameCtrl.Instance.getString(STRING.BOW_CRITICAL_DESCRIPTION) + critical.ToString() + "% ";
 			}
 
 			m_TuneUpGuiManager.setDescriptionText(statusText);
@@ -207,8 +207,8 @@ using UnityEngine;
 						m_TuneUpGuiManager.setActivePurchaseDisenableIcon(false);
 						// While the unlock condition is unmet, the requirement value is read from
 						// column 1 and shown through string 99 instead of a price.
-						m_TuneUpGuiManager.setUnlockDescriptionText(99, 
-						                                            GameCtrl.Instance.m_DBArrow.getInt(weaponId, 1).ToString());
+						m_TuneUpGuiManager.setUnlockDescriptionText(STRING.BOW_CLOSED, 
+						                                            GameCtrl.Instance.m_DBArrow.getInt(weaponId, ARROW.OPEN_LEVEL).ToString());
 					}
 					else
 					{
@@ -217,8 +217,8 @@ using UnityEngine;
 
 						// The price comes from column 3 and the currency type from column 2; type
 						// 0 is paid in gold and type 1 in crystal.
-						cost = GameCtrl.Instance.m_DBArrow.getInt(m_SelectWeaponId, 3);
-						costType = GameCtrl.Instance.m_DBArrow.getInt(m_SelectWeaponId, 2);
+						cost = GameCtrl.Instance.m_DBArrow.getInt(m_SelectWeaponId, ARROW.VALUE);
+						costType = GameCtrl.Instance.m_DBArrow.getInt(m_SelectWeaponId, ARROW.VALUE_TYPE);
 						
 						bool isEnablePurchase = false;
 						switch (costType) {
@@ -252,8 +252,8 @@ using UnityEngine;
 					//  購入ボタン無効（解放条件のステータスが足りない）
 					m_TuneUpGuiManager.setActivePurchaseButton(false);
 					m_TuneUpGuiManager.setActivePurchaseDisenableIcon(false);
-					m_TuneUpGuiManager.setUnlockDescriptionText(99, 
-					                                            GameCtrl.Instance.m_DBArrow.getInt(weaponId, 1).ToString());
+					m_TuneUpGuiManager.setUnlockDescriptionText(STRING.BOW_CLOSED, 
+					                                            GameCtrl.Instance.m_DBArrow.getInt(weaponId, ARROW.OPEN_LEVEL).ToString());
 				}
 				else
 				{
