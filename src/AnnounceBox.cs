@@ -27,7 +27,7 @@ public class AnnounceBox : InfomationBoxBase {
         if(!string.IsNullOrEmpty(gameCtrl.m_SessionID) && !string.IsNullOrEmpty(gameCtrl.m_DragonID)) {
 			NGUITools.SetActiveSelf(newsInfoPanel, true);
 		} else {
-            gameCtrl.showDialog(46, GameCtrl.DIALOG_PHASE.NONE);
+            gameCtrl.showDialog(DIALOG.NEED_LOGIN, GameCtrl.DIALOG_PHASE.NONE);
 		}
 	}
 

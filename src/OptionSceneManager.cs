@@ -365,7 +365,7 @@ public class OptionSceneManager : BaseSceneManager {
 
         lGameCtrl.playSe(SOUND.SE_OK);
 
-        lGameCtrl.showDialog(16, GameCtrl.DIALOG_PHASE.RESUMEDATA_CAUTION);
+        lGameCtrl.showDialog(DIALOG.RESUME_DATA, GameCtrl.DIALOG_PHASE.RESUMEDATA_CAUTION);
     }
     
     void onInquiryButton() {
@@ -389,7 +389,7 @@ public class OptionSceneManager : BaseSceneManager {
         lGameCtrl.playSe(SOUND.SE_OK);
 
         lGameCtrl.setDialogText(lGameCtrl.m_DragonID);
-        lGameCtrl.showDialog(35, GameCtrl.DIALOG_PHASE.NONE);
+        lGameCtrl.showDialog(DIALOG.SHOW_ID, GameCtrl.DIALOG_PHASE.NONE);
     }
     
     void onShowLicenceButton() {
@@ -464,14 +464,14 @@ public class OptionSceneManager : BaseSceneManager {
         GameCtrl lGameCtrl = GameCtrl.Instance;
 
         lGameCtrl.playSe(SOUND.SE_OK);
-        lGameCtrl.showDialog(40, GameCtrl.DIALOG_PHASE.CHANGE_MAIL);
+        lGameCtrl.showDialog(DIALOG.CHANGE_MAIL, GameCtrl.DIALOG_PHASE.CHANGE_MAIL);
     }
     
     void onPasswordResetButton() {
         GameCtrl lGameCtrl = GameCtrl.Instance;
 
         lGameCtrl.playSe(SOUND.SE_OK);
-        lGameCtrl.showDialog(38, GameCtrl.DIALOG_PHASE.RESET_PASS);
+        lGameCtrl.showDialog(DIALOG.RESET_PASSWORD, GameCtrl.DIALOG_PHASE.RESET_PASS);
     }
     
     void onSelectAnnounceButton(RadioButton in_radioButton, bool in_isOn) {

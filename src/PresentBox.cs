@@ -28,7 +28,7 @@ public class PresentBox : InfomationBoxBase
 		}
 		else
 		{
-			gameCtrl.showDialog(46, GameCtrl.DIALOG_PHASE.NONE);
+			gameCtrl.showDialog(DIALOG.NEED_LOGIN, GameCtrl.DIALOG_PHASE.NONE);
 		}
 	}
 

@@ -294,7 +294,7 @@ public class ShopTuneUpManager : BaseTuneUpManager
 		
 		// 既にユーザー登録済みダイアログを表示する
 		if (gameCtrl.m_GameSaveData.m_IsUserRegist) {
-			gameCtrl.showDialog (29, GameCtrl.DIALOG_PHASE.NONE);
+			gameCtrl.showDialog (DIALOG.NOW_REGISTED, GameCtrl.DIALOG_PHASE.NONE);
 		} else if (!gameCtrl.m_GameSaveData.m_EULAgreement) {
 			// エンドユーザライセンス契約書を確認してくださいダイアログを表示する
 			gameCtrl.openWebView ("http://dragondefense.example/web/eula_a.php",

@@ -112,7 +112,7 @@ public class StatusSceneManager : BaseSceneManager	// 必ず継承しなけれ�
 			if( gameCtrl._isNewPresents == true )
 			{
 				gameCtrl._isNewPresents = false;
-				gameCtrl.showDialog( 33, 
+				gameCtrl.showDialog( DIALOG.NEW_PRESENTS, 
 									 GameCtrl.DIALOG_PHASE.NEW_PRESENTS, 
 									 gameObject );
 			}

@@ -214,7 +214,7 @@ public class TitleSceneManager : BaseSceneManager	// 必ず継承しなければ
 					}
 				}else if( gameCtrl._isDateChanged == true ){
 					gameCtrl._isDateChanged = false;
-					gameCtrl.showDialog( 32, GameCtrl.DIALOG_PHASE.DATE_CHANGED, gameObject );
+					gameCtrl.showDialog( DIALOG.DATE_CHANGED, GameCtrl.DIALOG_PHASE.DATE_CHANGED, gameObject );
 				}
 			}
 			break;
@@ -224,7 +224,7 @@ public class TitleSceneManager : BaseSceneManager	// 必ず継承しなければ
 					changePhase( (int)PHASE.MAIN );
 				}else if( gameCtrl._isNewPresents == true ){
 					gameCtrl._isNewPresents = false;
-					gameCtrl.showDialog( 33, GameCtrl.DIALOG_PHASE.NEW_PRESENTS, gameObject );
+					gameCtrl.showDialog( DIALOG.NEW_PRESENTS, GameCtrl.DIALOG_PHASE.NEW_PRESENTS, gameObject );
 				}
 			}
 			break;
@@ -408,7 +408,7 @@ public class TitleSceneManager : BaseSceneManager	// 必ず継承しなければ
 		// 3.表示していもいない場合
 		if( gameCtrl.m_IsWebViewOpen == false )
 		{
-			gameCtrl.showDialog( 0, GameCtrl.DIALOG_PHASE.APP_EXIT );
+			gameCtrl.showDialog( DIALOG.APP_EXIT, GameCtrl.DIALOG_PHASE.APP_EXIT );
 		}
 		else
 		{
@@ -519,7 +519,7 @@ public class TitleSceneManager : BaseSceneManager	// 必ず継承しなければ
 		// 音
 		GameCtrl gameCtrl = GameCtrl.Instance;
 		gameCtrl.playSe( 7 );
-		gameCtrl.showDialog( 0, GameCtrl.DIALOG_PHASE.APP_EXIT );
+		gameCtrl.showDialog( DIALOG.APP_EXIT, GameCtrl.DIALOG_PHASE.APP_EXIT );
 	}
 
 	void onUserRegistCheckSuccess()
@@ -592,7 +592,7 @@ public class TitleSceneManager : BaseSceneManager	// 必ず継承しなければ
 		}
 		else
 		{
-			gameCtrl.showDialog( 46, GameCtrl.DIALOG_PHASE.NONE );	//本登録できてないよ、回線調子わるい
+			gameCtrl.showDialog( DIALOG.NEED_LOGIN, GameCtrl.DIALOG_PHASE.NONE );	//本登録できてないよ、回線調子わるい
 		}
 	}
 
@@ -618,7 +618,7 @@ public class TitleSceneManager : BaseSceneManager	// 必ず継承しなければ
 		}
 		else
 		{
-			gameCtrl.showDialog( 46, GameCtrl.DIALOG_PHASE.NONE );	//本登録できてないよ、回線調子わるい
+			gameCtrl.showDialog( DIALOG.NEED_LOGIN, GameCtrl.DIALOG_PHASE.NONE );	//本登録できてないよ、回線調子わるい
 		}
 	}
 

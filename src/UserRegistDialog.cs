@@ -93,7 +93,7 @@ public class UserRegistDialog : MonoBehaviourEx
         // this one.
         closeUserRegistDialog();
 
-        gameCtrl.showDialog( 12, GameCtrl.DIALOG_PHASE.USER_REGIST );
+        gameCtrl.showDialog( DIALOG.USER_REGIST, GameCtrl.DIALOG_PHASE.USER_REGIST );
 	}
     
 	// ユーザー登録キャンセル

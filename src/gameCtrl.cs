@@ -839,7 +839,7 @@ public class GameCtrl : MonoBehaviourEx
 			if (!m_IsPurchase && this.m_UserRegistScene == this.m_CurrentSceneID)
 			{
 				is_no_active = true;
-				this.showDialog(13, DIALOG_PHASE.USER_REGIST_SUCCESS);		// 正常に登録されているので操作可能にする
+				this.showDialog(DIALOG.USER_REGIST_SUCCESS, DIALOG_PHASE.USER_REGIST_SUCCESS);		// 正常に登録されているので操作可能にする
 
 			}
 
@@ -1307,7 +1307,7 @@ public class GameCtrl : MonoBehaviourEx
 			{
 				NGUITools.SetActive(input2, false);
 			}
-			else if( dialog_id == 11 )
+			else if( dialog_id == DIALOG.REGIST_INPUT )
 			{	//プリレジ登録
 				input_obj1.type = UIInput.KeyboardType.EmailAddress;
 			}
@@ -1869,7 +1869,7 @@ public class GameCtrl : MonoBehaviourEx
 
 	private void onSessionFailed(){
 		//セッションエラー
-		this.showDialog(1,DIALOG_PHASE.SESSION_ERROR);
+		this.showDialog(DIALOG.SESSION_ERROR,DIALOG_PHASE.SESSION_ERROR);
 	}
 
 	private void onGameSaveSuccess(){
@@ -1887,7 +1887,7 @@ public class GameCtrl : MonoBehaviourEx
 		this.showConnectPanel(false);
 		m_FinishSave = false;
 		//やり直しダイアログ表示
-		this.showDialog(4,DIALOG_PHASE.GAMESAVE_RETRY);
+		this.showDialog(DIALOG.CONNECT_FAILED_FORCE,DIALOG_PHASE.GAMESAVE_RETRY);
 	}
 
 
@@ -1899,7 +1899,7 @@ public class GameCtrl : MonoBehaviourEx
 	private void onResumeGameDataSuccesss(){
 		this.showConnectPanel(false);
 
-		this.showDialog(18,DIALOG_PHASE.RESUMEDATA_COMPLETE);
+		this.showDialog(DIALOG.RESUME_DATA_COMPLETE,DIALOG_PHASE.RESUMEDATA_COMPLETE);
 
 		if (this.m_CurrentSceneID == SCENE.TITLE ||
 			this.m_CurrentSceneID == SCENE.OPTION)
@@ -1963,7 +1963,7 @@ public class GameCtrl : MonoBehaviourEx
 				{
 					//引き継ぎパスワード入力のやり直し
 					clearInputState();
-					showDialog(17, DIALOG_PHASE.RESUMEDATA_INPUT);
+					showDialog(DIALOG.RESUME_DATA_INPUT, DIALOG_PHASE.RESUMEDATA_INPUT);
 				}
 				break;
 
@@ -2079,7 +2079,7 @@ public class GameCtrl : MonoBehaviourEx
 				}
 				else
 				{
-					showDialog(7, DIALOG_PHASE.INPUT_ERROR);
+					showDialog(DIALOG.INPUT_ERROR, DIALOG_PHASE.INPUT_ERROR);
 				}
 				break;
 
@@ -2095,7 +2095,7 @@ public class GameCtrl : MonoBehaviourEx
 			case DIALOG_PHASE.RESUMEDATA_CAUTION:
 				//引き継ぎ入力画面に移行
 				clearInputState();
-				showDialog(17, DIALOG_PHASE.RESUMEDATA_INPUT);
+				showDialog(DIALOG.RESUME_DATA_INPUT, DIALOG_PHASE.RESUMEDATA_INPUT);
 				break;
 
 
@@ -2105,7 +2105,7 @@ public class GameCtrl : MonoBehaviourEx
 				if (!( Regex.Match(this.m_InputPassword, @"^[A-Z0-9]+$").Success))
 				{
 					Logger.log("[ERROR] validateInputData: パスワードが不正");
-					showDialog(7, DIALOG_PHASE.INPUT_ERROR);
+					showDialog(DIALOG.INPUT_ERROR, DIALOG_PHASE.INPUT_ERROR);
 				}
 				else
 				{
@@ -2295,15 +2295,15 @@ public class GameCtrl : MonoBehaviourEx
 		// The dialog ID decides which field each input box fills. For dialog 17, box 1 is the
 		// transfer code. For dialog 11, the boxes are mail and password. For dialog 42, they are
 		// the old and new password.
-		if (m_DialogID == 17)
+		if (m_DialogID == DIALOG.RESUME_DATA_INPUT)
 		{
 			m_InputPassword = val;
 		}
-		if( this.m_DialogID == 11 )// 事前登録予約ダイアログ
+		if( this.m_DialogID == DIALOG.REGIST_INPUT )// 事前登録予約ダイアログ
 		{
 			this.m_InputMailAdress = val;	// メールアドレス
 		}
-		if( this.m_DialogID == 42 )	//パスワード打ち込み
+		if( this.m_DialogID == DIALOG.CHANGE_PASSWORD )	//パスワード打ち込み
 		{
 			m_InputOldPassword = val;
 		}
@@ -2314,11 +2314,11 @@ public class GameCtrl : MonoBehaviourEx
 
 	private void onInput2(string val)
 	{
-		if (this.m_DialogID == 11)
+		if (this.m_DialogID == DIALOG.REGIST_INPUT)
 		{
 			m_InputPassword = val;
 		}
-		if( this.m_DialogID == 42 )	//パスワード打ち込み
+		if( this.m_DialogID == DIALOG.CHANGE_PASSWORD )	//パスワード打ち込み
 		{
 			this.m_InputNewPassword = val;
 		}
@@ -2335,7 +2335,7 @@ public class GameCtrl : MonoBehaviourEx
 		{
 			this.m_CurrentScene.SendMessage("onChangeAnnounce");
 		}
-		this.showDialog(37, DIALOG_PHASE.NONE);
+		this.showDialog(DIALOG.ANNOUNCE_COMPLETE, DIALOG_PHASE.NONE);
 	}
 
 
@@ -2346,13 +2346,13 @@ public class GameCtrl : MonoBehaviourEx
 
 	private void onChangePasswordSuccess()
 	{
-		this.showDialog(43, DIALOG_PHASE.NONE);
+		this.showDialog(DIALOG.CHANGE_PASSWORD_COMPLETE, DIALOG_PHASE.NONE);
 	}
 
 
 	private void onResetPasswordSuccess()
 	{
-		this.showDialog(39, DIALOG_PHASE.NONE);
+		this.showDialog(DIALOG.RESET_PASSWORD_COMPLETE, DIALOG_PHASE.NONE);
 	}
 
 
@@ -2365,14 +2365,14 @@ public class GameCtrl : MonoBehaviourEx
 		{
 			this.m_CurrentScene.SendMessage("onChangeNotification");
 		}
-		this.showDialog(45, DIALOG_PHASE.NONE);
+		this.showDialog(DIALOG.PUSH_NOTIFICATION_COMPLETE, DIALOG_PHASE.NONE);
 	}
 
 
 	private void onSetAccessAddressBookSuccess(bool is_on)
 	{
 		this.m_IsEnableAddressSearch = is_on;
-		this.showDialog(48, DIALOG_PHASE.NONE);
+		this.showDialog(DIALOG.ADDRESS_BOOK_COMPLETE, DIALOG_PHASE.NONE);
 	}
 
 
