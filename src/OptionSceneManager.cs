@@ -198,36 +198,36 @@ public class OptionSceneManager : BaseSceneManager {
         // 各種文言GUIの設定
         lTransform =  panelGUI.transform.FindChild("OptionContextLabel");
         lLabel = lTransform.FindChild("03_NotificationLabel").GetComponent<UILabel>();
-        lLabel.text = lGameCtrl.getString(111);
+        lLabel.text = lGameCtrl.getString(STRING.OPTION_NOTFICATION);
 
         // アカウント設定
         Transform lAccountSettingTransform = panelAccountSetting.transform.FindChild("OptionContextLabel");
         lLabel = lAccountSettingTransform.FindChild("01_ChangeMailLabel").GetComponent<UILabel>();
-        lLabel.text = lGameCtrl.getString(109);
+        lLabel.text = lGameCtrl.getString(STRING.OPTION_CHANGE_MAIL);
         lLabel = lAccountSettingTransform.FindChild("02_PasswordResetLabel").GetComponent<UILabel>();
-        lLabel.text = lGameCtrl.getString(110);
+        lLabel.text = lGameCtrl.getString(STRING.OPTION_RESET_PASSWORD);
         lLabel = lAccountSettingTransform.FindChild("03_AnnounceLabel").GetComponent<UILabel>();
-        lLabel.text = lGameCtrl.getString(108);
+        lLabel.text = lGameCtrl.getString(STRING.OPTION_ANNOUNCE);
 
         lAccountSettingTransform = panelAccountSetting.transform.FindChild("OptionContextButton");
         lTransform = lAccountSettingTransform.FindChild("01_ChangeMail");
         lLabel = lTransform.FindChild("Label").GetComponent<UILabel>();
-        lLabel.text = lGameCtrl.getString(112);
+        lLabel.text = lGameCtrl.getString(STRING.OPTION_BUTTON_CHANGE);
         lTransform = lAccountSettingTransform.FindChild("02_PasswordReset");
         lLabel = lTransform.FindChild("Label").GetComponent<UILabel>();
-        lLabel.text = lGameCtrl.getString(113);
+        lLabel.text = lGameCtrl.getString(STRING.OPTION_BUTTON_RESET);
 
         // 購入お持ちクリスタル残高を見るの各種文言設定
         lTransform = panelShowCrystal.transform.FindChild("CrystalBuy");
         lLabel = lTransform.FindChild("NameLabel").GetComponent<UILabel>();
-        lLabel.text = lGameCtrl.getString(114);
+        lLabel.text = lGameCtrl.getString(STRING.OPTION_CRYSTAL_BUY);
         lLabel = lTransform.FindChild("Unit").GetComponent<UILabel>();
-        lLabel.text = lGameCtrl.getString(134);
+        lLabel.text = lGameCtrl.getString(STRING.UNIT);
         lTransform = panelShowCrystal.transform.FindChild("CrystalPresent");
         lLabel = lTransform.FindChild("NameLabel").GetComponent<UILabel>();
-        lLabel.text = lGameCtrl.getString(115);
+        lLabel.text = lGameCtrl.getString(STRING.OPTION_CRYSTAL_FREE);
         lLabel = lTransform.FindChild("Unit").GetComponent<UILabel>();
-        lLabel.text = lGameCtrl.getString(134);
+        lLabel.text = lGameCtrl.getString(STRING.UNIT);
 
         buttonBgm.setEnable(lGameCtrl.m_IsBgm);
         // The announce handler is not added here. It is attached when the account settings panel

@@ -191,20 +191,20 @@ public class PresentRecord : MonoBehaviourEx
 		tempObj = tempObj.transform.FindChild("Body").gameObject;
 		if (timeLimit == -1)
 		{
-			(tempObj.GetComponent("UILabel") as UILabel).text = gameCtrl.getString(141);// 無制限
+			(tempObj.GetComponent("UILabel") as UILabel).text = gameCtrl.getString(STRING.PERIOD_NONE);// 無制限
 		}
 		else
 		{
 			(tempObj.GetComponent("UILabel") as UILabel).text 
-				= gameCtrl.getString(140) + timeLimit.ToString() + gameCtrl.getString(137);
+				= gameCtrl.getString(STRING.REMAINING) + timeLimit.ToString() + gameCtrl.getString(STRING.DAY);
 		}
 		
 		//--------------------
 		// 種族、配布枚数情報
 		GameObject tempR = transform.FindChild("Detail").gameObject;
 		tempObj = tempR.transform.FindChild("Type").gameObject;
-		if (presentType == PresentType.COIN) 	(tempObj.GetComponent("UILabel") as UILabel).text = gameCtrl.getString(132);	// コイン
-		else if (presentType == PresentType.CRYSTAL) (tempObj.GetComponent("UILabel") as UILabel).text = gameCtrl.getString(133);	// クリスタル
+		if (presentType == PresentType.COIN) 	(tempObj.GetComponent("UILabel") as UILabel).text = gameCtrl.getString(STRING.GOLD);	// コイン
+		else if (presentType == PresentType.CRYSTAL) (tempObj.GetComponent("UILabel") as UILabel).text = gameCtrl.getString(STRING.CRYSTAL);	// クリスタル
 		
 		tempObj = tempR.transform.FindChild("Value").gameObject;
 		(tempObj.GetComponent("UILabel") as UILabel).text = num.ToString();
@@ -212,7 +212,7 @@ public class PresentRecord : MonoBehaviourEx
 		tempObj = tempR.transform.FindChild("Unit").gameObject;
 		// The coin unit is a fixed "C", while the crystal unit comes from string 134.
 		if (presentType == PresentType.COIN) 		(tempObj.GetComponent("UILabel") as UILabel).text = "C";			// コイン
-		else if (presentType == PresentType.CRYSTAL) (tempObj.GetComponent("UILabel") as UILabel).text = gameCtrl.getString(134);	// クリスタル
+		else if (presentType == PresentType.CRYSTAL) (tempObj.GetComponent("UILabel") as UILabel).text = gameCtrl.getString(STRING.UNIT);	// クリスタル
 		
 		//--------------------
 		// プレゼント送り元
@@ -233,14 +233,14 @@ public class PresentRecord : MonoBehaviourEx
 			tempObj = transform.FindChild("GetButton").gameObject;
 			tempObj.GetComponent<UIButton>().isEnabled = false;
 			tempObj = tempObj.transform.FindChild("Label").gameObject;
-			tempObj.GetComponent<UILabel>().text = gameCtrl.getString(143);
+			tempObj.GetComponent<UILabel>().text = gameCtrl.getString(STRING.RECEIVED);
 		}
 		else
 		{
 			tempObj = transform.FindChild("GetButton").gameObject;
 			tempObj.GetComponent<UIButton>().isEnabled = true;
 			tempObj = tempObj.transform.FindChild("Label").gameObject;
-			tempObj.GetComponent<UILabel>().text = gameCtrl.getString(142);
+			tempObj.GetComponent<UILabel>().text = gameCtrl.getString(STRING.RECEIVE);
 		}
 		
 		//--------------------
@@ -271,7 +271,7 @@ public class PresentRecord : MonoBehaviourEx
 		tempObj = transform.FindChild("GetButton").gameObject;
 		tempObj.GetComponent<UIButton>().isEnabled = false;
 		tempObj = tempObj.transform.FindChild("Label").gameObject;
-		tempObj.GetComponent<UILabel>().text = GameCtrl.Instance.getString(143);
+		tempObj.GetComponent<UILabel>().text = GameCtrl.Instance.getString(STRING.RECEIVED);
 	} // receive()
 
 

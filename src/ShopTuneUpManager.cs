@@ -67,11 +67,11 @@ public class ShopTuneUpManager : BaseTuneUpManager
 		// label). The hierarchy must contain Dialog/body and Dialog/Checkbox/Label.
 		Transform tr = m_UserRegistCautionPanel.transform.FindChild ("Dialog");
 		UILabel label = tr.FindChild ("body").GetComponent<UILabel> ();
-		label.text = gameCtrl.getString (107);
+		label.text = gameCtrl.getString (STRING.REGIST_RECOMMENDED_BODY);
 		tr = m_UserRegistCautionPanel.transform.FindChild ("Dialog");
 		tr = tr.FindChild ("Checkbox");
 		label = tr.FindChild ("Label").GetComponent<UILabel> ();
-		label.text = gameCtrl.getString (106);
+		label.text = gameCtrl.getString (STRING.REGIST_RECOMMENDED_SHOW);
 		
 		// The caution panel is shown only to unregistered players who have not turned it off. The
 		// start button's tweens are jumped to their end values and stopped, so the button stays

@@ -40,12 +40,12 @@ public class TitleNewsManager : MonoBehaviourEx
         // 閉じるボタン
         Transform closeButton = transform.FindChild("Close1");
         UILabel label = closeButton.FindChild("Label").GetComponent<UILabel>();
-        label.text = gameCtrl.getString(144);
+        label.text = gameCtrl.getString(STRING.CLOSE);
 
         // タイトル
         Transform titleTransform = transform.FindChild("Title");
         UILabel titleLabel = titleTransform.GetComponent<UILabel>();
-        titleLabel.text = gameCtrl.getString(100);
+        titleLabel.text = gameCtrl.getString(STRING.TITLE_NEWS_TITLE);
     }
     
     // Update is called once per frame

@@ -11,7 +11,7 @@ public class TitleWaitGUI : MonoBehaviourEx {
 
     Transform trn = transform.FindChild( "WaitLabel" );
     var label     = trn.GetComponent<UILabel>();
-    label.text    = gameCtrl.getString(101);
+    label.text    = gameCtrl.getString(STRING.TITLE_SERVER_CHECK_WAIT);
   }
 
   void OnEnable() {
