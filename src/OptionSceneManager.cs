@@ -161,7 +161,7 @@ public class OptionSceneManager : BaseSceneManager {
         GameCtrl lGameCtrl = GameCtrl.Instance;
 
         // 最大表示数の取得
-        int lMaxNum = GameCtrl.Instance.getNumDefine(5);
+        int lMaxNum = GameCtrl.Instance.getNumDefine(GAME_DEFINE.CRYSTAL_MAX);
         // 個数の表示
         int lNum = 0;
         lTransform = panelShowCrystal.transform.FindChild("CrystalBuy");

@@ -252,7 +252,7 @@ public class ResultSceneManager : BaseSceneManager
 			int num = save.m_DestroyEnemyIDList[ key ];
 			m_GetExp += ( dbEnemy.getInt( key, 16 ) * num );
 			m_GetMoney += ( dbEnemy.getInt( key, 15 ) * num );
-			int dropGold	= (dbEnemy.getInt( key, 15 ) / GameCtrl.Instance.getNumDefine( 33 ) ) * num;
+			int dropGold	= (dbEnemy.getInt( key, 15 ) / GameCtrl.Instance.getNumDefine( GAME_DEFINE.GET_MONEY_RATE_IN_FIELD ) ) * num;
 			// The share paid in the field is taken back out of the save gold, so the later addGold
 			// of m_GetMoney (all the battle's coins) plus the bonus does not count it twice.
 			ctrl.m_GameSaveData.addGold( -dropGold, false );
@@ -292,7 +292,7 @@ public class ResultSceneManager : BaseSceneManager
 			// The bonus is a third of the earned coins, rounded down by integer division: 100
 			// coins give 33.
 			m_BonusCoin += m_GetMoney / BONUS_COIN_RATE;
-			m_BonusCrystal += GameCtrl.Instance.getNumDefine(6);
+			m_BonusCrystal += GameCtrl.Instance.getNumDefine(GAME_DEFINE.STAGE_CLEAR_GAIN_CRYSTAL);
 
 			// クリアしたからステージを加算しとく
 			save.m_StageLevel++;

@@ -191,8 +191,8 @@ public class GameCtrl : MonoBehaviourEx
 	//! @name		パラメータ定義
 	/////////////////////////////////////////
 
-	public int	PLAYER_LEVEL_MAX { get { return this.getNumDefine(0); } }	///< プレイヤレベルの最大値
-	public int	STAGE_LEVEL_MAX { get { return this.getNumDefine(1); } }	///< ステージレベルの最大値
+	public int	PLAYER_LEVEL_MAX { get { return this.getNumDefine(GAME_DEFINE.PLAYER_LEVEL_MAX); } }	///< プレイヤレベルの最大値
+	public int	STAGE_LEVEL_MAX { get { return this.getNumDefine(GAME_DEFINE.STAGE_LEVEL_MAX); } }	///< ステージレベルの最大値
 
 
 
@@ -378,7 +378,7 @@ public class GameCtrl : MonoBehaviourEx
 
 		// The rate maximum is replaced by define entry 10 after the define table loads, so it must
 		// come after m_DBDefine.
-		GameCtrl.m_RateMax = getNumDefine(10);
+		GameCtrl.m_RateMax = getNumDefine(GAME_DEFINE.RATE_MAX);
 
 		m_IsSound = m_GameSaveData.m_SoundVolume;
 		m_IsBgm = m_GameSaveData.m_BgmVolume;
@@ -1705,10 +1705,10 @@ public class GameCtrl : MonoBehaviourEx
 		{
 			// Define entries 3 (BGM) and 2 (SE) are percentages. For example, 80 gives 0.8, and a
 			// switched-off channel gives 0.
-			return (m_IsBgm ? getNumDefine(3) : 0) / 100.0f;
+			return (m_IsBgm ? getNumDefine(GAME_DEFINE.BGM_VOLUME_MAX) : 0) / 100.0f;
 		}
 
-		return (m_IsSound ? getNumDefine(2) : 0) / 100.0f;
+		return (m_IsSound ? getNumDefine(GAME_DEFINE.SOUND_VOLUME_MAX) : 0) / 100.0f;
 	}
 
 	private void initSoundTrack()
