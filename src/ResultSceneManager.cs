@@ -250,9 +250,9 @@ public class ResultSceneManager : BaseSceneManager
 		foreach( int key in save.m_DestroyEnemyIDList.Keys ) 
 		{
 			int num = save.m_DestroyEnemyIDList[ key ];
-			m_GetExp += ( dbEnemy.getInt( key, 16 ) * num );
-			m_GetMoney += ( dbEnemy.getInt( key, 15 ) * num );
-			int dropGold	= (dbEnemy.getInt( key, 15 ) / GameCtrl.Instance.getNumDefine( GAME_DEFINE.GET_MONEY_RATE_IN_FIELD ) ) * num;
+			m_GetExp += ( dbEnemy.getInt( key, ENEMY.EXP ) * num );
+			m_GetMoney += ( dbEnemy.getInt( key, ENEMY.GOLD ) * num );
+			int dropGold	= (dbEnemy.getInt( key, ENEMY.GOLD ) / GameCtrl.Instance.getNumDefine( GAME_DEFINE.GET_MONEY_RATE_IN_FIELD ) ) * num;
 			// The share paid in the field is taken back out of the save gold, so the later addGold
 			// of m_GetMoney (all the battle's coins) plus the bonus does not count it twice.
 			ctrl.m_GameSaveData.addGold( -dropGold, false );
@@ -260,7 +260,7 @@ public class ResultSceneManager : BaseSceneManager
 		}
 
 		// エンチャントの獲得割合を表す配列
-		m_GetExp += ( int )( ( float )m_GetExp * ( float )ctrl.m_DBData.getInt( save.m_ExpIncreaseLevel, 9 ) / GameCtrl.FIXED_DECIMAL );
+		m_GetExp += ( int )( ( float )m_GetExp * ( float )ctrl.m_DBData.getInt( save.m_ExpIncreaseLevel, DATA.EXP_BONUS ) / GameCtrl.FIXED_DECIMAL );
 
 		// データの入力
 		setExpText( save.m_PlayerLevel, save.m_Exp );
@@ -275,14 +275,14 @@ public class ResultSceneManager : BaseSceneManager
 		}
 		else
 		{
-			setExpGuageLength( save.m_Exp, ctrl.m_DBData.getInt( save.m_PlayerLevel, 2 ) );
+			setExpGuageLength( save.m_Exp, ctrl.m_DBData.getInt( save.m_PlayerLevel, DATA.NEXT_EXP ) );
 		}
 		
 		m_MoneyText.GetComponent<UILabel>().text			= "+" + m_GetMoney.ToString();
 		m_DestroyEnemyText.GetComponent<UILabel>().text		= m_DestroyEnemyNum.ToString();
 		
 		// 城の残りHP(%)	
-		int lastHpPer										= ( int )Mathf.Ceil( ( float )save.m_FinishHp / ( float )ctrl.m_DBData.getInt( save.m_WallLevel, 0 ) * 100 );
+		int lastHpPer										= ( int )Mathf.Ceil( ( float )save.m_FinishHp / ( float )ctrl.m_DBData.getInt( save.m_WallLevel, DATA.HP ) * 100 );
 		m_RemainHpPerText.GetComponent<UILabel>().text		= lastHpPer.ToString() + "%";
 
 		m_BonusCoin = 0;
@@ -367,7 +367,7 @@ public class ResultSceneManager : BaseSceneManager
 			int levelOpenWeapon = 0;
 			for( int i = 0; i < maxRow; ++i )
 			{
-				levelOpenWeapon = dbPlayer.getInt(i, 1);
+				levelOpenWeapon = dbPlayer.getInt(i, ARROW.OPEN_LEVEL);
 				if( save.m_PlayerLevel >= levelOpenWeapon && beforeLevel < levelOpenWeapon ){
 					m_NeedShowWeaponUnlockDialog = true;
 					break;
@@ -397,7 +397,7 @@ public class ResultSceneManager : BaseSceneManager
 				break;
 			}
 
-			int needExp = ctrl.m_DBData.getInt( level, 2 ) - exp;
+			int needExp = ctrl.m_DBData.getInt( level, DATA.NEXT_EXP ) - exp;
 			// Reaching the requirement exactly still levels up and resets exp to 0.
 			if ( addExp >= needExp )
 			{
@@ -466,16 +466,16 @@ public class ResultSceneManager : BaseSceneManager
 			m_GetExp--;
 			GameCtrl.Instance.playSe( SE_EXP_COUNT );
 
-			if ( m_EffectExp >= GameCtrl.Instance.m_DBData.getInt( m_EffectPlayerLevel, 2 ) )
+			if ( m_EffectExp >= GameCtrl.Instance.m_DBData.getInt( m_EffectPlayerLevel, DATA.NEXT_EXP ) )
 			{
 				// レベルアップ
-				if ( m_EffectExp > GameCtrl.Instance.m_DBData.getInt( m_EffectPlayerLevel, 2 ) )
+				if ( m_EffectExp > GameCtrl.Instance.m_DBData.getInt( m_EffectPlayerLevel, DATA.NEXT_EXP ) )
 				{
 					// 足りない分を戻しとく
-					int diff = m_EffectExp - GameCtrl.Instance.m_DBData.getInt( m_EffectPlayerLevel, 2 );
+					int diff = m_EffectExp - GameCtrl.Instance.m_DBData.getInt( m_EffectPlayerLevel, DATA.NEXT_EXP );
 					m_GetExp += diff;
 					
-					m_EffectExp = GameCtrl.Instance.m_DBData.getInt( m_EffectPlayerLevel, 2 );
+					m_EffectExp = GameCtrl.Instance.m_DBData.getInt( m_EffectPlayerLevel, DATA.NEXT_EXP );
 				}
 				
 				stopSe();
@@ -494,7 +494,7 @@ public class ResultSceneManager : BaseSceneManager
 			}
 			
 			// ゲージ変動
-			setExpGuageLength( m_EffectExp, GameCtrl.Instance.m_DBData.getInt( m_EffectPlayerLevel, 2 ) );
+			setExpGuageLength( m_EffectExp, GameCtrl.Instance.m_DBData.getInt( m_EffectPlayerLevel, DATA.NEXT_EXP ) );
 			// 経験値変動
 			setExpText( m_EffectPlayerLevel, m_EffectExp );
 
@@ -543,7 +543,7 @@ public class ResultSceneManager : BaseSceneManager
 		}
 		else
 		{
-			m_ExpText.GetComponent<UILabel>().text	= exp.ToString() + "/" + GameCtrl.Instance.m_DBData.getInt( level, 2 ).ToString();			
+			m_ExpText.GetComponent<UILabel>().text	= exp.ToString() + "/" + GameCtrl.Instance.m_DBData.getInt( level, DATA.NEXT_EXP ).ToString();			
 		}
 	}
 
@@ -703,7 +703,7 @@ public class ResultSceneManager : BaseSceneManager
 			setExpText( save.m_PlayerLevel, save.m_Exp );
 			if ( save.m_PlayerLevel < GameCtrl.Instance.PLAYER_LEVEL_MAX )
 			{
-				setExpGuageLength( save.m_Exp, ctrl.m_DBData.getInt( save.m_PlayerLevel, 2 ) );
+				setExpGuageLength( save.m_Exp, ctrl.m_DBData.getInt( save.m_PlayerLevel, DATA.NEXT_EXP ) );
 			}
 			else
 			{
