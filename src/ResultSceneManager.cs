@@ -249,14 +249,14 @@ public class ResultSceneManager : BaseSceneManager
 		// データを取る
 		foreach( int key in save.m_DestroyEnemyIDList.Keys ) 
 		{
-			int num = save.m_DestroyEnemyIDList[ key ];
-			m_GetExp += ( dbEnemy.getInt( key, ENEMY.EXP ) * num );
-			m_GetMoney += ( dbEnemy.getInt( key, ENEMY.GOLD ) * num );
-			int dropGold	= (dbEnemy.getInt( key, ENEMY.GOLD ) / GameCtrl.Instance.getNumDefine( GAME_DEFINE.GET_MONEY_RATE_IN_FIELD ) ) * num;
+			int destroyCount = save.m_DestroyEnemyIDList[ key ];
+			m_GetExp += ( dbEnemy.getInt( key, ENEMY.EXP ) * destroyCount );
+			m_GetMoney += ( dbEnemy.getInt( key, ENEMY.GOLD ) * destroyCount );
+			int dropGold	= (dbEnemy.getInt( key, ENEMY.GOLD ) / GameCtrl.Instance.getNumDefine( GAME_DEFINE.GET_MONEY_RATE_IN_FIELD ) ) * destroyCount;
 			// The share paid in the field is taken back out of the save gold, so the later addGold
 			// of m_GetMoney (all the battle's coins) plus the bonus does not count it twice.
 			ctrl.m_GameSaveData.addGold( -dropGold, false );
-			m_DestroyEnemyNum += num;
+			m_DestroyEnemyNum += destroyCount;
 		}
 
 		// エンチャントの獲得割合を表す配列
@@ -358,16 +358,16 @@ public class ResultSceneManager : BaseSceneManager
 		// counts, and the first match is enough.
 		if ( beforeLevel < save.m_PlayerLevel )
 		{
-			((UILabel)m_AtkUpDialogObj.transform.FindChild("Upper_Num").GetComponent<UILabel>()).text = string.Format( "+{0}",save.m_PlayerLevel - beforeLevel );
+			m_AtkUpDialogObj.transform.FindChild("Upper_Num").GetComponent<UILabel>().text = string.Format( "+{0}",save.m_PlayerLevel - beforeLevel );
 			m_NeedShowAtkUpDialog = true;
 			
 			// 武器解放チェック
-			CDb dbPlayer = GameCtrl.Instance.m_DBArrow;
-			int maxRow = dbPlayer.count;
+			CDb dbArrow = GameCtrl.Instance.m_DBArrow;
+			int maxRow = dbArrow.count;
 			int levelOpenWeapon = 0;
 			for( int i = 0; i < maxRow; ++i )
 			{
-				levelOpenWeapon = dbPlayer.getInt(i, ARROW.OPEN_LEVEL);
+				levelOpenWeapon = dbArrow.getInt(i, ARROW.OPEN_LEVEL);
 				if( save.m_PlayerLevel >= levelOpenWeapon && beforeLevel < levelOpenWeapon ){
 					m_NeedShowWeaponUnlockDialog = true;
 					break;
