@@ -222,9 +222,9 @@ public class ScriptCtrl : MonoBehaviourEx {
 				m_ScIsNext = true;
 				
 				// スクリプト行のデータ読み込み
-				int script_code = m_DBScript.getInt(m_ScPtr, 0);	// スクリプトコード
-				int first_args = m_DBScript.getInt(m_ScPtr, 1);		// 引数1
-				int second_args = m_DBScript.getInt(m_ScPtr, 2);	// 引数2
+				int script_code = m_DBScript.getInt(m_ScPtr, SCRIPT.COM);	// スクリプトコード
+				int first_args = m_DBScript.getInt(m_ScPtr, SCRIPT.ARG_1);		// 引数1
+				int second_args = m_DBScript.getInt(m_ScPtr, SCRIPT.ARG_2);	// 引数2
 				Logger.log("[ " + script_code + " ]( " + first_args + " )( " + second_args + " ): ");
 				
 				// 各行動コード処理
@@ -244,7 +244,7 @@ public class ScriptCtrl : MonoBehaviourEx {
 					// ウィンドウが表示されているならテキストを表示
 					else {
 						// 前準備
-						m_ScText = m_DBScript.getStr(m_ScPtr, 3);
+						m_ScText = m_DBScript.getStr(m_ScPtr, SCRIPT.TEXT);
 						// テキスト表示の後のウェイト時間確保
 						if(script_code == 100) {
 							// Frames to wait after this text. The skip flag clears it when a touch
@@ -266,7 +266,7 @@ public class ScriptCtrl : MonoBehaviourEx {
 				}
 				// ポートレイト表示コマンド
 				else if(script_code == 200) {
-					string texture_name = m_DBScript.getStr(m_ScPtr, 3);
+					string texture_name = m_DBScript.getStr(m_ScPtr, SCRIPT.TEXT);
 					// ファイル名が存在している場合、テクスチャ差し替えを実施
 					if(!string.IsNullOrEmpty(texture_name) && !texture_name.Equals(string.Empty)) {
 						Vector3 pos = m_PortRait.transform.localPosition;
@@ -283,7 +283,7 @@ public class ScriptCtrl : MonoBehaviourEx {
 				}
 				// 背景コマンド
 				else if(script_code == 300) {
-					string texture_name = m_DBScript.getStr(m_ScPtr, 3);
+					string texture_name = m_DBScript.getStr(m_ScPtr, SCRIPT.TEXT);
 					// Only 1 shows the background; any other value hides it.
 					loadTexture(m_BackGround, (first_args == 1) ? texture_name : string.Empty);
 					m_ScIsBreak = false;
@@ -320,7 +320,7 @@ public class ScriptCtrl : MonoBehaviourEx {
 					// The listener also gets column 3. The result stays NONE, so reading resumes
 					// on the next frame.
 					if(m_SceneManager != null) {
-						string script_text = m_DBScript.getStr(m_ScPtr, 3);
+						string script_text = m_DBScript.getStr(m_ScPtr, SCRIPT.TEXT);
 						m_SceneManager.onUserParse(script_code, first_args, second_args, script_text);
 					}
 					Logger.log("[ " + script_code + " ]: リスナーへ");

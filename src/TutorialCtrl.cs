@@ -99,15 +99,15 @@ public class TutorialCtrl : MonoBehaviourEx {
 		sendTutorialMessage("onShowTutorial", null);
 		
 		// テキストコンポーネント
-		string str = m_DBTutorial.getStr(tutorial_no, 0);
+		string str = m_DBTutorial.getStr(tutorial_no, TUTORIAL.TEXT);
 		// ラベルのコンポーネント
 		Vector3 messagebox_pos = m_MessageBox.transform.localPosition;
 		Vector3 label_pos = m_MessageLabel.transform.localPosition;
 		// テキスト設定
 		m_MessageLabel.GetComponent<UILabel>().text = str;
 		// 座標
-		messagebox_pos.x = m_DBTutorial.getInt(tutorial_no, 2);
-		messagebox_pos.y = m_DBTutorial.getInt(tutorial_no, 3);
+		messagebox_pos.x = m_DBTutorial.getInt(tutorial_no, TUTORIAL.BOX_ANCHOR_X);
+		messagebox_pos.y = m_DBTutorial.getInt(tutorial_no, TUTORIAL.BOX_ANCHOR_Y);
 		label_pos.x = messagebox_pos.x - 300;
 		label_pos.y = messagebox_pos.y + 80;
 		// 一旦唯一の掲示物をラベルとする
@@ -116,15 +116,15 @@ public class TutorialCtrl : MonoBehaviourEx {
 		
 		// 立ち絵
 		Vector3 portrait_pos = m_Portrait.transform.localPosition;
-		portrait_pos.x = m_DBTutorial.getInt(tutorial_no, 4);
+		portrait_pos.x = m_DBTutorial.getInt(tutorial_no, TUTORIAL.PORTRAIT);
 		m_Portrait.transform.localPosition = portrait_pos;
 		
 		// フォーカス
-		if(m_DBTutorial.getInt(tutorial_no, 5) == 1) {
-			int x = m_DBTutorial.getInt(tutorial_no, 6);
-			int y = m_DBTutorial.getInt(tutorial_no, 7);
-			int sx = m_DBTutorial.getInt(tutorial_no, 8);
-			int sy = m_DBTutorial.getInt(tutorial_no, 9);
+		if(m_DBTutorial.getInt(tutorial_no, TUTORIAL.IS_FORCUS) == 1) {
+			int x = m_DBTutorial.getInt(tutorial_no, TUTORIAL.FORCUS_X);
+			int y = m_DBTutorial.getInt(tutorial_no, TUTORIAL.FORCUS_Y);
+			int sx = m_DBTutorial.getInt(tutorial_no, TUTORIAL.FORCUS_W);
+			int sy = m_DBTutorial.getInt(tutorial_no, TUTORIAL.FORCUS_H);
 			// パネルのコンポーネントを有効に
 			NGUITools.SetActive(m_Forcus, true);
 			Vector3 focus_pos = m_Forcus.transform.localPosition;
@@ -181,10 +181,10 @@ public class TutorialCtrl : MonoBehaviourEx {
 			int tutorial_no = game_save_data.m_TutorialNo; 
 			
 			// 今のデータを取得しておく
-			string change_scene_name = m_DBTutorial.getStr(tutorial_no, 12);
-			bool hide_panel = m_DBTutorial.getInt(tutorial_no, 10) == 1;
-			int wait_count = m_DBTutorial.getInt(tutorial_no, 11);
-			string receiver_command = m_DBTutorial.getStr(tutorial_no, 13);
+			string change_scene_name = m_DBTutorial.getStr(tutorial_no, TUTORIAL.SCENE);
+			bool hide_panel = m_DBTutorial.getInt(tutorial_no, TUTORIAL.IS_BREAK) == 1;
+			int wait_count = m_DBTutorial.getInt(tutorial_no, TUTORIAL.WAIT);
+			string receiver_command = m_DBTutorial.getStr(tutorial_no, TUTORIAL.MESSAGE);
 			
 			// 次に進める
 			game_save_data.m_TutorialNo ++;
