@@ -229,7 +229,7 @@ public class DebugSceneManager : BaseSceneManager
       // Shows the current value over the requirement read from column 2 of the current level's
       // row, for example "120/500".
       m_ExpText.GetComponent<UILabel>().text = m_SaveData.m_Exp + "/" +
-                                                GameCtrl.Instance.m_DBData.getInt( m_SaveData.m_PlayerLevel, 2 );
+                                                GameCtrl.Instance.m_DBData.getInt( m_SaveData.m_PlayerLevel, DATA.NEXT_EXP );
     }
     int gold_val = m_SaveData.getGold( GameSaveData.MONEY_TYPE.FREE, false );
     // The cap applies only to the label, so large balances still fit. The saved amount is not

@@ -248,7 +248,7 @@ public class StatusUnlockManager
         GameSaveData saveData = GameCtrl.Instance.m_GameSaveData;
 
         // アンチェック
-        if(saveData.m_PlayerLevel < GameCtrl.Instance.m_DBArrow.getInt(weaponId, 1)) {
+        if(saveData.m_PlayerLevel < GameCtrl.Instance.m_DBArrow.getInt(weaponId, ARROW.OPEN_LEVEL)) {
             // プレーヤーレベル以下であること
             return UNLOCK_STATE.LOCK;
         }

@@ -65,8 +65,8 @@ public class TuneUpGUIManager : MonoBehaviourEx
 			m_ExpGuage.GetComponent<UISlider>().sliderValue = 1.0f;
 		} else {
 			// 残り経験値
-			m_ExpText.GetComponent<UILabel>().text = (gameCtrl.m_DBData.getInt(saveData.m_PlayerLevel, 2) - saveData.m_Exp).ToString();
-			m_ExpGuage.GetComponent<UISlider>().sliderValue = (float)saveData.m_Exp / (float)gameCtrl.m_DBData.getInt(saveData.m_PlayerLevel, 2);
+			m_ExpText.GetComponent<UILabel>().text = (gameCtrl.m_DBData.getInt(saveData.m_PlayerLevel, DATA.NEXT_EXP) - saveData.m_Exp).ToString();
+			m_ExpGuage.GetComponent<UISlider>().sliderValue = (float)saveData.m_Exp / (float)gameCtrl.m_DBData.getInt(saveData.m_PlayerLevel, DATA.NEXT_EXP);
 		}
 
 		// ステージの表示

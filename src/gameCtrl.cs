@@ -452,17 +452,17 @@ public class GameCtrl : MonoBehaviourEx
 	// defineデータベースのヘルパーメソッド
 	public int getNumDefine(int idx)
 	{
-		return m_DBDefine.getInt(idx, 0);
+		return m_DBDefine.getInt(idx, GAME_DEFINE.NUM);
 	}
 	public string getStrDefine(int idx)
 	{
-		return m_DBDefine.getStr(idx, 1);
+		return m_DBDefine.getStr(idx, GAME_DEFINE.STRING);
 	}
 
 	// stringデータベースのヘルパーメソッド
 	public string getString(int idx)
 	{
-		return m_DBString.getStr(idx, 0);
+		return m_DBString.getStr(idx, STRING.TEXT);
 	}
 
 	public string getSoundName(int sound_id)
@@ -471,7 +471,7 @@ public class GameCtrl : MonoBehaviourEx
 		{
 			return null;
 		}
-		return m_DBSound.getStr(sound_id, 0);
+		return m_DBSound.getStr(sound_id, SOUND.FNAME);
 	}
 
 
@@ -1229,12 +1229,12 @@ public class GameCtrl : MonoBehaviourEx
 		}
 
 		// Table Data
-		string title	= this.m_DBDialog.getStr(dialog_id, 0);
-		string message	= this.m_DBDialog.getStr(dialog_id, 2);
-		int message_pos	= this.m_DBDialog.getInt(dialog_id, 4);
-		int num_button	= this.m_DBDialog.getInt(dialog_id, 5);
-		string ok_text	= this.m_DBDialog.getStr(dialog_id, 6);
-		string no_text	= this.m_DBDialog.getStr(dialog_id, 7);
+		string title	= this.m_DBDialog.getStr(dialog_id, DIALOG.TITLE);
+		string message	= this.m_DBDialog.getStr(dialog_id, DIALOG.TEXT);
+		int message_pos	= this.m_DBDialog.getInt(dialog_id, DIALOG.TYPE);
+		int num_button	= this.m_DBDialog.getInt(dialog_id, DIALOG.BUTTON_NUM);
+		string ok_text	= this.m_DBDialog.getStr(dialog_id, DIALOG.BUTTON_1);
+		string no_text	= this.m_DBDialog.getStr(dialog_id, DIALOG.BUTTON_2);
 
 		// Objects
 		Transform tr_dialog					= this.m_DialogPanel.transform.FindChild("Dialog").transform;
