@@ -219,7 +219,7 @@ public class PresentPageGUI : MonoBehaviourEx
 				objectPageIcon[0].transform.parent.localScale = PAGE_ICON_ACTIVE_SCALE;
 				
 				// 1ページに収まる
-				if (manager._allNumPresent <= 10)
+				if (manager._allNumPresent <= PresentSceneManager.MAX_NUM_RECORD)
 				{
 					
 				}
@@ -232,7 +232,7 @@ public class PresentPageGUI : MonoBehaviourEx
 					spritePageSwitchRight.color = Color.white;
 					
 					// 3ページ以上
-					if (manager._allNumPresent > 10 * 2)
+					if (manager._allNumPresent > PresentSceneManager.MAX_NUM_RECORD * 2)
 					{
 						spritePageIcon[2].color = Color.white;
 					}
@@ -331,9 +331,9 @@ public class PresentPageGUI : MonoBehaviourEx
 	private void setEndPageNo()
 	{
 		// 現在の合計で終了ページ数を導く
-		_endPageNo = manager._allNumPresent / 10 + ((manager._allNumPresent % 10 == 0)? 0 : 1);
+		_endPageNo = manager._allNumPresent / PresentSceneManager.MAX_NUM_RECORD + ((manager._allNumPresent % PresentSceneManager.MAX_NUM_RECORD == 0)? 0 : 1);
         // 10*9つを手にしても10ページ表記にはならない。9ページで終了。
-		if(_endPageNo > 9) _endPageNo = 9;
+		if(_endPageNo > PresentSceneManager.MAX_NUM_PAGE) _endPageNo = PresentSceneManager.MAX_NUM_PAGE;
 	} // setEndPageNo()
 
 	//-------------------------

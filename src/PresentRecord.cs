@@ -246,7 +246,7 @@ public class PresentRecord : MonoBehaviourEx
 		//--------------------
 		
 		// 現在いるページ数の上から何番目か
-		int viewIndex = index - ((pageNo - 1)* 10);
+		int viewIndex = index - ((pageNo - 1)* PresentSceneManager.MAX_NUM_RECORD);
 		
 		// 親にセットすると、親の座標からセットされる
 		transform.parent = in_parent;
