@@ -163,7 +163,7 @@ public class TitleNewsManager : MonoBehaviourEx
 
         gameCtrl.setWebViewMargins(marginLeft2, marginTop2, marginRight2, marginBottom2);
         gameCtrl.setWebViewBackgroundColor(0, 0, 0, 255);
-        gameCtrl.openWebView("http://game.example/web/news.php", GameCtrl.WEB_VIEW_STATE.NEWS);
+        gameCtrl.openWebView(WebViewData.NEWS_INFORMATION, GameCtrl.WEB_VIEW_STATE.NEWS);
 
         // 接続中パネルを消す
         gameCtrl.showConnectPanel(false);

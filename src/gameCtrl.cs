@@ -1434,7 +1434,7 @@ public class GameCtrl : MonoBehaviourEx
 
 			this.setWebViewBackgroundColor(0, 0, 0, 192);
 			this.setWebViewMargins(0, 0, 0, 0);
-			this.openWebView("http://game.example/web/maintenance.php", WEB_VIEW_STATE.MAINTENANCE);
+			this.openWebView(WebViewData.MAINTENANCE_URL, WEB_VIEW_STATE.MAINTENANCE);
 		}
 
 		// ゲーム内NOWで登録画面に戻す
@@ -1486,7 +1486,7 @@ public class GameCtrl : MonoBehaviourEx
 
 			this.setWebViewBackgroundColor(0, 0, 0, 192);
 			this.setWebViewMargins(0, 0, 0, 0);
-			this.openWebView("http://game.example/web/check_game_version.php", WEB_VIEW_STATE.GAME_UPDATE);
+			this.openWebView(WebViewData.GAME_UPDATE_VERSION, WEB_VIEW_STATE.GAME_UPDATE);
 		}
 	}
 
@@ -1520,13 +1520,11 @@ public class GameCtrl : MonoBehaviourEx
 			this.setWebViewMargins(0, 0, 0, 0);
 			if( this._accountBanState == 400 )
 			{
-			string url_400 = "http://game.example/web/account_stop.php";
-				this.openWebView(url_400, WEB_VIEW_STATE.ACCOUNT_STOP);
+				this.openWebView(WebViewData.ACCOUNT_STOP_URL, WEB_VIEW_STATE.ACCOUNT_STOP);
 			}
 			else if( this._accountBanState == 401 )
 			{
-			string url_401 = "http://game.example/web/account_invalid.php";
-				this.openWebView(url_401, WEB_VIEW_STATE.ACCOUNT_INVALID);
+				this.openWebView(WebViewData.ACCOUNT_INVALID_URL, WEB_VIEW_STATE.ACCOUNT_INVALID);
 			}
 		}
 
