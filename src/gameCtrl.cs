@@ -882,12 +882,12 @@ public class GameCtrl : MonoBehaviourEx
 		float v_x = target_pos.x - start_pos.x;
 		float v_y = target_pos.y - start_pos.y;
 
-		float v4 = Mathf.Atan2(v_y, v_x);
+		float radian = Mathf.Atan2(v_y, v_x);
 		// 57.29578 is 180/π, so the result is in degrees in (-180, 180]. From (0,0) to (0,1) gives
 		// 90; to (-1,0) gives 180.
-		float v5 = 57.29578f * v4;
+		float degree = 57.29578f * radian;
 
-		return v5;
+		return degree;
 	}
 
 	public void doSaveGame()
