@@ -182,11 +182,8 @@ public class ScriptCtrl : MonoBehaviourEx {
 	{
 		// While a wait or lock blocks reading, the last result is returned again, so Update
 		// repeats its action for it.
-		SCRIPT_STATE result = m_ScState;
-		
 		// シーケンスの動作決定
-		m_ScRet = result;
-		m_ScState = m_ScRet;
+		m_ScRet = m_ScState;
 		
 		// スキップ中の場合、ウェイトをゼロにする
 		if(m_ScIsSkip && m_ScWait != 0) {
