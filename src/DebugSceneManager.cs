@@ -347,19 +347,15 @@ public class DebugSceneManager : BaseSceneManager
   {
     // Gold and crystals are not clamped here; the amount, negative or positive, is passed straight
     // to the save data.
-    int num = 0;
-
-    num = add_val;
-
     if ( is_gold == true )
     {
       // Gold is added as the free money type; the second argument is the same false that the
       // display read uses.
-      m_SaveData.addGold( num, false );
+      m_SaveData.addGold( add_val, false );
     }
     else
     {
-      m_SaveData.addCrystal( num );
+      m_SaveData.addCrystal( add_val );
     }
 
     // Save before refreshing so the panel shows the stored balance.
