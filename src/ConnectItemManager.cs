@@ -48,7 +48,7 @@ public class ConnectItemManager : MonoBehaviourEx {
       ht.Add( "from", c_StartPos );
       ht.Add( "to", c_EndPos );
       // The tween ignores time scale, so it still runs while the game is paused.
-      ht.Add( "time", ( float )0.5f );
+      ht.Add( "time", 0.5f );
       ht.Add( "easetype", iTween.EaseType.easeOutCubic );
       ht.Add( "onupdate", "onUpdateTween"  );
       ht.Add( "oncompletetarget", this.gameObject );
@@ -78,7 +78,7 @@ public class ConnectItemManager : MonoBehaviourEx {
       Hashtable   ht = new Hashtable();
       ht.Add( "from", c_EndPos );
       ht.Add( "to", c_StartPos );
-      ht.Add( "time", ( float )0.5f );
+      ht.Add( "time", 0.5f );
       ht.Add( "easetype", iTween.EaseType.easeOutCubic );
       ht.Add( "onupdate", "onUpdateTween"  );
       ht.Add( "oncompletetarget", this.gameObject );
