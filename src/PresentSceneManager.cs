@@ -316,17 +316,17 @@ public class PresentSceneManager : BaseSceneManager {
 		if(val > maxGold) {
 			val = maxGold;
 		}
-		(obj.GetComponent<UILabel>() as UILabel).text = val.ToString();
+		obj.GetComponent<UILabel>().text = val.ToString();
 		
 		// 所持クリスタル.
-		int maxCyrstal = ctrl.getNumDefine(GAME_DEFINE.CRYSTAL_MAX);
+		int maxCrystal = ctrl.getNumDefine(GAME_DEFINE.CRYSTAL_MAX);
 		obj = this.playerState.transform.FindChild("Crystal").gameObject;
 		obj = obj.transform.FindChild("Num").gameObject;
 		val = ctrl.m_GameSaveData.getCrystal(GameSaveData.MONEY_TYPE.ALL);
-		if(val > maxCyrstal) {
-			val = maxCyrstal;
+		if(val > maxCrystal) {
+			val = maxCrystal;
 		}
-		(obj.GetComponent<UILabel>() as UILabel).text = val.ToString();
+		obj.GetComponent<UILabel>().text = val.ToString();
 	}
 
 	/// <summary>
@@ -405,7 +405,7 @@ public class PresentSceneManager : BaseSceneManager {
 			// いくら位置を戻しても、SpringPanelの中で、保存したスコープから
 			// 起動前位置に戻そうとしてしまうので、止めておく.
 			GameObject powner = this.draggablePanel.gameObject;
-			SpringPanel spring = powner.GetComponent<SpringPanel>() as SpringPanel;
+			SpringPanel spring = powner.GetComponent<SpringPanel>();
 			// Stops a running spring so it cannot pull the panel back toward the position of the
 			// previous page.
 			if(spring != null) {
@@ -413,7 +413,7 @@ public class PresentSceneManager : BaseSceneManager {
 			}
 
 			// クリップレンジ復元.
-			UIPanel panel = powner.GetComponent<UIPanel>() as UIPanel;
+			UIPanel panel = powner.GetComponent<UIPanel>();
 			panel.clipRange = this.draggablePanelclipRange;
 			
 			// ページめくった時に前のスクロールが継続してしまうので、
