@@ -43,9 +43,9 @@ public class NativePlugin {
 			for(int i = 0; i < recordCnt; i++) {
 				// 電話番号数取得
 				int sepPoint = tel_all[i].IndexOf(separator);
-				int mailCnt = int.Parse(tel_all[i].Substring(0, sepPoint));
+				int phoneCnt = int.Parse(tel_all[i].Substring(0, sepPoint));
 				tel_all[i] = tel_all[i].Remove(0, sepPoint+2);
-				for(int no = 0; no < mailCnt; no++) {
+				for(int no = 0; no < phoneCnt; no++) {
 					// 電話番号取得
 					sepPoint = tel_all[i].IndexOf(separator);
 					string wk_tel_num = tel_all[i].Substring(0, sepPoint);
