@@ -75,7 +75,7 @@ public class StatusSceneManager : BaseSceneManager	// 必ず継承しなけれ�
 		case PHASE.TUTORIAL:	// ここからだよ
 			// On the tutorial path the start button tweens are left off; onStatusTutorialEnd
 			// starts them along with the pan icon.
-			if( gameCtrl.checkNeedTutorial( 10 ) == true )
+			if( gameCtrl.checkNeedTutorial( TUTORIAL.STATUS_END ) == true )
 			{
 				// パンアイコンから開始するため、非表示
 				TweenPosition tweenPos = m_PanIcon.GetComponent("TweenPosition") as TweenPosition;
@@ -222,7 +222,7 @@ public class StatusSceneManager : BaseSceneManager	// 必ず継承しなけれ�
 		changeTuneUpShop( TUNE_UP_SHOP.PLAYER );
 
 		// BGM
-		gameCtrl.playBgm( 1, true );
+		gameCtrl.playBgm( SOUND.BGM_TITLE, true );
 
 		m_UserRegistButton.isEnabled = true;
 

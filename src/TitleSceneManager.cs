@@ -379,7 +379,7 @@ public class TitleSceneManager : BaseSceneManager	// 必ず継承しなければ
 	private void start()
 	{
 		// BGM
-		GameCtrl.Instance.playBgm( 1, true );
+		GameCtrl.Instance.playBgm( SOUND.BGM_TITLE, true );
 
 		// 初期化完了
 		m_Init = true;
