@@ -74,9 +74,9 @@ public class FreeAdButton : MonoBehaviourEx {
 		
 		// The first and last quarter of the width are fade zones, e.g. at a width of 200, fade in
 		// to 50 and fade out from 150.
-		float grandient = backgroundSprite.transform.localScale.x * 0.25f;
-		float startTimeX = grandient;
-		float endTimeX = backgroundSprite.transform.localScale.x - grandient;
+		float fadeWidth = backgroundSprite.transform.localScale.x * 0.25f;
+		float startTimeX = fadeWidth;
+		float endTimeX = backgroundSprite.transform.localScale.x - fadeWidth;
 		
 		tempVec3 = Vector3.one;
 		
@@ -103,27 +103,27 @@ public class FreeAdButton : MonoBehaviourEx {
 			
 			// Alpha and X scale go from 0 to 1 over the fade-in zone, e.g. length 25 of 50 gives
 			// 0.5.
-			float transparecy = 1 / grandient * length;
+			float opacity = 1 / fadeWidth * length;
 			
 			
 			tempVec3 = textHighlight.transform.localScale;
-			tempVec3.x = transparecy;
+			tempVec3.x = opacity;
 			textHighlight.transform.localScale = tempVec3;
 			
 			tempColor = Color.white;
-			tempColor.a = transparecy;
+			tempColor.a = opacity;
 			textHighlightSprite.color = tempColor;
 		}else if(length > endTimeX){
 			
-			float transparecy = 1 / grandient * (backgroundSprite.transform.localScale.x - length);
+			float opacity = 1 / fadeWidth * (backgroundSprite.transform.localScale.x - length);
 			
 			
 			tempVec3 = textHighlight.transform.localScale;
-			tempVec3.x = transparecy;
+			tempVec3.x = opacity;
 			textHighlight.transform.localScale = tempVec3;
 			
 			tempColor = Color.white;
-			tempColor.a = transparecy;
+			tempColor.a = opacity;
 			textHighlightSprite.color = tempColor;
 		}else{
 			textHighlightSprite.color = Color.white;
