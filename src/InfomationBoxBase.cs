@@ -12,9 +12,9 @@ public class InfomationBoxBase : MonoBehaviourEx
 	/// </summary>
 	protected void onAwake()
 	{
-		GameObject obj = transform.FindChild("Button").gameObject;
-		button = obj.GetComponent("UIButton") as UIButton;
-		newMark = obj.transform.FindChild("newMark").gameObject;
+		GameObject buttonObj = transform.FindChild("Button").gameObject;
+		button = buttonObj.GetComponent("UIButton") as UIButton;
+		newMark = buttonObj.transform.FindChild("newMark").gameObject;
 	}
 
 	protected void onStart()

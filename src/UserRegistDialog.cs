@@ -24,21 +24,21 @@ public class UserRegistDialog : MonoBehaviourEx
 	private void OnEnable()
 	{
         GameCtrl gameCtrl = GameCtrl.Instance;
-        Vector3 temp = Vector3.zero;
+        Vector3 bodyPos = Vector3.zero;
         
         // The dialog body is offset differently for the option and status scenes; other scenes use
         // the origin.
         if ( gameCtrl.getCurrentSceneID() == GameCtrl.SCENE.OPTION )
     	{
-            temp.y = -14;
+            bodyPos.y = -14;
     	}
     	else if ( gameCtrl.getCurrentSceneID() == GameCtrl.SCENE.STATUS )
     	{
-            temp.x = 43;
-            temp.y = -27;
+            bodyPos.x = 43;
+            bodyPos.y = -27;
     	}
         GameObject body = transform.FindChild("Body").gameObject;
-        body.transform.localPosition = temp;
+        body.transform.localPosition = bodyPos;
         // A banner ad is shown except in the option scene, matching the hide call when the dialog
         // closes.
         if( gameCtrl.getCurrentSceneID() != GameCtrl.SCENE.OPTION ) gameCtrl.showFamilyAd( FamilyAdData.FADE_TYPE.FADE_TYPE_BANNER , true );
