@@ -7,7 +7,7 @@ using UnityEngine;
 public class BaseTuneUpManager : MonoBehaviourEx
 {
 	//-----------------------------
-	//	注目公開変数
+	//	公開変数
 	//-----------------------------
   protected const int EXPENSE_TYPE_MONEY = 0;
   protected const int EXPENSE_TYPE_CRYSTAL = 1;
@@ -20,7 +20,7 @@ public class BaseTuneUpManager : MonoBehaviourEx
   protected const string LEVEL_MAX_TEXT = "[BA0000]Lv:MAX[2D1D00]";
 
   //-----------------------------
-	//	注目公開メソッド
+	//	公開メソッド
 	//-----------------------------
   /// <summary>
   ///  チューンアップ初期化
@@ -329,7 +329,7 @@ public class BaseTuneUpManager : MonoBehaviourEx
   }
 
   //-----------------------------
-	//	注目公開変数
+	//	公開変数
 	//-----------------------------
   public TuneUpGUIManager m_TuneUpGuiManager;
   public GameObject m_ScrollPanel;
@@ -337,7 +337,7 @@ public class BaseTuneUpManager : MonoBehaviourEx
   [SerializeField] public GameObject[] m_ProductIcon;
   [SerializeField] public GameObject[] m_ProductLevel;    //  ボタンごとのレベル表示
 	//-----------------------------
-	//	注目秘密変数
+	//	非公開変数
 	//-----------------------------
   protected GameObject m_SelectBtnObj;
   protected int m_SelectProduct;                          //  選択中の強化項目

@@ -7,7 +7,7 @@ using System.Collections;
 public class ConnectItemManager : MonoBehaviourEx {
 
 	//-----------------------------
-	//	注目秘密パラメータ
+	//	非公開パラメータ
 	//-----------------------------
   private const int   c_StartPos      = 400;
   /// <summary>
@@ -16,7 +16,7 @@ public class ConnectItemManager : MonoBehaviourEx {
   private const int   c_EndPos        = 320;
 
 	//-----------------------------
-	//	注目公開メソッド
+	//	公開メソッド
 	//-----------------------------
 	void Awake()
 	{
@@ -91,7 +91,7 @@ public class ConnectItemManager : MonoBehaviourEx {
 	}
 
 	//-----------------------------
-	//	秘密公開メソッド
+	//	非公開メソッド
 	//-----------------------------
 	//=============================
 	/*!	更新処理
@@ -120,7 +120,7 @@ public class ConnectItemManager : MonoBehaviourEx {
   }
 
 	//-----------------------------
-	//	注目公開変数
+	//	公開変数
 	//-----------------------------
 	private GameObject		m_Parent;		//!< 開閉するのは親オブジェクト
   //(アクティブ状態にしておかないと、開く時に自身がNGUITools.SetActive()で

@@ -8,11 +8,11 @@ using System.Collections;
 public class FaceIconImage : MonoBehaviourEx
 {
 	//-----------------------------
-	//	注目秘密パラメータ
+	//	非公開パラメータ
 	//-----------------------------
 
 	//-----------------------------
-	//	注目公開メソッド
+	//	公開メソッド
 	//-----------------------------
 	//=============================
 	/*!	初期化処理
@@ -55,11 +55,11 @@ public class FaceIconImage : MonoBehaviourEx
   }
 
   //-----------------------------
-	//	秘密公開メソッド
+	//	非公開メソッド
 	//-----------------------------
 
 	//-----------------------------
-	//	注目公開変数
+	//	公開変数
 	//-----------------------------
   private IEnumerator loadImageFromWWW()
   {
@@ -116,7 +116,7 @@ public class FaceIconImage : MonoBehaviourEx
   }
 
 	//-----------------------------
-	//	秘密公開変数
+	//	非公開変数
 	//-----------------------------
   private UITexture   m_UITexture;
   private bool        m_IsStartLoad;

@@ -7,12 +7,12 @@ using UnityEngine;
 public class LoadingIconManager : MonoBehaviourEx
 {
   //-----------------------------
-	//	注目公開変数
+	//	公開変数
 	//-----------------------------
   public string[] m_SpriteAnimationName;
 
 	//-----------------------------
-	//	注目秘密パラメータ
+	//	非公開パラメータ
 	//-----------------------------
 
   private UISprite        m_UiSprite;
@@ -20,7 +20,7 @@ public class LoadingIconManager : MonoBehaviourEx
   private int             m_AnimationIdx;
 
 	//-----------------------------
-	//	注目公開メソッド
+	//	公開メソッド
 	//-----------------------------
 	//=============================
 	/*!	初期化処理
@@ -62,6 +62,6 @@ public class LoadingIconManager : MonoBehaviourEx
 	}
 
 	//-----------------------------
-	//	秘密公開メソッド
+	//	非公開メソッド
 	//-----------------------------
 }

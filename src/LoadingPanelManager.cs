@@ -8,20 +8,20 @@ using System.Collections;
 public class LoadingPanelManager : MonoBehaviourEx
 {
   //-----------------------------
-	//	注目公開変数
+	//	公開変数
 	//-----------------------------
   public GameObject   m_LoadingBg;
   public GameObject   m_LoadingLabel;
   public GameObject   m_LoadingIcon;
   
 	//-----------------------------
-	//	注目秘密パラメータ
+	//	非公開パラメータ
 	//-----------------------------
   private const float c_FadeTime = 0.5f;
   private bool        m_NeedDisable;
   
 	//-----------------------------
-	//	注目公開メソッド
+	//	公開メソッド
 	//-----------------------------
 	//=============================
 	/*!	初期化処理

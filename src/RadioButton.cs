@@ -6,14 +6,14 @@ using UnityEngine;
 public class RadioButton : MonoBehaviourEx
 {
 	//-----------------------------
-	//	資料と填秘密パラメータ
+	//	非公開パラメータ
 	//-----------------------------
 
 	//-----------------------------
-	//	資料と填公開メソッド
+	//	公開メソッド
 	//-----------------------------
 	//-----------------------------
-	//	秘密公開メソッド
+	//	非公開メソッド
 	//-----------------------------
 	void Awake()
 	{
@@ -101,14 +101,14 @@ public class RadioButton : MonoBehaviourEx
 	}
 
 	//-----------------------------
-	//	資料と填公開変数
+	//	公開変数
 	//-----------------------------
 	public delegate void SelectEvent( RadioButton in_radioButton, bool in_isOn );
 	public event SelectEvent _onSelect;
 
 
 	//-----------------------------
-	//	資料と填秘密変数
+	//	非公開変数
 	//-----------------------------
 	private UISprite enableSprite;
 	private UISprite disableSprite;

@@ -7,7 +7,7 @@ using UnityEngine;
 public class SliderUpdater : MonoBehaviourEx
 {
 	//-----------------------------
-	//	資料と填秘密パラメータ
+	//	非公開パラメータ
 	//-----------------------------
 
   private bool          m_IsPause;
@@ -16,7 +16,7 @@ public class SliderUpdater : MonoBehaviourEx
   private float         m_AddValue;
 
 	//-----------------------------
-	//	資料と填公開メソッド
+	//	公開メソッド
 	//-----------------------------
   //=============================
 	/*!	初期化処理
@@ -130,7 +130,7 @@ public class SliderUpdater : MonoBehaviourEx
   }
 
 	//-----------------------------
-	//	資料と填公開変数
+	//	公開変数
 	//-----------------------------
   public GameObject   m_MessageReceiver;
   public string       m_SendMessage;

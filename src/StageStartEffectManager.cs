@@ -8,7 +8,7 @@ using System.Collections;
 public class StageStartEffectManager : MonoBehaviourEx
 {
 	//-----------------------------
-	//	資料と填秘密パラメータ
+	//	非公開パラメータ
 	//-----------------------------
   //=============================
   //! 演出状態
@@ -36,7 +36,7 @@ public class StageStartEffectManager : MonoBehaviourEx
   private const float c_FadeInOutTime = 1.0f / 3.0f;
 
   //-----------------------------
-	//	資料と填秘密パラメータ
+	//	非公開パラメータ
 	//-----------------------------
 
   private EFFECT_STATE    m_EffectState       = EFFECT_STATE.FIINISH;
@@ -48,7 +48,7 @@ public class StageStartEffectManager : MonoBehaviourEx
   private int             m_StageNumLabelWaitPosX;
   
 	//-----------------------------
-	//	資料と填公開メソッド
+	//	公開メソッド
 	//-----------------------------
   //=============================
 	/*!	Tweenスタート
@@ -101,7 +101,7 @@ public class StageStartEffectManager : MonoBehaviourEx
   }
 
 	//-----------------------------
-	//	資料と填公開メソッド
+	//	公開メソッド
 	//-----------------------------
   //=============================
 	/*!	演出アニメの開始
@@ -174,7 +174,7 @@ public class StageStartEffectManager : MonoBehaviourEx
   }
 
 	//-----------------------------
-	//	秘密公開メソッド
+	//	非公開メソッド
 	//-----------------------------
   //=============================
 	/*!	コールバック

@@ -7,7 +7,7 @@ using UnityEngine;
 public class StageTimer : MonoBehaviourEx
 {
 	//-----------------------------
-	//	資料と填秘密パラメータ
+	//	非公開パラメータ
 	//-----------------------------
   private float   m_MoveValue;
   private bool    m_IsPlay;
@@ -15,7 +15,7 @@ public class StageTimer : MonoBehaviourEx
   private Vector3 m_MyPos;
 
 	//-----------------------------
-	//	資料と填公開メソッド
+	//	公開メソッド
 	//-----------------------------
 	//=============================
 	/*!	初期化処理
@@ -115,7 +115,7 @@ public class StageTimer : MonoBehaviourEx
   }
 
 	//-----------------------------
-	//	資料と填公開変数
+	//	公開変数
 	//-----------------------------
   public  float   m_StartPos;
   public  float   m_EndPos;

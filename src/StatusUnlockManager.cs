@@ -97,7 +97,7 @@ public class StatusUnlockManager
             // type C. Each tier here needs the previous tier's level plus a minimum mana level.
             int[] fireArray = saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_TYPE.TYPE_1];
             if(fireArray[0] < 3 || saveData.m_MagicLevel < 5) {
-                return UNLOCK_STATE.LOCK; // 炎レベル3以上とマナ溜械Xべル5以上
+                return UNLOCK_STATE.LOCK; // 炎レベル3以上とマナレベル5以上
             }
             else if(fireArray[1] < 1) {
                 return UNLOCK_STATE.UNLOCK; // アンロック
@@ -107,7 +107,7 @@ public class StatusUnlockManager
         case SkillTuneUpManager.PRODUCT_ID.ICE_TYPE_B:
             int[] iceArray = saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_TYPE.TYPE_2];
             if(iceArray[0] < 3 || saveData.m_MagicLevel < 5) {
-                return UNLOCK_STATE.LOCK; // 氷レベル3以上とマナ溜械Xべル5以上
+                return UNLOCK_STATE.LOCK; // 氷レベル3以上とマナレベル5以上
             }
             else if(iceArray[1] < 1) {
                 return UNLOCK_STATE.UNLOCK; // アンロック
@@ -117,7 +117,7 @@ public class StatusUnlockManager
         case SkillTuneUpManager.PRODUCT_ID.WIND_TYPE_B:
             int[] windArray = saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_TYPE.TYPE_3];
             if(windArray[0] < 3 || saveData.m_MagicLevel < 5) {
-                return UNLOCK_STATE.LOCK; // 風レベル3以上とマナ溜械Xべル5以上
+                return UNLOCK_STATE.LOCK; // 風レベル3以上とマナレベル5以上
             }
             else if(windArray[1] < 1) {
                 return UNLOCK_STATE.UNLOCK; // アンロック
@@ -129,7 +129,7 @@ public class StatusUnlockManager
             // Type C checks tier B at 5 or more with mana at 10 or more, not tier A. For example,
             // fire B at level 4 keeps fire C locked whatever fire A is.
             if(fireArray2[1] < 5 || saveData.m_MagicLevel < 10) {
-                return UNLOCK_STATE.LOCK; // 炎レベル(2番目)5以上とマナ溜械Xべル10以上
+                return UNLOCK_STATE.LOCK; // 炎レベル(2番目)5以上とマナレベル10以上
             }
             else if(fireArray2[2] < 1) {
                 return UNLOCK_STATE.UNLOCK; // アンロック
@@ -139,7 +139,7 @@ public class StatusUnlockManager
         case SkillTuneUpManager.PRODUCT_ID.ICE_TYPE_C:
             int[] iceArray2 = saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_TYPE.TYPE_2];
             if(iceArray2[1] < 5 || saveData.m_MagicLevel < 10) {
-                return UNLOCK_STATE.LOCK; // 氷レベル5以上とマナ溜械Xべル10以上
+                return UNLOCK_STATE.LOCK; // 氷レベル5以上とマナレベル10以上
             }
             else if(iceArray2[2] < 1) {
                 return UNLOCK_STATE.UNLOCK; // アンロック
@@ -149,7 +149,7 @@ public class StatusUnlockManager
         case SkillTuneUpManager.PRODUCT_ID.WIND_TYPE_C:
             int[] windArray2 = saveData.m_AttackMagicLevel[(int)GameSaveData.MAGIC_TYPE.TYPE_3];
             if(windArray2[1] < 5 || saveData.m_MagicLevel < 10) {
-                return UNLOCK_STATE.LOCK; // 風レベル5以上とマナ溜械Xべル10以上
+                return UNLOCK_STATE.LOCK; // 風レベル5以上とマナレベル10以上
             }
             else if(windArray2[2] < 1) {
                 return UNLOCK_STATE.UNLOCK; // アンロック
@@ -158,7 +158,7 @@ public class StatusUnlockManager
             }
         case SkillTuneUpManager.PRODUCT_ID.ALL_MAGIC:
             if(saveData.m_MagicLevel < 20) {
-                return UNLOCK_STATE.LOCK; // マナ溜械Xべル20以上
+                return UNLOCK_STATE.LOCK; // マナレベル20以上
             }
             
             // Indices 0 to 2 are assumed to cover all three attack magics. Every tier-C level must
