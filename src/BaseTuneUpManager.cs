@@ -297,7 +297,7 @@ public class BaseTuneUpManager : MonoBehaviourEx
   /// </summary>
   protected void selectProduct( int product )
   {
-    GameCtrl.Instance.playSe( 7 );
+    GameCtrl.Instance.playSe( SOUND.SE_OK );
     setSelectButton( m_ProductButton[product] );
     setupProductInfo( product );
   }

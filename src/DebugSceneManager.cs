@@ -713,15 +713,15 @@ public class DebugSceneManager : BaseSceneManager
     set( ref m_SaveData.m_MultiAttackLevel, getMaxLevel( DATA.MULTI_NUM ), 0 );
     set( ref m_SaveData.m_ExpIncreaseLevel, getMaxLevel( DATA.EXP_BONUS ), 0 );
     set( ref m_SaveData.m_MagicLevel, getMaxLevel( DATA.MP ), 1 );
-    set( ref m_SaveData.m_AttackMagicLevel[0][0], getMaxLevel( 11 ), 1 );
-    set( ref m_SaveData.m_AttackMagicLevel[1][0], getMaxLevel( 13 ), 0 );
-    set( ref m_SaveData.m_AttackMagicLevel[2][0], getMaxLevel( 15 ), 0 );
-    set( ref m_SaveData.m_AttackMagicLevel[0][1], getMaxLevel( 11 ), 0 );
-    set( ref m_SaveData.m_AttackMagicLevel[1][1], getMaxLevel( 13 ), 0 );
-    set( ref m_SaveData.m_AttackMagicLevel[2][1], getMaxLevel( 15 ), 0 );
-    set( ref m_SaveData.m_AttackMagicLevel[0][2], getMaxLevel( 11 ), 0 );
-    set( ref m_SaveData.m_AttackMagicLevel[1][2], getMaxLevel( 13 ), 0 );
-    set( ref m_SaveData.m_AttackMagicLevel[2][2], getMaxLevel( 15 ), 0 );
+    set( ref m_SaveData.m_AttackMagicLevel[0][0], getMaxLevel( DATA.FIRE_ATK ), 1 );
+    set( ref m_SaveData.m_AttackMagicLevel[1][0], getMaxLevel( DATA.ICE_ATK ), 0 );
+    set( ref m_SaveData.m_AttackMagicLevel[2][0], getMaxLevel( DATA.WIND_ATK ), 0 );
+    set( ref m_SaveData.m_AttackMagicLevel[0][1], getMaxLevel( DATA.FIRE_ATK ), 0 );
+    set( ref m_SaveData.m_AttackMagicLevel[1][1], getMaxLevel( DATA.ICE_ATK ), 0 );
+    set( ref m_SaveData.m_AttackMagicLevel[2][1], getMaxLevel( DATA.WIND_ATK ), 0 );
+    set( ref m_SaveData.m_AttackMagicLevel[0][2], getMaxLevel( DATA.FIRE_ATK ), 0 );
+    set( ref m_SaveData.m_AttackMagicLevel[1][2], getMaxLevel( DATA.ICE_ATK ), 0 );
+    set( ref m_SaveData.m_AttackMagicLevel[2][2], getMaxLevel( DATA.WIND_ATK ), 0 );
     set( ref m_SaveData.m_AllAttackMagicLevel, getMaxLevel( DATA.MAGIC_ALL_ATK ), 0 );
     set( ref m_SaveData.m_WallLevel, getMaxLevel( DATA.HP ), 1 );
     set( ref m_SaveData.m_GroundTrapLevel[0], getMaxLevel( DATA.TRAP_ATK ), 0 );
@@ -980,96 +980,96 @@ public class DebugSceneManager : BaseSceneManager
   {
     // The fire A level is read from column 11 and has a floor of 1; the other attack magic levels
     // have a floor of 0.
-    addStatus( ref m_SaveData.m_AttackMagicLevel[0][0], 1, getMaxLevel( 11 ), 1, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[0][0], 1, getMaxLevel( DATA.FIRE_ATK ), 1, true );
   }
   //炎魔法効果値を+5する
   private void onFireMagicAAdd5Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[0][0], 5, getMaxLevel( 11 ), 1, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[0][0], 5, getMaxLevel( DATA.FIRE_ATK ), 1, true );
   }
   //炎魔法効果値を+10する
   private void onFireMagicAAdd10Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[0][0], 10, getMaxLevel( 11 ), 1, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[0][0], 10, getMaxLevel( DATA.FIRE_ATK ), 1, true );
   }
   //炎魔法効果値を-1する
   private void onFireMagicASub1Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[0][0], -1, getMaxLevel( 11 ), 1, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[0][0], -1, getMaxLevel( DATA.FIRE_ATK ), 1, true );
   }
   //炎魔法効果値を-5する
   private void onFireMagicASub5Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[0][0], -5, getMaxLevel( 11 ), 1, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[0][0], -5, getMaxLevel( DATA.FIRE_ATK ), 1, true );
   }
   //炎魔法効果値を-10する
   private void onFireMagicASub10Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[0][0], -10, getMaxLevel( 11 ), 1, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[0][0], -10, getMaxLevel( DATA.FIRE_ATK ), 1, true );
   }
 
   //氷魔法効果値を+1する
   private void onIceMagicAAdd1Button()
   {
     // The ice levels use column 13 for their ceiling.
-    addStatus( ref m_SaveData.m_AttackMagicLevel[1][0], 1, getMaxLevel( 13 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[1][0], 1, getMaxLevel( DATA.ICE_ATK ), 0, true );
   }
   //氷魔法効果値を+5する
   private void onIceMagicAAdd5Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[1][0], 5, getMaxLevel( 13 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[1][0], 5, getMaxLevel( DATA.ICE_ATK ), 0, true );
   }
   //氷魔法効果値を+10する
   private void onIceMagicAAdd10Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[1][0], 10, getMaxLevel( 13 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[1][0], 10, getMaxLevel( DATA.ICE_ATK ), 0, true );
   }
   //氷魔法効果値を-1する
   private void onIceMagicASub1Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[1][0], -1, getMaxLevel( 13 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[1][0], -1, getMaxLevel( DATA.ICE_ATK ), 0, true );
   }
   //氷魔法効果値を-5する
   private void onIceMagicASub5Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[1][0], -5, getMaxLevel( 13 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[1][0], -5, getMaxLevel( DATA.ICE_ATK ), 0, true );
   }
   //氷魔法効果値を-10する
   private void onIceMagicASub10Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[1][0], -10, getMaxLevel( 13 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[1][0], -10, getMaxLevel( DATA.ICE_ATK ), 0, true );
   }
 
   //風魔法効果値を+1する
   private void onWindMagicAAdd1Button()
   {
     // The wind levels use column 15 for their ceiling.
-    addStatus( ref m_SaveData.m_AttackMagicLevel[2][0], 1, getMaxLevel( 15 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[2][0], 1, getMaxLevel( DATA.WIND_ATK ), 0, true );
   }
   //風魔法効果値を+5する
   private void onWindMagicAAdd5Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[2][0], 5, getMaxLevel( 15 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[2][0], 5, getMaxLevel( DATA.WIND_ATK ), 0, true );
   }
   //風魔法効果値を+10する
   private void onWindMagicAAdd10Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[2][0], 10, getMaxLevel( 15 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[2][0], 10, getMaxLevel( DATA.WIND_ATK ), 0, true );
   }
   //風魔法効果値を-1する
   private void onWindMagicASub1Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[2][0], -1, getMaxLevel( 15 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[2][0], -1, getMaxLevel( DATA.WIND_ATK ), 0, true );
   }
   //風魔法効果値を-5する
   private void onWindMagicASub5Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[2][0], -5, getMaxLevel( 15 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[2][0], -5, getMaxLevel( DATA.WIND_ATK ), 0, true );
   }
   //風魔法効果値を-10する
   private void onWindMagicASub10Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[2][0], -10, getMaxLevel( 15 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[2][0], -10, getMaxLevel( DATA.WIND_ATK ), 0, true );
   }
 
 
@@ -1077,187 +1077,187 @@ public class DebugSceneManager : BaseSceneManager
   private void onFireMagicBAdd1Button()
   {
     // Fire B and fire C share column 11 with fire A for their ceiling, but their floor is 0.
-    addStatus( ref m_SaveData.m_AttackMagicLevel[0][1], 1, getMaxLevel( 11 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[0][1], 1, getMaxLevel( DATA.FIRE_ATK ), 0, true );
   }
   //炎魔法効果値を+5する
   private void onFireMagicBAdd5Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[0][1], 5, getMaxLevel( 11 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[0][1], 5, getMaxLevel( DATA.FIRE_ATK ), 0, true );
   }
   //炎魔法効果値を+10する
   private void onFireMagicBAdd10Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[0][1], 10, getMaxLevel( 11 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[0][1], 10, getMaxLevel( DATA.FIRE_ATK ), 0, true );
   }
   //炎魔法効果値を-1する
   private void onFireMagicBSub1Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[0][1], -1, getMaxLevel( 11 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[0][1], -1, getMaxLevel( DATA.FIRE_ATK ), 0, true );
   }
   //炎魔法効果値を-5する
   private void onFireMagicBSub5Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[0][1], -5, getMaxLevel( 11 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[0][1], -5, getMaxLevel( DATA.FIRE_ATK ), 0, true );
   }
   //炎魔法効果値を-10する
   private void onFireMagicBSub10Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[0][1], -10, getMaxLevel( 11 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[0][1], -10, getMaxLevel( DATA.FIRE_ATK ), 0, true );
   }
 
   //氷魔法効果値を+1する
   private void onIceMagicBAdd1Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[1][1], 1, getMaxLevel( 13 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[1][1], 1, getMaxLevel( DATA.ICE_ATK ), 0, true );
   }
   //氷魔法効果値を+5する
   private void onIceMagicBAdd5Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[1][1], 5, getMaxLevel( 13 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[1][1], 5, getMaxLevel( DATA.ICE_ATK ), 0, true );
   }
   //氷魔法効果値を+10する
   private void onIceMagicBAdd10Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[1][1], 10, getMaxLevel( 13 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[1][1], 10, getMaxLevel( DATA.ICE_ATK ), 0, true );
   }
   //氷魔法効果値を-1する
   private void onIceMagicBSub1Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[1][1], -1, getMaxLevel( 13 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[1][1], -1, getMaxLevel( DATA.ICE_ATK ), 0, true );
   }
   //氷魔法効果値を-5する
   private void onIceMagicBSub5Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[1][1], -5, getMaxLevel( 13 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[1][1], -5, getMaxLevel( DATA.ICE_ATK ), 0, true );
   }
   //氷魔法効果値を-10する
   private void onIceMagicBSub10Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[1][1], -10, getMaxLevel( 13 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[1][1], -10, getMaxLevel( DATA.ICE_ATK ), 0, true );
   }
 
   //風魔法効果値を+1する
   private void onWindMagicBAdd1Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[2][1], 1, getMaxLevel( 15 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[2][1], 1, getMaxLevel( DATA.WIND_ATK ), 0, true );
   }
   //風魔法効果値を+5する
   private void onWindMagicBAdd5Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[2][1], 5, getMaxLevel( 15 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[2][1], 5, getMaxLevel( DATA.WIND_ATK ), 0, true );
   }
   //風魔法効果値を+10する
   private void onWindMagicBAdd10Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[2][1], 10, getMaxLevel( 15 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[2][1], 10, getMaxLevel( DATA.WIND_ATK ), 0, true );
   }
   //風魔法効果値を-1する
   private void onWindMagicBSub1Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[2][1], -1, getMaxLevel( 15 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[2][1], -1, getMaxLevel( DATA.WIND_ATK ), 0, true );
   }
   //風魔法効果値を-5する
   private void onWindMagicBSub5Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[2][1], -5, getMaxLevel( 15 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[2][1], -5, getMaxLevel( DATA.WIND_ATK ), 0, true );
   }
   //風魔法効果値を-10する
   private void onWindMagicBSub10Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[2][1], -10, getMaxLevel( 15 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[2][1], -10, getMaxLevel( DATA.WIND_ATK ), 0, true );
   }
 
   //炎魔法効果値を+1する
   private void onFireMagicCAdd1Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[0][2], 1, getMaxLevel( 11 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[0][2], 1, getMaxLevel( DATA.FIRE_ATK ), 0, true );
   }
   //炎魔法効果値を+5する
   private void onFireMagicCAdd5Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[0][2], 5, getMaxLevel( 11 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[0][2], 5, getMaxLevel( DATA.FIRE_ATK ), 0, true );
   }
   //炎魔法効果値を+10する
   private void onFireMagicCAdd10Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[0][2], 10, getMaxLevel( 11 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[0][2], 10, getMaxLevel( DATA.FIRE_ATK ), 0, true );
   }
   //炎魔法効果値を-1する
   private void onFireMagicCSub1Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[0][2], -1, getMaxLevel( 11 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[0][2], -1, getMaxLevel( DATA.FIRE_ATK ), 0, true );
   }
   //炎魔法効果値を-5する
   private void onFireMagicCSub5Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[0][2], -5, getMaxLevel( 11 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[0][2], -5, getMaxLevel( DATA.FIRE_ATK ), 0, true );
   }
   //炎魔法効果値を-10する
   private void onFireMagicCSub10Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[0][2], -10, getMaxLevel( 11 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[0][2], -10, getMaxLevel( DATA.FIRE_ATK ), 0, true );
   }
 
   //氷魔法効果値を+1する
   private void onIceMagicCAdd1Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[1][2], 1, getMaxLevel( 13 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[1][2], 1, getMaxLevel( DATA.ICE_ATK ), 0, true );
   }
   //氷魔法効果値を+5する
   private void onIceMagicCAdd5Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[1][2], 5, getMaxLevel( 13 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[1][2], 5, getMaxLevel( DATA.ICE_ATK ), 0, true );
   }
   //氷魔法効果値を+10する
   private void onIceMagicCAdd10Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[1][2], 10, getMaxLevel( 13 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[1][2], 10, getMaxLevel( DATA.ICE_ATK ), 0, true );
   }
   //氷魔法効果値を-1する
   private void onIceMagicCSub1Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[1][2], -1, getMaxLevel( 13 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[1][2], -1, getMaxLevel( DATA.ICE_ATK ), 0, true );
   }
   //氷魔法効果値を-5する
   private void onIceMagicCSub5Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[1][2], -5, getMaxLevel( 13 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[1][2], -5, getMaxLevel( DATA.ICE_ATK ), 0, true );
   }
   //氷魔法効果値を-10する
   private void onIceMagicCSub10Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[1][2], -10, getMaxLevel( 13 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[1][2], -10, getMaxLevel( DATA.ICE_ATK ), 0, true );
   }
 
   //風魔法効果値を+1する
   private void onWindMagicCAdd1Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[2][2], 1, getMaxLevel( 15 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[2][2], 1, getMaxLevel( DATA.WIND_ATK ), 0, true );
   }
   //風魔法効果値を+5する
   private void onWindMagicCAdd5Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[2][2], 5, getMaxLevel( 15 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[2][2], 5, getMaxLevel( DATA.WIND_ATK ), 0, true );
   }
   //風魔法効果値を+10する
   private void onWindMagicCAdd10Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[2][2], 10, getMaxLevel( 15 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[2][2], 10, getMaxLevel( DATA.WIND_ATK ), 0, true );
   }
   //風魔法効果値を-1する
   private void onWindMagicCSub1Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[2][2], -1, getMaxLevel( 15 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[2][2], -1, getMaxLevel( DATA.WIND_ATK ), 0, true );
   }
   //風魔法効果値を-5する
   private void onWindMagicCSub5Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[2][2], -5, getMaxLevel( 15 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[2][2], -5, getMaxLevel( DATA.WIND_ATK ), 0, true );
   }
   //風魔法効果値を-10する
   private void onWindMagicCSub10Button()
   {
-    addStatus( ref m_SaveData.m_AttackMagicLevel[2][2], -10, getMaxLevel( 15 ), 0, true );
+    addStatus( ref m_SaveData.m_AttackMagicLevel[2][2], -10, getMaxLevel( DATA.WIND_ATK ), 0, true );
   }
 
   //全体攻撃魔法を+1する

@@ -200,7 +200,7 @@ public class GameSceneManager : BaseSceneManager	// 必ず継承しなければ�
 		// UI
 		m_StageTimer.init( stage_time );
 		m_TimeLimitSlider.init();
-		bool is_full = m_TimeLimitSlider.isFull;	// スライダーを取得させておく
+		bool is_empty = m_TimeLimitSlider.isEmpty;	// スライダーを取得させておく
 		m_TimeLimitSlider.setEnable( false );
 		m_WarningEffect.onInit();
 		m_GoSignArrow.Stop();

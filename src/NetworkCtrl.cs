@@ -15,7 +15,7 @@ public class NetworkCtrl : MonoBehaviourEx {
 	public const int NETWORK_TIMEOUT				= 15;
 	
 	// php.trait.コード
-	public const int ERROR_ID_KILLED				= -2;		// 使わない
+	public const int ERROR_ID_KILLED				= -2;
 	public const int ERROR_ID_TIMEOUT				= -1;
 	
 	public const int ERROR_ID_NONE					= 0;

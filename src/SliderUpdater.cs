@@ -47,7 +47,7 @@ public class SliderUpdater : MonoBehaviourEx
 	//=============================
 	void Update()
 	{
-    // m_Slider is assigned only inside isFull, so isFull must be read before the slider is
+    // m_Slider is assigned only inside isEmpty, so isEmpty must be read before the slider is
     // enabled. m_Enable starts false.
     if( m_Enable == true && m_IsPause == false ){
       // スライダーの減算更新
@@ -108,16 +108,15 @@ public class SliderUpdater : MonoBehaviourEx
   }
   
   //=============================
-	/*!	スライダーの値は満タン？(0?)
+	/*!	スライダーの値は空？(0?)
 	
 		@param		な し
 	
 		@retval		スライダーの値が0f以下はtrue、他はfalse
 	*/
 	//=============================
-  public  bool  isFull
+  public  bool  isEmpty
   {
-    // Despite the name, this is true when the slider is empty (0 or below).
     get
     {
       if( m_Slider == null ){

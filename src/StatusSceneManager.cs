@@ -268,7 +268,7 @@ public class StatusSceneManager : BaseSceneManager	// 必ず継承しなけれ�
 	private void procBack()
 	{
 		GameCtrl gameCtrl = GameCtrl.Instance;
-		gameCtrl.playSe( 8 );
+		gameCtrl.playSe( SOUND.SE_CANCEL );
 
 		// On the shop tab, back only closes the shop dialog and stays in this scene.
 		if( m_TuneUpShop == TUNE_UP_SHOP.SHOP )
@@ -285,7 +285,7 @@ public class StatusSceneManager : BaseSceneManager	// 必ず継承しなけれ�
 	void onPlayButton()
 	{
 		// 音
-		GameCtrl.Instance.playSe( 7 );
+		GameCtrl.Instance.playSe( SOUND.SE_OK );
 			
 		// シーン移行
 		GameCtrl.Instance.changeScene( GameCtrl.SCENE.GAME );
@@ -299,7 +299,7 @@ public class StatusSceneManager : BaseSceneManager	// 必ず継承しなけれ�
 	void onPlayerTagButton()
 	{
 		// 音
-		GameCtrl.Instance.playSe( 7 );
+		GameCtrl.Instance.playSe( SOUND.SE_OK );
 			
 		changeTuneUpShop( TUNE_UP_SHOP.PLAYER );
 		playStartButton();
@@ -308,7 +308,7 @@ public class StatusSceneManager : BaseSceneManager	// 必ず継承しなけれ�
 	void onSkillTagButton()
 	{
 		// 音
-		GameCtrl.Instance.playSe( 7 );
+		GameCtrl.Instance.playSe( SOUND.SE_OK );
 			
 		changeTuneUpShop( TUNE_UP_SHOP.SKILL );
 		playStartButton();
@@ -317,7 +317,7 @@ public class StatusSceneManager : BaseSceneManager	// 必ず継承しなけれ�
 	void onCastleTagButton()
 	{
 		// 音
-		GameCtrl.Instance.playSe( 7 );
+		GameCtrl.Instance.playSe( SOUND.SE_OK );
 			
 		changeTuneUpShop( TUNE_UP_SHOP.CASTLE );
 		playStartButton();
@@ -326,7 +326,7 @@ public class StatusSceneManager : BaseSceneManager	// 必ず継承しなけれ�
 	void onWeaponTagButton()
 	{
 		// 音
-		GameCtrl.Instance.playSe( 7 );
+		GameCtrl.Instance.playSe( SOUND.SE_OK );
 			
 		changeTuneUpShop( TUNE_UP_SHOP.WEAPON );
 		playStartButton();
@@ -335,7 +335,7 @@ public class StatusSceneManager : BaseSceneManager	// 必ず継承しなけれ�
 	void onShopTagButton()
 	{
 		// 音
-		GameCtrl.Instance.playSe( 7 );
+		GameCtrl.Instance.playSe( SOUND.SE_OK );
 			
 		// The shop tab does not restart the start button tweens, unlike the other tabs.
 		changeTuneUpShop( TUNE_UP_SHOP.SHOP );
@@ -350,7 +350,7 @@ public class StatusSceneManager : BaseSceneManager	// 必ず継承しなけれ�
 		// request.
 		if( gameCtrl.getCommandManager()._isConnecting == false )
 		{
-			gameCtrl.playSe( 7 );
+			gameCtrl.playSe( SOUND.SE_OK );
 
 			if( m_TuneUpShop == TUNE_UP_SHOP.SHOP )
 			{
@@ -393,7 +393,7 @@ public class StatusSceneManager : BaseSceneManager	// 必ず継承しなけれ�
 
 		if( gameCtrl.getCommandManager()._isConnecting == false )
 		{
-			gameCtrl.playSe( 7 );
+			gameCtrl.playSe( SOUND.SE_OK );
 
 			CommandManager.Command cmd = obj[(int)m_TuneUpShop].GetComponent<BaseTuneUpManager>().GetEquipCommand();
 			gameCtrl.getCommandManager().startCommandRequest( cmd );
@@ -408,7 +408,7 @@ public class StatusSceneManager : BaseSceneManager	// 必ず継承しなけれ�
 		// 消す
 		GameCtrl gameCtrl = GameCtrl.Instance;
 		gameCtrl.closeDialogPanel();
-		gameCtrl.playSe( 7 );
+		gameCtrl.playSe( SOUND.SE_OK );
 
 		// Only the purchase caution dialog starts a purchase; other dialogs just close.
 		if( gameCtrl.m_DialogPhase == GameCtrl.DIALOG_PHASE.PURCHASE_CAUTION )
@@ -423,7 +423,7 @@ public class StatusSceneManager : BaseSceneManager	// 必ず継承しなけれ�
 		// 消す
 		GameCtrl gameCtrl = GameCtrl.Instance;
 		gameCtrl.closeDialogPanel();
-		gameCtrl.playSe( 8 );
+		gameCtrl.playSe( SOUND.SE_CANCEL );
 
 		playStartButton();
 	}
@@ -431,7 +431,7 @@ public class StatusSceneManager : BaseSceneManager	// 必ず継承しなけれ�
 	void onDialogOK()
 	{
 		GameCtrl gameCtrl = GameCtrl.Instance;
-		gameCtrl.playSe( 7 );
+		gameCtrl.playSe( SOUND.SE_OK );
 		gameCtrl.closeDialogPanel();
 
 		if( gameCtrl.m_DialogPhase == GameCtrl.DIALOG_PHASE.PURCHASE_COMPLETE )

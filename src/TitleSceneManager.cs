@@ -435,7 +435,7 @@ public class TitleSceneManager : BaseSceneManager	// 必ず継承しなければ
 	{
 		// 共通処理だよ
 		GameCtrl gameCtrl = GameCtrl.Instance;
-		gameCtrl.playSe( 7 );
+		gameCtrl.playSe( SOUND.SE_OK );
 		gameCtrl.closeDialogPanel();
 
 		
@@ -489,27 +489,27 @@ public class TitleSceneManager : BaseSceneManager	// 必ず継承しなければ
 			if( gameCtrl.m_IsWebViewOpen == false && 
 				NetworkCtrl.Instance.m_IsConnecting == false )
 			{
-				gameCtrl.playSe( 7 );
+				gameCtrl.playSe( SOUND.SE_OK );
 				openLicenseWebView();	// 利用規約へ
 			}
 		}
 		else if( string.IsNullOrEmpty(gameCtrl.m_SessionID) == true ||
 				 string.IsNullOrEmpty(gameCtrl.m_DragonID)	== true)
 		{
-			gameCtrl.playSe( 7 );
+			gameCtrl.playSe( SOUND.SE_OK );
 			if( gameCtrl.m_GameSaveData.m_EULAgreement == true ){
 				gameCtrl.startLogin();
 			}
 		}
 		else if( gameCtrl.m_GameSaveData.m_IsFinishPrologue == false )
 		{
-			gameCtrl.playSe( 7 );
+			gameCtrl.playSe( SOUND.SE_OK );
 			gameCtrl.stopSound( GameCtrl.SOUND_TRACK.BGM );	// BGM消しとくね
 			gameCtrl.changeScene( GameCtrl.SCENE.PROLOGUE );	// プロローグ終了前に、操作考え込みすぎて放置されるパターン多そうだからここに移行
 		}
 		else
 		{
-			gameCtrl.playSe( 7 );
+			gameCtrl.playSe( SOUND.SE_OK );
 			gameCtrl.changeScene( GameCtrl.SCENE.STATUS );
 		}
 	}
@@ -518,7 +518,7 @@ public class TitleSceneManager : BaseSceneManager	// 必ず継承しなければ
 	{
 		// 音
 		GameCtrl gameCtrl = GameCtrl.Instance;
-		gameCtrl.playSe( 7 );
+		gameCtrl.playSe( SOUND.SE_OK );
 		gameCtrl.showDialog( DIALOG.APP_EXIT, GameCtrl.DIALOG_PHASE.APP_EXIT );
 	}
 
@@ -583,7 +583,7 @@ public class TitleSceneManager : BaseSceneManager	// 必ず継承しなければ
 	void onOptionButton()
 	{
 		GameCtrl gameCtrl = GameCtrl.Instance;
-		GameCtrl.Instance.playSe( 7 );
+		GameCtrl.Instance.playSe( SOUND.SE_OK );
 
 		if( string.IsNullOrEmpty(gameCtrl.m_SessionID) == false && 
 			string.IsNullOrEmpty(gameCtrl.m_DragonID)	== false )
@@ -599,7 +599,7 @@ public class TitleSceneManager : BaseSceneManager	// 必ず継承しなければ
 	// 特典ボタン
 	private void onAdButton()
 	{
-		GameCtrl.Instance.playSe( 7 );
+		GameCtrl.Instance.playSe( SOUND.SE_OK );
 
 		NGUITools.SetActive( GameCtrl.Instance.m_FreeAdPanel, true );
 	}
@@ -608,7 +608,7 @@ public class TitleSceneManager : BaseSceneManager	// 必ず継承しなければ
 	private void onUserRegistButton()
 	{
 		GameCtrl gameCtrl = GameCtrl.Instance;
-		gameCtrl.playSe( 7 );
+		gameCtrl.playSe( SOUND.SE_OK );
 
 		if( string.IsNullOrEmpty(gameCtrl.m_SessionID) == false && 
 			string.IsNullOrEmpty(gameCtrl.m_DragonID)	== false )

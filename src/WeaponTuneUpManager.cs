@@ -274,7 +274,7 @@ using UnityEngine;
 		{
 			// Each tap handler selects the button and weapon with the same index; the index must
 			// match the button's position in m_WeaponButton.
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[0]);				
 			setupInfoWindow(0);
 		}
@@ -284,7 +284,7 @@ using UnityEngine;
 		/// </summary>
 		private void onFirstWeaponAButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[1]);				
 			setupInfoWindow(1);
 		}
@@ -294,7 +294,7 @@ using UnityEngine;
 		/// </summary>
 		private void onFirstWeaponBButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[2]);				
 			setupInfoWindow(2);
 		}
@@ -304,7 +304,7 @@ using UnityEngine;
 		/// </summary>
 		private void onFirstWeaponCButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[3]);				
 			setupInfoWindow(3);
 		}
@@ -314,7 +314,7 @@ using UnityEngine;
 		/// </summary>
 		private void onSecondWeaponAButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[4]);				
 			setupInfoWindow(4);
 		}
@@ -324,7 +324,7 @@ using UnityEngine;
 		/// </summary>
 		private void onSecondWeaponBButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[5]);				
 			setupInfoWindow(5);
 		}
@@ -334,7 +334,7 @@ using UnityEngine;
 		/// </summary>
 		private void onSecondWeaponCButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[6]);				
 			setupInfoWindow(6);
 		}
@@ -344,7 +344,7 @@ using UnityEngine;
 		/// </summary>
 		private void onThirdWeaponAButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[7]);				
 			setupInfoWindow(7);
 		}
@@ -354,7 +354,7 @@ using UnityEngine;
 		/// </summary>
 		private void onThirdWeaponBButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[8]);				
 			setupInfoWindow(8);
 		}
@@ -364,7 +364,7 @@ using UnityEngine;
 		/// </summary>
 		private void onThirdWeaponCButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[9]);				
 			setupInfoWindow(9);
 		}
@@ -374,7 +374,7 @@ using UnityEngine;
 		/// </summary>
 		private void onFourthWeaponAButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[10]);				
 			setupInfoWindow(10);
 		}
@@ -384,7 +384,7 @@ using UnityEngine;
 		/// </summary>
 		private void onFourthWeaponBButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[11]);				
 			setupInfoWindow(11);
 		}
@@ -394,7 +394,7 @@ using UnityEngine;
 		/// </summary>
 		private void onFourthWeaponCButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[12]);				
 			setupInfoWindow(12);
 		}
@@ -404,7 +404,7 @@ using UnityEngine;
 		/// </summary>
 		private void onFifthWeaponAButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[13]);				
 			setupInfoWindow(13);
 		}
@@ -414,7 +414,7 @@ using UnityEngine;
 		/// </summary>
 		private void onFifthWeaponBButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[14]);				
 			setupInfoWindow(14);
 		}
@@ -424,7 +424,7 @@ using UnityEngine;
 		/// </summary>
 		private void onFifthWeaponCButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[15]);				
 			setupInfoWindow(15);
 		}
@@ -434,7 +434,7 @@ using UnityEngine;
 		/// </summary>
 		private void onSixthWeaponAButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[16]);				
 			setupInfoWindow(16);
 		}
@@ -444,7 +444,7 @@ using UnityEngine;
 		/// </summary>
 		private void onSixthWeaponBButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[17]);				
 			setupInfoWindow(17);
 		}
@@ -454,7 +454,7 @@ using UnityEngine;
 		/// </summary>
 		private void onSixthWeaponCButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[18]);				
 			setupInfoWindow(18);
 		}
@@ -464,7 +464,7 @@ using UnityEngine;
 		/// </summary>
 		private void onSeventhWeaponAButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[19]);				
 			setupInfoWindow(19);
 		}
@@ -474,7 +474,7 @@ using UnityEngine;
 		/// </summary>
 		private void onSeventhWeaponBButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[20]);				
 			setupInfoWindow(20);
 		}
@@ -484,7 +484,7 @@ using UnityEngine;
 		/// </summary>
 		private void onSeventhWeaponCButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[21]);				
 			setupInfoWindow(21);
 		}
@@ -494,7 +494,7 @@ using UnityEngine;
 		/// </summary>
 		private void onEighthWeaponAButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[22]);				
 			setupInfoWindow(22);
 		}
@@ -504,7 +504,7 @@ using UnityEngine;
 		/// </summary>
 		private void onEighthWeaponBButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[23]);				
 			setupInfoWindow(23);
 		}
@@ -514,7 +514,7 @@ using UnityEngine;
 		/// </summary>
 		private void onEighthWeaponCButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[24]);				
 			setupInfoWindow(24);
 		}
@@ -524,7 +524,7 @@ using UnityEngine;
 		/// </summary>
 		private void onNinthWeaponAButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[25]);				
 			setupInfoWindow(25);
 		}
@@ -534,7 +534,7 @@ using UnityEngine;
 		/// </summary>
 		private void onNinthWeaponBButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[26]);				
 			setupInfoWindow(26);
 		}
@@ -544,7 +544,7 @@ using UnityEngine;
 		/// </summary>
 		private void onNinthWeaponCButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[27]);				
 			setupInfoWindow(27);
 		}
@@ -554,7 +554,7 @@ using UnityEngine;
 		/// </summary>
 		private void onTenthWeaponAButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[28]);				
 			setupInfoWindow(28);
 		}
@@ -564,7 +564,7 @@ using UnityEngine;
 		/// </summary>
 		private void onTenthWeaponBButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[29]);				
 			setupInfoWindow(29);
 		}
@@ -574,7 +574,7 @@ using UnityEngine;
 		/// </summary>
 		private void onTenthWeaponCButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[30]);				
 			setupInfoWindow(30);
 		}
@@ -584,7 +584,7 @@ using UnityEngine;
 		/// </summary>
 		private void onStrongestWeaponButton ()
 		{
-			GameCtrl.Instance.playSe(7);
+			GameCtrl.Instance.playSe(SOUND.SE_OK);
 			setSelectButton(m_WeaponButton[31]);				
 			setupInfoWindow(31);
 		}

@@ -1907,7 +1907,7 @@ public class GameCtrl : MonoBehaviourEx
 	}
 
 	private void onDialogOK(){
-		Instance.playSe(7);
+		Instance.playSe(SOUND.SE_OK);
 		closeDialogPanel();
 
 		if (this.m_CurrentSceneID == SCENE.STATUS)
@@ -2009,7 +2009,7 @@ public class GameCtrl : MonoBehaviourEx
 	private void onDialogYes(){
 		Logger.log("*** Gamectrl::onDialogYes()");
 
-		Instance.playSe(7);
+		Instance.playSe(SOUND.SE_OK);
 		// 共通
 		closeDialogPanel();
 
@@ -2187,7 +2187,7 @@ public class GameCtrl : MonoBehaviourEx
 	private void onDialogNo(){
 		Logger.log("*** Gamectrl::onDialogNo()");
 
-		Instance.playSe(8);
+		Instance.playSe(SOUND.SE_CANCEL);
 
 		// 共通
 		closeDialogPanel();
@@ -2450,7 +2450,7 @@ public class GameCtrl : MonoBehaviourEx
 
 	private void onLicenseCloseButton()
 	{
-		playSe(8);
+		playSe(SOUND.SE_CANCEL);
 
 		// Clicks arriving while the license page is still loading do not close the license panel.
 		if (!this.m_IsWebViewLoading)
@@ -2470,7 +2470,7 @@ public class GameCtrl : MonoBehaviourEx
 //ライセンス同意条件
 	private void onLicenseAgreeButton()
 	{
-		playSe(7);
+		playSe(SOUND.SE_OK);
 
 		if (!this.m_IsWebViewLoading)
 		{
@@ -2491,7 +2491,7 @@ public class GameCtrl : MonoBehaviourEx
 		if (!this.m_IsWebViewLoading)
 		{
 			closeWebView();
-			playSe(8);
+			playSe(SOUND.SE_CANCEL);
 
 			NGUITools.SetActiveSelf(m_LicensePanel,false);
 			
@@ -2504,14 +2504,14 @@ public class GameCtrl : MonoBehaviourEx
 
 	private void onKillConnectingButton()
 	{
-		playSe(7);
+		playSe(SOUND.SE_OK);
 		// These flags are only raised here; whatever reads them is responsible for lowering them.
 		this._isDebugConnectKill = true;
 	}
 
 	private void onKillSessionButton()
 	{
-		playSe(7);
+		playSe(SOUND.SE_OK);
 		this._isDebugSessionKill = true;
 	}
 
