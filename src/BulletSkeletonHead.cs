@@ -6,7 +6,6 @@ using UnityEngine;
 public class BulletSkeletonHead : EnemyBullet
 {
 	const	int		c_TopOfParabola		= 100;
-	const	int		c_DividionOfParabola= 20;
 //	===========================================================
 	float	m_Radian;
 	float	m_AddRadian;
