@@ -25,7 +25,7 @@ public class DebugTest
 			// Max, Middle and Reset set one level of each status tab to its ceiling, half of it and
 			// its floor, save them and show them on the tab on screen.
 			DebugSceneManager debug = Engine.Find("DebugSceneManager").GetComponent<DebugSceneManager>();
-			int power = DebugSceneManager.getMaxLevel(DATA.ATK), ice = DebugSceneManager.getMaxLevel(13), trap = DebugSceneManager.getMaxLevel(DATA.TRAP_ATK);
+			int power = DebugSceneManager.getMaxLevel(DATA.ATK), ice = DebugSceneManager.getMaxLevel(DATA.ICE_ATK), trap = DebugSceneManager.getMaxLevel(DATA.TRAP_ATK);
 			game.Send("DebugSceneManager", "onCastleTagButton");
 			foreach (var (button, div) in new[] { ("onStatusMaxButton", 1), ("onStatusMiddleButton", 2), ("onStatusResetButton", 0) })
 			{
