@@ -232,7 +232,10 @@ public class StatusTest
 			game.Send("StatusSceneManager", "onShopTagButton");
 			// A player who has not registered is told about registration first.
 			Assert.True(Active("m_UserRegistCautionPanel"));
+			// Unticking "show again" before closing keeps the notice for the next visit.
+			game.Send("Checkbox", "OnClick");
 			game.Send("ShopTuneUpManager", "onUserRegistCautionButton");
+			Assert.True(Save.m_IsRegistCaution);
 			game.Until(() => Label("m_DescriptionText").Contains(GoogleIAB.Price));
 			game.Send("ShopTuneUpManager", "onCrystalMButton");
 			Assert.Equal("crystal_m", Label("m_CaptionText"));
