@@ -306,6 +306,7 @@ public class DragonGirl :Boss {
 		// Speed is in fixed-point units, while the spawn offset below is 50 plain units.
 		int speed = 50 *GameCtrl.FIXED_DECIMAL;
 		puppy.setData(speed);
+		puppy.setFatalObjList(m_FatalObjList);
 		Vector3 pos = transform.localPosition;
 		pos.y += 50;
 		obj.transform.localPosition = pos;
