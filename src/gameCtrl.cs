@@ -1505,7 +1505,7 @@ public class GameCtrl : MonoBehaviourEx
 		}
 
 		// アカウント凍結でブラウザを上げる
-		if( this._accountBanState == 400 || this._accountBanState == 401 )
+		if( this._accountBanState == NetworkCtrl.ERROR_ID_ACCOUNT_STOP || this._accountBanState == NetworkCtrl.ERROR_ID_ACCOUNT_INVALID )
 		{
 			this.m_TutorialCtrl.closeTutorialPanel(false);
 			this.m_CurrentScene.SendMessage("closeNewsInfoPanel");		// ブラウザが消えないようにかぶせる奴を尻尾から降ろす
@@ -1518,11 +1518,11 @@ public class GameCtrl : MonoBehaviourEx
 
 			this.setWebViewBackgroundColor(0, 0, 0, 192);
 			this.setWebViewMargins(0, 0, 0, 0);
-			if( this._accountBanState == 400 )
+			if( this._accountBanState == NetworkCtrl.ERROR_ID_ACCOUNT_STOP )
 			{
 				this.openWebView(WebViewData.ACCOUNT_STOP_URL, WEB_VIEW_STATE.ACCOUNT_STOP);
 			}
-			else if( this._accountBanState == 401 )
+			else if( this._accountBanState == NetworkCtrl.ERROR_ID_ACCOUNT_INVALID )
 			{
 				this.openWebView(WebViewData.ACCOUNT_INVALID_URL, WEB_VIEW_STATE.ACCOUNT_INVALID);
 			}
